@@ -1,0 +1,3574 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Collections;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Management;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using CACSDK;
+using log4net;
+using TrackingControl.Common;
+using TrackingControl.Common.Helper;
+using TrackingControl.Common.Model;
+using TrackingControl.Common.Model.Camera;
+using TrackingControl.Common.Model.Hdvc;
+using TrackingControl.Common.Model.Request.CameraControl;
+using TrackingControl.Database.Dal.Camera;
+using TrackingControl.Device;
+using ImageFormat = System.Drawing.Imaging.ImageFormat;
+using Graphics = System.Drawing.Graphics;
+using Bitmap = System.Drawing.Bitmap;
+using Color = System.Drawing.Color;
+using Rectangle = System.Drawing.Rectangle;
+using SystemColors = System.Drawing.SystemColors;
+using SQUAREDATA = TrackingControl.Common.Model.Struct.SQUAREDATA;
+using TrackingControl.Common.Model.Enum;
+using TrackingControl.Service;
+using BitmapImage = System.Windows.Media.Imaging.BitmapImage;
+
+namespace TrackingControl.Hdvc
+{
+    public partial class Hdvc : Device.Device
+    {
+        /// <summary>
+        /// Guards every call into TrackingLib; the getters and setters below each take it, so none
+        /// of them may be called from a thread that already waits on HdvcLibLock for long.
+        /// </summary>
+        private object trackingLibLock = new object();
+        /// <summary>
+        /// Guards HdvcLib calls for address, invite, drop and remote-controller commands.
+        /// </summary>
+        private object HdvcLibLock = new object();
+        public CAutoTrackingLib_Wrapper TrackingLib;
+        public HdvcLib_Wrapper HdvcLib;
+        public bool EnabledFaceRecognition;
+        public CameraImageAdjust retImageAdjust;
+        /// <summary>
+        /// LastPan/LastTilt hold the position used as the base for click-to-point. TempPan/TempTilt
+        /// hold the target of the latest click until updateLastPanLastTilt copies it across. Both
+        /// are static, so they are shared by every instance.
+        /// </summary>
+        static public uint LastPan, LastTilt;
+        static public uint TempPan, TempTilt;
+        private bool IsConnectionWithPTZCamera;
+        public bool IsCalibration;
+        /// <summary>
+        /// Pause between retries in the getter loops. Three tries at 2 ms each add at most about 6
+        /// ms while trackingLibLock is held.
+        /// </summary>
+        private readonly TimeSpan MAX_WAIT_TIME = TimeSpan.FromMilliseconds(2);
+        public static uint zoomValue;
+
+        private const uint MAX_IMAGE_BUF_SIZE = 0x7d000;
+        /// <summary>
+        /// Number of tries for each getter or setter that retries before it gives up and returns
+        /// its failure value.
+        /// </summary>
+        private const uint MAX_WAIT_TIMES = 3;
+        private const int CAM_CTRL_PARA_GAIN_MAX = 129;
+        private const int CAM_CTRL_PARA_WB_MAX = 7;
+        private const int CAM_CTRL_PARA_SHUTTER_MAX = 34;
+        private const int CAM_CTRL_PARA_NDFILTER_MAX = 6;
+        private const int CAM_CTRL_PARA_BUF_SIZE = 128;
+        private const int MAX_FACE_RECONGNITION_BUF_SIZE = 102400;
+        private const uint MAX_TARGET_NAME_SIZE = 512;
+        private const int HDVC_IP_NAME_MAX_SIZE = 50;
+        private const int HDVC_IP_ADDRESS_MAX_SIZE = 20;
+        private const int HDVC_IP_ADDRESS_MAX_COUNT = 100;
+
+        private byte[] imageBuffer = new byte[MAX_IMAGE_BUF_SIZE];
+        private uint imageBufferLength = 0;
+
+        /// <summary>
+        /// 0xffff marks the size as unknown. SetTrackingTargetPos and SetControlCenterPos reject
+        /// any coordinate at or above these bounds.
+        /// </summary>
+        private ushort imageWidth = 0xffff;
+        private ushort imageHeight = 0xffff;
+
+        private double zoom = 0;
+
+        private SQUAREDATA patternArea;
+
+        private SQUAREDATA trackingArea;
+        private SQUAREDATA faceDetectionArea;
+        private SQUAREDATA upperBodyDetectionArea;
+
+        private double focus = 0;
+        /// <summary>
+        /// int.MinValue never equals a mode the camera reports, so the first good read of the focus
+        /// mode always counts as a change.
+        /// </summary>
+        private int retFocusAuto = int.MinValue;
+        private double iris = 0;
+        /// <summary>
+        /// Same sentinel for the iris mode, for the same reason.
+        /// </summary>
+        private int retIrisAuto = int.MinValue;
+
+        private byte[] faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+        private int faceRecBufferLength = 0;
+        private byte[] faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
+
+        private System.Management.ManagementObject pingChecker = null;
+        private CameraPresetImage recordList;
+        private double subClickX;
+        private double subClickY;
+        private int initError;
+        private int retsdState;
+        private bool isConnection;
+        private ushort HdvcIsInitialized;
+        private ILog _logger = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+
+        /// <summary>
+        /// Builds an unconnected instance with default settings. ID 0xffff marks it as not bound to
+        /// a stored camera.
+        /// </summary>
+        public Hdvc()
+        {
+            ID = 0xffff;
+            Setting = new CameraSetting();
+            TrackingLib = new CAutoTrackingLib_Wrapper();
+            HdvcLib = new HdvcLib_Wrapper();
+            Status = new CameraStatus();
+            imageBuffer = new byte[MAX_IMAGE_BUF_SIZE];
+            imageBufferLength = 0;
+            imageWidth = 0xffff;
+            imageHeight = 0xffff;
+            zoom = 0;
+            patternArea = new SQUAREDATA();
+            trackingArea = new SQUAREDATA();
+            faceDetectionArea = new SQUAREDATA();
+            upperBodyDetectionArea = new SQUAREDATA();
+            focus = 0;
+            retFocusAuto = int.MinValue;
+            iris = 0;
+            retIrisAuto = int.MinValue;
+            retImageAdjust = new CameraImageAdjust();
+            recordList = new CameraPresetImage();
+            EnabledFaceRecognition = false;
+            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecBufferLength = 0;
+            faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
+            initError = 0;
+            IsInitialized = 0;
+            HdvcIsInitialized = 0;
+        }
+
+        /// <summary>
+        /// Loads the stored settings for this camera ID but does not connect; InitCamera must be
+        /// called separately.
+        /// </summary>
+        public Hdvc(ushort id)
+        {
+            ID = id;
+            Setting = CameraDal.GetCameraSetting(id);
+            TrackingLib = new CAutoTrackingLib_Wrapper();
+            HdvcLib = new HdvcLib_Wrapper();
+            Status = new CameraStatus();
+            imageBuffer = new byte[MAX_IMAGE_BUF_SIZE];
+            imageBufferLength = 0;
+            imageWidth = 0xffff;
+            imageHeight = 0xffff;
+            zoom = 0;
+            patternArea = new SQUAREDATA();
+            trackingArea = new SQUAREDATA();
+            faceDetectionArea = new SQUAREDATA();
+            upperBodyDetectionArea = new SQUAREDATA();
+            focus = 0;
+            retFocusAuto = int.MinValue;
+            iris = 0;
+            retIrisAuto = int.MinValue;
+            retImageAdjust = new CameraImageAdjust();
+            recordList = new CameraPresetImage();
+            EnabledFaceRecognition = false;
+            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecBufferLength = 0;
+            faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
+            initError = 0;
+            IsInitialized = 0;
+            HdvcIsInitialized = 0;
+        }
+        /// <summary>
+        /// Builds a temporary instance from calibration request values. It connects at once, but
+        /// only when CheckCamera succeeds.
+        /// </summary>
+        public Hdvc(RequestCalibrationBtnClick cmd)
+        {
+            ID = cmd.id;
+            Setting = GetTempCameraSetting(cmd);
+            TrackingLib = new CAutoTrackingLib_Wrapper();
+            HdvcLib = new HdvcLib_Wrapper();
+            Status = new CameraStatus();
+            imageBuffer = new byte[MAX_IMAGE_BUF_SIZE];
+            imageBufferLength = 0;
+            imageWidth = 0xffff;
+            imageHeight = 0xffff;
+            zoom = 0;
+            patternArea = new SQUAREDATA();
+            trackingArea = new SQUAREDATA();
+            faceDetectionArea = new SQUAREDATA();
+            upperBodyDetectionArea = new SQUAREDATA();
+            focus = 0;
+            retFocusAuto = int.MinValue;
+            iris = 0;
+            retIrisAuto = int.MinValue;
+            retImageAdjust = new CameraImageAdjust();
+            recordList = new CameraPresetImage();
+            EnabledFaceRecognition = false;
+            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecBufferLength = 0;
+            faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
+            initError = 0;
+            IsInitialized = 0;
+            HdvcIsInitialized = 0;
+            if (CheckCamera())
+            {
+                InitCamera();
+            }
+        }
+
+        /// <summary>
+        /// IsInitialized and HdvcIsInitialized use 0 for not ready, 2 for in progress and 1 for
+        /// ready. Both are set to 2 first so that every gated call returns early during the
+        /// handshake.
+        /// </summary>
+        public unsafe override void InitCamera()
+        {
+            IsInitialized = 2;
+            HdvcIsInitialized = 2;
+            if (this.HdvcLib != null)
+            {
+                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Initializing...", 3);
+                try
+                {
+                    IntPtr ip = Marshal.StringToHGlobalAnsi(this.Setting.IpAddress);
+                    IntPtr lo = Marshal.StringToHGlobalAnsi(this.Setting.Login);
+                    IntPtr pass = Marshal.StringToHGlobalAnsi(this.Setting.Password);
+
+                    CommonHelper.RecLog("Hdvc InitCamera IpAddress:" + this.Setting.IpAddress + "  Login:" + this.Setting.Login, 2);
+
+                    // The conference unit is connected first. A non-zero result stops the sequence
+                    // before the tracking library is touched.
+                    initError = this.HdvcLib.Init((SByte*)ip.ToPointer(), this.Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer());
+
+                    CommonHelper.RecLog("Hdvc InitCamera ret:" + initError, 2);
+                }
+                catch (Exception e)
+                {
+                    CommonHelper.RecLog(e.Message, 5);
+                    // -99 is the local code for an exception thrown during init, as distinct from
+                    // codes returned by the library.
+                    initError = -99;
+                }
+
+                if (initError != 0)
+                {
+                    CommonHelper.RecLog("Init is Failed:" + initError.ToString(), 5);
+                    // On failure both wrappers are disposed and replaced with fresh ones, so a
+                    // later InitCamera call starts again with clean objects.
+                    finalizeTrackingLib();
+                    this.TrackingLib = new CAutoTrackingLib_Wrapper();
+                    this.HdvcLib = new HdvcLib_Wrapper();
+                    isConnection = false;
+                    return;
+                }
+
+                this.HdvcIsInitialized = 1;
+
+                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Initialized!", 3);
+
+                isConnection = true;
+                CommonHelper.RecLog("Hdvc PTZcamera begin init.", 3);
+                if (this.TrackingLib != null)
+                {
+                    try
+                    {
+
+                        IntPtr ip = Marshal.StringToHGlobalAnsi(Setting.SubIpAddress);
+                        IntPtr lo = Marshal.StringToHGlobalAnsi(Setting.SubLogin);
+                        IntPtr pass = Marshal.StringToHGlobalAnsi(Setting.SubPassword);
+
+                        // Full tracking init passes the zoom and position geometry. Otherwise the
+                        // library is opened without tracking and only camera commands are used.
+                        if (WebSocketProcess.softwareType)
+                        {
+                            this.TrackingLib.Init((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer(), (short)Setting.MaxZoom, (short)Setting.PositionHeight, (short)Setting.PositionDistance, Setting.PositionAngle);
+                        }
+                        else
+                        {
+                            this.TrackingLib.InitWithNoTracking((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer());
+                        }
+
+                        CommonHelper.RecLog("Hdvc PTZcamera init end. IsInitialized :" + IsInitialized, 3);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("Hdvc PTZcamera init error :" + e.ToString(), 5);
+                    }
+                    finally
+                    {
+                        // Connection is marked true even when the sub-camera init threw, because
+                        // the conference unit is already up at this point.
+                        this.isConnection = true;
+                    }
+
+                    if (WebSocketProcess.softwareType)
+                    {
+                        this.updateTrackingLibSetting(false, true);
+                    }
+                    else
+                    {
+                        // Without tracking, the zoom ratio is fixed at 100 instead of being taken
+                        // from the setting.
+                        int retState = this.TrackingLib.SetCameraMaxZoomRatio((short)100);
+                        if (retState != 0)
+                        {
+                            CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + retState.ToString(), 5);
+                        }
+                    }
+
+                    // IsInitialized must be 1 before the next calls, because the feasibility query
+                    // and status poll return early unless it is.
+                    this.IsInitialized = 1;
+                    this.GetImageAdjustCmdFeasibility(this.ID);
+
+                    this.UpdateCameraStatus();
+                    CommonHelper.RecLog("Camera ID:" + this.ID + " Initialized!", 3);
+                    //init ptz camera
+                    this.IsInitialized = this.initPTZCamera(this.ID, Setting.SubIpAddress, Setting.SubLogin, Setting.SubPassword);
+                }
+                else
+                {
+                    this.HdvcIsInitialized = 0;
+                    isConnection = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Tries up to three times and builds a fresh PTZCamera object each time. Returns 1 and
+        /// marks the PTZ link up on the first success, otherwise returns 0.
+        /// </summary>
+        public ushort initPTZCamera(ushort cameraId, string ipAddress, string authUser, string authPassword)
+        {
+            ushort result = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                this.PtzCamera = new CACSDK.PTZCamera(cameraId, Program.rootPath);
+                this.PtzCamera.SetIpAddressOfPTZCamera(ipAddress);
+                this.PtzCamera.SetPortNumOfPTZCamera(Setting.PortNo.ToString());
+                this.PtzCamera.setBasicAuthentication(authUser, authPassword);
+                if (PTZCameraService.sharedInstance().initConnection(this.PtzCamera, this) == true)
+                {
+                    result = 1;
+                    break;
+                }
+            }
+            if (result == 1)
+            {
+                this.IsConnectionWithPTZCamera = true;
+            }
+            else this.IsConnectionWithPTZCamera = false;
+            return result;
+        }
+        public override void DeleteCamera()
+        {
+            finalizeTrackingLib();
+        }
+
+        /// <summary>
+        /// Returns 0 when nothing differs or nothing needs a restart, 2 when the address, the
+        /// sub-address (only when CameraType is 0) or the type changed, and 1 when only ImagePath
+        /// changed. Settings are applied in every case except when nothing differs.
+        /// </summary>
+        public override int UpdateCameraSetting(CameraSetting update, ImageNotifyTimer timerImg)
+        {
+            int retState = CommonValue.E_NOERROR;
+            if (Setting.CheckValues(update))
+            {
+                return CommonValue.E_NOERROR;
+            }
+            if (Setting.IpAddress != update.IpAddress)
+            {
+                retState = 2;
+            }
+            else if (ushort.Parse(Setting.CameraType.ToString()) == 0 && Setting.SubIpAddress != update.SubIpAddress)
+            {
+                retState = 2;
+            }
+            else if (!Setting.CameraType.Equals(update.CameraType))
+            {
+                retState = 2;
+            }
+            else if (Setting.ImagePath != update.ImagePath)
+            {
+                retState = 1;
+            }
+            else
+            {
+                retState = CommonValue.E_NOERROR;
+            }
+            bool libSetTemplateMatchingLevel = !(Setting.TemplateMatchingLevel == update.TemplateMatchingLevel);
+            bool libSetFaceRecognitionID;
+
+            // Switching detection to manual always pushes the face target again, even when the ID
+            // is unchanged.
+            if (Setting.Detection != update.Detection && update.Detection == "manual")
+            {
+                libSetFaceRecognitionID = true;
+            }
+            else
+            {
+                libSetFaceRecognitionID = !(Setting.FaceRecognitionID == update.FaceRecognitionID);
+            }
+            if (update.Frame != null)
+            {
+                // The image timer is stopped before the frame rate changes and restarted
+                // afterwards, so it never runs at the old rate after the change.
+                if (!Setting.Frame.Equals(update.Frame) && timerImg != null)
+                {
+                    timerImg.Stop();
+                    timerImg.SetFrame(Convert.ToUInt16(update.Frame));
+                    timerImg.Start();
+                }
+            }
+            Setting = update;
+            if (IsInitialized == 1)
+            {
+                // Pushed to the library only once it is ready. Otherwise the stored settings are
+                // used at the next init.
+                this.updateTrackingLibSetting(libSetTemplateMatchingLevel, libSetFaceRecognitionID);
+            }
+
+            return retState;
+        }
+
+        /// <summary>
+        /// Polls the camera and replaces Status. Returns 0 if the status is unchanged, 1 if it
+        /// changed, -99 on an exception. A further 10 is added when the camera's reset bit forces
+        /// Detection between auto and manual, for example 1 + 10 = 11.
+        /// </summary>
+        public unsafe override int UpdateCameraStatus()
+        {
+            int retState, retGetAngleType, retGetControlCenterPos, retGetControlCenterPosArea, retGetPanTiltLimit;
+            string retFocus;
+            string retIris;
+            int retGainCapability, retWbCapability, retShutterCapability, retNDFilterCapability;
+            int focusAuto, irisAuto;
+            int result;
+            CameraStatus updateStatus = new CameraStatus();
+            updateStatus.Connection = this.isConnection;
+            // The tracking state word is decoded bit by bit further below.
+            bool resetMode = false;
+            int state = 0;
+            try
+            {
+                sbyte retAngleType;
+                ushort retPosX, retPosY;
+                int retLeftArea, retTopArea, retWidthArea, retHeightArea;
+                sbyte retPanLimitUp, retPanLimitDown, retPanLimitLeft, retPanLimitRight;
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized == 1)
+                    {
+                        CommonHelper.RecLog("before GetTrackingState ----------------------------", 5);
+                        retState = this.TrackingLib.GetTrackingState(&state);
+                        CommonHelper.RecLog("after GetTrackingState ----------------------------", 5);
+                        if (WebSocketProcess.softwareType)
+                        {
+                            CommonHelper.RecLog("in WebSocketProcess.softwareType ----------------------------", 5);
+                            retGetAngleType = this.TrackingLib.GetAngleType(&retAngleType);
+                            retGetControlCenterPos = this.TrackingLib.GetControlCenterPos(&retPosX, &retPosY);
+                            retGetControlCenterPosArea = this.TrackingLib.GetControlCenterPosArea(&retLeftArea, &retTopArea, &retWidthArea, &retHeightArea);
+                        }
+                        else
+                        {
+                            CommonHelper.RecLog("out WebSocketProcess.softwareType ----------------------------", 5);
+                            // Without tracking these values are never queried. -1 marks them as
+                            // not read, and the later block that uses them is skipped for the same
+                            // mode.
+                            retGetAngleType = -1;
+                            retGetControlCenterPos = -1;
+                            retGetControlCenterPosArea = -1;
+
+                            retAngleType = -1;
+                            retPosX = 0;
+                            retPosY = 0;
+                            retLeftArea = -1;
+                            retTopArea = -1;
+                            retWidthArea = -1;
+                            retHeightArea = -1;
+                        }
+
+                        CommonHelper.RecLog("before CamCmdGetPanTiltLimit ----------------------------", 5);
+                        retGetPanTiltLimit = this.TrackingLib.CamCmdGetPanTiltLimit(&retPanLimitUp, &retPanLimitDown, &retPanLimitLeft, &retPanLimitRight);
+                        CommonHelper.RecLog("after CamCmdGetPanTiltLimit ----------------------------", 5);
+                        if (this.retImageAdjust.focus)
+                        {
+                            retFocus = this.GetFocus();
+                            if (retFocus != null)
+                            {
+                                updateStatus.Focus = retFocus;
+                                this.retImageAdjust.focusValue = retFocus;
+                            }
+                            else
+                            {
+                                // When a read fails, the previous value is kept so a passing error
+                                // does not blank the display.
+                                updateStatus.Focus = this.Status.Focus;
+                            }
+                        }
+                        else
+                        {
+                            updateStatus.Focus = this.Status.Focus;
+                        }
+                        if (this.retImageAdjust.iris)
+                        {
+                            retIris = this.GetIris();
+                            if (retIris != null)
+                            {
+                                updateStatus.Iris = retIris;
+                                this.retImageAdjust.irisValue = retIris;
+                            }
+                            else
+                            {
+                                updateStatus.Iris = this.Status.Iris;
+                            }
+                        }
+                        else
+                        {
+                            updateStatus.Iris = this.Status.Iris;
+                        }
+                        if (this.retImageAdjust.focusMode)
+                        {
+                            focusAuto = this.GetFocusAuto();
+                            if (focusAuto >= 0)
+                            {
+                                // FocusAuto reports whether the mode changed since the last poll,
+                                // not the mode itself. It is true only on the poll where a new
+                                // value first appears.
+                                if (this.retFocusAuto != focusAuto)
+                                {
+                                    updateStatus.FocusAuto = true;
+                                    this.retImageAdjust.focusModeValue = focusAuto;
+                                    this.retFocusAuto = focusAuto;
+                                }
+                                else
+                                {
+                                    updateStatus.FocusAuto = false;
+                                }
+                            }
+                            else
+                            {
+                                updateStatus.FocusAuto = this.Status.FocusAuto;
+                            }
+                        }
+                        if (this.retImageAdjust.irisMode)
+                        {
+                            irisAuto = this.GetIrisAuto();
+                            if (irisAuto >= 0)
+                            {
+                                // Same edge detection for the iris mode.
+                                if (this.retIrisAuto != irisAuto)
+                                {
+                                    updateStatus.IrisAuto = true;
+                                    this.retImageAdjust.irisModeValue = irisAuto;
+                                    this.retIrisAuto = irisAuto;
+                                }
+                                else
+                                {
+                                    updateStatus.IrisAuto = false;
+                                }
+                            }
+                            else
+                            {
+                                updateStatus.IrisAuto = this.Status.IrisAuto;
+                            }
+                        }
+                        if (this.retImageAdjust.gain)
+                        {
+                            retGainCapability = this.GetGain();
+                            if (retGainCapability >= 0)
+                            {
+                                updateStatus.Gain = retGainCapability;
+                                this.retImageAdjust.gainValue = retGainCapability;
+                            }
+                            else
+                            {
+                                updateStatus.Gain = this.Status.Gain;
+                            }
+                        }
+                        if (this.retImageAdjust.wb)
+                        {
+                            retWbCapability = this.GetWbValue();
+                            if (retWbCapability >= 0)
+                            {
+                                updateStatus.Wb = retWbCapability;
+                                this.retImageAdjust.wbValue = retWbCapability;
+                            }
+                            else
+                            {
+                                updateStatus.Wb = this.Status.Wb;
+                            }
+                        }
+                        if (this.retImageAdjust.shutter)
+                        {
+                            retShutterCapability = this.GetShutter();
+                            if (retShutterCapability >= 0)
+                            {
+                                updateStatus.Shutter = retShutterCapability;
+                                this.retImageAdjust.shutterValue = retShutterCapability;
+                            }
+                            else
+                            {
+                                updateStatus.Shutter = this.Status.Shutter;
+                            }
+                        }
+                        if (this.retImageAdjust.ndFilter)
+                        {
+                            retNDFilterCapability = this.GetNDFilter();
+                            if (retNDFilterCapability >= 0)
+                            {
+                                updateStatus.NdFilter = retNDFilterCapability;
+                                this.retImageAdjust.ndFilterValue = retNDFilterCapability;
+                            }
+                            else
+                            {
+                                updateStatus.NdFilter = this.Status.NdFilter;
+                            }
+                        }
+                        // The preset image list is sent only once per request made through
+                        // UpdatePresetImage. On every other poll it is cleared, so the list is
+                        // never sent twice.
+                        if (this.recordList.update)
+                        {
+                            this.recordList.update = false;
+                        }
+                        else
+                        {
+                            updateStatus.imageUpdate = false;
+                            updateStatus.imageList.Clear();
+                        }
+                        int sd = GetSdcardState();
+                        retsdState = sd;
+                        updateStatus.sdRecord = sd;
+                        retImageAdjust.sdRecordValue = sd;
+
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("in retState == CommonValue.E_NOERROR ----------------------------", 5);
+                            // State bits: 0x02 means detecting, 0x20 tracking, 0x08 target lost,
+                            // 0x10 set means Angle is false, 0x800 face recognition on. 0x40 is
+                            // read further below as the reset or auto-detect flag.
+                            updateStatus.Detection = (state & 0x02) == 0x00 ? false : true;
+                            updateStatus.Tracking = (state & 0x20) == 0x00 ? false : true;                            
+                            updateStatus.Lost = (state & 0x08) == 0x00 ? false : true;                            
+                            updateStatus.Angle = (state & 0x10) == 0x00 ? true : false;                            
+                            updateStatus.FaceRecognition = (state & 0x800) == 0x00 ? false : true;                            
+                            // All nine preset slots are always reported as available while the
+                            // state read succeeds.
+                            updateStatus.Preset[0] = true;
+                            updateStatus.Preset[1] = true;
+                            updateStatus.Preset[2] = true;
+                            updateStatus.Preset[3] = true;
+                            updateStatus.Preset[4] = true;
+                            updateStatus.Preset[5] = true;
+                            updateStatus.Preset[6] = true;
+                            updateStatus.Preset[7] = true;
+                            updateStatus.Preset[8] = true;
+                            if (WebSocketProcess.softwareType)
+                            {
+                                if (retGetAngleType == 0)
+                                {
+                                    updateStatus.AngleType = (ushort)retAngleType;
+                                }
+                                else
+                                {
+                                    CommonHelper.RecLog("GetAngleType is Failed:" + retGetAngleType.ToString(), 5);
+                                }
+
+                                if (retGetControlCenterPos == 0)
+                                {
+                                    updateStatus.TargetPosition[0] = retPosX;
+                                    updateStatus.TargetPosition[1] = retPosY;
+                                }
+                                else
+                                {
+                                    CommonHelper.RecLog("GetControlCenterPos is Failed:" + retGetControlCenterPos.ToString(), 5);
+                                }
+
+                                if (retGetControlCenterPosArea == 0)
+                                {
+                                    updateStatus.TargetPositionSetArea.area_x = retLeftArea;
+                                    updateStatus.TargetPositionSetArea.area_y = retTopArea;
+                                    updateStatus.TargetPositionSetArea.area_width = retWidthArea;
+                                    updateStatus.TargetPositionSetArea.area_height = retHeightArea;
+                                }
+                                else
+                                {
+                                    CommonHelper.RecLog("GetControlCenterPosArea is Failed:" + retGetControlCenterPosArea.ToString(), 5);
+                                }
+                            }
+                            if (retGetPanTiltLimit == 0)
+                            {
+                                // The limits arrive as sbyte and are cast to ushort. A negative
+                                // limit would appear as a large value.
+                                updateStatus.PanTiltLimit[0] = (ushort)retPanLimitUp;
+                                updateStatus.PanTiltLimit[1] = (ushort)retPanLimitDown;
+                                updateStatus.PanTiltLimit[2] = (ushort)retPanLimitLeft;
+                                updateStatus.PanTiltLimit[3] = (ushort)retPanLimitRight;
+                            }
+                            else
+                            {
+                                CommonHelper.RecLog("CamCmdGetPanTiltLimit is Failed:" + retGetPanTiltLimit.ToString(), 5);
+                            }
+                        }
+                        else
+                        {
+                            // -8 is logged separately from other failures. In both cases Status is
+                            // still replaced below with whatever was gathered.
+                            if (retState == -8)
+                            {
+                                CommonHelper.RecLog("else 111 retState == CommonValue.E_NOERROR ----------------------------", 5);
+                            }
+                            else
+                            {
+                                CommonHelper.RecLog("else 222 retState == CommonValue.E_NOERROR ----------------------------", 5);
+                                CommonHelper.RecLog("GetTrackingState is Failed:" + retState.ToString(), 5);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        CommonHelper.RecLog("else BIG retState == CommonValue.E_NOERROR ----------------------------", 5);
+                        retState = -99;
+                    }
+                }
+
+                if (this.Status.CheckValues(updateStatus))
+                {
+                    result = CommonValue.E_NOERROR;
+                }
+                else
+                {
+                    result = 1;
+                }
+                CommonHelper.RecLog("after Status.CheckValues(updateStatus) ----------------------------", 5);
+                // Status is swapped as a whole object under its own lock, so readers see either
+                // the old snapshot or the new one.
+                lock (this.Status)
+                {
+                    this.Status = updateStatus;
+                }
+                if (retState == CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("second retState == CommonValue.E_NOERROR ----------------------------", 5);
+                    if (IsInitialized == 1)
+                    {
+                        // Detection is made to follow bit 0x40 of the camera: the bit set means
+                        // auto and clear means manual. Only the stored Setting is changed; nothing
+                        // is written to the library.
+                        resetMode = (state & 0x40) == 0x00 ? false : true;
+                        if (this.Setting.Detection == "auto" && resetMode == false)
+                        {
+                            this.Setting.Detection = "manual";
+                            result += 10;
+                        }
+                        if (this.Setting.Detection == "manual" && resetMode == true)
+                        {
+                            this.Setting.Detection = "auto";
+                            result += 10;
+                        }
+                    }
+                }
+                CommonHelper.RecLog("last live UpdateCameraStatus ----------------------------", 5);
+                return result;
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("last catch:::::--------" + e, 5);
+                CommonHelper.RecLog("UpdateCameraStatus is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        /// <summary>
+        /// Collects audio support and, for H.264 streams 1 to 4, the transmit flag, resolution and
+        /// frame rate. Reads that fail leave the defaults in parm in place and are only logged.
+        /// </summary>
+        public unsafe MStreamParamDate GetStreamParamDate(ushort cameraID)
+        {
+            ushort[] ids = { cameraID };
+            Dictionary<ushort, ArrayList> list = CameraDal.GetCameraAddressLoginPassword(ids);
+            MStreamParamDate parm = new MStreamParamDate(ids, list);
+
+            int retState = -1;
+            try
+            {
+                CameraSetting thisSetting = CameraDal.GetCameraSetting(cameraID);
+                parm.ip = thisSetting.IpAddress;
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized == 1)
+                    {
+                        int ret_audio = 0;
+                        retState = this.TrackingLib.CamCmdGetAudioSupportMode(&ret_audio);
+                        if (retState == 0)
+                        {
+                            parm.audioIsOn = ret_audio;
+                        }
+                        else
+                        {
+                            CommonHelper.RecLog("CamCmdGetAudioSupportMode is Failed:" + retState.ToString(), 5);
+                        }
+
+                        //--------------- Get H264TransmitMode  
+                        bool retFlag = false;
+                        int index1 = 1;
+                        // Stream indexes are 1-based for the library and stored at index - 1.
+                        for (; index1 <= 4; index1++)
+                        {
+                            retState = this.TrackingLib.CamCmdGetH264TransmitMode(index1, &retFlag);
+                            if (retState == 0)
+                            {
+                                parm.H264TransmitIsOn[index1 - 1] = retFlag;
+                            }
+                            else
+                            {
+                                CommonHelper.RecLog("CamCmdGetH264TransmitMode is Failed:" + retState.ToString(), 5);
+                            }
+
+                            int retResolution = 0;
+                            retState = this.TrackingLib.CamCmdGetH264Resolution(index1, &retResolution);
+                            if (retState == 0)
+                            {
+                                parm.resolution[index1 - 1] = retResolution;
+                            }
+                            else
+                            {
+                                CommonHelper.RecLog("CamCmdGetH264Resolution is Failed:" + retState.ToString(), 5);
+                            }
+
+                            int retFrameRate = 0;
+                            retState = this.TrackingLib.CamCmdGetH264FrameRate(index1, &retFrameRate);
+                            if (retState == 0)
+                            {
+                                parm.frameRate[index1 - 1] = retFrameRate;
+                            }
+                            else
+                            {
+                                CommonHelper.RecLog("CamCmdGetH264FrameRate is Failed:" + retState.ToString(), 5);
+                            }
+
+                        }
+
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                CommonHelper.RecLog("GetStreamParamDate is failed:" + ex.Message, 5);
+            }
+            return parm;
+        }
+        
+        /// <summary>
+        /// Builds a binary frame: a 32-byte zero-padded ASCII header, a 4-digit camera ID, a
+        /// 3-digit zoom, four 32-byte area fields and then the raw image bytes. When resp is false,
+        /// or the zoom or image cannot be read, only the header is returned.
+        /// </summary>
+        public byte[] CreateImageCommandData(string cmdName, bool resp)
+        {
+            string nameHeader;
+            if (cmdName == "Image")
+            {
+                nameHeader = "notify,Image";
+            }
+            else if (cmdName == "GetImage")
+            {
+                nameHeader = "response,GetImage";
+            }
+            else if (cmdName == "Record")
+            {
+                nameHeader = "response,Record";
+            }
+            else if (cmdName == "SubImage")
+            {
+                nameHeader = "notify,SubImage";
+            }
+            else
+            {
+                return null;
+            }
+
+            // The header is padded with zeros to exactly 32 bytes. For example, "notify,Image" (12
+            // bytes) gets 20 zero bytes.
+            var resultOnlyHeader = Encoding.ASCII.GetBytes(nameHeader).Concat(new byte[32 - nameHeader.Length]).ToArray();
+
+            if (resp == false)
+            {
+                return resultOnlyHeader;
+            }
+
+            // The ID is always formatted as four digits, for example 7 becomes "0007".
+            byte[] cameraID = Encoding.ASCII.GetBytes(ID.ToString("0000"));
+
+            byte[] zoomValue = GetZoom();
+            if (zoomValue == null)
+            {
+                return resultOnlyHeader;
+            }
+
+            if (UpdateCameraImageData() != 0)
+            {
+                return resultOnlyHeader;
+            }
+
+            byte[] patternValue = GetPattern();
+            byte[] trackingAreaValue = GetTrackingArea();
+            byte[] faceAreaValue = GetFaceArea();
+            byte[] upperBodyAreaValue = GetUpperBodyArea();
+
+            var resultWithCommandData = resultOnlyHeader.Concat(cameraID.Concat(zoomValue.Concat(patternValue.Concat(trackingAreaValue.Concat(faceAreaValue.Concat(upperBodyAreaValue)))))).ToArray();
+
+            int resultWithCommandDataLen = resultWithCommandData.Length;
+            int imageBufferLengthInt = (int)imageBufferLength;
+            byte[] resultWithImageData = new byte[resultWithCommandDataLen + imageBufferLengthInt];
+
+            // The element size of byte is 1, so the copy length equals the command data length.
+            int BytestoCopy = Marshal.SizeOf(resultWithImageData.GetType().GetElementType());
+            Buffer.BlockCopy(resultWithCommandData, 0, resultWithImageData, 0, resultWithCommandDataLen * BytestoCopy);
+            Buffer.BlockCopy(imageBuffer, 0, resultWithImageData, resultWithCommandDataLen, imageBufferLengthInt);
+            return resultWithImageData;
+        }
+
+        /// <summary>
+        /// size goes in as the buffer capacity and comes back as the byte count actually written.
+        /// On success the face image length is recorded and the face-recognition notice is armed.
+        /// </summary>
+        public unsafe int UpdateFaceRecognitionData()
+        {
+            int retState = -1;
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    int size = MAX_FACE_RECONGNITION_BUF_SIZE;
+                    fixed (Byte* ptr = &faceRecImageBuffer[0], targetGetPtr = &faceRecTargetName[0])
+                    {
+                        retState = this.TrackingLib.GetFaceRecognitionTarget((SByte*)ptr, &size, (SByte*)targetGetPtr);
+                        if (retState == 0)
+                        {
+                            faceRecBufferLength = size;
+                            EnabledFaceRecognition = true;
+                        }
+                        else
+                        {
+                            CommonHelper.RecLog("GetFaceRecognitionTarget is Failed:" + retState.ToString(), 5);
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, 5);
+                return retState;
+            }
+
+            // When no image is held, the name is zeroed so a name left over from an earlier read
+            // is not sent.
+            if (faceRecBufferLength == 0)
+            {
+                for (int i = 0; i < faceRecTargetName.Length; i++)
+                {
+                    faceRecTargetName[i] = 0;
+                }
+            }
+            return retState;
+        }
+
+        /// <summary>
+        /// Frame layout: a 32-byte header, a 4-digit ID and the 512-byte name, then, when a face
+        /// image exists, that image scaled to a 46x46 JPEG. Returns null if the read or the scaling
+        /// fails.
+        /// </summary>
+        public byte[] CreateFaceRecognitionCommandData()
+        {
+            string nameHeader = "notify,FaceRecognition";
+
+            byte[] headerBuf = Encoding.ASCII.GetBytes(nameHeader).Concat(new byte[32 - nameHeader.Length]).ToArray();
+
+            byte[] cameraID = Encoding.ASCII.GetBytes(ID.ToString("0000"));
+
+            if (UpdateFaceRecognitionData() != 0)
+            {
+                return null;
+            }
+            var result = headerBuf.Concat(cameraID.Concat(faceRecTargetName)).ToArray();
+
+            if (faceRecBufferLength <= 0)
+            {
+                return result;
+            }
+            byte[] resultWithImageData;
+            int BytesOfLen;
+            try
+            {
+                resultWithImageData = new byte[faceRecBufferLength];
+                BytesOfLen = Marshal.SizeOf(resultWithImageData.GetType().GetElementType());
+                Buffer.BlockCopy(faceRecImageBuffer, 0, resultWithImageData, 0, faceRecBufferLength);
+                MemoryStream stream = new MemoryStream(resultWithImageData);
+
+                Bitmap orgImg = new Bitmap(stream);
+                stream.Close();
+
+                Bitmap resizedImg = new Bitmap(46, 46);
+                // Drawing is serialized with the shared graphics lock.
+                lock (CommonValue.LockGraphics)
+                {
+                    Graphics canvas = Graphics.FromImage(resizedImg);
+                    canvas.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                    if (orgImg != null)
+                    {
+                        canvas.DrawImage(orgImg, 0, 0, 46, 46);
+                    }
+                }
+                using (stream = new MemoryStream())
+                {
+                    resizedImg.Save(stream, ImageFormat.Jpeg);
+                    stream.Close();
+                    resultWithImageData = stream.ToArray();
+                }
+            }
+            catch (Exception ex)
+            {
+                CommonHelper.RecLog("Create Face Recognition Command Data Failed(during image drawing):" + ex.Message, 5);
+                return null;
+            }
+
+            int resultLen = result.Length;
+            int resutlWithImage = resultWithImageData.Length;
+            byte[] totalResut = new byte[resultLen + resutlWithImage];
+
+            Buffer.BlockCopy(result, 0, totalResut, 0, resultLen * BytesOfLen);
+            Buffer.BlockCopy(resultWithImageData, 0, totalResut, resultLen, resutlWithImage);
+
+            return totalResut;
+        }
+
+        public override bool GetConnected()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Returns the zoom times 100 as ASCII with at least three digits. For example, 1.5 gives
+        /// "150" and 0.05 gives "005". Returns null when the library is not ready or the read
+        /// fails.
+        /// </summary>
+        public unsafe byte[] GetZoom()
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return null;
+                    }
+                    int ret;
+                    double zoom;
+                    ret = this.TrackingLib.CamCmdGetZoomPos(&zoom);
+                    if (ret == CommonValue.E_NOERROR)
+                    {
+                        return Encoding.ASCII.GetBytes((zoom * 100).ToString("000"));
+                    }
+                    else
+                    {
+                        CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret.ToString(), 5);
+                        return null;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, 5);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Returns 9 when not ready or disconnected, 1 when lost, 2 when detecting and 3 otherwise.
+        /// Lost takes priority over detection.
+        /// </summary>
+        public ushort GetState()
+        {
+            if (IsInitialized != 1)
+            {
+                return 9;
+            }
+            if (this.Status.Connection == false)
+            {
+                return 9;
+            }
+            if (this.Status.Lost == true)
+            {
+                return 1;
+            }
+            if (this.Status.Detection == true)
+            {
+                return 2;
+            }
+
+            return 3;
+        }
+
+        /// <summary>
+        /// The area is encoded as "x,y,w,h" in a 32-byte zero-padded field. For example,
+        /// "0,0,1920,1080" takes 13 bytes plus 19 zeros.
+        /// </summary>
+        public byte[] GetPattern()
+        {
+            string dataStr = patternArea.area_x.ToString() + ","
+                           + patternArea.area_y.ToString() + ","
+                           + patternArea.area_width.ToString() + ","
+                           + patternArea.area_height.ToString();
+
+            return Encoding.ASCII.GetBytes(dataStr).Concat(new byte[32 - dataStr.Length]).ToArray();
+        }
+
+        public byte[] GetTrackingArea()
+        {
+            string dataStr = trackingArea.area_x.ToString() + ","
+                           + trackingArea.area_y.ToString() + ","
+                           + trackingArea.area_width.ToString() + ","
+                           + trackingArea.area_height.ToString();
+
+            return Encoding.ASCII.GetBytes(dataStr).Concat(new byte[32 - dataStr.Length]).ToArray();
+        }
+
+        public byte[] GetFaceArea()
+        {
+            string dataStr = faceDetectionArea.area_x.ToString() + ","
+                           + faceDetectionArea.area_y.ToString() + ","
+                           + faceDetectionArea.area_width.ToString() + ","
+                           + faceDetectionArea.area_height.ToString();
+
+            return Encoding.ASCII.GetBytes(dataStr).Concat(new byte[32 - dataStr.Length]).ToArray();
+        }
+
+        public byte[] GetUpperBodyArea()
+        {
+            string dataStr = upperBodyDetectionArea.area_x.ToString() + ","
+                           + upperBodyDetectionArea.area_y.ToString() + ","
+                           + upperBodyDetectionArea.area_width.ToString() + ","
+                           + upperBodyDetectionArea.area_height.ToString();
+
+            return Encoding.ASCII.GetBytes(dataStr).Concat(new byte[32 - dataStr.Length]).ToArray();
+        }
+
+        /// <summary>
+        /// Reads the capability bit mask and, for each supported adjustment, its current value and
+        /// its list of allowed values. Unsupported gain, white balance, shutter and ND filter get a
+        /// null list and the value -1. Returns null when the library is not ready or the read
+        /// fails.
+        /// </summary>
+        public unsafe CameraImageAdjust GetImageAdjustCmdFeasibility(int id)
+        {
+            int ret;
+            try
+            {
+                int retCapability;
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return null;
+                    }
+                    ret = this.TrackingLib.CamCmdGetImageAdjustCmdFeasibility(&retCapability);
+                    if (ret == CommonValue.E_NOERROR)
+                    {
+                        retImageAdjust.id = id;
+                        // Bits: 0x01 focus, 0x02 focus mode, 0x04 iris, 0x08 iris mode, 0x10 gain,
+                        // 0x20 white balance, 0x40 AWB, 0x80 ABB, 0x100 shutter, 0x200 ND filter.
+                        retImageAdjust.focus = (retCapability & 0x01) == 0x00 ? false : true;
+                        if (retImageAdjust.focus)
+                        {
+                            retImageAdjust.focusValue = this.GetFocus();
+                        }
+                        retImageAdjust.focusMode = (retCapability & 0x02) == 0x00 ? false : true;
+                        if (retImageAdjust.focusMode)
+                        {
+                            retImageAdjust.focusModeValue = this.GetFocusAuto();
+                        }
+                        retImageAdjust.iris = (retCapability & 0x04) == 0x00 ? false : true;
+                        if (retImageAdjust.iris)
+                        {
+                            retImageAdjust.irisValue = this.GetIris();
+                        }
+                        retImageAdjust.irisMode = (retCapability & 0x08) == 0x00 ? false : true;
+                        if (retImageAdjust.irisMode)
+                        {
+                            retImageAdjust.irisModeValue = this.GetIrisAuto();
+                        }
+                        retImageAdjust.gain = (retCapability & 0x10) == 0x00 ? false : true;
+                        if (retImageAdjust.gain)
+                        {
+                            retImageAdjust.gainList = this.GetGainCapability();
+                            retImageAdjust.gainValue = this.GetGain();
+                        }
+                        else
+                        {
+                            retImageAdjust.gainList = null;
+                            retImageAdjust.gainValue = -1;
+                        }
+                        retImageAdjust.wb = (retCapability & 0x20) == 0x00 ? false : true;
+                        if (retImageAdjust.wb)
+                        {
+                            retImageAdjust.wbList = this.GetWbCapability();
+                            retImageAdjust.wbValue = this.GetWbValue();
+                        }
+                        else
+                        {
+                            retImageAdjust.wbList = null;
+                            retImageAdjust.wbValue = -1;
+                        }
+                        retImageAdjust.awb = (retCapability & 0x40) == 0x00 ? false : true;
+                        retImageAdjust.abb = (retCapability & 0x80) == 0x00 ? false : true;
+                        retImageAdjust.shutter = (retCapability & 0x100) == 0x00 ? false : true;
+                        if (retImageAdjust.shutter)
+                        {
+                            retImageAdjust.shutterList = this.GetShutterCapability();
+                            retImageAdjust.shutterValue = this.GetShutter();
+                        }
+                        else
+                        {
+                            retImageAdjust.shutterList = null;
+                            retImageAdjust.shutterValue = -1;
+                        }
+                        retImageAdjust.ndFilter = (retCapability & 0x200) == 0x00 ? false : true;
+                        if (retImageAdjust.ndFilter)
+                        {
+                            retImageAdjust.ndFilterList = this.GetNDFilterCapability();
+                            retImageAdjust.ndFilterValue = this.GetNDFilter();
+                        }
+                        else
+                        {
+                            retImageAdjust.ndFilterList = null;
+                            retImageAdjust.ndFilterValue = -1;
+                        }
+                        return retImageAdjust;
+                    }
+                    else
+                    {
+                        CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is Failed:" + ret.ToString(), 5);
+                        return null;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is failed:" + e.Message, 5);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Returns the focus times 100 as a three-digit string, for example 0.42 gives "042", or
+        /// null after three failed tries. The same retry pattern is used by the getters that
+        /// follow.
+        /// </summary>
+        public unsafe string GetFocus()
+        {
+            int ret = -1;
+            double focusPos = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return null;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        ret = this.TrackingLib.CamCmdGetFocusPos(&focusPos);
+                        if (ret == CommonValue.E_NOERROR)
+                        {
+                            return (focusPos * 100).ToString("000");
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetFocus is failed:" + e.Message, 5);
+                        return null;
+                    }
+                }
+                if (ret != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetFocus is Failed:" + ret.ToString(), 5);
+                    return null;
+                }
+                return null;
+            }
+        }
+
+        public unsafe string GetIris()
+        {
+            int ret = -1;
+            double irisPos = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return null;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        ret = this.TrackingLib.CamCmdGetIrisPos(&irisPos);
+                        if (ret == CommonValue.E_NOERROR)
+                        {
+                            return (irisPos * 100).ToString("000");
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetIris is failed:" + e.Message, 5);
+                        return null;
+                    }
+                }
+                if (ret != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetIris is Failed:" + ret.ToString(), 5);
+                    return null;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Returns the mode reported by the camera, or -1 when not ready or after three failures.
+        /// Callers treat any negative value as "not read".
+        /// </summary>
+        public unsafe int GetFocusAuto()
+        {
+            int ret = -1;
+            int mode = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        ret = this.TrackingLib.CamCmdGetFocusMode(&mode);
+                        if (ret == CommonValue.E_NOERROR)
+                        {
+                            return mode;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetFocusAuto is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (ret != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetFocusAuto is Failed:" + ret.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+
+        public unsafe int GetIrisAuto()
+        {
+            int ret = -1;
+            int mode = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        ret = this.TrackingLib.CamCmdGetIrisMode(&mode);
+                        if (ret == CommonValue.E_NOERROR)
+                        {
+                            return mode;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetIrisAuto is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (ret != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetIrisAuto is Failed:" + ret.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+
+        /// <summary>
+        /// Returns -1 unless the priority mode is 1, 4, 8 or 9. Otherwise the record state is
+        /// formatted as two hex digits: 0x41 gives 1 and 0x40 gives 0. Any other value gives -1.
+        /// </summary>
+        public int GetSdcardState()
+        {
+            int ret = -1;
+
+            try
+            {
+                if(PtzCamera == null) return -1;
+                int pMode = GetpMode();
+
+                if (pMode.ToString() != "1" && pMode.ToString() != "4" && pMode.ToString() != "8" && pMode.ToString() != "9")
+                {
+                    return -1;
+                }
+
+                int cardState = GetpState();
+
+                if (cardState < 0) return -1;
+                string strcardState = String.Format("{0:X2}", cardState);
+
+                if (strcardState == "41") return 1;
+                if (strcardState == "40") return 0;
+
+                return -1;
+
+
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdGetSdState is Failed:" + ret.ToString(), 5);
+                CommonHelper.RecLog(e.ToString(), 5);
+                return -1;
+            }
+        }
+
+        private string subState(string state,int i)
+        {
+            return state.Substring(i, 1);
+        }
+
+        public unsafe int GetpMode()
+        {
+            int retState = -1;
+            int state = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        retState = this.TrackingLib.CamCmdGetPriorityMode(&state);
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            return state;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (retState != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + retState.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+        /// <summary>
+        /// The model name comes from a 32-byte buffer and is cut at the first NUL. The result is
+        /// "-1" when the library is not ready or the read fails.
+        /// </summary>
+        public unsafe string GetModelName()
+        {
+            int retState = -1;
+
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return (-1).ToString();
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        SByte[] str = new SByte[32];
+                        fixed (SByte* ptr = &str[0])
+                        {
+                            retState = this.TrackingLib.CamCmdGetModelName(ptr);
+                        }
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            Byte[] bytValue = new Byte[str.Length];
+                            Buffer.BlockCopy(str, 0, bytValue, 0, str.Length);
+                            string strReturn = Encoding.Default.GetString(bytValue);
+                            return strReturn.Substring(0, strReturn.IndexOf("\0"));
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, 5);
+                        return (-1).ToString();
+                    }
+                }
+                if (retState != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + retState.ToString(), 5);
+                    return (-1).ToString();
+                }
+                return (-1).ToString();
+            }
+        }
+        public unsafe int GetpState()
+        {
+            int retState = -1;
+            int state = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        retState = this.TrackingLib.CamCmdGetRecState(&state);
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            return state;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetRecState is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (retState != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetRecState is Failed:" + retState.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+
+        public unsafe int GetGain()
+        {
+            int retState = -1;
+            int gain = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        retState = this.TrackingLib.CamCmdGetGain(&gain);
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            return gain;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetGain is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (retState != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetGain is Failed:" + retState.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+
+        public unsafe int GetWbValue()
+        {
+            int retState = -1;
+            int WBValue = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        retState = this.TrackingLib.CamCmdGetWbValue(&WBValue);
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            return WBValue;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetWbValue is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (retState != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetWbValue is Failed:" + retState.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+
+        public unsafe int GetShutter()
+        {
+            int retState = -1;
+            int retShutter=0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        retState = this.TrackingLib.CamCmdGetShutter(&retShutter);
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            return retShutter;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetShutter is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (retState != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetShutter is Failed:" + retState.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+
+        public unsafe int GetNDFilter()
+        {
+            int retState = -1;
+            int retNDFilter = 0;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        retState = this.TrackingLib.CamCmdGetNDFilter(&retNDFilter);
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            return retNDFilter;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdGetNDFilter is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (retState != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdGetNDFilter is Failed:" + retState.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+
+        /// <summary>
+        /// Coordinates must lie inside the known image size. While the size is still 0xffff, almost
+        /// any value passes.
+        /// </summary>
+        public int SetTrackingTargetPos(ushort posX, ushort posY)
+        {
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -99;
+                }
+                // posX < 0 can never be true for a ushort. Only the upper bound has any effect.
+                if (posX < 0 || posX >= imageWidth)
+                {
+                    return -99;
+                }
+                if (posY < 0 || posY >= imageHeight)
+                {
+                    return -99;
+                }
+                try
+                {
+                    int retState = this.TrackingLib.SetTrackingTargetPos(posX, posY);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("SetTrackingTargetPos is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+                catch (Exception e)
+                {
+                    CommonHelper.RecLog("SetTrackingTargetPos is failed:" + e.Message, 5);
+                    return -99;
+                }
+            }
+        }
+
+        public int SetTrackingAction(bool action)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState;
+                    if (action)
+                    {
+                        retState = this.TrackingLib.SetTrackingAction((sbyte)1);
+                    }
+                    else
+                    {
+                        retState = this.TrackingLib.SetTrackingAction((sbyte)0);
+                    }
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("SetTrackingAction is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch
+            {
+                CommonHelper.RecLog("SetTrackingAction is Failed:" + (-99).ToString(), 5);
+                return -99;
+            }
+        }
+
+        public int SetControlCenterPos(ushort posX, ushort posY)
+        {
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -99;
+                }
+                if (posX < 0 || posX >= imageWidth)
+                {
+                    return -99;
+                }
+                if (posY < 0 || posY >= imageHeight)
+                {
+                    return -99;
+                }
+                try
+                {
+                    int retState = this.TrackingLib.SetControlCenterPos(posX, posY);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("SetControlCenterPos is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+                catch (Exception e)
+                {
+                    CommonHelper.RecLog("SetControlCenterPos is failed:" + e.Message, 5);
+                    return -99;
+                }
+            }
+        }
+
+        public int SetAngleType(ushort type)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.SetAngleType((sbyte)type);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("SetAngleType is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("SetAngleType is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetPanSpeed(double speed)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetPanSpeed(speed);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetPanSpeed is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetPanSpeed is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetTiltSpeed(double speed)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetTiltSpeed(speed);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetTiltSpeed is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetTiltSpeed is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetPanTiltSpeed(double pan, double tilt)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetPanTiltSpeed(pan, tilt);
+                    if (retState == CommonValue.E_NOERROR)
+                    {
+                        // After a successful speed command the pan/tilt position is read again.
+                        PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
+                    }
+                    else
+                    {
+                        CommonHelper.RecLog("CamCmdSetPanTiltSpeed is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetPanTiltSpeed is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetZoomSpeed(double speed)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetZoomSpeed(speed);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetZoomSpeed is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetZoomSpeed is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetZoomPosition(double position)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetZoomPos(position);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetZoomPos is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetZoomPos is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        
+        /// <summary>
+        /// The target name is fixed to "Target" and its buffer length is given as 512. A successful
+        /// set clears the pending face-recognition notice.
+        /// </summary>
+        public unsafe int SetFaceRecognitionTarget(uint x, uint y)
+        {
+            int retState = -99;
+
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return retState;
+                }
+                try
+                {
+                    IntPtr target = Marshal.StringToHGlobalAnsi("Target");
+                    retState = this.TrackingLib.SetFaceRecognitionTarget((SByte*)target.ToPointer(), (int)MAX_TARGET_NAME_SIZE, (int)x, (int)y);
+                }
+                catch (Exception e)
+                {
+                    CommonHelper.RecLog("SetFaceRecognitionTarget is failed:" + e.Message, 5);
+                    return -99;
+                }
+            }
+            if (retState != CommonValue.E_NOERROR)
+            {
+                CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), 5);
+            }
+            else
+            {
+                EnabledFaceRecognition = false;
+            }
+
+            return retState;
+        }
+
+        public int SetFaceRecognitionMode(bool mode)
+        {
+            int retState = -99;
+            try
+            {
+                lock (trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return retState;
+                    }
+                    int i;
+                    if (mode)
+                    {
+                        i = 1;
+                    }
+                    else
+                    {
+                        i = 0;
+                    }
+                    retState = this.TrackingLib.SetFaceRecognitionMode((sbyte)i);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("SetFaceRecognitionMode is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("SetFaceRecognitionMode is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+        
+        public int SetPanTiltLimit(string direction, ushort value)
+        {
+            int retState = -99;
+
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return retState;
+                }
+
+                // Direction codes are up 1, down 2, left 3 and right 4. Any other string sends 0.
+                sbyte direct = 0;
+                if (direction == "up")
+                {
+                    direct = 1;
+                }
+                if (direction == "down")
+                {
+                    direct = 2;
+                }
+                if (direction == "left")
+                {
+                    direct = 3;
+                }
+                if (direction == "right")
+                {
+                    direct = 4;
+                }
+
+                try
+                {
+                    int set_value = value;
+                    // The value is cast to sbyte, so the camera only receives values from 0 to 127
+                    // as written.
+                    retState = this.TrackingLib.CamCmdSetPanTiltLimit(direct, (sbyte)set_value);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetPanTiltLimit is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+                catch (Exception e)
+                {
+                    CommonHelper.RecLog("CamCmdSetPanTiltLimit is failed:" + e.Message, 5);
+                    return -99;
+                }
+            }
+
+        }
+       
+
+        public int SetFocusPosition(double position)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetFocusPos(position);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetFocusPos is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetFocusPos is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+       
+
+        public int SetFocusAuto(int status)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetFocusMode(status);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetFocusMode is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetFocusMode is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetIrisPosition(double position)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetIrisPos(position);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetIrisPos is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetIrisPos is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetIrisAuto(int status)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSetIrisMode(status);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetIrisMode is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetIrisMode is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        /// <summary>
+        /// val is a step through gainList from the current value. Stepping past the end wraps to
+        /// the first entry, and stepping below 0 wraps to the last. For example, with the list
+        /// [0,3,6] and the current value 6, val=1 gives 0. If the current value is not in the list,
+        /// it is sent unchanged. gainList must be non-null, which holds only when gain is
+        /// supported.
+        /// </summary>
+        public int SetGain(int val)
+        {
+            int value = this.retImageAdjust.gainValue;
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    for (int i = 0; i < retImageAdjust.gainList.Count; i++)
+                    {
+                        if (retImageAdjust.gainList[i] == retImageAdjust.gainValue)
+                        {
+                            if (i + val == retImageAdjust.gainList.Count)
+                            {
+                                value = retImageAdjust.gainList[0];
+                            }
+                            else if (i + val < 0)
+                            {
+                                value = retImageAdjust.gainList[retImageAdjust.gainList.Count - 1];
+                            }
+                            else
+                            {
+                                value = retImageAdjust.gainList[i + val];
+                            }
+                        }
+                    }
+                    int retState = this.TrackingLib.CamCmdSetGain(value);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetGain is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetGain is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        /// <summary>
+        /// Same stepping and wrap rule over wbList.
+        /// </summary>
+        public int SetWbValue(int val)
+        {
+            int value = this.retImageAdjust.wbValue;
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    for (int i = 0; i < retImageAdjust.wbList.Count; i++)
+                    {
+                        if (retImageAdjust.wbList[i] == retImageAdjust.wbValue)
+                        {
+                            if (i + val == retImageAdjust.wbList.Count)
+                            {
+                                value = retImageAdjust.wbList[0];
+                            }
+                            else if (i + val < 0)
+                            {
+                                value = retImageAdjust.wbList[retImageAdjust.wbList.Count - 1];
+                            }
+                            else
+                            {
+                                value = retImageAdjust.wbList[i + val];
+                            }
+                        }
+                    }
+                    int retState = this.TrackingLib.CamCmdSetWbValue(value);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetWbValue is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetWbValue is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        /// <summary>
+        /// Same stepping and wrap rule over shutterList.
+        /// </summary>
+        public int SetShutter(int val)
+        {
+            int value = this.retImageAdjust.shutterValue;
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    for (int i = 0; i < retImageAdjust.shutterList.Count; i++)
+                    {
+                        if (retImageAdjust.shutterList[i] == retImageAdjust.shutterValue)
+                        {
+                            if (i + val == retImageAdjust.shutterList.Count)
+                            {
+                                value = retImageAdjust.shutterList[0];
+                            }
+                            else if (i + val < 0)
+                            {
+                                value = retImageAdjust.shutterList[retImageAdjust.shutterList.Count - 1];
+                            }
+                            else
+                            {
+                                value = retImageAdjust.shutterList[i + val];
+                            }
+                        }
+                    }
+                    int retState = this.TrackingLib.CamCmdSetShutter(value);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetShutter is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetShutter is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        /// <summary>
+        /// Same stepping and wrap rule over ndFilterList.
+        /// </summary>
+        public int SetNDFilter(int val)
+        {
+            int value = this.retImageAdjust.ndFilterValue;
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    for (int i = 0; i < retImageAdjust.ndFilterList.Count; i++)
+                    {
+                        if (retImageAdjust.ndFilterList[i] == retImageAdjust.ndFilterValue)
+                        {
+                            if (i + val == retImageAdjust.ndFilterList.Count)
+                            {
+                                value = retImageAdjust.ndFilterList[0];
+                            }
+                            else if (i + val < 0)
+                            {
+                                value = retImageAdjust.ndFilterList[retImageAdjust.ndFilterList.Count - 1];
+                            }
+                            else
+                            {
+                                value = retImageAdjust.ndFilterList[i + val];
+                            }
+                        }
+                    }
+                    int retState = this.TrackingLib.CamCmdSetNDFilter(value);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSetNDFilter is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSetNDFilter is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetAWB()
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdExecAWB();
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdExecAWB is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdExecAWB is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetABB()
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdExecABB();
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdExecABB is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdExecABB is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SetUserControl(int btn)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdExecUserControl(btn);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdExecUserControl is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdExecUserControl is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+        public int LoadPreset(ushort number)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdLoadPreset((sbyte)number);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdLoadPreset is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdLoadPreset is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public int SavePreset(ushort number)
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (IsInitialized != 1)
+                    {
+                        return -99;
+                    }
+                    int retState = this.TrackingLib.CamCmdSavePreset((sbyte)number);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("CamCmdSavePreset is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("CamCmdSavePreset is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        /// <summary>
+        /// Marks the preset images for a single send on the next status poll.
+        /// </summary>
+        public void UpdatePresetImage(int id)
+        {
+            this.recordList.update = true;
+            this.recordList.id = id;
+        }
+
+        /// <summary>
+        /// Pushes the stored settings into the tracking library. The template level and face target
+        /// are sent only when flagged, because the face target needs a database read. All failures
+        /// are logged and do not stop the remaining steps.
+        /// </summary>
+        private unsafe void updateTrackingLibSetting(bool templateMatchingLevelUpdate, bool faceRecognitionIdUpdate)
+        {
+
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    int retState;
+
+                    retState = this.TrackingLib.SetCameraMaxZoomRatio((Int16)Setting.MaxZoom);
+                    if (retState != CommonValue.E_NOERROR)
+                    {
+                        CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + retState.ToString(), 5);
+                    }
+
+                    if (WebSocketProcess.softwareType)
+                    {
+
+
+                        retState = this.TrackingLib.SetCameraPosHeight((Int16)Setting.PositionHeight);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetCameraPosHeight is Failed:" + retState.ToString(), 5);
+                        }
+
+                        retState = this.TrackingLib.SetTargetDistance((Int16)Setting.PositionDistance);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetTargetDistance is Failed:" + retState.ToString(), 5);
+                        }
+
+                        retState = this.TrackingLib.SetTargetAngle(Setting.PositionAngle);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetTargetAngle is Failed:" + retState.ToString(), 5);
+                        }
+
+                        double angleType0, angleType1, angleType2;
+                        // AngleMode set sends 255 for that angle type. Otherwise the zoom is sent
+                        // in hundredths, for example 250 becomes 2.5.
+                        if (Setting.AngleMode[0])
+                        {
+                            angleType0 = 255;
+                        }
+                        else
+                        {
+                            angleType0 = (double)Setting.AngleZoom[0] / 100;
+                        }
+
+                        if (Setting.AngleMode[1])
+                        {
+                            angleType1 = 255;
+                        }
+                        else
+                        {
+                            angleType1 = (double)Setting.AngleZoom[1] / 100;
+                        }
+
+                        if (Setting.AngleMode[2])
+                        {
+                            angleType2 = 255;
+                        }
+                        else
+                        {
+                            angleType2 = (double)Setting.AngleZoom[2] / 100;
+                        }
+
+                        retState = this.TrackingLib.SetAngleTypeZoomPos(angleType0, angleType1, angleType2);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetAngleTypeZoomPos is Failed:" + retState.ToString(), 5);
+                        }
+                        
+                        SByte wideAngle;
+                        if (Setting.Detection == "auto")
+                        {
+                            wideAngle = 1;
+                        }
+                        else
+                        {
+                            wideAngle = 0;
+                        }
+                        retState = this.TrackingLib.SetDetectMode(wideAngle);
+
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetDetectMode is Failed:" + retState.ToString(), 5);
+                        }
+
+                        if (Setting.AutoStart)
+                        {
+                            wideAngle = 1;
+                        }
+                        else
+                        {
+                            wideAngle = 0;
+                        }
+                        retState = this.TrackingLib.SetAutoTrackingStartMode(wideAngle);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetAutoTrackingStartMode is Failed:" + retState.ToString(), 5);
+                        }
+
+                        if (Setting.Lost == "home")
+                        {
+                            wideAngle = 1;
+                        }
+                        else
+                        {
+                            wideAngle = 0;
+                        }
+                        retState = this.TrackingLib.SetTargetLostAction(wideAngle, Setting.LostActionWaitSec);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetTargetLostAction is Failed:" + retState.ToString(), 5);
+                        }
+
+
+
+                        wideAngle = (SByte)Setting.Sensitivity;
+                        retState = this.TrackingLib.SetSensitivity(wideAngle);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetSensitivity is Failed:" + retState.ToString(), 5);
+                        }
+
+                        if (templateMatchingLevelUpdate)
+                        {
+                            wideAngle = (SByte)Setting.TemplateMatchingLevel;
+                            retState = this.TrackingLib.SetTemplateMatchingPriority(wideAngle);
+                            if (retState != CommonValue.E_NOERROR)
+                            {
+                                CommonHelper.RecLog("SetTemplateMatchingPriority is Failed:" + retState.ToString(), 5);
+                            }
+
+                        }
+
+                        int area_left = Setting.DisableArea.area_x;
+                        int area_top = Setting.DisableArea.area_y;
+                        int area_width = Setting.DisableArea.area_width;
+                        int area_height = Setting.DisableArea.area_height;
+                        retState = this.TrackingLib.SetTrackingMaskArea(area_left, area_top, area_width, area_height);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetTrackingMaskArea is Failed:" + retState.ToString(), 5);
+                        }
+                        // The mask is read back and stored, so Setting holds the area as the
+                        // library actually applied it.
+                        retState = this.TrackingLib.GetTrackingMaskArea(&area_left, &area_top, &area_width, &area_height);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("GetTrackingMaskArea is Failed:" + retState.ToString(), 5);
+                        }
+                        else
+                        {
+                            Setting.DisableArea.area_x = area_left;
+                            Setting.DisableArea.area_y = area_top;
+                            Setting.DisableArea.area_width = area_width;
+                            Setting.DisableArea.area_height = area_height;
+                        }
+
+                        // The auto-detect mask spans the full width on a 0 to 4096 scale. Only the
+                        // top band given by DetectArea[0] and DetectArea[1] varies.
+                        area_left = 0;
+                        area_top = 0;
+                        area_width = 4096;
+                        int height_top_from = Setting.DetectArea[0];
+                        int extra_left_from = 0;
+                        int hight_top_to = Setting.DetectArea[1];
+                        int height_bottom_to = 4096;
+                        int extra_left_to = 4096;
+
+                        retState = this.TrackingLib.SetAutoDetectMaskArea(area_left, area_top, area_width,
+                            height_top_from,
+                            extra_left_from,
+                            hight_top_to, height_bottom_to,
+                            extra_left_to);
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetAutoDetectMaskArea is Failed:" + retState.ToString(), 5);
+
+                        }
+                        // A non-empty scene file name is counted as success without any call. Only
+                        // an empty name clears the scene file in the library.
+                        if (Setting.SceneFileName != "")
+                        {
+                            retState = CommonValue.E_NOERROR;
+                        }
+                        else
+                        {
+                            retState = this.TrackingLib.SetSceneFile(null);
+                        }
+                        if (retState != CommonValue.E_NOERROR)
+                        {
+                            CommonHelper.RecLog("SetSceneFile is Failed:" + retState.ToString(), 5);
+                        }
+
+                        if (faceRecognitionIdUpdate)
+                        {
+                            // A null ID clears the face target in the library. Otherwise the
+                            // stored image is decoded from Base64 and sent with its name.
+                            if (Setting.FaceRecognitionID != null)
+                            {
+                                MFaceRecognition faceRecognition = FaceRecognitionDal.GetFaceRecognition(Convert.ToUInt16(Setting.FaceRecognitionID));
+                                if (faceRecognition != null)
+                                {
+                                    Byte[] fileContents = Convert.FromBase64String(faceRecognition.face_contents);
+
+                                    IntPtr target = Marshal.StringToHGlobalAnsi(faceRecognition.target_name);
+                                    fixed (Byte* ptr = &fileContents[0])
+                                    {
+                                        retState = this.TrackingLib.SetFaceRecognitionTarget((SByte*)ptr, fileContents.Length, (SByte*)target.ToPointer(), 512);
+                                        if (retState != CommonValue.E_NOERROR)
+                                        {
+                                            CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), 5);
+                                        }
+                                        else
+                                        {
+                                            EnabledFaceRecognition = false;
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    CommonHelper.RecLog("Face Recognition File is invalid.", 5);
+                                }
+                            }
+                            else
+                            {
+                                retState = this.TrackingLib.SetFaceRecognitionTarget(null, 0, null, 0);
+                                if (retState != CommonValue.E_NOERROR)
+                                {
+                                    CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), 5);
+                                }
+                                else
+                                {
+                                    EnabledFaceRecognition = false;
+                                }
+                            }
+                        }
+                    }                            
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("updateTrackingLibSetting is failed:" + e.Message, 5);
+            }
+        }
+
+        /// <summary>
+        /// Each wrapper is freed under its own lock and set to null. IsInitialized goes to 2 while
+        /// clearing and to 0 afterwards, so calls that check it stop using the library.
+        /// </summary>
+        private void finalizeTrackingLib()
+        {
+            try
+            {
+                lock (this.trackingLibLock)
+                {
+                    if (this.TrackingLib != null)
+                    {
+                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " SubCamera Finalizing...", 3);
+                        IsInitialized = 2;
+                        this.TrackingLib.Clear();
+                        this.TrackingLib.Dispose();
+                        this.TrackingLib = null;
+                        IsInitialized = 0;
+                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " SubCamera Finalized!", 3);
+                    }
+                }
+                lock (this.HdvcLibLock)
+                {
+                    if (this.HdvcLib != null)
+                    {
+                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalizing...", 3);
+                        IsInitialized = 2;
+                        this.HdvcLib.Clear();
+                        this.HdvcLib.Dispose();
+                        this.HdvcLib = null;
+                        IsInitialized = 0;
+                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalized!", 3);
+                    }
+
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalized Error", 3);
+                CommonHelper.RecLog("Clear of TrackingLib is Failed:" + e.Message, 5);
+            }
+        }
+
+        /// <summary>
+        /// Converts a click in the PTZ view into pan/tilt, starting from LastPan/LastTilt and the
+        /// current zoom, and moves there. Returns 0 on success and -1 when the PTZ link is down or
+        /// the conversion fails. Last is updated later, through updateLastPanLastTilt.
+        /// </summary>
+        public int PtzCLIck(uint position_x, uint position_y, uint view_x, uint view_y)
+        {
+            if (this.IsConnectionWithPTZCamera == true)
+            {
+                String[] angle = new String[2];
+                PtzCamera.SetViewSizeOfPTZCamera((double)view_x, (double)view_y);
+                PTZCameraService.sharedInstance().getZoomValue(this.PtzCamera);
+                PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
+                if (this.PtzCamera.ClickPTZCamera(LastPan, LastTilt, (double)position_x, (double)position_y, zoomValue, ref angle) == 0)
+                {
+                    global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+                    // The angles come back as hex strings and are stored as numbers until
+                    // updateLastPanLastTilt copies them into Last.
+                    TempPan = p.hexToDec(angle[0]);
+                    TempTilt = p.hexToDec(angle[1]);
+                    PTZCameraService.sharedInstance().setPanTiltPosition(this.PtzCamera, angle[0], angle[1]);
+                    return 0;
+                }
+                else return -1;
+            }
+            else return -1;
+
+        }
+
+        /// <summary>
+        /// Same as PtzCLIck but for a click in the helper camera view. The zoom is not used, and
+        /// the click point is remembered.
+        /// </summary>
+        public int SUBCLIck(double position_x, double position_y, uint view_x, uint view_y)
+        {
+            if (this.IsConnectionWithPTZCamera == true)
+            {
+                String[] angle = new String[2];
+                PtzCamera.SetViewSizeOfSubCamera((double)view_x, (double)view_y);
+                PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
+                if (this.PtzCamera.ClickSubCamera(LastPan, LastTilt, (double)position_x, (double)position_y, ref angle) == 0)
+                {
+                    subClickX = position_x;
+                    subClickY = position_y;
+                    global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+                    TempPan = p.hexToDec(angle[0]);
+                    TempTilt = p.hexToDec(angle[1]);
+                    PTZCameraService.sharedInstance().setPanTiltPosition(this.PtzCamera, angle[0], angle[1]);
+                    return 0;
+                }
+                else return -1;
+            }
+            else return -1;
+
+        }
+
+        /// <summary>
+        /// A two-point click sets both the framing and the zoom. newZoom is returned to the caller.
+        /// The canvas ID chooses which view the points belong to.
+        /// </summary>
+        public int PtzTwoClick(double position_x, double position_y, double position2_x, double position2_y, uint view_x, uint view_y, string canvasID, ref double newZoom)
+        {
+            if (this.IsConnectionWithPTZCamera == true)
+            {
+                uint result = 0;
+                String[] angle = new String[2];
+
+                if (canvasID.Equals("tracking_control_area_sub") || canvasID.Equals("tracking_control_area_sub_image_canvas"))
+                {
+                    PtzCamera.SetViewSizeOfSubCamera((double)view_x, (double)view_y);
+                }
+                else
+                {
+                    PtzCamera.SetViewSizeOfPTZCamera((double)view_x, (double)view_y);
+                }
+                PTZCameraService.sharedInstance().getZoomValue(this.PtzCamera);
+                PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
+
+                if (canvasID.Equals("tracking_control_area_sub") || canvasID.Equals("tracking_control_area_sub_image_canvas"))
+                {
+                    result = PtzCamera.ClickSubCameraTwoPoints(LastPan, LastTilt, position_x, position_y, position2_x, position2_y, ref newZoom, ref angle);
+                }
+                else
+                {
+                    result = PtzCamera.ClickPTZCameraTwoPoints(LastPan, LastTilt, position_x, position_y, position2_x, position2_y, zoomValue, ref newZoom, ref angle);
+                }
+
+                // The zoom is applied first. The pan/tilt is then set only if angles were
+                // returned; otherwise -1 is returned even though the zoom has already changed.
+                if (result == 0)
+                {
+                    PTZCameraService.sharedInstance().setZoomByRatioConnection(this.PtzCamera, newZoom);
+                    global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+                    if (angle != null && angle.Length != 0)
+                    {
+                        TempPan = p.hexToDec(angle[0]);
+                        TempTilt =  p.hexToDec(angle[1]);
+                        PTZCameraService.sharedInstance().setPanTiltPosition(this.PtzCamera, angle[0], angle[1]);
+                        return 0;
+                    }
+                    else return -1;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Sets both view sizes and resets all 25 calibration points to unconfirmed with angle
+        /// "-1".
+        /// </summary>
+        public int CalibrationBtnClick(uint PtzViewX, uint PtzViewY, uint SubViewX, uint SubViewY)
+        {
+            PtzCamera.SetViewSizeOfPTZCamera((double)PtzViewX, (double)PtzViewY);
+            PtzCamera.SetViewSizeOfSubCamera((double)SubViewX, (double)SubViewY);
+            marketsData = new CalibrationMarketsData();
+            marketsData.marketsData = new MarketPointData[25];
+            for (int i = 0; i < 25; i++)
+            {
+                marketsData.marketsData[i].isConfirm = false;
+                marketsData.marketsData[i].panValue = "-1";
+                marketsData.marketsData[i].tiltValue = "-1";
+            }
+            return 0;
+        }
+
+        public int CalibrationSubCLIck(uint btnNum, uint x, uint y)
+        {
+            ClickGeneralButton(btnNum, x, y);
+            return 0;
+        }
+
+        /// <summary>
+        /// Stores the current pan/tilt as the confirmed point for the button. Button n maps to slot
+        /// n - 1, and only buttons 7, 8, 9, 12, 13, 14, 17, 18 and 19 are handled.
+        /// </summary>
+        public int CalibrationSubConfirm(ushort btnNum)
+        {
+            PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
+            global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+            if (btnNum == 7)
+            {
+                marketsData.marketsData[6].isConfirm = true;
+                marketsData.marketsData[6].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[6].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+            if (btnNum == 8)
+            {
+                marketsData.marketsData[7].isConfirm = true;
+                marketsData.marketsData[7].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[7].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+            if (btnNum == 9)
+            {
+                marketsData.marketsData[8].isConfirm = true;
+                marketsData.marketsData[8].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[8].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+            if (btnNum == 12)
+            {
+                marketsData.marketsData[11].isConfirm = true;
+                marketsData.marketsData[11].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[11].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+            if (btnNum == 13)
+            {
+                marketsData.marketsData[12].isConfirm = true;
+                marketsData.marketsData[12].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[12].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+            if (btnNum == 14)
+            {
+                marketsData.marketsData[13].isConfirm = true;
+                marketsData.marketsData[13].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[13].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+            if (btnNum == 17)
+            {
+                marketsData.marketsData[16].isConfirm = true;
+                marketsData.marketsData[16].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[16].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+            if (btnNum == 18)
+            {
+                marketsData.marketsData[17].isConfirm = true;
+                marketsData.marketsData[17].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[17].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+            if (btnNum == 19)
+            {
+                marketsData.marketsData[18].isConfirm = true;
+                marketsData.marketsData[18].panValue = p.angleToString(p.hexToAngle(LastPan));
+                marketsData.marketsData[18].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+            }
+
+            return 0;
+        }
+
+        public int CalibrationSubCancel()
+        {
+            // The temporary calibration instance is kept under camera key 0.
+            CommonData.CameraArray.Remove((ushort)0);
+            return 0;
+        }
+
+        public int CalibrationSubUpdate()
+        {
+            IsCalibration = true;
+            return 0;
+        }
+
+        /// <summary>
+        /// A non-null result from the general calibration counts as success and ends calibration
+        /// mode.
+        /// </summary>
+        public int CalibrationOK(ushort cameraId)
+        {
+            PtzCamera.setNormalCameraId(cameraId);
+            if (PtzCamera.CaculateForGeneralCalibration(marketsData) != null)
+            {
+                IsCalibration = false;
+                return 0;
+            }
+            return -1;
+        }    
+
+        public static void updateLastPanLastTilt()
+        {
+               LastPan = TempPan;
+               LastTilt = TempTilt;
+        }
+
+        /// <summary>
+        /// Returns null when the image has no stream source, the stream is empty or the read
+        /// throws.
+        /// </summary>
+        public byte[] BitmapImageToByteArray(BitmapImage bmp)
+        {
+            byte[] byteArray = null;
+
+            try
+            {
+                Stream stream = bmp.StreamSource;
+                if (stream != null && stream.Length > 0)
+                {
+                    stream.Position = 0;
+                    using (BinaryReader br = new BinaryReader(stream))
+                    {
+                        byteArray = br.ReadBytes((int)stream.Length);
+                    }
+                }
+            }
+            catch { }
+
+            return byteArray;
+        }
+        
+        /// <summary>
+        /// For a confirmed button, its stored pan/tilt is reused. Otherwise the click in the helper
+        /// view is converted. Either way the result becomes Temp and the camera is moved.
+        /// </summary>
+        private void ClickGeneralButton(uint button, double X, double Y)
+           {
+               String[] angle = new String[2];
+               String panStr = "-1";
+               String tiltStr = "-1";
+               PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
+
+               switch (button)
+               {
+                   case 7:
+                       panStr = marketsData.marketsData[6].panValue;
+                       tiltStr = marketsData.marketsData[6].tiltValue;
+                       if (marketsData.marketsData[6].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+                   case 8:
+                       panStr = marketsData.marketsData[7].panValue;
+                       tiltStr = marketsData.marketsData[7].tiltValue;
+                       if (marketsData.marketsData[7].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+
+                   case 9:
+                       panStr = marketsData.marketsData[8].panValue;
+                       tiltStr = marketsData.marketsData[8].tiltValue;
+                       if (marketsData.marketsData[8].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+
+                   case 12:
+                       panStr = marketsData.marketsData[11].panValue;
+                       tiltStr = marketsData.marketsData[11].tiltValue;
+                       if (marketsData.marketsData[11].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+                   case 13:
+                       panStr = marketsData.marketsData[12].panValue;
+                       tiltStr = marketsData.marketsData[12].tiltValue;
+                       if (marketsData.marketsData[12].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+                   case 14:
+                       panStr = marketsData.marketsData[13].panValue;
+                       tiltStr = marketsData.marketsData[13].tiltValue;
+                       if (marketsData.marketsData[13].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+
+                   case 17:
+                       panStr = marketsData.marketsData[16].panValue;
+                       tiltStr = marketsData.marketsData[16].tiltValue;
+                       if (marketsData.marketsData[16].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+                   case 18:
+                       panStr = marketsData.marketsData[17].panValue;
+                       tiltStr = marketsData.marketsData[17].tiltValue;
+                       if (marketsData.marketsData[17].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+                   case 19:
+                       panStr = marketsData.marketsData[18].panValue;
+                       tiltStr = marketsData.marketsData[18].tiltValue;
+                       if (marketsData.marketsData[18].isConfirm == true)
+                       {
+                           angle[0] = panStr;
+                           angle[1] = tiltStr;
+                       }
+                       else
+                           this.PtzCamera.ClickSubCamera(LastPan, LastTilt, X, Y, ref angle);
+                       break;
+               }
+
+
+               global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+               TempPan = p.hexToDec(angle[0]);
+               TempTilt = p.hexToDec(angle[1]);
+               PTZCameraService.sharedInstance().setPanTiltPosition(this.PtzCamera, angle[0], angle[1]);
+
+           }
+
+        /// <summary>
+        /// "start" sends record mode 1 and "end" sends 0. Any other message returns -1 without a
+        /// call.
+        /// </summary>
+        public int SettingRecord(string sdMsg)
+        {
+            int retState = -1;
+
+            try
+            {      
+                if (sdMsg == "start")
+                {
+                    retState = setSdRecMode(1);
+                }
+                else if (sdMsg == "end")
+                {
+                    retState = setSdRecMode(0);
+                }
+
+                return retState;
+            }
+            catch (Exception e)
+            {
+                _logger.Info(String.Format("SD Record catch {0}", e.InnerException));
+                return retState;
+            }
+        }
+        
+        public int setSdRecMode(int mode)
+        {
+            int retState = -1;
+            lock (this.trackingLibLock)
+            {
+                if (IsInitialized != 1)
+                {
+                    return -1;
+                }
+                for (int i = 0; i < MAX_WAIT_TIMES; i++)
+                {
+                    try
+                    {
+                        retState = this.TrackingLib.CamCmdSetSdRecMode(mode);
+                        if (retState == CommonValue.E_NOERROR)
+                        {
+                            return retState;
+                        }
+                        Thread.Sleep(MAX_WAIT_TIME);
+                    }
+                    catch (Exception e)
+                    {
+                        CommonHelper.RecLog("CamCmdSetSdRecMode is failed:" + e.Message, 5);
+                        return -1;
+                    }
+                }
+                if (retState != CommonValue.E_NOERROR)
+                {
+                    CommonHelper.RecLog("CamCmdSetSdRecMode is Failed:" + retState.ToString(), 5);
+                    return -1;
+                }
+                return -1;
+            }
+        }
+
+        public int DelPreset(ushort id, ushort preset)
+        {
+            try
+            {
+                CameraDal.DeletePreset(id, preset);
+
+                return CommonValue.E_NOERROR;
+            }
+            catch(Exception ex)
+            {
+                _logger.Info(String.Format("INIT del catch {0}", ex.InnerException));
+                return -1;
+            }
+        }
+
+        #region >> IHdvc <<
+
+        /// <summary>
+        /// Returns 1 when the unit reports state 3, 4 or 5 and 0 for every other state. A failure,
+        /// an empty address or a library that is not ready also gives 0.
+        /// </summary>
+        public unsafe int GetConfInfo(string ipAddress)
+        {
+            if (string.IsNullOrEmpty(ipAddress))
+            {
+                CommonHelper.RecLog("GetConfInfo ipAddress is null or empty.", 2);
+                return 0;
+            }
+
+            CommonHelper.RecLog("GetConfInfo start.  ipAddress:" + ipAddress, 2);
+            if (HdvcIsInitialized != 1)
+            {
+                CommonHelper.RecLog("GetConfInfo is NOT_INITIALIZED.", 2);
+                return 0;
+            }
+            try
+            {
+                int ret;
+                int state;
+                IntPtr ipIntPtr = Marshal.StringToHGlobalAnsi(ipAddress);
+                ret = this.HdvcLib.HdvcCmdGetConfInfo(&state, (SByte*)ipIntPtr.ToPointer());
+
+                CommonHelper.RecLog("GetConfInfo ipaddress:" + ipAddress + "  state:" + state, 2);
+                CommonHelper.RecLog("GetConfInfo of the result ret:" + ret, 2);
+                if (state == 3 || state == 4 || state == 5)
+                {
+                    state = 1;//isOnline
+                }
+                else
+                {
+                    state = 0;//isOffline
+                }
+                if (ret == 0)
+                {
+                    return state;
+                }
+                CommonHelper.RecLog("HdvcCmdGetConfInfo is Failed:" + ret.ToString(), 5);
+                return 0;
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("HdvcCmdGetConfInfo is failed:" + e.Message, 5);
+                return 0;
+            }
+        }
+
+
+        /// <summary>
+        /// The library fills 100 fixed slots: 50-byte names and 20-byte addresses, each cut at its
+        /// first NUL. All 100 entries are returned, including empty ones.
+        /// </summary>
+        public unsafe List<MAddressData> GetAddress()
+        {
+            CommonHelper.RecLog("GetAddress start.", 2);
+            lock (HdvcLibLock)
+            {
+                if (HdvcIsInitialized != 1)
+                {
+                    CommonHelper.RecLog("GetAddress is NOT_INITIALIZED.", 2);
+                    return null;
+                }
+                CommonHelper.RecLog("GetAddress  begin.", 2);
+                int ret;
+                try
+                {
+                    List<MAddressData> list = new List<MAddressData>();
+                    byte[] namePtrArray = new byte[HDVC_IP_NAME_MAX_SIZE * HDVC_IP_ADDRESS_MAX_COUNT];
+                    byte[] ipPtrArray = new byte[HDVC_IP_ADDRESS_MAX_SIZE * HDVC_IP_ADDRESS_MAX_COUNT];
+
+                    fixed (Byte* nameArrayPtr = namePtrArray, ipArrayPtr = ipPtrArray)
+                    {
+                        ret = this.HdvcLib.HdvcCmdGetAddress((SByte*)nameArrayPtr, (SByte*)ipArrayPtr);
+
+                        if (ret == 0)
+                        {
+
+                            CommonHelper.RecLog("HdvcCmdGetAddress namePtrArray length:" + namePtrArray.Length, 2);
+                            CommonHelper.RecLog("HdvcCmdGetAddress ipPtrArray length:" + ipPtrArray.Length, 2);
+                            for (int i = 0; i < HDVC_IP_ADDRESS_MAX_COUNT; i++)
+                            {
+                                byte[] tempNameArray = new byte[HDVC_IP_NAME_MAX_SIZE];
+                                byte[] tempIpArray = new byte[HDVC_IP_ADDRESS_MAX_SIZE];
+                                for (int j = 0; j < HDVC_IP_NAME_MAX_SIZE; j++)
+                                {
+                                    tempNameArray[j] = namePtrArray[i * HDVC_IP_NAME_MAX_SIZE + j];
+                                }
+                                for (int j = 0; j < HDVC_IP_ADDRESS_MAX_SIZE; j++)
+                                {
+                                    tempIpArray[j] = ipPtrArray[i * HDVC_IP_ADDRESS_MAX_SIZE + j];
+                                }
+                                string nameString = System.Text.Encoding.UTF8.GetString(tempNameArray);
+                                int nameIndex = nameString.IndexOf('\0');
+                                if (nameIndex >= 0)
+                                {
+                                    nameString = nameString.Substring(0, nameIndex);
+                                }
+                                string ipString = System.Text.Encoding.UTF8.GetString(tempIpArray);
+                                int ipIndex = ipString.IndexOf('\0');
+                                if (ipIndex >= 0)
+                                {
+                                    ipString = ipString.Substring(0, ipIndex);
+                                }
+                                MAddressData obj = new MAddressData(nameString, ipString);
+                                list.Add(obj);
+                            }
+                            CommonHelper.RecLog("GetAddress  end.", 2);
+                            return list;
+                        }
+                        else
+                        {
+                            CommonHelper.RecLog("HdvcCmdGetAddress is Failed:" + ret.ToString(), 5);
+                            return null;
+                        }
+
+                    }
+                }
+                catch (Exception ex)
+                {
+                    CommonHelper.RecLog("HdvcCmdGetAddress is failed:" + ex.Message, 5);
+                    return null;
+                }
+            }
+        }
+
+        string[] hdvcIpAddress;
+        /// <summary>
+        /// Queries each address from the last SetInviteMember call. Returns null before any invite
+        /// has been made.
+        /// </summary>
+        public List<MAddressState> GetHdvcConfInfo()
+        {
+            List<MAddressState> list = new List<MAddressState>();
+
+            if (hdvcIpAddress == null || hdvcIpAddress.Length == 0)
+            {
+                CommonHelper.RecLog("GetHdvcConfInfo hdvcIpAddress is null.", 3);
+                return null;
+            }
+            for (int i = 0; i < hdvcIpAddress.Length; i++)
+            {
+                int retState = GetConfInfo(hdvcIpAddress[i]);
+                MAddressState obj = new MAddressState(retState.ToString(), hdvcIpAddress[i]);
+
+                list.Add(obj);
+            }
+            return list;
+        }
+        /// <summary>
+        /// The addresses are packed as NUL-padded 20-byte slots in a 400-byte block, which holds 20
+        /// slots. Empty entries are skipped, so the slots stay contiguous. The list is stored
+        /// before the ready check, so GetHdvcConfInfo sees it even when the invite is refused.
+        /// </summary>
+        public unsafe int SetInviteMember(string[] ipAddress)
+        {
+            CommonHelper.RecLog("SetInviteMember start.", 2);
+            try
+            {
+                this.hdvcIpAddress = ipAddress;
+                lock (HdvcLibLock)
+                {
+                    if (HdvcIsInitialized != 1)
+                    {
+                        CommonHelper.RecLog("SetInviteMember is NOT_INITIALIZED.", 2);
+                        return -99;
+                    }
+                    byte[] ipPtrArrayResult = new byte[400];
+                    List<byte[]> list = new List<byte[]>();
+                    for (int i = 0; i < ipAddress.Length; i++)
+                    {
+                        if (!string.IsNullOrEmpty(ipAddress[i]))
+                        {
+                            byte[] ipPtrArray = new byte[HDVC_IP_ADDRESS_MAX_SIZE];
+                            byte[] strBytes = new ASCIIEncoding().GetBytes(ipAddress[i]);
+                            for (int j = 0; j < strBytes.Length; j++)
+                            {
+                                ipPtrArray[j] = strBytes[j];
+                            }
+                            list.Add(ipPtrArray);
+                        }
+                    }
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        list[i].CopyTo(ipPtrArrayResult, i * HDVC_IP_ADDRESS_MAX_SIZE);
+                    }
+                    fixed (Byte* ipArrayPtr = ipPtrArrayResult)
+                    {
+                        int retState = this.HdvcLib.HdvcCmdSetInviteMember((SByte*)ipArrayPtr);
+                        CommonHelper.RecLog("SetInviteMember of the results. ret:" + retState, 2);
+                        if (retState != 0)
+                        {
+                            CommonHelper.RecLog("HdvcCmdSetInviteMember is Failed:" + retState.ToString(), 5);
+                        }
+                        return retState;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("HdvcCmdSetInviteMember is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+        public int SetDropMember()
+        {
+
+            CommonHelper.RecLog("SetDropMember start.", 2);
+            try
+            {
+                lock (HdvcLibLock)
+                {
+                    if (HdvcIsInitialized != 1)
+                    {
+                        CommonHelper.RecLog("SetDropMember is NOT_INITIALIZED.", 2);
+                        return -99;
+                    }
+                    int retState = this.HdvcLib.HdvcCmdSetDropMember();
+                    CommonHelper.RecLog("SetDropMember of the results. ret:" + retState, 2);
+                    if (retState != 0)
+                    {
+                        CommonHelper.RecLog("HdvcCmdSetDropMember is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("HdvcCmdSetDropMember is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        public unsafe int SetRemoteControllerEmulation(HdvcModeEnum mode)
+        {
+            CommonHelper.RecLog("SetRemoteControllerEmulation start. mode:" + mode.ToString(), 2);
+            try
+            {
+                lock (HdvcLibLock)
+                {
+                    if (HdvcIsInitialized != 1)
+                    {
+                        CommonHelper.RecLog("SetRemoteControllerEmulation is NOT_INITIALIZED.", 2);
+                        return -99;
+                    }
+                    // The mode is sent as the enum member name in ANSI.
+                    IntPtr strIntPtr = Marshal.StringToHGlobalAnsi(mode.ToString());
+                    int retState = this.HdvcLib.HdvcCmdSetRemoteControllerEmulation((SByte*)strIntPtr.ToPointer());
+                    CommonHelper.RecLog("SetRemoteControllerEmulation of the results. ret:" + retState, 2);
+                    if (retState != 0)
+                    {
+                        CommonHelper.RecLog("HdvcCmdSetRemoteControllerEmulation is Failed:" + retState.ToString(), 5);
+                    }
+                    return retState;
+                }
+            }
+            catch (Exception e)
+            {
+                CommonHelper.RecLog("HdvcCmdSetRemoteControllerEmulation is failed:" + e.Message, 5);
+                return -99;
+            }
+        }
+
+        #endregion
+    }
+}

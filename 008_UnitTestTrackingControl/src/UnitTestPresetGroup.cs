@@ -1,0 +1,75 @@
+using System;
+using TrackingControl.Common.Model.Enum;
+using TrackingControl.Common.Model.Camera;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using TrackingControl.Database.Dal.Common;
+using System.Drawing;
+using TrackingControl.Common.Helper;
+
+namespace UnitTestTrackingControl
+{
+    /// <summary>
+    /// Each test loads thumbinal.png from the working directory and sends it as Base64.
+    /// </summary>
+    [TestClass]
+    public class UnitTestPresetGroup
+    {
+        [TestMethod]
+        public void TestAddPresetGroup()
+        {
+            string m_preset_group_name = "Group1";
+            string m_preset_group_frame = "rgb(192, 0, 0)";
+            ushort m_preset_group_count = 3;
+            System.Drawing.Image image = System.Drawing.Image.FromFile(Environment.CurrentDirectory + "\\thumbinal.png");
+            string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
+            ushort m_preset_group_pattern = 1;
+            // A new ushort array is all zeros, so three zero intervals go with a count of 3.
+            ushort[] m_preset_group_interval = new ushort[3];
+            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(0, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "add"), DbOperationResult.SUCCESS);
+        }
+
+        /// <summary>
+        /// Edits group 2 to a count of 4 while giving only three intervals, all 5.
+        /// </summary>
+        [TestMethod]
+        public void TestEditPresetGroup()
+        {
+            string m_preset_group_name = "Group1";
+            string m_preset_group_frame = "rgb(192, 0, 0)";
+            ushort m_preset_group_count = 4;
+            System.Drawing.Image image = System.Drawing.Image.FromFile(Environment.CurrentDirectory + "\\thumbinal.png");
+            string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
+            ushort m_preset_group_pattern = 1;
+            ushort[] m_preset_group_interval = new ushort[3] { 5, 5, 5 };
+            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(2, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "edit"), DbOperationResult.SUCCESS);
+        }
+
+        /// <summary>
+        /// Expects the first group returned for argument 1 to be named "Group1".
+        /// </summary>
+        [TestMethod]
+        public void TestGetAllPresetGroup()
+        {
+            PresetGroup[] presetGroupArray = PresetGroupDal.GetAllPresetGroup(1);
+            Assert.IsTrue(presetGroupArray.Length > 0);
+            Assert.AreEqual(presetGroupArray[0].m_preset_group_name, "Group1");
+        }
+
+        /// <summary>
+        /// Removes group 1 through the edit call, so the other fields are also filled in, here a
+        /// count of 4 with only two intervals.
+        /// </summary>
+        [TestMethod]
+        public void TestDeletePresetGroup()
+        {
+            string m_preset_group_name = "Group1";
+            string m_preset_group_frame = "rgb(192, 0, 0)";
+            ushort m_preset_group_count = 4;
+            System.Drawing.Image image = System.Drawing.Image.FromFile(Environment.CurrentDirectory + "\\thumbinal.png");
+            string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
+            ushort m_preset_group_pattern = 1;
+            ushort[] m_preset_group_interval = new ushort[2] { 5, 5 };
+            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(1, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "remove"), DbOperationResult.SUCCESS);
+        }
+    }
+}
