@@ -439,7 +439,7 @@ namespace CACSDK
             String[] listPan = new String[25];
             // The file name depends on cameraId, so each camera keeps its own grid file under
             // rootPath.
-            String fileGen = rootPath+ "\\CameraGeneralCalibrationData_" + cameraId + ".xml";
+            String fileGen = Path.Combine(rootPath ?? "", "CameraGeneralCalibrationData_" + cameraId + ".xml");
 
 
             if (!System.IO.File.Exists(fileGen))
@@ -487,7 +487,7 @@ namespace CACSDK
         private String[] getListTiltFromXML()
         {
             String[] listTilt = new String[25];
-            String fileGen = rootPath + "\\CameraGeneralCalibrationData_" + cameraId + ".xml";
+            String fileGen = Path.Combine(rootPath ?? "", "CameraGeneralCalibrationData_" + cameraId + ".xml");
             if (!System.IO.File.Exists(fileGen))
             {
                 return null;
@@ -530,7 +530,7 @@ namespace CACSDK
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
 
-            String fileGen = rootPath+ "\\CameraGeneralCalibrationData_" + cameraId + ".xml";
+            String fileGen = Path.Combine(rootPath ?? "", "CameraGeneralCalibrationData_" + cameraId + ".xml");
             // Overwrites any existing file for this camera. The reader depends on this layout: one
             // PanValue then one TiltValue element, each holding 25 attributes in index order.
             XmlWriter writer = XmlWriter.Create(fileGen, settings);

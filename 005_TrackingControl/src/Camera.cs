@@ -10,8 +10,6 @@ using TrackingControl.Common.Model.Camera;
 using TrackingControl.Common.Model.Request.CameraControl;
 using TrackingControl.Common.Model.Response.CameraControl;
 using TrackingControl.Common.Model.Struct;
-using TrackingControl.Common.Model.Websocket;
-using CAutoTrackingLib_Wrapper = CAutoTrackingLib_Wrapper.CAutoTrackingLib;
 using TrackingControl.Common.Helper;
 using TrackingControl.Service;
 using CACSDK;
@@ -87,7 +85,7 @@ namespace TrackingControl
         private const int CAM_CTRL_PARA_NDFILTER_MAX = 6;
         private const int CAM_CTRL_PARA_BUF_SIZE = 128;
         private const int MAX_FACE_RECONGNITION_BUF_SIZE = 102400;
-        private const uint MAX_TARGET_NAME_SIZE = 512;
+        private const int MAX_TARGET_NAME_SIZE = 512;
         private const int MAX_PRESET_MAX_COUNT = 50;
         private const int MAX_PRESET_MAX_STATE_COUNT = 100;
         private const int MAX_CAMERA_CAPABILITY_COUNT = 18;
@@ -3053,7 +3051,7 @@ namespace TrackingControl
                             CommonHelper.RecLog("SetAutoDetectMaskArea is Failed:" + ret, 5);
                         }
 
-                        if ((Setting.SceneFileName!="") && Setting.SceneFile != null)
+                        if ((Setting.SceneFileName!="") && Setting.SceneFileName != null)
                         {
                             {
                                 ret = TrackingLib.SetSceneFile(null);

@@ -276,13 +276,13 @@ namespace TrackingControl
                         {
                             switch (((Camera)CommonData.CameraArray[id]).GetState())
                             {
-                                case (int)TrackingControl.Common.Device.Device.deviceStatus.DEVICE_STATUS_ERROR:
+                                case (int)TrackingControl.Device.Device.deviceStatus.DEVICE_STATUS_ERROR:
                                     CommonValue.LostCameraIdList.Add(id);
                                     break;
-                                case (int)TrackingControl.Common.Device.Device.deviceStatus.DEVICE_STATUS_TRACKING_ON:
+                                case (int)TrackingControl.Device.Device.deviceStatus.DEVICE_STATUS_TRACKING_ON:
                                     CommonValue.TrackingCameraIdList.Add(id);
                                     break;
-                                case (int)TrackingControl.Common.Device.Device.deviceStatus.DEVICE_STATUS_TRACKING_OFF:
+                                case (int)TrackingControl.Device.Device.deviceStatus.DEVICE_STATUS_TRACKING_OFF:
                                     CommonValue.StopCameraIdList.Add(id);
                                     break;
                             }
@@ -337,7 +337,7 @@ namespace TrackingControl
                     if (!CommonData.CameraArray[id].GetConnected()) continue;
                     if (!((Camera)CommonData.CameraArray[id]).EnabledFaceRecognition && WebSocketProcess.softwareType)
                     {
-                        string str = ((Camera)CommonData.CameraArray[id]).CreateFaceRecognitionCommandData();
+                        byte[] str = ((Camera)CommonData.CameraArray[id]).CreateFaceRecognitionCommandData();
                         this.sendData(str, 2);
                     }
                 }

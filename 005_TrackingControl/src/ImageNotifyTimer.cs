@@ -1,4 +1,3 @@
-using CAutoTrackingLib_Wrapper;
 using Fleck;
 using System;
 using System.Timers;

@@ -7,20 +7,14 @@ using System.Linq;
 using System.Timers;
 using System.Management;
 
-using PanasonicSdiRouterControlLib;
 using TrackingControl.Common;
 using TrackingControl.Common.Helper;
 using TrackingControl.Common.Model;
-using TrackingControl.Common.Model.Common;
 using TrackingControl.Common.Model.Joystick;
 using TrackingControl.Common.Model.Request.DBControl;
 using TrackingControl.Database.Common;
 using TrackingControl.Database.Common.UserControl;
 using TrackingControl.Database.Dal.Common;
-using TrackingControl.Database.Factory.Common.DB;
-using TrackingControl.Database.Dal.Common.UserControl;
-using TrackingControl.Camera.Model;
-using TrackingControl.Hdvc.Model;
 
 namespace TrackingControl
 {
@@ -1111,9 +1105,9 @@ namespace TrackingControl
             {
                 // Only the two camera classes are driven; any other or missing entry reports
                 // failure (-99). The id must be within CameraArray or the catch logs it.
-                if (CommonData.CameraArray[id] is TrackingControl.Camera.Model.Camera)
+                if (CommonData.CameraArray[id] is TrackingControl.Camera)
                 {
-                    result = ((TrackingControl.Camera.Model.Camera)CommonData.CameraArray[id]).SetPanTiltSpeed(panPos, tiltPos);
+                    result = ((TrackingControl.Camera)CommonData.CameraArray[id]).SetPanTiltSpeed(panPos, tiltPos);
                 }
                 else if (CommonData.CameraArray[id] is TrackingControl.Hdvc.Hdvc)
                 {
@@ -1261,9 +1255,9 @@ namespace TrackingControl
                     // sent from the dead zone.
                     double ratio = (0.5 + (zoom - 50) * 0.01);
                     int result;
-                    if (CommonData.CameraArray[id] is TrackingControl.Camera.Model.Camera)
+                    if (CommonData.CameraArray[id] is TrackingControl.Camera)
                     {
-                        result = ((TrackingControl.Camera.Model.Camera)CommonData.CameraArray[id]).SetZoomSpeed(ratio);
+                        result = ((TrackingControl.Camera)CommonData.CameraArray[id]).SetZoomSpeed(ratio);
                     }
                     else if (CommonData.CameraArray[id] is TrackingControl.Hdvc.Hdvc)
                     {

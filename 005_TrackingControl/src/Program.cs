@@ -11,18 +11,14 @@ using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Json;
 using System.Diagnostics;
 using TrackingControl.Device;
-using TrackingControl.Camera;
 using TrackingControl.Common;
-using TrackingControl.Common.Model.ShortCut;
 using TrackingControl.Database.Dal.Camera;
 using TrackingControl.Database.Dal.Common;
-using TrackingControl.Address;
 using TrackingControl.Common.Model.Enum;
 using TrackingControl.Common.Model;
 using TrackingControl.Database;
 using TrackingControl.Control;
 using TrackingControl.Common.Helper;
-using TrackingControl.Common.Ipc;
 namespace TrackingControl
 {
     public class Program
@@ -140,7 +136,7 @@ namespace TrackingControl
 
                 // The handler is registered last, so a console close before this point does not go
                 // through HandlerRoutine.
-                SetConsoleCtrlHandler(newDelegate, true);
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT) SetConsoleCtrlHandler(newDelegate, true);
 
                 // This loop keeps the main thread alive. The process ends through HandlerRoutine's
                 // Environment.Exit, not by leaving the loop.

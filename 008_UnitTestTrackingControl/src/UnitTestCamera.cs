@@ -8,11 +8,17 @@ using TrackingControl.Common.Helper;
 namespace UnitTestTrackingControl
 {
     /// <summary>
-    /// Runs against a prepared database, so it passes only if camera 1 has a preset numbered "1".
+    /// Runs on a fresh database where camera 1 has a preset numbered "1".
     /// </summary>
     [TestClass]
     public class UnitTestCamera
     {
+        [TestInitialize]
+        public void Init()
+        {
+            DalData.Standard();
+        }
+
         [TestMethod]
         public void TestGetPresetByCameraIdAndNum()
         {

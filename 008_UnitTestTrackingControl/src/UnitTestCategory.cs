@@ -11,26 +11,30 @@ namespace UnitTestTrackingControl
     [TestClass]
     public class UnitTestCategory
     {
+        [TestInitialize]
+        public void Init()
+        {
+            DalData.Standard();
+        }
+
         /// <summary>
-        /// Reads background.png from the working directory, so the file must be copied next to the
-        /// test output.
+        /// Reads background.png from the working directory (written by DalData.Standard).
         /// </summary>
         [TestMethod]
         public void TestSetCategoryBackgroundImage()
         {
-            Bitmap bitmap = (Bitmap)Bitmap.FromFile(Environment.CurrentDirectory + "\\background.png");
+            Bitmap bitmap = (Bitmap)Bitmap.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "background.png"));
             string base64 = CommonHelper.ImgToBase64String(bitmap);
-            Assert.AreEqual(CategoryDal.SetCategoryBackgroundImage(1, base64), DbOperationResult.SUCCESS);
+            Assert.AreEqual(CategoryDal.SetCategorySetting(1, new PresetGroupSetting(null, 0, 0, base64, "background.png")), DbOperationResult.SUCCESS);
         }
 
         /// <summary>
-        /// Only checks for a non-null result, so it passes only after category 1 has a background
-        /// image stored.
+        /// Only checks for a non-null result, so it passes once category 1 exists.
         /// </summary>
         [TestMethod]
         public void TestGetCategoryBackgroundImage()
         {
-            Assert.IsNotNull(CategoryDal.GetCategoryBackgroundImage(1));
+            Assert.IsNotNull(CategoryDal.GetCategorySetting(1));
         }
     }
 }

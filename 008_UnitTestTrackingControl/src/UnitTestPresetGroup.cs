@@ -9,23 +9,30 @@ using TrackingControl.Common.Helper;
 namespace UnitTestTrackingControl
 {
     /// <summary>
-    /// Each test loads thumbinal.png from the working directory and sends it as Base64.
+    /// Each test loads thumbinal.png from the working directory (written by DalData.Standard) and sends
+    /// it as Base64.
     /// </summary>
     [TestClass]
     public class UnitTestPresetGroup
     {
+        [TestInitialize]
+        public void Init()
+        {
+            DalData.Standard();
+        }
+
         [TestMethod]
         public void TestAddPresetGroup()
         {
             string m_preset_group_name = "Group1";
             string m_preset_group_frame = "rgb(192, 0, 0)";
             ushort m_preset_group_count = 3;
-            System.Drawing.Image image = System.Drawing.Image.FromFile(Environment.CurrentDirectory + "\\thumbinal.png");
+            System.Drawing.Image image = System.Drawing.Image.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "thumbinal.png"));
             string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
             ushort m_preset_group_pattern = 1;
-            // A new ushort array is all zeros, so three zero intervals go with a count of 3.
-            ushort[] m_preset_group_interval = new ushort[3];
-            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(0, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "add"), DbOperationResult.SUCCESS);
+            // A new double array is all zeros, so three zero intervals go with a count of 3.
+            double[] m_preset_group_interval = new double[3];
+            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(0, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "add", null, out _), DbOperationResult.SUCCESS);
         }
 
         /// <summary>
@@ -37,11 +44,11 @@ namespace UnitTestTrackingControl
             string m_preset_group_name = "Group1";
             string m_preset_group_frame = "rgb(192, 0, 0)";
             ushort m_preset_group_count = 4;
-            System.Drawing.Image image = System.Drawing.Image.FromFile(Environment.CurrentDirectory + "\\thumbinal.png");
+            System.Drawing.Image image = System.Drawing.Image.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "thumbinal.png"));
             string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
             ushort m_preset_group_pattern = 1;
-            ushort[] m_preset_group_interval = new ushort[3] { 5, 5, 5 };
-            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(2, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "edit"), DbOperationResult.SUCCESS);
+            double[] m_preset_group_interval = new double[3] { 5, 5, 5 };
+            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(2, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "edit", null, out _), DbOperationResult.SUCCESS);
         }
 
         /// <summary>
@@ -52,7 +59,7 @@ namespace UnitTestTrackingControl
         {
             PresetGroup[] presetGroupArray = PresetGroupDal.GetAllPresetGroup(1);
             Assert.IsTrue(presetGroupArray.Length > 0);
-            Assert.AreEqual(presetGroupArray[0].m_preset_group_name, "Group1");
+            Assert.AreEqual(presetGroupArray[0].preset_group_name, "Group1");
         }
 
         /// <summary>
@@ -65,11 +72,11 @@ namespace UnitTestTrackingControl
             string m_preset_group_name = "Group1";
             string m_preset_group_frame = "rgb(192, 0, 0)";
             ushort m_preset_group_count = 4;
-            System.Drawing.Image image = System.Drawing.Image.FromFile(Environment.CurrentDirectory + "\\thumbinal.png");
+            System.Drawing.Image image = System.Drawing.Image.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "thumbinal.png"));
             string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
             ushort m_preset_group_pattern = 1;
-            ushort[] m_preset_group_interval = new ushort[2] { 5, 5 };
-            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(1, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "remove"), DbOperationResult.SUCCESS);
+            double[] m_preset_group_interval = new double[2] { 5, 5 };
+            Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(1, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "remove", null, out _), DbOperationResult.SUCCESS);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace TrackingControl.Control
 {
     public class SdiRouterControl
     {
-        public static CPanasonicSdiRouterControlLib_Wrapper SdiControlLib = new CPanasonicSdiRouterControlLib_Wrapper();
+        public static CLorvolinSdiRouterControlLib_Wrapper SdiControlLib = new CLorvolinSdiRouterControlLib_Wrapper();
 
         /// <summary>
         /// The string buffer from StringToHGlobalAnsi is never freed here. Calls share a lock on

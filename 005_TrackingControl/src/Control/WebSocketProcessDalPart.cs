@@ -3,7 +3,6 @@ using Fleck;
 using TrackingControl.Common;
 using TrackingControl.Common.Helper;
 using TrackingControl.Common.Model.Camera;
-using TrackingControl.Common.Model.WebSocket;
 
 namespace TrackingControl.Control
 {

@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using TrackingControl.Common;
 using TrackingControl.Common.Model.Camera;
 using TrackingControl.Common.Model.Request.CameraControl;
 using TrackingControl.Common.Helper;
 using CACSDK;
 using System.Net;
+using System.IO;
+using System.Drawing;
 
 namespace TrackingControl.Device
 {
@@ -12,6 +15,16 @@ namespace TrackingControl.Device
     {
         public ushort ID = 0;
         public ushort IsInitialized = 0;
+
+        /// <summary>
+        /// Values of Camera.GetState(): 1 lost, 2 detection, 3 other.
+        /// </summary>
+        public enum deviceStatus
+        {
+            DEVICE_STATUS_ERROR = 1,
+            DEVICE_STATUS_TRACKING_ON = 2,
+            DEVICE_STATUS_TRACKING_OFF = 3
+        }
 
         //Instance
         public PTZCamera PtzCamera;
@@ -177,6 +190,58 @@ namespace TrackingControl.Device
                 if (request != null) request.Abort();
             }
             return ret;
+        }
+
+        /// <summary>
+        /// Fetches the camera's current JPEG (the same request as SnapshotControl's normal
+        /// thumbnail) and its size. Returns null on any failure.
+        /// </summary>
+        protected static byte[] GetCameraImage(string ip, int port, string login, string password, out ushort width, out ushort height)
+        {
+            width = ushort.MaxValue;
+            height = ushort.MaxValue;
+            try
+            {
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://" + ip + ":" + port + "/cgi-bin/camera?resolution=640");
+                request.Credentials = new NetworkCredential(login, password);
+                request.Method = "GET";
+                request.Timeout = TrackingControl.Properties.Settings.Default.ThumbnailTimeout;
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    response.GetResponseStream().CopyTo(ms);
+                    using (Image image = Image.FromStream(ms))
+                    {
+                        width = (ushort)image.Width;
+                        height = (ushort)image.Height;
+                    }
+                    return ms.ToArray();
+                }
+            }
+            catch (Exception ex)
+            {
+                CommonHelper.RecLog("GetCameraImage" + ex.Message, Convert.ToUInt16(EnumValues.MsgLogPrefix.Network));
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Capability list of a CamCmdGet*Capability call: the library writes the count of supported
+        /// values, then the values. null when the call failed.
+        /// </summary>
+        protected static List<int> ToCapabilityList(int ret, int[] list, string name)
+        {
+            if (ret != 0)
+            {
+                CommonHelper.RecLog(name + " is Failed:" + ret, 5);
+                return null;
+            }
+            List<int> values = new List<int>();
+            for (int i = 1; i <= list[0] && i < list.Length; i++)
+            {
+                values.Add(list[i]);
+            }
+            return values;
         }
 
         /// <summary>

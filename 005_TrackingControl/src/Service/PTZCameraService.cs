@@ -193,7 +193,9 @@ namespace TrackingControl.Service
 
         public string GetDataFromResponse(HttpWebResponse response)
         {
-            return new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+            // The reader is closed so the connection goes back to the pool; Mono keeps it busy
+            // otherwise, and the third request to a camera waits for a free connection.
+            using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8)) return reader.ReadToEnd();
         }
 
         /// <summary>

@@ -47,7 +47,15 @@ namespace TrackingControl.Common.Model.Enum
         OTHER,
         CHECK,
         PROJECTOR,
-        HDVC
+        HDVC,
+
+        // Names used for the built-in camera categories (category id = value - 100).
+        TRACKINGCONTROL_CAMERA_CATEGORY_ALL = DBC_CATEGORY_ALL,
+        TRACKINGCONTROL_CAMERA_CATEGORY_MAIN = HEA_10,
+        TRACKINGCONTROL_CAMERA_CATEGORY_SUB = OTHER,
+        TRACKINGCONTROL_CAMERA_CATEGORY_MULTI_LAYOUT = CHECK,
+        TRACKINGCONTROL_CAMERA_CATEGORY_USER = PROJECTOR,
+        TRACKINGCONTROL_CAMERA_CATEGORY_COMPANY = HDVC
 
     }
 }

@@ -1076,6 +1076,112 @@ namespace TrackingControl.Database.Dal.Camera
         }
 
         /// <summary>
+        /// カメラ情報管理
+        /// </summary>
+        /// <param name="camera">カメラ情報: every field of the row is written (add sets the new id into camera.id)</param>
+        /// <param name="method">追加、編集、削除</param>
+        public static DbOperationResult EditCamera(MCamera camera, string method)
+        {
+            DbConnection conn = DatabaseControl.GetInterance().getConnDB();
+            DbOperationResult OutInt = DbOperationResult.DB_RESULT_ERROR;
+            if (conn == null)
+            {
+                return DbOperationResult.DB_RESULT_ERROR_CONNECT;
+            }
+            // 既に存在ない判定
+            if (method != "add" && !DatabaseControl.ExistRecord("m_camera", camera.id))
+            {
+                conn.Close();
+                return OutInt;
+            }
+            string[] columns = { "name", "ip_address", "port_no", "login", "password", "camera_type", "frame", "zoom", "height", "distance",
+                "angle_mode", "angle_zoom", "sub_name", "sub_ip_address", "sub_port_no", "sub_login", "sub_password", "image_path",
+                "preset_color", "image_capture_type", "sdi_channel_no" };
+            using (DbTransaction tran = conn.BeginTransaction())
+            using (var cmd = (System.Data.SQLite.SQLiteCommand)conn.CreateCommand())
+            {
+                try
+                {
+                    cmd.Parameters.AddWithValue("@m_camera_id", camera.id);
+                    if (method == "add" || method == "edit")
+                    {
+                        // Same formats as GetCameraSetting reads: encrypted login, 1/0 flag and number lists, frame as a number.
+                        object[] values = { camera.name, camera.ip_address, camera.port_no,
+                            AESEncryption.AESEncrypt(camera.login, AESEncryption.AesKey), AESEncryption.AESEncrypt(camera.password, AESEncryption.AesKey),
+                            camera.camera_type, string.IsNullOrEmpty(camera.frame) ? null : (object)Convert.ToInt32(camera.frame),
+                            camera.zoom, camera.height, camera.distance,
+                            camera.angle_mode == null ? "1,1,1" : string.Join(",", camera.angle_mode),
+                            camera.angle_zoom == null ? "0,0,0" : string.Join(",", camera.angle_zoom),
+                            camera.sub_name, camera.sub_ip_address, string.IsNullOrEmpty(Convert.ToString(camera.sub_port_no)) ? null : camera.sub_port_no,
+                            camera.sub_login, camera.sub_password, camera.image_path, camera.preset_color, camera.image_capture_type, camera.sdi_channel_no };
+                        for (int i = 0; i < columns.Length; i++)
+                        {
+                            cmd.Parameters.AddWithValue("@" + columns[i], values[i]);
+                        }
+                    }
+                    if (method == "add")
+                    {
+                        cmd.CommandText = "insert into m_camera(" + string.Join(", ", columns) + ") values(@" + string.Join(", @", columns) + ");";
+                        cmd.CommandText += "select last_insert_rowid();";
+                        camera.id = Convert.ToInt32(cmd.ExecuteScalar());
+                        // The presets of a camera are the m_preset row whose id is the camera id (EditPreset, GetPresetMap).
+                        cmd.Parameters["@m_camera_id"].Value = camera.id;
+                        cmd.CommandText = "update m_camera set m_preset_id = @m_camera_id where m_camera_id = @m_camera_id;";
+                        cmd.CommandText += "insert or replace into m_preset(m_preset_id) values(@m_camera_id);";
+                        cmd.ExecuteNonQuery();
+                        OutInt = DbOperationResult.DB_RESULT_SUCCESS;
+                    }
+                    if (method == "edit")
+                    {
+                        cmd.CommandText = "update m_camera set " + string.Join(", ", columns.Select(c => c + " = @" + c)) + " where m_camera_id = @m_camera_id";
+                        OutInt = cmd.ExecuteNonQuery() != 0 ? DbOperationResult.DB_RESULT_SUCCESS : DbOperationResult.DB_RESULT_ERROR;
+                    }
+                    if (OutInt == DbOperationResult.DB_RESULT_SUCCESS)
+                    {
+                        // Images sent with the camera go to m_thumbnail, which ProjectorDal reads.
+                        var thumnail = cmd.Parameters.AddWithValue("@thumnail", null);
+                        foreach (var image in new[] { Tuple.Create("m_thumbnail_id", camera.thumnail_image), Tuple.Create("m_main_image_id", camera.main_thumnail_image) })
+                        {
+                            if (image.Item2 != null && !string.IsNullOrEmpty(image.Item2.thumnail))
+                            {
+                                thumnail.Value = image.Item2.thumnail;
+                                cmd.CommandText = "insert into m_thumbnail(thumnail) values(@thumnail);";
+                                cmd.CommandText += "update m_camera set " + image.Item1 + " = last_insert_rowid() where m_camera_id = @m_camera_id;";
+                                cmd.ExecuteNonQuery();
+                            }
+                        }
+                    }
+                    if (method == "remove")
+                    {
+                        // The camera leaves its images, categories, users, groups and presets with it.
+                        cmd.CommandText = "delete from m_thumbnail where m_thumbnail_id in (select m_thumbnail_id from m_camera where m_camera_id = @m_camera_id union select m_main_image_id from m_camera where m_camera_id = @m_camera_id);";
+                        cmd.CommandText += "delete from m_camera_category where m_camera_id = @m_camera_id;";
+                        cmd.CommandText += "delete from m_camera_user where m_camera_id = @m_camera_id;";
+                        cmd.CommandText += "delete from m_camera_group where m_camera_id = @m_camera_id;";
+                        cmd.CommandText += "delete from m_preset_group_preset where m_camera_id = @m_camera_id;";
+                        cmd.CommandText += "delete from m_preset where m_preset_id = @m_camera_id;";
+                        cmd.CommandText += "delete from m_camera where m_camera_id = @m_camera_id;";
+                        cmd.ExecuteNonQuery();
+                        OutInt = DbOperationResult.DB_RESULT_SUCCESS;
+                    }
+                    tran.Commit();
+                }
+                catch (Exception ex)
+                {
+                    tran.Rollback();
+                    OutInt = DbOperationResult.DB_RESULT_ERROR;
+                    CommonHelper.RecLog("CameraDal.EditCamera:" + ex.Message, 5);
+                    CommonHelper.RecLog(ex.StackTrace, 5);
+                }
+                finally
+                {
+                    conn.Close();
+                }
+            }
+            return OutInt;
+        }
+
+        /// <summary>
         /// プリセットボタンを変更する
         /// </summary>
         /// <param name="id">カメラID</param>

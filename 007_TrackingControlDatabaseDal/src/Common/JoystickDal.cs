@@ -18,6 +18,18 @@ namespace TrackingControl.Database.Dal.Common
     /// </summary>
     public class JoystickDal
     {
+        /// <summary>
+        /// Joystick axis use, as stored in m_shortcut.joystick and m_camera_joystick.zoom_control
+        /// </summary>
+        public enum JOYSTICK_AXIS
+        {
+            PAN_SPEED = 0,
+            TILT_SPEED = 1,
+            ZOOM_SPEED = 2,
+            ZOOMCONTROLLER = 3,
+            ZOOM_CONTROLLER_REVERSE = 4
+        }
+
         private static string EscapeSql(string value)
         {
             return value == null ? null : value.Replace("'", "''");

@@ -284,7 +284,7 @@ namespace TrackingControl.Database.Dal.Common {
                         request.id,
                         "m_user",
                         "login_id",
-                        request.login_id)) {
+                        AESEncryption.AESEncrypt(login, AESEncryption.AesKey))) {
                         conn.Close();
                         return DbOperationResult.ErrorSameRecordData;
                     }
@@ -354,7 +354,7 @@ namespace TrackingControl.Database.Dal.Common {
                         request.id,
                         "m_user",
                         "login_id",
-                        request.login_id)) {
+                        AESEncryption.AESEncrypt(login, AESEncryption.AesKey))) {
                         conn.Close();
                         return DbOperationResult.ErrorSameRecordData;
                     }

@@ -1,0 +1,14 @@
+namespace TrackingControl.Common.Model.Camera
+{
+    public class CameraIdAndName
+    {
+        public ushort id;
+        public string name;
+
+        public CameraIdAndName(ushort id, string name)
+        {
+            this.id = id;
+            this.name = name;
+        }
+    }
+}

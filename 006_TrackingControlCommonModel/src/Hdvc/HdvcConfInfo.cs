@@ -1,0 +1,7 @@
+namespace TrackingControl.Common.Model.Hdvc
+{
+    public class HdvcConfInfo
+    {
+        public MAddressState[] address_state;
+    }
+}

@@ -1,0 +1,11 @@
+namespace TrackingControl.Common
+{
+    /// <summary>
+    /// RecLog levels used by Program.
+    /// </summary>
+    public static class Constants
+    {
+        public const ushort LOG_LEVEL_INFO = 3;
+        public const ushort LOG_LEVEL_ERROR = 5;
+    }
+}
