@@ -155,6 +155,118 @@ namespace UnitTestTrackingControl
         }
 
         [TestMethod]
+        public void ImageAdjust_LensAndImageSettingsReachTheStateNotify()
+        {
+            ushort id = AddInitialisedDevice(2);
+            var device = CommonData.CameraArray[id];
+            device.UpdateCameraStatus();
+
+            // gain, wb and shutter step forward from the first entry of their lists; nd steps back and wraps to the last.
+            var controls = new Dictionary<string, string> { { "focus", "0.25" }, { "iris", "0.75" }, { "focusauto", "1" }, { "irisauto", "1" },
+                { "gain", "1" }, { "wb", "1" }, { "shutter", "1" }, { "nd", "-1" }, { "awb", "0" }, { "abb", "0" } };
+            foreach (var control in controls)
+            {
+                Assert.AreEqual("ack", Control(id, control.Key, ",\"value\":" + control.Value)["value"], control.Key);
+            }
+            device.UpdateCameraStatus();
+
+            var state = TestSupport.Parse(CommandControl.NotifyCameraState(id, device.Status));
+            Assert.AreEqual("025", state["focus"]);
+            Assert.AreEqual("075", state["iris"]);
+            Assert.AreEqual(true, state["focusAuto"]);
+            Assert.AreEqual(true, state["irisAuto"]);
+            Assert.AreEqual(3, state["gain"]);
+            Assert.AreEqual(1, state["wb"]);
+            Assert.AreEqual(1, state["shutter"]);
+            Assert.AreEqual(3, state["nd"]);
+        }
+
+        [TestMethod]
+        public void Tracking_TargetAndCentreShowInTheStateAndMovesAreAcknowledged()
+        {
+            ushort id = AddInitialisedDevice(2);
+            var controls = new Dictionary<string, string> { { "pan", ",\"value\":0.7" }, { "tilt", ",\"value\":0.3" }, { "pantilt", ",\"value\":0.6,\"value2\":0.4" },
+                { "zoomspeed", ",\"value\":0.5" }, { "usercontrol", ",\"value\":1" }, { "center", ",\"position_x\":320,\"position_y\":180" },
+                { "target", ",\"position_x\":100,\"position_y\":90" }, { "tracking", ",\"value\":1" } };
+            foreach (var control in controls)
+            {
+                Assert.AreEqual("ack", Control(id, control.Key, control.Value)["value"], control.Key);
+            }
+            Assert.AreEqual("nack", Control(id, "unknown", "")["value"]);
+            CommonData.CameraArray[id].UpdateCameraStatus();
+
+            string request = "{\"type\":\"request\",\"command\":\"GetCameraState\",\"id\":" + id + "}";
+            var state = Send(request);
+            Assert.AreEqual(1, state["tracking"]);
+            Assert.AreEqual(1, state["detection"]);
+            CollectionAssert.AreEqual(new[] { 320, 180 }, ((ArrayList)state["target_position"]).ToArray());
+
+            Assert.AreEqual("ack", Control(id, "tracking", ",\"value\":0")["value"]);
+            CommonData.CameraArray[id].UpdateCameraStatus();
+            Assert.AreEqual(0, Send(request)["tracking"]);
+            Assert.AreEqual("ack", Send("{\"type\":\"request\",\"command\":\"CameraStop\",\"cameraList\":[" + id + "]}")["value"]);
+        }
+
+        [TestMethod]
+        public void PtzClick_MovesTheCameraPtz2ClickZoomsAndHomeReturnsIt()
+        {
+            ushort id = AddInitialisedDevice(2);
+            CameraDevice camera = CameraDevice.Start("127.0.0.1");
+            Control(id, "home", "");
+
+            Assert.AreEqual("ack", Control(id, "ptzclick", ",\"position_x\":600,\"position_y\":60,\"view_x\":640,\"view_y\":360")["value"]);
+            Assert.AreNotEqual(0x8000, camera.Pan);
+            Assert.AreNotEqual(0x8000, camera.Tilt);
+
+            var click = Send("{\"type\":\"request\",\"command\":\"Ptz2Click\",\"id\":" + id + ",\"position_x\":200,\"position_y\":100,\"position2_x\":360,\"position2_y\":190,\"view_x\":640,\"view_y\":360}");
+            Assert.AreEqual("ack", click["value"]);
+            double zoom = Convert.ToDouble(click["zoomValue"]);
+            Assert.IsTrue(zoom > 0 && zoom <= 1);
+            Assert.AreEqual(0x555 + (int)(zoom * 0xAAA), camera.Zoom);
+
+            Assert.AreEqual("ack", Control(id, "home", "")["value"]);
+            Assert.AreEqual(0x8000, camera.Pan);
+            Assert.AreEqual(0x8000, camera.Tilt);
+        }
+
+        [TestMethod]
+        public void FaceRecognition_ModeShowsInTheStateAndTheTargetIsNotified()
+        {
+            ushort id = AddInitialisedDevice(2);
+            var camera = (Camera)CommonData.CameraArray[id];
+            Assert.AreEqual("ack", Send("{\"type\":\"request\",\"command\":\"SetFaceRecognitionMode\",\"id\":" + id + ",\"mode\":\"on\"}")["value"]);
+            Assert.AreEqual("ack", Send("{\"type\":\"request\",\"command\":\"SetFaceRecognitionTarget\",\"id\":" + id + ",\"position_x\":200,\"position_y\":100}")["value"]);
+            camera.UpdateCameraStatus();
+            Assert.AreEqual(1, Send("{\"type\":\"request\",\"command\":\"GetCameraState\",\"id\":" + id + "}")["face_recognition"]);
+
+            // As the status timer does once a new target is set.
+            Assert.IsFalse(camera.EnabledFaceRecognition);
+            byte[] notify = camera.CreateFaceRecognitionCommandData();
+            Assert.AreEqual("notify,FaceRecognition", Encoding.ASCII.GetString(notify, 0, 32).TrimEnd('\0'));
+            Assert.AreEqual("Target", Encoding.ASCII.GetString(notify, 36, 512).TrimEnd('\0'));
+            using (var image = Image.FromStream(new MemoryStream(notify, 36 + 512, notify.Length - 36 - 512)))
+            {
+                Assert.AreEqual(46, image.Width);
+            }
+        }
+
+        [TestMethod]
+        public void GetStreamParamDate_AnswersTheStreamsOfTheCamera()
+        {
+            ushort id = AddInitialisedDevice(2);
+
+            var response = Send("{\"type\":\"request\",\"command\":\"GetStreamParamDate\",\"cameraID\":" + id + "}");
+
+            Assert.AreEqual("ack", response["value"]);
+            var data = (Dictionary<string, object>)response["stream_data"];
+            Assert.AreEqual("127.0.0.1", data["ip"]);
+            Assert.AreEqual(1, data["audioIsOn"]);
+            CollectionAssert.AreEqual(new object[] { true, false, false, false }, ((ArrayList)data["H264TransmitIsOn"]).ToArray());
+            CollectionAssert.AreEqual(new object[] { 1920, 960, 480, 240 }, ((ArrayList)data["resolution"]).ToArray());
+            CollectionAssert.AreEqual(new object[] { 30, 15, 7, 3 }, ((ArrayList)data["frameRate"]).ToArray());
+        }
+
+        [TestMethod]
         public void Calibration_RunsOnTheTemporaryDeviceAtIdZero()
         {
             var response = Send("{\"type\":\"request\",\"command\":\"CalibrationBtnClick\",\"id\":0,\"name\":\"cal\",\"ip_address\":\"127.0.0.1\",\"port_no\":80,\"login\":\"admin\",\"password\":\"admin\",\"camera_type\":2,\"zoom\":100}");
