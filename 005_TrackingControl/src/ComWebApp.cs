@@ -348,9 +348,8 @@ namespace TrackingControl
                     if (!(CommonData.CameraArray[id] is TrackingControl.Hdvc.Hdvc)) continue;
 
                     HdvcConfInfo hdvc_conf_info = new HdvcConfInfo();
-                    hdvc_conf_info.address_state = ((TrackingControl.Hdvc.Hdvc)CommonData.CameraArray[id]).GetHdvcConfInfo().ToArray();
-                    // This tests the ToArray result; a null from GetHdvcConfInfo would throw first
-                    // and end the tick in the catch.
+                    hdvc_conf_info.address_state = ((TrackingControl.Hdvc.Hdvc)CommonData.CameraArray[id]).GetHdvcConfInfo()?.ToArray();
+                    // GetHdvcConfInfo gives null before any invite, and then nothing is sent.
                     if (hdvc_conf_info.address_state != null)
                     {
                         this.sendData(CommandControl.NotifyHdvcConfInfo(id, hdvc_conf_info), 2);

@@ -134,6 +134,7 @@ namespace UnitTestTrackingControl
             }
             finally
             {
+                CommonValue.LicenseCountAvailable = 0;
                 client.Abort();
                 foreach (FieldInfo field in typeof(ComWebApp).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
                 {
@@ -143,7 +144,7 @@ namespace UnitTestTrackingControl
             }
         }
 
-        private static void Send(ClientWebSocket client, string json)
+        internal static void Send(ClientWebSocket client, string json)
         {
             client.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Text, true, CancellationToken.None).Wait(5000);
         }
@@ -151,7 +152,7 @@ namespace UnitTestTrackingControl
         /// <summary>
         /// The next message that matches, skipping others; fails after 15 s.
         /// </summary>
-        private static Dictionary<string, object> Receive(ClientWebSocket client, Func<Dictionary<string, object>, bool> match)
+        internal static Dictionary<string, object> Receive(ClientWebSocket client, Func<Dictionary<string, object>, bool> match)
         {
             DateTime end = DateTime.Now.AddSeconds(15);
             var buffer = new byte[1 << 20];
