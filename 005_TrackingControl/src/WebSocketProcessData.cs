@@ -351,12 +351,11 @@ namespace TrackingControl
         }
 
         /// <summary>
-        /// Each DAL names its success differently.
+        /// Each DAL names its success differently; every success name is Success (0).
         /// </summary>
         private static bool isSuccess(DbOperationResult result)
         {
-            return isOneOf(result, DbOperationResult.Success, DbOperationResult.SUCCESS, DbOperationResult.OK,
-                DbOperationResult.EXECUTE_SUCCESS, DbOperationResult.DB_RESULT_SUCCESS, DbOperationResult.dbOperationSussess);
+            return result == DbOperationResult.Success;
         }
 
         /// <summary>
