@@ -1,6 +1,6 @@
 // Stands in for a PTZ camera on the network: an HTTP server answering the camera CGI that the
 // program sends (aw_ptz, aw_cam, get_preposi, get_preset_thumbnail, camera, view.cgi). It keeps
-// pan, tilt, zoom, focus, iris, gain and presets from what it is sent and serves generated JPEGs.
+// pan, tilt, zoom, focus and iris modes, gain and presets from what it is sent and serves generated JPEGs.
 // Credentials are accepted without a challenge.
 using System;
 using System.Collections.Generic;
@@ -21,8 +21,8 @@ namespace Stubs
         private static CameraDevice device;
         private static readonly Dictionary<int, HttpListener> listeners = new Dictionary<int, HttpListener>();
 
-        // Pan and tilt in counts (0x8000 = 0 degrees), zoom, focus and iris 0x555..0xFFF.
-        public int Pan = 0x8000, Tilt = 0x8000, Zoom = 0x555, Focus = 0x800, Iris = 0x800;
+        // Pan and tilt in counts (0x8000 = 0 degrees), zoom 0x555..0xFFF; power on, desktop install.
+        public int Pan = 0x8000, Tilt = 0x8000, Zoom = 0x555;
         public int FocusMode, IrisMode, Gain, InstallPosition, Power = 1;
         public readonly bool[] Presets = new bool[PRESET_COUNT];
         public readonly string[] PresetNames = new string[PRESET_COUNT];
@@ -169,9 +169,7 @@ namespace Stubs
         {
             int n;
             if (cmd == "#O") return "p" + Power;
-            if (cmd == "#O0" || cmd == "#O1") { Power = cmd[2] - '0'; return "p" + Power; }
             if (cmd == "#INS") return "iNS" + InstallPosition;
-            if (cmd == "#INS0" || cmd == "#INS1") { InstallPosition = cmd[4] - '0'; return "iNS" + InstallPosition; }
             if (cmd == "#APC") return string.Format("aPC{0:X4}{1:X4}", Pan, Tilt);
             if (cmd.StartsWith("#APC") && cmd.Length == 12)
             {
@@ -180,13 +178,7 @@ namespace Stubs
                 return string.Format("aPC{0:X4}{1:X4}", Pan, Tilt);
             }
             if (cmd == "#GZ") return string.Format("gz{0:X3}", Zoom);
-            if (cmd == "#GF") return string.Format("gf{0:X3}", Focus);
-            if (cmd == "#GI") return string.Format("gi{0:X3}", Iris);
             if (cmd.StartsWith("#AXZ") && cmd.Length == 7) { Zoom = Range(Hex(cmd.Substring(4))); return string.Format("axz{0:X3}", Zoom); }
-            if (cmd.StartsWith("#AXF") && cmd.Length == 7) { Focus = Range(Hex(cmd.Substring(4))); return string.Format("axf{0:X3}", Focus); }
-            if (cmd.StartsWith("#AXI") && cmd.Length == 7) { Iris = Range(Hex(cmd.Substring(4))); return string.Format("axi{0:X3}", Iris); }
-            if (cmd == "#D1") return "d1" + FocusMode;
-            if (cmd == "#D3") return "d3" + IrisMode;
             if (cmd == "#D10" || cmd == "#D11") { FocusMode = cmd[3] - '0'; return "d1" + FocusMode; }
             if (cmd == "#D30" || cmd == "#D31") { IrisMode = cmd[3] - '0'; return "d3" + IrisMode; }
             if (cmd.StartsWith("#M") && Preset(cmd.Substring(2), out n))
@@ -214,13 +206,12 @@ namespace Stubs
             return "eR1";
         }
 
-        // OGU:n sets the gain, QGU reads it; OSJ:35:NN:name names preset NN, QSJ:35:NN reads the name.
+        // OGU:n sets the gain; OSJ:35:NN:name names preset NN, QSJ:35:NN reads the name.
         private string CamCommand(string cmd)
         {
             int n;
             string[] parts = cmd.Split(':');
             if (parts[0] == "OGU" && parts.Length == 2 && int.TryParse(parts[1], out n)) { Gain = n; return "OGU:" + Gain; }
-            if (cmd == "QGU") return "OGU:" + Gain;
             if (parts.Length >= 3 && parts[1] == "35" && Preset(parts[2], out n))
             {
                 if (parts[0] == "OSJ" && parts.Length == 4) PresetNames[n] = parts[3];
