@@ -384,10 +384,16 @@ namespace TrackingControl
         }
 
         /// <summary>
-        /// Creates the temporary calibration device at the request's id (0); it initialises when reachable.
+        /// Creates the temporary calibration device at the request's id (0) behind the licence gate;
+        /// it initialises when reachable.
         /// </summary>
         private void calibrationBtnClick(RequestCalibrationBtnClick request)
         {
+            if (WebSocketProcessDalPart.checkLisenceCount())
+            {
+                sendResponse(new ResponseCameraControl(false, messageOf(MSG_FOR_MULTI_LANGUAGE.WSK_MSG_MAXCAMERANUM)));
+                return;
+            }
             Device.Device device;
             switch (Convert.ToInt32(request.camera_type))
             {

@@ -11,6 +11,7 @@ using Stubs;
 using TrackingControl;
 using TrackingControl.Common;
 using TrackingControl.Common.Model.Camera;
+using TrackingControl.Common.Model.Request.CameraControl;
 using TrackingControl.Control;
 using TrackingControl.Database.Dal.Camera;
 
@@ -91,6 +92,16 @@ namespace UnitTestTrackingControl
             Assert.AreEqual("nack", response["value"]);
             Assert.AreEqual("4", response["errType"]);
             Assert.AreEqual(0, CommonData.CameraArray.Count);
+        }
+
+        [TestMethod]
+        public void CalibrationBtnClick_IsNackWhileTheLicencesAreUsedUp()
+        {
+            var response = Send("{\"type\":\"request\",\"command\":\"CalibrationBtnClick\",\"id\":0,\"name\":\"cal\",\"ip_address\":\"127.0.0.1\",\"port_no\":80,\"login\":\"admin\",\"password\":\"admin\",\"camera_type\":2,\"zoom\":100}");
+
+            Assert.AreEqual("nack", response["value"]);
+            Assert.AreEqual("4", response["message"]);
+            Assert.IsFalse(CommonData.CameraArray.ContainsKey(0));
         }
 
         [TestMethod]
@@ -269,8 +280,8 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void Calibration_RunsOnTheTemporaryDeviceAtIdZero()
         {
-            var response = Send("{\"type\":\"request\",\"command\":\"CalibrationBtnClick\",\"id\":0,\"name\":\"cal\",\"ip_address\":\"127.0.0.1\",\"port_no\":80,\"login\":\"admin\",\"password\":\"admin\",\"camera_type\":2,\"zoom\":100}");
-            Assert.AreEqual("ack", response["value"]);
+            CommonData.CameraArray[0] = new Camera(new RequestCalibrationBtnClick { id = 0, name = "cal", ip_address = "127.0.0.1", port_no = 80, login = "admin", password = "admin", camera_type = 2, zoom = 100 });
+            Assert.AreEqual(1, CommonData.CameraArray[0].IsInitialized);
             Assert.AreEqual("ack", Control(0, "calibrationbtnclick", ",\"view_x\":640,\"view_y\":360,\"sub_view_x\":640,\"sub_view_y\":360")["value"]);
             Assert.AreEqual("ack", Control(0, "calibrationsubconfirm", ",\"value\":7")["value"]);
 
