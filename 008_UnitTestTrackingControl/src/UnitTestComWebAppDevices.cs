@@ -41,8 +41,8 @@ namespace UnitTestTrackingControl
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            System.IO.TextWriter console = Console.Out, log = new System.IO.StringWriter();
-            Console.SetOut(System.IO.TextWriter.Synchronized(log));
+            System.IO.TextWriter console = Console.Out, log = new System.IO.StringWriter(), synced = System.IO.TextWriter.Synchronized(log);
+            Console.SetOut(synced);
             var app = new ComWebApp("ws://0.0.0.0:" + port);
             app.Start();
             var client = new ClientWebSocket();
@@ -57,7 +57,7 @@ namespace UnitTestTrackingControl
                 foreach (ushort id in ids) Receive(client, m => (string)m["command"] == "CameraState" && (int)m["id"] == id);
                 CommonValue.LicenseCountAvailable = (byte)(licences + 1); // marks a later tick
                 Receive(client, m => (string)m["command"] == "ApplicationState" && (int)m["license_count_available"] == licences + 1);
-                Assert.IsFalse(log.ToString().Contains("State Notify Failed"));
+                lock (synced) Assert.IsFalse(log.ToString().Contains("State Notify Failed")); // the writer locks on itself
                 Send(client, "{\"type\":\"request\",\"command\":\"power\",\"id\":[" + ids[1] + "],\"ip_address\":[\"127.0.0.2\"]}");
                 Assert.AreEqual("ack", Receive(client, m => (string)m["command"] == "power")["value"]);
                 var info = Receive(client, m => (string)m["command"] == "HdvcConfInfo" && (int)m["id"] == ids[1]);
