@@ -136,6 +136,8 @@ namespace UnitTestTrackingControl
             CameraDal.EditCamera(DalData.NewCamera("a"), "add");
             Assert.AreEqual(DbOperationResult.DB_RESULT_SUCCESS, CameraDal.EditPreset(1, "abc", "1", "EditPreset", "Front"));
             Assert.AreEqual("5*Frontabc", CameraDal.GetPreset(1, "1"));
+            Assert.AreEqual(DbOperationResult.DB_RESULT_INVALID_DATA, CameraDal.EditPreset(1, new string('x', 4 * 1024 * 1024 + 1), "1", "EditPreset", "Front"));
+            Assert.AreEqual("5*Frontabc", CameraDal.GetPreset(1, "1"));
             CameraDal.EditPreset(1, "xyz", "1", "EditPreset", "");
             CameraDal.EditPreset(1, null, "1", "EditPresetName", "Rear");
             Assert.AreEqual("4*Rearxyz", CameraDal.GetPresetByCameraIdAndNum(1, "1"));

@@ -36,6 +36,23 @@ namespace UnitTestTrackingControl
         }
 
         [TestMethod]
+        public void EditCategoryDropsARemovedCameraFromThisViewsPresetGroupsOnly()
+        {
+            CameraDal.EditCamera(DalData.NewCamera("c1"), "add");
+            CameraDal.EditCamera(DalData.NewCamera("c2"), "add");
+            CategoryDal.EditCategory(new MCameraCategory(0, "Hall", new[] { 1, 2 }), "add");
+            CategoryDal.EditCategory(new MCameraCategory(0, "Room", new[] { 1 }), "add");
+            PresetGroupDal.EditPresetGroup(new PresetGroup(0, null, null, 0, null, null, 1), "add", null, out _);
+            PresetGroupDal.EditPresetGroup(new PresetGroup(0, null, null, 0, null, null, 2), "add", null, out _);
+            PresetGroupDal.EditGroupPreset(1, new[] { new PresetGroupPreset(1, 1), new PresetGroupPreset(2, 1) });
+            PresetGroupDal.EditGroupPreset(2, new[] { new PresetGroupPreset(1, 2) });
+
+            Assert.AreEqual(DbOperationResult.OK, CategoryDal.EditCategory(new MCameraCategory(1, "Hall", new[] { 2 }), "edit"));
+            CollectionAssert.AreEqual(new ushort[] { 2 }, PresetGroupDal.GetAllPresetByGroupId(1).Select(p => p.camera_id).ToArray());
+            CollectionAssert.AreEqual(new ushort[] { 1 }, PresetGroupDal.GetAllPresetByGroupId(2).Select(p => p.camera_id).ToArray());
+        }
+
+        [TestMethod]
         public void EditCategoryRefusesADuplicateName()
         {
             CategoryDal.EditCategory(new MCameraCategory(0, "Hall", new int[0]), "add");

@@ -41,8 +41,12 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void EditControlRefusesADuplicateHost()
         {
-            Assert.AreEqual(DbOperationResult.NOT_EXIST, ControlDal.EditControl(new MControl(0, "127.0.0.1", 9100, ""), "add"));
+            Assert.AreEqual(DbOperationResult.CROSS_ALREADY_EXIST, ControlDal.EditControl(new MControl(0, "127.0.0.1", 9100, ""), "add"));
             Assert.AreEqual(1, ControlDal.GetControlList(0, null, 10).Length);
+
+            ControlDal.EditControl(new MControl(0, "10.0.0.2", 9100, "second"), "add");
+            Assert.AreEqual(DbOperationResult.CROSS_ALREADY_EXIST, ControlDal.EditControl(new MControl(2, "127.0.0.1", 9200, "second"), "edit"));
+            Assert.AreEqual("10.0.0.2", ControlDal.GetControlList(1, null, 1)[0].host_name);
         }
 
         [TestMethod]

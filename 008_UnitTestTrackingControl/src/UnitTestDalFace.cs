@@ -1,4 +1,6 @@
+using System.IO;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using TrackingControl.Common;
 using TrackingControl.Common.Model.Camera;
 using TrackingControl.Common.Model.Enum;
 using TrackingControl.Database.Dal.Camera;
@@ -26,6 +28,20 @@ namespace UnitTestTrackingControl
             Assert.AreEqual(DbOperationResult.SUCCESS, FaceRecognitionDal.EditFaceRecognition(face, "remove"));
             Assert.IsNull(FaceRecognitionDal.GetFaceRecognition(1));
             Assert.AreEqual(DbOperationResult.NOT_EXIST, FaceRecognitionDal.EditFaceRecognition(face, "edit"));
+        }
+
+        [TestMethod]
+        public void EditFaceRecognitionStoresNothingTooLargeOrWithoutADatabase()
+        {
+            string big = new string('x', 4 * 1024 * 1024 + 1);
+            FaceRecognitionDal.EditFaceRecognition(new MFaceRecognition(0, "Ann", "face1"), "add");
+            Assert.AreEqual(DbOperationResult.SIZE_OVER, FaceRecognitionDal.EditFaceRecognition(new MFaceRecognition(0, "Big", big), "add"));
+            Assert.AreEqual(DbOperationResult.SIZE_OVER, FaceRecognitionDal.EditFaceRecognition(new MFaceRecognition(1, "Ann", big), "edit"));
+            Assert.AreEqual(1, FaceRecognitionDal.GetFaceRecognitionList(0, null, 10).Length);
+            Assert.AreEqual("face1", FaceRecognitionDal.GetFaceRecognition(1).face_contents);
+
+            CommonValue.RootPath = Path.Combine(CommonValue.RootPath, "missing");
+            Assert.AreEqual(DbOperationResult.FAILED, FaceRecognitionDal.EditFaceRecognition(new MFaceRecognition(0, "Bob", "face2"), "add"));
         }
 
         [TestMethod]

@@ -61,9 +61,10 @@ namespace UnitTestTrackingControl
         public void EditGroupPresetAndPositionChangeOneRow()
         {
             PresetGroupDal.EditPresetGroup(new PresetGroup(0, null, null, 0, null, null, 1), "add", null, out _);
-            Assert.AreEqual(DbOperationResult.dbOperationSussess, PresetGroupDal.EditGroupPreset(new PresetGroupPreset(1, 4), "add", 1));
+            PresetGroupDal.EditPresetGroup(new PresetGroup(0, null, null, 0, null, null, 1), "add", null, out _);
+            Assert.AreEqual(DbOperationResult.dbOperationSussess, PresetGroupDal.EditGroupPreset(new PresetGroupPreset(1, 4), "add", 2));
             Assert.AreEqual(DbOperationResult.dbOperationSussess, PresetGroupDal.EditGroupPreset(new PresetGroupPreset(1, 6), "edit", 1));
-            Assert.AreEqual(6, PresetGroupDal.GetAllPresetByGroupId(1)[0].preset_index);
+            Assert.AreEqual(6, PresetGroupDal.GetAllPresetByGroupId(2)[0].preset_index);
             Assert.AreEqual(DbOperationResult.dbOperationSussess, PresetGroupDal.EditPresetGroupPosition(1, new[] { 4.0, 5, 6 }));
             CollectionAssert.AreEqual(new[] { 4.0, 5, 6 }, PresetGroupDal.GetAllPresetGroup(1)[0].preset_group_position);
             Assert.AreEqual(DbOperationResult.dbNoRecord, PresetGroupDal.EditPresetGroupPosition(9, null));

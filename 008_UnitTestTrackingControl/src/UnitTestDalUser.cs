@@ -36,7 +36,7 @@ namespace UnitTestTrackingControl
             CollectionAssert.AreEqual(new ushort[] { 3, 4 }, user.camera_id_list);
 
             user.login_password = "new";
-            user.camera_id_list = new ushort[0];
+            user.camera_id_list = null;
             Assert.AreEqual(DbOperationResult.Success, UserDal.EditUser(user, "edit"));
             Assert.IsNotNull(UserDal.AuthUser("op", "new"));
             Assert.AreEqual(0, UserDal.GetUserList(0, "op", 10)[0].camera_id_list.Length);
@@ -62,6 +62,9 @@ namespace UnitTestTrackingControl
             UserDal.EditUser(NewUser("u1"), "add");
             UserDal.EditUser(NewUser("u2"), "add");
             MUser[] page = UserDal.GetUserList(1, null, 2);
+            Assert.AreEqual(1, page.Length);
+            Assert.AreEqual("u2", page[0].login_id);
+            page = UserDal.GetUserList(1, "U", 1);
             Assert.AreEqual(1, page.Length);
             Assert.AreEqual("u2", page[0].login_id);
         }

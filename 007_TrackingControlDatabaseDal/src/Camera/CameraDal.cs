@@ -861,32 +861,30 @@ namespace TrackingControl.Database.Dal.Camera
                     //トランザクションの作成
                     System.Data.Common.DbTransaction myTransaction = conn.BeginTransaction();
 
-                    // Every id in the array gets the same targetSpeed. An empty array just commits
-                    // an empty transaction.
-                    for (int i = 0; i < idList.Length; i++)
-                    {
-                        // Parameters are cleared after each row so AddWithValue does not pile up
-                        // duplicate names on the reused command.
-                        cmd.Parameters.AddWithValue("@cameraId", idList[i]);
-                        cmd.Parameters.AddWithValue("@targetSpeed", targetSpeed);
-
-                        cmd.ExecuteNonQuery();
-                        cmd.Parameters.Clear();
-                    }
-                    //コミット
                     try
                     {
+                        // Every id in the array gets the same targetSpeed. An empty array just commits
+                        // an empty transaction.
+                        for (int i = 0; i < idList.Length; i++)
+                        {
+                            // Parameters are cleared after each row so AddWithValue does not pile up
+                            // duplicate names on the reused command.
+                            cmd.Parameters.AddWithValue("@cameraId", idList[i]);
+                            cmd.Parameters.AddWithValue("@targetSpeed", targetSpeed);
+
+                            cmd.ExecuteNonQuery();
+                            cmd.Parameters.Clear();
+                        }
+                        //コミット
                         myTransaction.Commit();
                     }
                     catch (Exception ex)
                     {
-                        // Only the commit is guarded. A failure inside the update loop is not
-                        // caught here and propagates to the caller.
+                        // A failed update or commit rolls the whole list back.
                         myTransaction.Rollback();
                         CommonHelper.RecLog("CameraDal.UpdataTargetSpeedByIndexList:" + ex.Message, 5);
                     }
                 }
-                // conn.Close only runs when no exception escapes the block above.
                 conn.Close();
             }
         }
@@ -1203,12 +1201,12 @@ namespace TrackingControl.Database.Dal.Camera
                 //ID値、データベースの更新
                 string preset = presetInput == null ? "null" : presetInput;
 
-                // "null" as text counts as no preset value and skips the content check. The
-                // INVALID_DATA set here is replaced by the statement's outcome whenever a
-                // statement is built and run below.
+                // "null" as text counts as no preset value and skips the content check. A value
+                // that fails it is not written.
                 if (controlInput == "EditPreset" && presetInput != "null" && !DatabaseControl.contentsCheck(preset))
                 {
                     OutInt = DbOperationResult.DB_RESULT_INVALID_DATA;
+                    return OutInt;
                 }
 
                 //Presetします
@@ -1953,11 +1951,10 @@ namespace TrackingControl.Database.Dal.Camera
                         {
                             // Each value is encrypted with the same AesKey that the read methods
                             // use to decrypt.
+                            cmd.Parameters.Clear();
                             cmd.Parameters.AddWithValue("@login", AESEncryption.AESEncrypt(m.login, AESEncryption.AesKey));
                             cmd.Parameters.AddWithValue("@password", AESEncryption.AESEncrypt(m.password, AESEncryption.AesKey));
                             cmd.Parameters.AddWithValue("@m_camera_id", m.id);
-                            // Parameter values for the next row are added with AddWithValue
-                            // without clearing the collection first.
                             cmd.ExecuteNonQuery();
                         }
 

@@ -162,6 +162,7 @@ namespace TrackingControl.Database.Dal.Camera
                     if (!DatabaseControl.contentsCheck(faceContents))
                     {
                         ret = DbOperationResult.SIZE_OVER;
+                        return ret;
                     }
 
                     sql = "insert into m_face_recognition(target_name, face_contents) ";
@@ -184,6 +185,7 @@ namespace TrackingControl.Database.Dal.Camera
                     if (!DatabaseControl.contentsCheck(faceContents))
                     {
                         ret = DbOperationResult.SIZE_OVER;
+                        return ret;
                     }
 
                     sql = "update m_face_recognition set ";
@@ -213,15 +215,15 @@ namespace TrackingControl.Database.Dal.Camera
                 {
                     // This connection is opened only when a statement was built.
                     DbConnection connDB = DatabaseControl.GetInterance().getConnDB();
-                    DatabaseControl.GetInterance().runSqlNonQuery(connDB, sql);
+                    result = DatabaseControl.GetInterance().runSqlNonQuery(connDB, sql);
 
-                    if (result == 0)
+                    if (result != 0)
                     {
                         ret = DbOperationResult.SUCCESS;
                     }
                     else
                     {
-                        ret = default(DbOperationResult);
+                        ret = DbOperationResult.FAILED;
                     }
 
                     connDB.Close();
@@ -229,6 +231,7 @@ namespace TrackingControl.Database.Dal.Camera
             }
             catch (Exception e)
             {
+                ret = DbOperationResult.FAILED;
                 CommonHelper.RecLog("DatabaseControl.EditFaceRecognition:" + e.Message, (ushort)ELogType.LOG_ERROR);
                 CommonHelper.RecLog(e.StackTrace, (ushort)ELogType.LOG_ERROR);
             }

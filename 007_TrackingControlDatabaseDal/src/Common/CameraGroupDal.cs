@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Globalization;
 using TrackingControl.Common.Helper;
 using TrackingControl.Common.Model.Camera;
 using TrackingControl.Common.Model.Enum;
@@ -103,8 +104,8 @@ namespace TrackingControl.Database.Dal.Common
                             if (readerColor.Read())
                             {
                                 groupColor = readerColor["default_color"].ToString();
-                                readerColor.Close();
                             }
+                            readerColor.Close();
                             // The new group is named from the current group count in the category
                             // plus one: with 4 existing groups it becomes "Camera Group5".
                             // Deleting groups can make this repeat an existing name.
@@ -118,7 +119,7 @@ namespace TrackingControl.Database.Dal.Common
                             sqlCmd = "insert into m_camera_group(m_camera_group_name, m_camera_group_color,m_camera_group_position,m_camera_group_icon_type,m_camera_id,m_category_id) ";
                             sqlCmd += "values('" + errmsg + "',";
                             sqlCmd += "'" + EscapeSql(groupColor) + "',";
-                            sqlCmd += "'" + string.Join(",", groupPosition);
+                            sqlCmd += "'" + string.Join(",", Array.ConvertAll(groupPosition, p => p.ToString(CultureInfo.InvariantCulture)));
                             sqlCmd += "',";
                             sqlCmd += groupIconType + ",";
                             sqlCmd += camId + ",";
@@ -170,7 +171,7 @@ namespace TrackingControl.Database.Dal.Common
                             sqlCmd += "m_camera_group_name='" + EscapeSql(groupName) + "',";
                             sqlCmd += "m_camera_group_color='" + EscapeSql(groupColor) + "',";
                             sqlCmd += "m_camera_group_position='";
-                            sqlCmd += string.Join(",", groupPosition);
+                            sqlCmd += string.Join(",", Array.ConvertAll(groupPosition, p => p.ToString(CultureInfo.InvariantCulture)));
                             sqlCmd += "',";
                             // The icon type is a number but is written quoted here; this works
                             // because the text is numeric.
@@ -266,10 +267,9 @@ namespace TrackingControl.Database.Dal.Common
                     {
                         sqlCmd = "update m_camera_group set ";
                         sqlCmd += "m_camera_group_position='";
-                        // Each coordinate is joined with the current culture's number format. A
-                        // culture that uses a comma as the decimal mark would make the stored list
-                        // ambiguous.
-                        sqlCmd += string.Join(",", groupPosition);
+                        // Each coordinate is written with the invariant number format, so the comma
+                        // only separates coordinates.
+                        sqlCmd += string.Join(",", Array.ConvertAll(groupPosition, p => p.ToString(CultureInfo.InvariantCulture)));
                         sqlCmd += "'";
                         sqlCmd += "where m_camera_group_id=" + groupId.ToString();
                         DatabaseControl.GetInterance().runSqlNonQuery(conn, sqlCmd);

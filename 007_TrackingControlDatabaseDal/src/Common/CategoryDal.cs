@@ -369,8 +369,6 @@ namespace TrackingControl.Database.Dal.Common
                 }
                 #endregion
                 #region 编辑
-                // For edit, a name clash is reported as CAMERA_CATEGORY_NOT_FIND, the same code
-                // used when the view is missing.
                 if (method == "edit")
                 {
 
@@ -378,7 +376,7 @@ namespace TrackingControl.Database.Dal.Common
                     if (DatabaseControl.ExistRecord(request.id, "m_category", "name", request.name))
                     {
                         conn.Close();
-                        ret = DbOperationResult.CAMERA_CATEGORY_NOT_FIND;
+                        ret = DbOperationResult.CAMERA_CATEGORY_EXIST;
                         return ret;
                     }
 
@@ -441,10 +439,7 @@ namespace TrackingControl.Database.Dal.Common
 
                             foreach (int camerId in deletedResult)
                             { 
-                                // The delete is filtered only by camera id, so it removes that
-                                // camera's presets from preset groups of every view, not just this
-                                // one.
-                                sql = string.Format("delete from m_preset_group_preset where m_camera_id={0}", camerId);
+                                sql = string.Format("delete from m_preset_group_preset where m_camera_id={0} and m_preset_group_id in (select m_preset_group_id from m_preset_group where m_category_id = {1})", camerId, request.id);
                                 DatabaseControl.GetInterance().runSqlNonQuery(conn, sql);
                             }
                             tran.Commit();

@@ -117,7 +117,7 @@ namespace TrackingControl.Database.Dal.Common
                         // ホスト名と交流サーバを重複ない判定
                         if (DatabaseControl.ExistRecord(request.id, "m_control", "host_name", request.host_name))
                         {
-                            result = DbOperationResult.NOT_EXIST;
+                            result = DbOperationResult.CROSS_ALREADY_EXIST;
                             // The return inside the try still runs the finally block, so the
                             // connection is closed.
                             return result;
@@ -136,6 +136,7 @@ namespace TrackingControl.Database.Dal.Common
                         if (DatabaseControl.ExistRecord(request.id, "m_control", "host_name", request.host_name))
                         {
                             result = DbOperationResult.CROSS_ALREADY_EXIST;
+                            return result;
                         }
 
                         // 既に存在ない判定

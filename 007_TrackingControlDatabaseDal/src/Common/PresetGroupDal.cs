@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data.Common;
+using System.Globalization;
 using TrackingControl.Common;
 using TrackingControl.Common.Helper;
 using TrackingControl.Common.Model;
@@ -132,7 +133,7 @@ namespace TrackingControl.Database.Dal.Common
                             sqlContent = "insert into m_preset_group(m_preset_group_name, m_preset_group_color,m_preset_group_position,m_preset_group_thumbnail,m_category_id) ";
                             sqlContent += "values('" + EscapeSql(presetGroupName) + "',";
                             sqlContent += "'" + EscapeSql(presetGroupColor) + "',";
-                            sqlContent += "'" + string.Join(",", presetGroupPosition);
+                            sqlContent += "'" + string.Join(",", Array.ConvertAll(presetGroupPosition, p => p.ToString(CultureInfo.InvariantCulture)));
                             sqlContent += "',";
                             sqlContent += "'" + EscapeSql(presetGroupThumbnail) + "',";
                             sqlContent += categoryId + ")";
@@ -181,7 +182,7 @@ namespace TrackingControl.Database.Dal.Common
                             sqlContent += "m_preset_group_name='" + EscapeSql(presetGroupNameNow) + "',";
                             sqlContent += "m_preset_group_color='" + EscapeSql(presetGroupColor) + "',";
                             sqlContent += "m_preset_group_position='";
-                            sqlContent += string.Join(",", presetGroupPosition);
+                            sqlContent += string.Join(",", Array.ConvertAll(presetGroupPosition, p => p.ToString(CultureInfo.InvariantCulture)));
                             sqlContent += "',";
                             sqlContent += "m_preset_group_thumbnail='" + EscapeSql(presetGroupThumbnail) + "'";
                             sqlContent += "where m_preset_group_id=" + request.preset_group_id.ToString();
@@ -303,7 +304,7 @@ namespace TrackingControl.Database.Dal.Common
                     {
                         sqlContent = "update m_preset_group set ";
                         sqlContent += "m_preset_group_position='";
-                        sqlContent += string.Join(",", presetGroupPosition);
+                        sqlContent += string.Join(",", Array.ConvertAll(presetGroupPosition, p => p.ToString(CultureInfo.InvariantCulture)));
                         sqlContent += "'";
                         sqlContent += "where m_preset_group_id=" + groupId.ToString();
                         DatabaseControl.GetInterance().runSqlNonQuery(conn, sqlContent);
@@ -421,7 +422,7 @@ namespace TrackingControl.Database.Dal.Common
         /// <summary>
         /// Adds, edits or removes a single group-preset row. On add, groupId is the owning group.
         /// On edit and remove, the SQL matches groupId against m_preset_group_preset_id, the row's
-        /// own id.
+        /// own id, and an edited row stays in its group.
         /// </summary>
         public static DbOperationResult EditGroupPreset(PresetGroupPreset request, string method, UInt16 groupId)
         {
@@ -483,7 +484,6 @@ namespace TrackingControl.Database.Dal.Common
                         try
                         {
                             sqlContent = "update m_preset_group_preset set ";
-                            sqlContent += "m_preset_group_id=" + presetGroupId + ",";
                             sqlContent += "m_camera_id=" + presetCameraId + ",";
                             sqlContent += "m_preset_index=" + presetPresetIndex;
                             sqlContent += " where m_preset_group_preset_id=" + groupId.ToString();

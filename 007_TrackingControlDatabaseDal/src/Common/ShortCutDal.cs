@@ -136,22 +136,21 @@ namespace TrackingControl.Database.Dal.Common
                     }
                     if (method == "editUsbVideoResolution")
                     {
+                        // Convert.ToInt32 runs before the update, so a value that is not numeric
+                        // leaves the row unchanged and the call reports dbOperationErrorOper.
+                        _result = new MImageCaptureDevice(null, null, Convert.ToInt32(usbVideoResolution), 0);
                         sqlContent = "update m_shortcut set ";
                         sqlContent += "usb_video_resolution='" + (usbVideoResolution != null ? EscapeSql(usbVideoResolution.ToString()) : null) + "'";
                         DatabaseControl.GetInterance().runSqlNonQuery(conn, sqlContent);
                         result = DbOperationResult.dbOperationSussess;
-                        // Convert.ToInt32 runs after the update has already executed. If the value
-                        // is not numeric, the row is still changed while the call reports
-                        // dbOperationErrorOper, because there is no transaction here.
-                        _result = new MImageCaptureDevice(null, null, Convert.ToInt32(usbVideoResolution), 0);
                     }
                     if (method == "editUsbVideoFrameReate")
                     {
+                        _result = new MImageCaptureDevice(null, null, 0, Convert.ToInt32(usbVideoFrameReate));
                         sqlContent = "update m_shortcut set ";
                         sqlContent += "usb_video_frame_reate='" + (usbVideoFrameReate != null ? EscapeSql(usbVideoFrameReate.ToString()) : null) + "'";
                         DatabaseControl.GetInterance().runSqlNonQuery(conn, sqlContent);
                         result = DbOperationResult.dbOperationSussess;
-                        _result = new MImageCaptureDevice(null, null, 0, Convert.ToInt32(usbVideoFrameReate));
                     }
                 }
                 catch (Exception ex)

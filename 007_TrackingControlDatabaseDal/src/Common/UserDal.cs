@@ -180,25 +180,31 @@ namespace TrackingControl.Database.Dal.Common {
             try {
                 string sql = "select m_user.*, m_user_authority.authority_level from m_user, m_user_authority";
                 if (query != null && query != "") {
-                    sql += " where login_id like '%" +
-                        AESEncryption.AESEncrypt(query, AESEncryption.AesKey) + "%'";
-                    sql += " and m_user.m_user_authority_id = m_user_authority.m_user_authority_id";
+                    // login_id is stored encrypted, so the search and its paging run on the
+                    // decrypted logins below
+                    sql += " where m_user.m_user_authority_id = m_user_authority.m_user_authority_id";
+                    sql += " order by m_user_id asc";
                 }
                 else {
                     sql += " where m_user.m_user_authority_id = m_user_authority.m_user_authority_id";
+                    sql += " order by m_user_id";
+                    sql += " asc" + " limit " + dataNum.ToString();
+                    sql += " offset " + (page * dataNum).ToString();
                 }
-                sql += " order by m_user_id";
-                sql += " asc" + " limit " + dataNum.ToString();
-                sql += " offset " + (page * dataNum).ToString();
 
                 DbDataReader reader =
                         Database.DatabaseControl.GetInterance().runSql(conn, sql);
 
                 if (reader != null) {
 
+                    int skip = page * dataNum;
                     while (reader.Read()) {
                         string login = AESEncryption.AESDecrypt(reader["login_id"].ToString(), AESEncryption.AesKey);
                         string password = AESEncryption.AESDecrypt(reader["login_password"].ToString(), AESEncryption.AesKey);
+                        if (query != null && query != "" &&
+                            (login.IndexOf(query, StringComparison.OrdinalIgnoreCase) < 0 || skip-- > 0 || rec.Count >= dataNum)) {
+                            continue;
+                        }
 
                         rec.Add(
                          new MUser(
@@ -387,7 +393,8 @@ namespace TrackingControl.Database.Dal.Common {
                                 runSqlNonQuery(conn, sql);
 
                             // edit m_camera_user
-                            if (request.camera_id_list.Length > 0) {
+                            if (request.camera_id_list != null &&
+                                request.camera_id_list.Length > 0) {
                                 sql = "insert into m_camera_user(m_user_id, m_camera_id) values ";
 
                                 for (int i = 0; i < request.camera_id_list.Length; i++) {

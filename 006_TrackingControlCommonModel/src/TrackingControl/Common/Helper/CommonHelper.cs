@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Web.Script.Serialization;
 using TrackingControl.Common.Model;
@@ -29,9 +30,7 @@ namespace TrackingControl.Common.Helper
             double[] outArr = new double[arr.Length];
             for (int i = 0; i < arr.Length; i++)
             {
-                // Uses the current culture, so a comma-decimal culture would parse a value such as
-                // "1.5" differently.
-                outArr[i] = Convert.ToDouble(arr[i]);
+                outArr[i] = Convert.ToDouble(arr[i], CultureInfo.InvariantCulture);
             }
             return outArr;
         }
