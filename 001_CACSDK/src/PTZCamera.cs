@@ -304,8 +304,7 @@ namespace CACSDK
             Double y2, ref Double zoomValue, ref String[] result)
         {
             // Only negative coordinates are rejected here; the range check is left to
-            // ClickSubCamera. Its error code is not passed on, so this method returns
-            // ERROR_NO_ERROR even when the centre point is rejected there.
+            // ClickSubCamera, whose error code is passed on.
             if (x1 < 0 || x2 < 0 || y1 < 0 || y2 < 0)
             {
                 return ERROR_CLICK_SUB_TWO_POINTS;
@@ -313,9 +312,9 @@ namespace CACSDK
             else
             {
                 double[] makerSize = MakeMakerByTwoTaps(x1, y1, x2, y2);
-                // A marker width equal to the full 768 view maps to 95°, taken as the sub view's
-                // horizontal angle. For example a 384-wide marker gives 47.5°.
-                double currentHAngle = 95 * makerSize[0] / 768;
+                // A marker width equal to the full sub view width maps to 95°, taken as the sub
+                // view's horizontal angle. For example a marker half the view wide gives 47.5°.
+                double currentHAngle = 95 * makerSize[0] / PtzCameraData.GetViewSizeOfSubCamera()[0];
                 zoomValue = zoomRatioByhAngle(currentHAngle, PtzCameraData.GetDataOfGeneralCalibration().a0_HVA,
                     PtzCameraData.GetDataOfGeneralCalibration().a1_HVA, PtzCameraData.GetDataOfGeneralCalibration().a2_HVA);
                 // A negative ratio is floored at 0. zoomRatioByhAngle itself returns 0 whenever
@@ -331,9 +330,8 @@ namespace CACSDK
                 c.Y = (y1 + y2) / 2;
                 // The pan and tilt target is the centre of the two taps, so their order does not
                 // matter.
-                ClickSubCamera(currentPan, currentTilt, c.X, c.Y, ref result);
+                return ClickSubCamera(currentPan, currentTilt, c.X, c.Y, ref result);
             }
-            return ERROR_NO_ERROR;
         }
 
 
@@ -355,7 +353,7 @@ namespace CACSDK
         {
             if (x1 < 0 || x2 < 0 || y1 < 0 || y2 < 0)
             {
-                return ERROR_CLICK_SUB_TWO_POINTS;
+                return ERROR_CLICK_TWO_POINTS;
             }
             else
             {
@@ -388,10 +386,9 @@ namespace CACSDK
                 c.X = (x1 + x2) / 2;
                 c.Y = (y1 + y2) / 2;
                 // The centre point is validated again inside ClickPTZCamera, and its error code is
-                // ignored here.
-                ClickPTZCamera(currentPan, currentTilt, c.X, c.Y, currentZoomValue, ref result);
+                // passed on.
+                return ClickPTZCamera(currentPan, currentTilt, c.X, c.Y, currentZoomValue, ref result);
             }
-            return ERROR_NO_ERROR;
         }
 
         /// <summary>
@@ -435,11 +432,11 @@ namespace CACSDK
             byte[] JPEG = new byte[0];
             string startCamera = String.Format(URL_START_CAMERA, GetIpAddressOfPTZCamera());
             HttpWebRequest wbRequst = (HttpWebRequest)HttpWebRequest.Create(startCamera);
-            // GetResponse is called outside the try block, so connection and HTTP errors propagate
-            // to the caller instead of returning null.
-            HttpWebResponse wbResponse = (HttpWebResponse)wbRequst.GetResponse();
+            wbRequst.Credentials = new NetworkCredential(userName, passWord);
             try
             {
+                // Connection and HTTP errors end in the null return, as read and decode errors do.
+                HttpWebResponse wbResponse = (HttpWebResponse)wbRequst.GetResponse();
                 byte[] buf = new byte[1024];
                 using (Stream myStream = wbResponse.GetResponseStream())
                 {
@@ -475,6 +472,7 @@ namespace CACSDK
                 // Any failure in the request, the read or the decode maps to ERROR_GET_PTZ_JPEG,
                 // and imageSrc is left unchanged in that case.
                 HttpWebRequest wbRequst = (HttpWebRequest)HttpWebRequest.Create(String.Format(URL_CAMERA_GET_IMAGE,wIP));
+                wbRequst.Credentials = new NetworkCredential(userName, passWord);
                 HttpWebResponse wbResponse = (HttpWebResponse)wbRequst.GetResponse();
                 byte[] buf = new byte[1024];
                 using (Stream myStream = wbResponse.GetResponseStream())

@@ -322,11 +322,12 @@ namespace CACSDK
                 }
                 else if (isConfirmBtn8 && isConfirmBtn12 && isConfirmBtn13 && isConfirmBtn14 && isConfirmBtn18)
                 {
-                    double diffHUpperleft = diffHLeft + diffHUpper;
-                    double diffHUpperRight = diffHRight + diffHUpper;
+                    // Each side offset already holds the centre's shift, so a corner takes it once.
+                    double diffHUpperleft = diffHLeft + diffHUpper - diffHToReference;
+                    double diffHUpperRight = diffHRight + diffHUpper - diffHToReference;
 
-                    double diffHLowerLeft = diffHLeft + diffHLower;
-                    double diffHLowerRight = diffHRight + diffHLower;
+                    double diffHLowerLeft = diffHLeft + diffHLower - diffHToReference;
+                    double diffHLowerRight = diffHRight + diffHLower - diffHToReference;
 
                     calibrationData.panTiltData.panData[6] = addDifferenceH(diffHUpperleft, 7, CameraInstallPosition);
                     calibrationData.panTiltData.panData[8] = addDifferenceH(diffHUpperRight, 9, CameraInstallPosition);
@@ -335,11 +336,11 @@ namespace CACSDK
                     calibrationData.panTiltData.panData[18] = addDifferenceH(diffHLowerRight, 19, CameraInstallPosition);
 
 
-                    double diffVUpperLeft = diffVLeft + diffVUpper;
-                    double diffVUpperRight = diffVRight + diffVUpper;
+                    double diffVUpperLeft = diffVLeft + diffVUpper - diffVToReference;
+                    double diffVUpperRight = diffVRight + diffVUpper - diffVToReference;
 
-                    double diffVLowerLeft = diffVLeft + diffVLower;
-                    double diffVLowerRight = diffVRight + diffVLower;
+                    double diffVLowerLeft = diffVLeft + diffVLower - diffVToReference;
+                    double diffVLowerRight = diffVRight + diffVLower - diffVToReference;
 
                     calibrationData.panTiltData.tiltData[6] = addDifferenceV(diffVUpperLeft, 7, CameraInstallPosition);
                     calibrationData.panTiltData.tiltData[8] = addDifferenceV(diffVUpperRight, 9, CameraInstallPosition);

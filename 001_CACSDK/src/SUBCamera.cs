@@ -172,7 +172,8 @@ namespace CACSDK
         }
 
         /// <summary>
-        /// Returns the decoded response body as an image, or null if reading or decoding fails.
+        /// Returns the decoded response body as an image, or null if the request, reading or
+        /// decoding fails.
         /// </summary>
         public ImageSource SUBStartService()
         {           
@@ -184,11 +185,11 @@ namespace CACSDK
             // Credentials are set here instead of a header, so they are sent only after the server
             // challenges.
             request.Credentials = myNetworkCredential;
-            // refer to HttpWebResponse to System.Net namespace
-            var response = (HttpWebResponse)request.GetResponse();
 
             try
             {                
+                // refer to HttpWebResponse to System.Net namespace
+                var response = (HttpWebResponse)request.GetResponse();
                 byte[] buffer = new byte[1024];
                 using (Stream outStream = response.GetResponseStream())
                 {

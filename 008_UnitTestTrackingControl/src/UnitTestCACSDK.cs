@@ -85,12 +85,37 @@ namespace UnitTestTrackingControl
             Assert.IsNull(result);
             result = new string[2];
             Assert.AreEqual(0x3503u, camera.ClickPTZCamera(0x8000, 0x8000, 0, 216, 0x555, ref result));
-            Assert.AreEqual(0x3801u, camera.ClickPTZCameraTwoPoints(0x8000, 0x8000, -1, 0, 10, 10, 0x555, ref zoomValue, ref result));
+            Assert.AreEqual(0x3701u, camera.ClickPTZCameraTwoPoints(0x8000, 0x8000, -1, 0, 10, 10, 0x555, ref zoomValue, ref result));
 
             // Already at the pan limit, a click further left stays at the limit.
             result = new string[2];
             Assert.AreEqual(0u, camera.ClickPTZCamera(0xD2F5, 0x8000, 100, 216, 0x555, ref result));
             Assert.AreEqual("D2F5", result[0]);
+        }
+
+        [TestMethod]
+        public void ClickTwoPoints_RejectCentreOutsideTheViewAndZoomBySubViewSize()
+        {
+            PTZCamera camera = NewCamera(1);
+            camera.SetViewSizeOfSubCamera(768, 432);
+            var result = new string[2];
+            double zoomValue = 0;
+
+            // The centre of the two taps (800, 150) lies right of both views.
+            Assert.AreEqual(0x3503u, camera.ClickSubCameraTwoPoints(0x8000, 0x8000, 700, 100, 900, 200, ref zoomValue, ref result));
+            Assert.IsNull(result);
+            result = new string[2];
+            Assert.AreEqual(0x3503u, camera.ClickPTZCameraTwoPoints(0x8000, 0x8000, 700, 100, 900, 200, 0x555, ref zoomValue, ref result));
+            Assert.IsNull(result);
+
+            // A marker half the sub view wide gives the same zoom whatever the sub view's size.
+            result = new string[2];
+            Assert.AreEqual(0u, camera.ClickSubCameraTwoPoints(0x8000, 0x8000, 192, 108, 576, 324, ref zoomValue, ref result));
+            double fullSizeZoom = zoomValue;
+            Assert.IsTrue(fullSizeZoom > 0 && fullSizeZoom < 1);
+            camera.SetViewSizeOfSubCamera(384, 216);
+            Assert.AreEqual(0u, camera.ClickSubCameraTwoPoints(0x8000, 0x8000, 96, 54, 288, 162, ref zoomValue, ref result));
+            Assert.AreEqual(fullSizeZoom, zoomValue, 1e-9);
         }
 
         [TestMethod]
@@ -119,6 +144,23 @@ namespace UnitTestTrackingControl
             MarketPointData[] saved = new PTZCamera(2, root).GetDataOfGeneralCalibrationAsMarketsData().marketsData;
             Assert.AreEqual("84BE", saved[12].panValue);
             Assert.AreEqual(1214, Convert.ToInt32(saved[6].panValue, 16) - Convert.ToInt32(factoryPan, 16), 2);
+
+            // The centre cross (8, 12, 13, 14, 18) confirmed with the whole camera 10 degrees right
+            // and 5 degrees up: the corners move by that shift once.
+            MarketPointData[] factory = new PTZCamera(3, root).GetDataOfGeneralCalibrationAsMarketsData().marketsData;
+            foreach (int index in new[] { 7, 11, 12, 13, 17 })
+            {
+                markets.marketsData[index] = new MarketPointData { isConfirm = true,
+                    panValue = (Convert.ToInt32(factory[index].panValue, 16) + 1214).ToString("X4"),
+                    tiltValue = (Convert.ToInt32(factory[index].tiltValue, 16) + 607).ToString("X4") };
+            }
+            camera.CaculateForGeneralCalibration(markets);
+            saved = new PTZCamera(2, root).GetDataOfGeneralCalibrationAsMarketsData().marketsData;
+            foreach (int index in new[] { 6, 8, 16, 18 })
+            {
+                Assert.AreEqual(1214, Convert.ToInt32(saved[index].panValue, 16) - Convert.ToInt32(factory[index].panValue, 16), 2);
+                Assert.AreEqual(607, Convert.ToInt32(saved[index].tiltValue, 16) - Convert.ToInt32(factory[index].tiltValue, 16), 2);
+            }
         }
     }
 }
