@@ -145,8 +145,8 @@ namespace UnitTestTrackingControl
             Assert.AreEqual("84BE", saved[12].panValue);
             Assert.AreEqual(1214, Convert.ToInt32(saved[6].panValue, 16) - Convert.ToInt32(factoryPan, 16), 2);
 
-            // The centre cross (8, 12, 13, 14, 18) confirmed with the whole camera 10 degrees right
-            // and 5 degrees up: the corners move by that shift once.
+            // The centre cross (8, 12, 13, 14, 18) confirmed with the whole camera shifted 10 degrees
+            // in pan and 5 in tilt: the corners move by that shift once.
             MarketPointData[] factory = new PTZCamera(3, root).GetDataOfGeneralCalibrationAsMarketsData().marketsData;
             foreach (int index in new[] { 7, 11, 12, 13, 17 })
             {
