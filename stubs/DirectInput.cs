@@ -42,7 +42,7 @@ namespace SharpDX.DirectInput
         }
     }
 
-    public class DirectInput
+    public class DirectInput : IDisposable
     {
         private static readonly object devicesLock = new object();
         private static readonly List<DeviceInstance> devices = new List<DeviceInstance>();
@@ -99,6 +99,10 @@ namespace SharpDX.DirectInput
             }
         }
 
+        public void Dispose()
+        {
+        }
+
         internal static JoystickState ReadState(Guid instanceGuid)
         {
             lock (devicesLock)
@@ -110,7 +114,7 @@ namespace SharpDX.DirectInput
         }
     }
 
-    public class Joystick
+    public class Joystick : IDisposable
     {
         private readonly Guid instanceGuid;
         private bool acquired;
@@ -137,6 +141,14 @@ namespace SharpDX.DirectInput
         {
             if (!acquired) throw new InvalidOperationException("DIERR_NOTACQUIRED");
             return DirectInput.ReadState(instanceGuid);
+        }
+
+        /// <summary>
+        /// Releases the device; a disposed joystick can no longer be polled.
+        /// </summary>
+        public void Dispose()
+        {
+            acquired = false;
         }
     }
 }

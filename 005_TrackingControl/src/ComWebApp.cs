@@ -74,8 +74,8 @@ namespace TrackingControl
         {
             try
             {
-                // Listener start failures are only logged, so the timers below still start even
-                // when no client can connect.
+                // A listener start failure is logged and passed on to the caller, and no timer
+                // starts.
                 server.Start(socket =>
                 {
                     socket.OnOpen = () => onOpen(socket);
@@ -87,6 +87,7 @@ namespace TrackingControl
             catch (Exception ex)
             {
                 CommonHelper.RecLog("socket is Failed:" + ex.Message, 5);
+                throw;
             }
 
             stateNotifyTimer = new System.Timers.Timer();
@@ -140,8 +141,8 @@ namespace TrackingControl
         {
             try
             {
-                // SocketList is shared with other code and locked on change; socketProcess has no
-                // lock and relies on Fleck's callbacks.
+                // SocketList is shared with other code and locked on change; socketProcess is
+                // locked on change and where the timers read it.
                 lock (CommonValue.SocketList)
                 {
                     CommonValue.SocketList.Add(socket);
@@ -149,7 +150,7 @@ namespace TrackingControl
                 Guid connId = socket.ConnectionInfo.Id;
                 // Add throws on a duplicate Id; the catch logs it and the socket stays in
                 // SocketList without a processor.
-                socketProcess.Add(connId, new WebSocketProcess(socket));
+                lock (socketProcess) socketProcess.Add(connId, new WebSocketProcess(socket));
             }
             catch (Exception ex)
             {
@@ -188,7 +189,7 @@ namespace TrackingControl
                 // the socket stays in SocketList; close and error both call this, so the second
                 // call lands here.
                 socketProcess[connId].StopTimer();
-                socketProcess.Remove(connId);
+                lock (socketProcess) socketProcess.Remove(connId);
                 lock (CommonValue.SocketList)
                 {
                     CommonValue.SocketList.Remove(socket);
@@ -465,9 +466,12 @@ namespace TrackingControl
                 var allThumbnailIds = new HashSet<ushort>();
                 // Union of every connection's requested thumbnail ids, without duplicates; null
                 // requests add nothing.
-                foreach (KeyValuePair<Guid, WebSocketProcess> connection in socketProcess)
+                lock (socketProcess)
                 {
-                    if (connection.Value.ThumbnailNotifyID != null) allThumbnailIds.UnionWith(connection.Value.ThumbnailNotifyID);
+                    foreach (KeyValuePair<Guid, WebSocketProcess> connection in socketProcess)
+                    {
+                        if (connection.Value.ThumbnailNotifyID != null) allThumbnailIds.UnionWith(connection.Value.ThumbnailNotifyID);
+                    }
                 }
                 ushort[] threunnailNotifyId = new ushort[allThumbnailIds.Count];
                 allThumbnailIds.CopyTo(threunnailNotifyId);
@@ -531,16 +535,17 @@ namespace TrackingControl
 
         /// <summary>
         /// Iterates a copy, because another thread may change SocketList while sending. Only
-        /// logged-in clients receive data; open but not-logged-in sockets are skipped silently.
+        /// logged-in clients receive data; open but not-logged-in sockets, and sockets whose
+        /// processor is not registered yet, are skipped silently.
         /// </summary>
         private void sendData(string json, ushort logLevel)
         {
             foreach (IWebSocketConnection socket in CommonValue.SocketList.ToList())
             {
                 Guid connId = socket.ConnectionInfo.Id;
-                // A socket with no processor entry throws here and aborts the send to the
-                // remaining sockets.
-                if (socket.IsAvailable && socketProcess[connId].LoginFlag)
+                WebSocketProcess process;
+                lock (socketProcess) socketProcess.TryGetValue(connId, out process);
+                if (socket.IsAvailable && process != null && process.LoginFlag)
                 {
                     socket.Send(json);
                     CommonHelper.RecLog("Data Send : " + json, logLevel);
@@ -561,7 +566,9 @@ namespace TrackingControl
             foreach (IWebSocketConnection socket in CommonValue.SocketList.ToList())
             {
                 Guid connId = socket.ConnectionInfo.Id;
-                if (socket.IsAvailable && socketProcess[connId].LoginFlag)
+                WebSocketProcess process;
+                lock (socketProcess) socketProcess.TryGetValue(connId, out process);
+                if (socket.IsAvailable && process != null && process.LoginFlag)
                 {
                     socket.Send(data);
                     CommonHelper.RecLog("Data Send : " + "[Binary]", logLevel);

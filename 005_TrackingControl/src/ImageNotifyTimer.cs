@@ -69,7 +69,7 @@ namespace TrackingControl
             }
 
             isProcessing = false;
-            timer.Dispose();
+            timer?.Dispose();
             timer = null;
         }
 
@@ -81,10 +81,18 @@ namespace TrackingControl
             {
                 return;
             }
+            // Elapsed calls can overlap on the thread pool, so a tick that arrives while the
+            // previous send is still running is skipped.
+            lock (this)
+            {
+                if (isProcessing)
+                {
+                    return;
+                }
+                isProcessing = true;
+            }
             try
             {
-                isProcessing = true;
-
                 var socket = Common.CommonValue.SocketList.Find(s => s.ConnectionInfo.Id == socketID);
 
                 // Only Camera and Hdvc entries produce an image; any other type sends nothing.

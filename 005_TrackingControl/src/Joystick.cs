@@ -174,9 +174,9 @@ namespace TrackingControl
             try
             {
                 this.Stop();
-                // Dropping the failing device makes the poll loop stop at it until a rescan
+                // Dropping the failing device makes the poll loop skip it until a rescan
                 // re-adds it.
-                this.joyDict.Remove(this.currentJoystickId);
+                lock (this.joyDict) this.joyDict.Remove(this.currentJoystickId);
                 // Gives the device time to come back before polling resumes.
                 System.Threading.Thread.Sleep(5000);
                 this.Start();
@@ -227,6 +227,7 @@ namespace TrackingControl
             List<JoystickDeviceModel> jj = new List<JoystickDeviceModel>();
             // Initialize DirectInput
             var directInput = new DirectInput();
+            bool isKept = false;
 
             // Find a Joystick Guid
             foreach (var deviceInstance in directInput.GetDevices())
@@ -241,14 +242,22 @@ namespace TrackingControl
                     // Acquire the joystick
                     joystick.Acquire();
                     // Each device is acquired on every scan, but only the first instance per GUID
-                    // is kept; later DirectInput objects are not stored.
-                    if (!this.joyDict.ContainsKey(deviceInstance.InstanceGuid.ToString()))
+                    // is kept; later instances are released.
+                    lock (this.joyDict)
                     {
-                        this.joyDict.Add(deviceInstance.InstanceGuid.ToString(), joystick);
-                        // Added together with joyDict; ReStart removes only the joyDict entry, so
-                        // on rescan this Add runs again for a key that still exists and throws,
-                        // which sends the search into its retry path.
-                        Joystick.lastJsonList.Add(deviceInstance.InstanceGuid.ToString(), "");
+                        if (!this.joyDict.ContainsKey(deviceInstance.InstanceGuid.ToString()))
+                        {
+                            this.joyDict.Add(deviceInstance.InstanceGuid.ToString(), joystick);
+                            isKept = true;
+                            // Added together with joyDict; ReStart removes only the joyDict entry, so
+                            // on rescan this Add runs again for a key that still exists and throws,
+                            // which sends the search into its retry path.
+                            Joystick.lastJsonList.Add(deviceInstance.InstanceGuid.ToString(), "");
+                        }
+                        else
+                        {
+                            joystick.Dispose();
+                        }
                     }
 
                     JoystickDeviceModel jjj = new JoystickDeviceModel(
@@ -259,6 +268,11 @@ namespace TrackingControl
                         deviceInstance.Type.ToString());
                     jj.Add(jjj);
                 }
+            }
+            // Kept joysticks still use their DirectInput; a scan that kept none releases it.
+            if (!isKept)
+            {
+                directInput.Dispose();
             }
             return jj;
 
@@ -304,14 +318,17 @@ namespace TrackingControl
         {
             // System.Timers.Timer raises Elapsed on pool threads and can overlap; a tick that
             // arrives while the previous one runs is dropped rather than queued.
-            if (isProcessingJoyStickNotify)
+            lock (this)
             {
-                return;
+                if (isProcessingJoyStickNotify)
+                {
+                    return;
+                }
+                isProcessingJoyStickNotify = true;
             }
 
             try
             {
-                isProcessingJoyStickNotify = true;
                 var socket = CommonValue.SocketList.Find(s => s.ConnectionInfo.Id == this.socketID);
 
                 // Per-device arrays hold five axis slots but only four button slots, so a fifth
@@ -322,14 +339,16 @@ namespace TrackingControl
                     // drop exactly this entry from joyDict.
                     this.currentJoystickId = joystickDevices[i].instance_guid;
                     SharpDX.DirectInput.Joystick dev = null;
-                    if (!this.joyDict.ContainsKey(this.joystickDevices[i].instance_guid))
+                    lock (this.joyDict)
                     {
-                        // Stops the whole scan at the first device missing from joyDict, which
-                        // happens after ReStart removes the failing device; later devices are not
-                        // polled in that tick.
-                        break;
+                        if (!this.joyDict.ContainsKey(this.joystickDevices[i].instance_guid))
+                        {
+                            // Skips a device missing from joyDict, which happens after ReStart
+                            // removes the failing device; later devices are still polled.
+                            continue;
+                        }
+                        dev = this.joyDict[this.joystickDevices[i].instance_guid];
                     }
-                    dev = this.joyDict[this.joystickDevices[i].instance_guid];
 
                     dev.Poll();
                     var state = dev.GetCurrentState();
@@ -448,11 +467,10 @@ namespace TrackingControl
 
                                 if (CommonValue.CurrentSeletcCameraId != null)
                                 {
-                                    // changedButtons is None in this branch unless the guard above
-                                    // let it through equal to the previous state, and None matches
-                                    // no case in checkButtonForDoPTS, so only the zoom call
-                                    // normally acts here.
-                                    this.checkButtonForDoPTS((ushort)CommonValue.CurrentSeletcCameraId.Value, (int)changedButtons, speedValue2);
+                                    // The held direction is sent again so a new speed takes effect;
+                                    // a centred stick gives None, which matches no case in
+                                    // checkButtonForDoPTS.
+                                    this.checkButtonForDoPTS((ushort)CommonValue.CurrentSeletcCameraId.Value, (int)UpDownLeftRightbuttons, speedValue2);
 
                                     this.doZoomSpeed((ushort)CommonValue.CurrentSeletcCameraId.Value, jostickShortcuts.joystick, this.selectAxis[i]);
 
@@ -462,7 +480,7 @@ namespace TrackingControl
                             }
                             else
                             {
-                                this.checkButtonForDoPTS((ushort)cameraIdAndType.Item1, (int)changedButtons, speedValue2);
+                                this.checkButtonForDoPTS((ushort)cameraIdAndType.Item1, (int)UpDownLeftRightbuttons, speedValue2);
 
                                 this.doZoomSpeed((ushort)cameraIdAndType.Item1, cameraIdAndType.Item2, this.selectAxis[i]);
                             }

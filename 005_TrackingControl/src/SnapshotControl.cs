@@ -99,8 +99,8 @@ namespace TrackingControl
             // GDI+ drawing is serialized through a shared lock. The OFF image is also locked on
             // its own while drawn, since a single Bitmap must not be read by two threads at once.
             lock (CommonValue.LockGraphics)
+            using (Graphics g = Graphics.FromImage(thumbnail))
             {
-                Graphics g = Graphics.FromImage(thumbnail);
                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
                 if (image != null)
@@ -225,15 +225,15 @@ namespace TrackingControl
             ArrayList key = new ArrayList();
             // Keys are collected first and removed in a second loop, because removing entries
             // while enumerating the dictionary would throw.
-            foreach (KeyValuePair<ushort, Bitmap> kvp in this.imageList)
-            {
-                if (!this.ipList.ContainsKey(kvp.Key))
-                {
-                    key.Add(kvp.Key);
-                }
-            }
             lock (this.imageList)
             {
+                foreach (KeyValuePair<ushort, Bitmap> kvp in this.imageList)
+                {
+                    if (!this.ipList.ContainsKey(kvp.Key))
+                    {
+                        key.Add(kvp.Key);
+                    }
+                }
                 foreach (ushort id in key)
                 {
                     this.imageList[id] = null;
@@ -242,15 +242,15 @@ namespace TrackingControl
             }
 
             key = new ArrayList();
-            foreach (KeyValuePair<ushort, string> kvp in this.powerStateList)
-            {
-                if (!this.ipList.ContainsKey(kvp.Key))
-                {
-                    key.Add(kvp.Key);
-                }
-            }
             lock (this.powerStateList)
             {
+                foreach (KeyValuePair<ushort, string> kvp in this.powerStateList)
+                {
+                    if (!this.ipList.ContainsKey(kvp.Key))
+                    {
+                        key.Add(kvp.Key);
+                    }
+                }
                 foreach (ushort id in key)
                 {
                     this.powerStateList[id] = null;
@@ -357,12 +357,13 @@ namespace TrackingControl
                         isSubTask = this.setCameraImage(isSubTask, ip, port, account, password, cameraType, subIpAdress);
 
                         // Sets the polling interval to one pass about every 3 seconds. A pass that
-                        // throws skips this sleep and retries at once.
+                        // throws waits as long before it retries.
                         Thread.Sleep(3000);
                     }
                     catch (Exception ee)
                     {
                         CommonHelper.RecLog("Get snapshot error" + ip + ":" + ee.Message, (ushort)Log.LEVEL_ERROR);
+                        Thread.Sleep(3000);
                     }
                 }
                 // Only a loop that ended while in remote mode (2) switches the camera's remote
@@ -583,18 +584,16 @@ namespace TrackingControl
 
                 // The whole body is copied into memory first because a Bitmap built from a stream
                 // needs that stream to stay open for the Bitmap's lifetime.
-                using (MemoryStream ms = new MemoryStream())
+                MemoryStream ms = new MemoryStream();
+                while (true)
                 {
-                    while (true)
-                    {
-                        int readSize = resultStream.Read(buff, 0, buff.Length);
-                        if (readSize <= 0)
-                            break;
-                        ms.Write(buff, 0, readSize);
-                    }
-                    resultStream.Close();
-                    return new Bitmap(ms);
+                    int readSize = resultStream.Read(buff, 0, buff.Length);
+                    if (readSize <= 0)
+                        break;
+                    ms.Write(buff, 0, readSize);
                 }
+                resultStream.Close();
+                return new Bitmap(ms);
             }
             catch
             {
@@ -630,6 +629,7 @@ namespace TrackingControl
 
                 // Any response without an exception counts as success; the body is not read.
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                response.Close();
                 return true;
             }
             catch

@@ -60,29 +60,31 @@ namespace TrackingControl
             }
 
             isProcessing = false;
-            timer.Dispose();
+            timer?.Dispose();
             timer = null;
         }
 
         private void OnElapsed_SubImageNotifyTimer(object sender, ElapsedEventArgs e)
         {
             
-            // Elapsed calls can overlap on the thread pool, so a tick that arrives while the
-            // previous send is still running is skipped.
-            if (isProcessing)
-            {
-                return;
-            }
-
             if (!CommonData.CameraArray.ContainsKey(cameraID))
             {
                 return;
             }
 
+            // Elapsed calls can overlap on the thread pool, so a tick that arrives while the
+            // previous send is still running is skipped.
+            lock (this)
+            {
+                if (isProcessing)
+                {
+                    return;
+                }
+                isProcessing = true;
+            }
+
             try
             {
-                isProcessing = true;
-
                 var socket = Common.CommonValue.SocketList.Find(s => s.ConnectionInfo.Id == socketID);
 
                 // Only Camera provides a sub-image; other camera types send nothing.

@@ -20,7 +20,8 @@ namespace UnitTestTrackingControl
     {
         /// <summary>
         /// A real client on the server as Program starts it gets the state of an initialised camera, the
-        /// conference info of an HDVC once invited (the tick survives it before), and a camera it adds.
+        /// conference info of an HDVC once invited (the tick survives it before), and a camera it adds;
+        /// a client still opening (listed, its processor not yet registered) does not stop the broadcast.
         /// </summary>
         [TestMethod]
         public void ComWebAppSendsDeviceNotificationsToALoggedInClient()
@@ -55,9 +56,12 @@ namespace UnitTestTrackingControl
                 Assert.AreEqual("ack", Receive(client, m => (string)m["command"] == "Login")["value"]);
                 lock (CommonValue.lockObj) CommonValue.lastUpdatedStateJson.Clear(); // states count as new, however late login was
                 foreach (ushort id in ids) Receive(client, m => (string)m["command"] == "CameraState" && (int)m["id"] == id);
+                var opening = new RecordingConnection();
+                lock (CommonValue.SocketList) CommonValue.SocketList.Insert(0, opening);
                 CommonValue.LicenseCountAvailable = (byte)(licences + 1); // marks a later tick
                 Receive(client, m => (string)m["command"] == "ApplicationState" && (int)m["license_count_available"] == licences + 1);
                 lock (synced) Assert.IsFalse(log.ToString().Contains("State Notify Failed")); // the writer locks on itself
+                lock (CommonValue.SocketList) CommonValue.SocketList.Remove(opening);
                 Send(client, "{\"type\":\"request\",\"command\":\"power\",\"id\":[" + ids[1] + "],\"ip_address\":[\"127.0.0.2\"]}");
                 Assert.AreEqual("ack", Receive(client, m => (string)m["command"] == "power")["value"]);
                 var info = Receive(client, m => (string)m["command"] == "HdvcConfInfo" && (int)m["id"] == ids[1]);

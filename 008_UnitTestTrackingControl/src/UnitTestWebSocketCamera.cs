@@ -372,6 +372,34 @@ namespace UnitTestTrackingControl
             }
         }
 
+        /// <summary>
+        /// A thumbnail job whose pass fails (a projector thumbnail that is no image) waits its interval
+        /// before the next pass, as a pass that succeeds does.
+        /// </summary>
+        [TestMethod]
+        public void SnapshotJobWaitsAfterAFailedPass()
+        {
+            var projector = new MCamera(0, "pj", 3, "127.0.0.2", "4352", "a", "a", 0, 100, "0", "0", null, null, null, null, null, null, null, null,
+                new TrackingControl.Common.Model.Projector.MThumnailImage(0, Convert.ToBase64String(Encoding.ASCII.GetBytes("no image"))), null, null, 0, 0);
+            CameraDal.EditCamera(projector, "add");
+            TextWriter console = Console.Out, log = new StringWriter(), synced = TextWriter.Synchronized(log);
+            Console.SetOut(synced);
+            CommonData.SnapshotManager = new SnapshotControl();
+            try
+            {
+                CommonData.SnapshotManager.SetIpList(CameraDal.GetCameraAddressLoginPassword(new[] { (ushort)projector.id }));
+                Func<int> failures = () => { lock (synced) return log.ToString().Split(new[] { "Get snapshot error127.0.0.2" }, StringSplitOptions.None).Length - 1; };
+                Assert.IsTrue(WaitFor(() => failures() > 0));
+                Thread.Sleep(1000);
+                Assert.AreEqual(1, failures());
+            }
+            finally
+            {
+                CommonData.SnapshotManager.SetIpList(new Dictionary<ushort, ArrayList>());
+                Console.SetOut(console);
+            }
+        }
+
         [TestMethod]
         public void Hdvc_InviteAndDropShowInTheConferenceInfo()
         {

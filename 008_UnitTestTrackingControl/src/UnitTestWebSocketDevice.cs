@@ -148,9 +148,49 @@ namespace UnitTestTrackingControl
                 Assert.IsTrue(WaitFor(() => Math.Abs((double)NativeState("Module1", "states", "Port", port, "PanSpeed") - 0.65) < 1e-9));
                 Assert.AreEqual(0.5, (double)NativeState("Module1", "states", "Port", port, "TiltSpeed"), 1e-9);
                 Assert.AreEqual(0.02, (double)NativeState("Module1", "states", "Port", port, "ZoomSpeed"), 1e-9);
+                // The speed throttle moved while the direction is held: the pan speed follows it.
+                DirectInput.SetVirtualState(pad.InstanceGuid, new JoystickState { X = 50000, Y = 32768, Z = 65535, RotationX = 65535, RotationY = 32768, RotationZ = 32768 });
+                Assert.IsTrue(WaitFor(() => Math.Abs((double)NativeState("Module1", "states", "Port", port, "PanSpeed") - 0.53) < 1e-9));
                 Func<string, bool> received = command => connection.Texts.ToArray().Any(t => (string)TestSupport.Parse(t)["command"] == command);
                 Assert.IsTrue(received("JoyStickState"));
                 Assert.IsTrue(WaitFor(() => received("JoyStickDeviceList")));
+            }
+            finally
+            {
+                TrackingControl.Joystick.getJoystickInterance().Stop();
+                TrackingControl.Joystick.getJoystickInterance().socketID = Guid.Empty;
+                CommonValue.SocketList.Remove(connection);
+                DirectInput.ClearVirtualDevices();
+            }
+        }
+
+        /// <summary>
+        /// A pad that fails on every poll (it reports no buttons) is dropped, and the pad after it still
+        /// drives its camera.
+        /// </summary>
+        [TestMethod]
+        public void JoystickAfterAFailingOneStillDrivesItsCamera()
+        {
+            TestSupport.FreshDatabase();
+            var connection = new RecordingConnection();
+            CommonValue.SocketList.Add(connection);
+            WebSocketProcess process = TestSupport.LoggedIn(connection);
+            int port = 18800 + new Random().Next(1000);
+            CameraDevice.Start("127.0.0.1", port);
+            ushort id = AddDevice(2, port);
+            Program.rootPath = CommonValue.RootPath;
+            CommonData.CameraArray[id] = new TrackingControl.Camera(id);
+            WebSocketProcessDalPart.initCamera((object)id);
+            DeviceInstance broken = DirectInput.AddVirtualJoystick("broken");
+            DirectInput.SetVirtualState(broken.InstanceGuid, new JoystickState { Buttons = new bool[0] });
+            DeviceInstance pad = DirectInput.AddVirtualJoystick("pad");
+            JoystickDal.EditJoystickCamera(new MJoystickCamera(null, (int)JoystickDal.JOYSTICK_AXIS.ZOOMCONTROLLER, "pad", pad.InstanceGuid.ToString(), "1", id), "add");
+            TrackingControl.Joystick.getJoystickInterance().firstSearchJoystickDevices();
+            try
+            {
+                process.DoProcess("{\"type\":\"request\",\"command\":\"GetJoystickDeviceList\"}");
+                DirectInput.SetVirtualState(pad.InstanceGuid, new JoystickState { X = 50000, Y = 32768, Z = 32768, RotationX = 32768, RotationY = 32768, RotationZ = 32768 });
+                Assert.IsTrue(WaitFor(() => Math.Abs((double)NativeState("Module1", "states", "Port", port, "PanSpeed") - 0.65) < 1e-9));
             }
             finally
             {
