@@ -285,6 +285,9 @@ namespace TrackingControl
                         else {
                             ret = TrackingLib.InitWithNoTracking((sbyte*)(void*)ip, Setting.PortNo, (sbyte*)(void*)login, (sbyte*)(void*)password);
                         }
+                        Marshal.FreeHGlobal(ip);
+                        Marshal.FreeHGlobal(login);
+                        Marshal.FreeHGlobal(password);
                     }
                     catch (System.Exception e)
                     {
@@ -1499,9 +1502,9 @@ namespace TrackingControl
                 typeSize = Marshal.SizeOf(faceImage.GetType().GetElementType());
                 Buffer.BlockCopy(faceRecImageBuffer, 0, faceImage, 0, faceRecBufferLength);
 
+                // The stream stays open: the bitmap reads from it while it is drawn.
                 MemoryStream ms = new MemoryStream(faceImage);
                 Bitmap source = new Bitmap(ms);
-                ms.Close();
 
                 Bitmap thumbnail = new Bitmap(46, 46);
                 // The shared graphics lock serializes GDI+ drawing across the process.
@@ -2668,8 +2671,6 @@ namespace TrackingControl
                         {
                             sbyte* pPreset = (sbyte*)pPresetStateString;
                             ret = TrackingLib.CamCmdGetPresetState(pPreset, &isSupportingPresetName, &isSupportingPresetThumbnail);
-
-                            ret = (int)CameraResponseCode.OK;
 
                             if (ret == (int)CameraResponseCode.OK)
                             {

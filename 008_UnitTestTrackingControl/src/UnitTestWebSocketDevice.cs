@@ -77,6 +77,32 @@ namespace UnitTestTrackingControl
         }
 
         [TestMethod]
+        public void ProjectorStateShowsTheConnectionAndItsChanges()
+        {
+            TestSupport.FreshDatabase();
+            var connection = new RecordingConnection();
+            WebSocketProcess process = TestSupport.LoggedIn(connection);
+            ushort id = AddDevice(3, 4352);
+            var projector = new TrackingControl.Projector.Projector(id);
+            CommonData.CameraArray[id] = projector;
+            WebSocketProcessDalPart.initCamera((object)id);
+            try
+            {
+                process.DoProcess("{\"type\":\"request\",\"command\":\"GetCameraState\",\"id\":" + id + "}");
+                Assert.AreEqual(1, connection.Last()["connection"]);
+
+                // As the state timer does: the model name and lamp hours read at init show now, then nothing changes.
+                Assert.AreEqual(1, projector.UpdateCameraStatus());
+                Assert.AreEqual("PJ-STANDIN", projector.Status.ModelName);
+                Assert.AreEqual(0, projector.UpdateCameraStatus());
+            }
+            finally
+            {
+                projector.DeleteCamera();
+            }
+        }
+
+        [TestMethod]
         public void Rp150ControllerIsInitialisedAndSelectsCamera()
         {
             TestSupport.FreshDatabase();
@@ -93,9 +119,13 @@ namespace UnitTestTrackingControl
             Assert.AreEqual("ack", connection.Last()["value"]);
             CollectionAssert.AreEqual(new[] { "127.0.0.1", port.ToString(), "49160" }, CameraDal.GetRpCamera());
 
-            process.DoProcess("{\"type\":\"request\",\"command\":\"RpCmdSelectCamera\",\"index\":2}");
-            Assert.AreEqual("ack", connection.Last()["value"]);
-            Assert.IsTrue(WaitFor(() => device.Requests.ToArray().Any(r => r.Contains("cmd=XCN:01:03"))));
+            // More selects than the connections a host gets at once: each must reach the panel.
+            for (int index = 2; index <= 4; index++)
+            {
+                process.DoProcess("{\"type\":\"request\",\"command\":\"RpCmdSelectCamera\",\"index\":" + index + "}");
+                Assert.AreEqual("ack", connection.Last()["value"]);
+            }
+            Assert.IsTrue(WaitFor(() => new[] { "03", "04", "05" }.All(n => device.Requests.ToArray().Any(r => r.Contains("cmd=XCN:01:" + n)))));
         }
 
         [TestMethod]

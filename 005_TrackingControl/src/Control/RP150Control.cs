@@ -67,8 +67,8 @@ namespace TrackingControl.Control
             try
             {
                 var httpWebRequest = (result.AsyncState as HttpWebRequest);
-                // The response is not read or closed here.
-                httpWebRequest.EndGetResponse(result);
+                // The response is not read; it is closed so the connection is free for the next select.
+                httpWebRequest.EndGetResponse(result).Close();
             }
             catch (Exception e)
             {

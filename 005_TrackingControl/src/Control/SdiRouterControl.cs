@@ -10,8 +10,8 @@ namespace TrackingControl.Control
         public static CLorvolinSdiRouterControlLib_Wrapper SdiControlLib = new CLorvolinSdiRouterControlLib_Wrapper();
 
         /// <summary>
-        /// The string buffer from StringToHGlobalAnsi is never freed here. Calls share a lock on
-        /// the static wrapper, so library access is serialized across all instances.
+        /// Calls share a lock on the static wrapper, so library access is serialized across all
+        /// instances.
         /// </summary>
         public unsafe int Init(string IpAddress, int httpPort)
         {
@@ -22,6 +22,7 @@ namespace TrackingControl.Control
                 {
                     IntPtr ptrIP = Marshal.StringToHGlobalAnsi(IpAddress);
                     ret = SdiControlLib.Init((sbyte*)ptrIP, httpPort);
+                    Marshal.FreeHGlobal(ptrIP);
                 }
             }
             catch (Exception ex)

@@ -256,6 +256,9 @@ namespace TrackingControl.Hdvc
                     // The conference unit is connected first. A non-zero result stops the sequence
                     // before the tracking library is touched.
                     initError = this.HdvcLib.Init((SByte*)ip.ToPointer(), this.Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer());
+                    Marshal.FreeHGlobal(ip);
+                    Marshal.FreeHGlobal(lo);
+                    Marshal.FreeHGlobal(pass);
 
                     CommonHelper.RecLog("Hdvc InitCamera ret:" + initError, 2);
                 }
@@ -287,22 +290,24 @@ namespace TrackingControl.Hdvc
                 CommonHelper.RecLog("Hdvc PTZcamera begin init.", 3);
                 if (this.TrackingLib != null)
                 {
+                    int retInit = -99;
+                    IntPtr ip = IntPtr.Zero, lo = IntPtr.Zero, pass = IntPtr.Zero;
                     try
                     {
 
-                        IntPtr ip = Marshal.StringToHGlobalAnsi(Setting.SubIpAddress);
-                        IntPtr lo = Marshal.StringToHGlobalAnsi(Setting.SubLogin);
-                        IntPtr pass = Marshal.StringToHGlobalAnsi(Setting.SubPassword);
+                        ip = Marshal.StringToHGlobalAnsi(Setting.SubIpAddress);
+                        lo = Marshal.StringToHGlobalAnsi(Setting.SubLogin);
+                        pass = Marshal.StringToHGlobalAnsi(Setting.SubPassword);
 
                         // Full tracking init passes the zoom and position geometry. Otherwise the
                         // library is opened without tracking and only camera commands are used.
                         if (WebSocketProcess.softwareType)
                         {
-                            this.TrackingLib.Init((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer(), (short)Setting.MaxZoom, (short)Setting.PositionHeight, (short)Setting.PositionDistance, Setting.PositionAngle);
+                            retInit = this.TrackingLib.Init((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer(), (short)Setting.MaxZoom, (short)Setting.PositionHeight, (short)Setting.PositionDistance, Setting.PositionAngle);
                         }
                         else
                         {
-                            this.TrackingLib.InitWithNoTracking((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer());
+                            retInit = this.TrackingLib.InitWithNoTracking((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer());
                         }
 
                         CommonHelper.RecLog("Hdvc PTZcamera init end. IsInitialized :" + IsInitialized, 3);
@@ -313,9 +318,18 @@ namespace TrackingControl.Hdvc
                     }
                     finally
                     {
+                        Marshal.FreeHGlobal(ip);
+                        Marshal.FreeHGlobal(lo);
+                        Marshal.FreeHGlobal(pass);
                         // Connection is marked true even when the sub-camera init threw, because
                         // the conference unit is already up at this point.
                         this.isConnection = true;
+                    }
+                    // The conference unit stays usable; the camera calls stay refused.
+                    if (retInit != 0)
+                    {
+                        this.IsInitialized = 0;
+                        return;
                     }
 
                     if (WebSocketProcess.softwareType)
@@ -1023,10 +1037,10 @@ namespace TrackingControl.Hdvc
                 resultWithImageData = new byte[faceRecBufferLength];
                 BytesOfLen = Marshal.SizeOf(resultWithImageData.GetType().GetElementType());
                 Buffer.BlockCopy(faceRecImageBuffer, 0, resultWithImageData, 0, faceRecBufferLength);
+                // The stream stays open: the bitmap reads from it while it is drawn.
                 MemoryStream stream = new MemoryStream(resultWithImageData);
 
                 Bitmap orgImg = new Bitmap(stream);
-                stream.Close();
 
                 Bitmap resizedImg = new Bitmap(46, 46);
                 // Drawing is serialized with the shared graphics lock.
@@ -2802,8 +2816,9 @@ namespace TrackingControl.Hdvc
         }
 
         /// <summary>
-        /// Each wrapper is freed under its own lock and set to null. IsInitialized goes to 2 while
-        /// clearing and to 0 afterwards, so calls that check it stop using the library.
+        /// Each wrapper is freed under its own lock and set to null. IsInitialized (HdvcIsInitialized
+        /// for the conference library) goes to 2 while clearing and to 0 afterwards, so calls that
+        /// check it stop using the library.
         /// </summary>
         private void finalizeTrackingLib()
         {
@@ -2827,11 +2842,11 @@ namespace TrackingControl.Hdvc
                     if (this.HdvcLib != null)
                     {
                         CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalizing...", 3);
-                        IsInitialized = 2;
+                        HdvcIsInitialized = 2;
                         this.HdvcLib.Clear();
                         this.HdvcLib.Dispose();
                         this.HdvcLib = null;
-                        IsInitialized = 0;
+                        HdvcIsInitialized = 0;
                         CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalized!", 3);
                     }
 
@@ -3329,6 +3344,7 @@ namespace TrackingControl.Hdvc
                 int state;
                 IntPtr ipIntPtr = Marshal.StringToHGlobalAnsi(ipAddress);
                 ret = this.HdvcLib.HdvcCmdGetConfInfo(&state, (SByte*)ipIntPtr.ToPointer());
+                Marshal.FreeHGlobal(ipIntPtr);
 
                 CommonHelper.RecLog("GetConfInfo ipaddress:" + ipAddress + "  state:" + state, 2);
                 CommonHelper.RecLog("GetConfInfo of the result ret:" + ret, 2);

@@ -151,6 +151,9 @@ namespace TrackingControl.Projector
                         // Opens the session with the stored IP, login and password, passed as ANSI
                         // C strings and a fixed port of 4352.
                         iret = PjLib.Init((sbyte*)intPtrIp.ToPointer(), (UInt16)(4352), (sbyte*)intPtrLogin.ToPointer(), (sbyte*)intPtrPassword.ToPointer());
+                        System.Runtime.InteropServices.Marshal.FreeHGlobal(intPtrIp);
+                        System.Runtime.InteropServices.Marshal.FreeHGlobal(intPtrLogin);
+                        System.Runtime.InteropServices.Marshal.FreeHGlobal(intPtrPassword);
                     }
                     catch (Exception ex)
                     {
@@ -172,16 +175,17 @@ namespace TrackingControl.Projector
                         return;
                     }
                     // Set to 1 before UpdateCameraStatus, because the getters it calls return 0,
-                    // null or "-1" while this is not 1.
+                    // null or "-1" while this is not 1; the connection is set first so the status shows it.
                     IsInitialized = 1;
+                    isConnection = true;
                     UpdateCameraStatus();
                     CommonHelper.RecLog("Projector ID:" + ID.ToString() + " Initialized!", TrackingOwner.TrackingControl);
                     // statusTimer Set each 60min
+                    if (statusTimer != null) statusTimer.Dispose();
                     statusTimer = new System.Timers.Timer(1000 * 3600); // init 60min
                     statusTimer.Elapsed += StatusTimer_Elapsed;
                     statusTimer.AutoReset = true;
                     statusTimer.Start();
-                    isConnection = true;
                 }
                 else
                 {
@@ -203,6 +207,7 @@ namespace TrackingControl.Projector
 
         public override void DeleteCamera()
         {
+            if (statusTimer != null) statusTimer.Dispose();
             finalizeTrackingLib();
         }
 
@@ -291,12 +296,12 @@ namespace TrackingControl.Projector
                 // GetInput's result is cached here and is not refreshed by the hourly timer.
                 projectorInputList = GetInput().ToArray();
             }
+            // Returns 0 when CheckValues reports no difference from the previous status and 1 otherwise.
+            if (Status.CheckValues(projectorStatus)) result = 0; else result = 1;
             lock (Status)
             {
                 Status = projectorStatus;
             }
-            // Returns 0 when CheckValues reports no difference and 1 otherwise.
-            if (Status.CheckValues(projectorStatus)) result = 0; else result = 1;
 
             return result;
         }

@@ -233,9 +233,7 @@ namespace TrackingControl.Service
         {
             try
             {
-                // These set-commands address the camera without its port, so they use the default
-                // HTTP port and not Setting.PortNo.
-                string cameraSetIrisModeURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera(), "%23D3" + irisMode + "&res=1");
+                string cameraSetIrisModeURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23D3" + irisMode + "&res=1");
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetIrisModeURL);
                 NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
@@ -259,7 +257,7 @@ namespace TrackingControl.Service
             {
                 // Gain goes through aw_cam rather than aw_ptz, and the value is sent as a decimal
                 // number after "OGU:".
-                string cameraSetIrisModeURL = string.Format("http://{0}/cgi-bin/aw_cam?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera(), "OGU:" + gainValue + "&res=1");
+                string cameraSetIrisModeURL = string.Format("http://{0}/cgi-bin/aw_cam?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "OGU:" + gainValue + "&res=1");
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetIrisModeURL);
                 NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
@@ -281,7 +279,7 @@ namespace TrackingControl.Service
         {
             try
             {
-                string cameraSetFocusModeURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera(), "%23D1" + focusMode + "&res=1");
+                string cameraSetFocusModeURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23D1" + focusMode + "&res=1");
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetFocusModeURL);
                 NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
@@ -308,7 +306,7 @@ namespace TrackingControl.Service
                 // digits.
                 uint v2 = 0x555 + (uint)(zoomValue * 0xaaa);
                 string hexPanPos = v2.ToString("X3");
-                string server = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera(), "%23AXZ" + hexPanPos + "&res=1");
+                string server = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23AXZ" + hexPanPos + "&res=1");
                 Console.WriteLine(server);
                 _logger.Info(server);
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(server);
