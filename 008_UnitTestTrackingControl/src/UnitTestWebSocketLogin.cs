@@ -106,8 +106,9 @@ namespace UnitTestTrackingControl
         }
 
         /// <summary>
-        /// A real client on the server as Program starts it: after login it gets the broadcasts of
-        /// a changed application state and of the categories an edit changed.
+        /// A real client on the server as Program starts it: after login a request without a command
+        /// is answered nack, and it gets the broadcasts of a changed application state and of the
+        /// categories an edit changed.
         /// </summary>
         [TestMethod]
         public void ComWebAppBroadcastsStateAndCategoriesToALoggedInClient()
@@ -125,6 +126,8 @@ namespace UnitTestTrackingControl
                 client.ConnectAsync(new Uri("ws://127.0.0.1:" + port), CancellationToken.None).Wait(5000);
                 Send(client, Login + "true\"}");
                 Assert.AreEqual("ack", Receive(client, m => (string)m["command"] == "Login")["value"]);
+                Send(client, "{\"type\":\"request\"}");
+                Assert.AreEqual("nack", Receive(client, m => (string)m["command"] == "null")["value"]);
                 CommonValue.LicenseCountAvailable = 7;
                 Receive(client, m => (string)m["command"] == "ApplicationState" && (int)m["license_count_available"] == 7);
                 Send(client, "{\"type\":\"request\",\"command\":\"EditCategory\",\"method\":\"add\",\"name\":\"cat\",\"camera_id_list\":[]}");

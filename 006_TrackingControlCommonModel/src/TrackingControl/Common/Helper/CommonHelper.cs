@@ -55,19 +55,18 @@ namespace TrackingControl.Common.Helper
                 return message;
             }
 
-            // A missing command or type leaves the field null and Equals throws a
-            // NullReferenceException, which is not caught.
-            if (cb.command.Equals("Login") && cb.type.Equals("request"))
+            // A missing command or type leaves the field null, which matches none of these.
+            if (cb.command == "Login" && cb.type == "request")
                 out_message = string.Empty;
-            else if (cb.command.Equals("Login") && cb.type.Equals("response"))
+            else if (cb.command == "Login" && cb.type == "response")
                 out_message = string.Empty;
-            else if (cb.command.Equals("GetUser") && cb.type.Equals("response"))
+            else if (cb.command == "GetUser" && cb.type == "response")
                 out_message = string.Empty;
-            else if (cb.command.Equals("EditUser") && cb.type.Equals("request"))
+            else if (cb.command == "EditUser" && cb.type == "request")
                 out_message = string.Empty;
-            else if (cb.command.Equals("GetCamera") && cb.type.Equals("response"))
+            else if (cb.command == "GetCamera" && cb.type == "response")
                 out_message = string.Empty;
-            else if (cb.command.Equals("EditValnoLinCamera") && cb.type.Equals("request"))
+            else if (cb.command == "EditValnoLinCamera" && cb.type == "request")
                 out_message = string.Empty;
             return out_message;
         }
@@ -132,16 +131,13 @@ namespace TrackingControl.Common.Helper
 
         }//end method
         /// <summary>
-        /// The bitmap is built from a stream that is then disposed; GDI+ may need that stream for
-        /// the bitmap's lifetime.
+        /// The stream is left open: GDI+ needs it for the bitmap's lifetime.
         /// </summary>
         public static System.Drawing.Bitmap ConvertStreamToBitmap(string streamStr)
         {
             byte[] bytes = System.Convert.FromBase64String(streamStr);
-            using (var ms = new MemoryStream(bytes))
-            {
-                return new System.Drawing.Bitmap(ms);
-            }
+            var ms = new MemoryStream(bytes);
+            return new System.Drawing.Bitmap(ms);
         }
         /// <summary>
         /// Always re-encodes as JPEG, and returns null on any failure.

@@ -13,8 +13,8 @@ namespace TrackingControl.Common.Helper
         protected static readonly ILog _logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
-        /// Throws when no network interface is up; otherwise it sends one ping with a 5 ms timeout
-        /// and discards the reply, so only send failures surface.
+        /// Throws when no network interface is up, or when one ping with a 5 ms timeout gets no
+        /// successful reply.
         /// </summary>
         public static void PingIpCameraServer()
         {
@@ -28,6 +28,10 @@ namespace TrackingControl.Common.Helper
                 Ping p = new Ping();
                 // A missing HostAddress setting makes the indexer return null and ToString throw.
                 PingReply reply = p.Send(ConfigurationSettings.AppSettings["HostAddress"].ToString(CultureInfo.CurrentCulture), 5);
+                if (reply.Status != IPStatus.Success)
+                {
+                    throw new Exception(@"Camera server is not reachable");
+                }
             }
             catch
             {
