@@ -500,6 +500,9 @@ namespace TrackingControl.Common.Model.Camera
             // IPアドレス
             if (this.IpAddress != input.IpAddress) return false;
 
+            // ポート番号
+            if (this.PortNo != input.PortNo) return false;
+
             // サブ名称
             if (this.SubName != input.SubName) return false;
 

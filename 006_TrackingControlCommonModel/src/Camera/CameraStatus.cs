@@ -141,6 +141,15 @@ namespace TrackingControl.Common.Model.Camera
                 if (this.TargetPosition[i] != input.TargetPosition[i]) return false;
             }
 
+            // ターゲット位置設定エリア
+            if (this.TargetPositionSetArea.area_x != input.TargetPositionSetArea.area_x ||
+                this.TargetPositionSetArea.area_y != input.TargetPositionSetArea.area_y ||
+                this.TargetPositionSetArea.area_width != input.TargetPositionSetArea.area_width ||
+                this.TargetPositionSetArea.area_height != input.TargetPositionSetArea.area_height)
+            {
+                return false;
+            }
+
             // パン/チルト角度リミット (0:右リミット/1:左リミット/2:上リミット/3:下リミット)
             for (int i = 0; i < this.PanTiltLimit.Length; i++)
             {
@@ -171,7 +180,7 @@ namespace TrackingControl.Common.Model.Camera
             if (this.ModelName != input.ModelName) return false;
             
             // LUT入力
-            if (this.InputList != input.InputList) return false;
+            if (this.InputList != input.InputList && (this.InputList == null || input.InputList == null || !this.InputList.SequenceEqual(input.InputList))) return false;
 
             // ズーム位置
             if (this.ZoomPosCapability != input.ZoomPosCapability) return false;

@@ -60,11 +60,12 @@ namespace TrackingControl.Common.Helper
         public static string getPTZIpAddressFromXML()
         {
             string returnValue;
+            XmlReader xmlReader = null;
             if (File.Exists("Camera.xml"))
             {
                 try
                 {
-                    XmlReader xmlReader = XmlReader.Create("Camera.xml");
+                    xmlReader = XmlReader.Create("Camera.xml");
                     while (xmlReader.Read())
                     {
                         // Every node name is echoed to the console while scanning.
@@ -72,7 +73,7 @@ namespace TrackingControl.Common.Helper
                         if ((xmlReader.NodeType == XmlNodeType.Element) && (xmlReader.Name == "Camera"))
                         {
                             // GetAttribute by index throws when the attribute is absent; the catch
-                            // turns that into null but leaves the reader unclosed.
+                            // closes the reader and turns that into null.
                             returnValue = xmlReader.GetAttribute(0);
                             xmlReader.Close();
                             return returnValue;
@@ -82,6 +83,7 @@ namespace TrackingControl.Common.Helper
                 }
                 catch
                 {
+                    if (xmlReader != null) xmlReader.Close();
                     return null;
                 }
 
@@ -98,11 +100,12 @@ namespace TrackingControl.Common.Helper
         public static string getSUBIpAddressFromXML()
         {
             string returnValue;
+            XmlReader xmlReader = null;
             if (File.Exists("Camera.xml"))
             {
                 try
                 {
-                    XmlReader xmlReader = XmlReader.Create("Camera.xml");
+                    xmlReader = XmlReader.Create("Camera.xml");
                     while (xmlReader.Read())
                     {
                         Console.WriteLine(xmlReader.Name);
@@ -117,6 +120,7 @@ namespace TrackingControl.Common.Helper
                 }
                 catch
                 {
+                    if (xmlReader != null) xmlReader.Close();
                     return null;
                 }
 
@@ -133,11 +137,12 @@ namespace TrackingControl.Common.Helper
         public static string getSUBImagePAthFromXML()
         {
             string returnValue;
+            XmlReader xmlReader = null;
             if (File.Exists("Camera.xml"))
             {
                 try
                 {
-                    XmlReader xmlReader = XmlReader.Create("Camera.xml");
+                    xmlReader = XmlReader.Create("Camera.xml");
                     while (xmlReader.Read())
                     {
                         Console.WriteLine(xmlReader.Name);
@@ -152,6 +157,7 @@ namespace TrackingControl.Common.Helper
                 }
                 catch
                 {
+                    if (xmlReader != null) xmlReader.Close();
                     return null;
                 }
 
@@ -168,11 +174,12 @@ namespace TrackingControl.Common.Helper
         public static string getIsStilModeFromXML()
         {
             string returnValue;
+            XmlReader xmlReader = null;
             if (File.Exists("Camera.xml"))
             {
                 try
                 {
-                    XmlReader xmlReader = XmlReader.Create("Camera.xml");
+                    xmlReader = XmlReader.Create("Camera.xml");
                     while (xmlReader.Read())
                     {
                         Console.WriteLine(xmlReader.Name);
@@ -187,6 +194,7 @@ namespace TrackingControl.Common.Helper
                 }
                 catch
                 {
+                    if (xmlReader != null) xmlReader.Close();
                     return null;
                 }
 
