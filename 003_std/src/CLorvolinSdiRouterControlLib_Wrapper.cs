@@ -76,8 +76,7 @@ public class CLorvolinSdiRouterControlLib_Wrapper : IDisposable
 		CLorvolinSdiRouterControlLib* ptr = m_pCRouterControlLib;
 		if (ptr == null)
 		{
-			// With no native object this returns 0 and leaves both outputs unwritten.
-			return 0;
+			return -2147467259;
 		}
 		return NativeModule.RouterLibGetSdiRouterInfo(ptr, pInputChNoMax, pOutputChNoMax);
 	}
