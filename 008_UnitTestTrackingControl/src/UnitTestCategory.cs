@@ -25,6 +25,7 @@ namespace UnitTestTrackingControl
         {
             Bitmap bitmap = (Bitmap)Bitmap.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "background.png"));
             string base64 = CommonHelper.ImgToBase64String(bitmap);
+            bitmap.Dispose();
             Assert.AreEqual(CategoryDal.SetCategorySetting(1, new PresetGroupSetting(null, 0, 0, base64, "background.png")), DbOperationResult.SUCCESS);
         }
 

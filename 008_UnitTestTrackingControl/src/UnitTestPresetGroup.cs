@@ -29,6 +29,7 @@ namespace UnitTestTrackingControl
             ushort m_preset_group_count = 3;
             System.Drawing.Image image = System.Drawing.Image.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "thumbinal.png"));
             string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
+            image.Dispose();
             ushort m_preset_group_pattern = 1;
             // A new double array is all zeros, so three zero intervals go with a count of 3.
             double[] m_preset_group_interval = new double[3];
@@ -46,6 +47,7 @@ namespace UnitTestTrackingControl
             ushort m_preset_group_count = 4;
             System.Drawing.Image image = System.Drawing.Image.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "thumbinal.png"));
             string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
+            image.Dispose();
             ushort m_preset_group_pattern = 1;
             double[] m_preset_group_interval = new double[3] { 5, 5, 5 };
             Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(2, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "edit", null, out _), DbOperationResult.SUCCESS);
@@ -74,6 +76,7 @@ namespace UnitTestTrackingControl
             ushort m_preset_group_count = 4;
             System.Drawing.Image image = System.Drawing.Image.FromFile(System.IO.Path.Combine(Environment.CurrentDirectory, "thumbinal.png"));
             string thumbinalBase64 = CommonHelper.ImgToBase64String((Bitmap)image);
+            image.Dispose();
             ushort m_preset_group_pattern = 1;
             double[] m_preset_group_interval = new double[2] { 5, 5 };
             Assert.AreEqual(PresetGroupDal.EditPresetGroup(new PresetGroup(1, m_preset_group_name, m_preset_group_frame, m_preset_group_count, m_preset_group_interval, thumbinalBase64, m_preset_group_pattern), "remove", null, out _), DbOperationResult.SUCCESS);
