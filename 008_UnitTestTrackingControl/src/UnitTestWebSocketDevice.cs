@@ -151,19 +151,36 @@ namespace UnitTestTrackingControl
             Assert.AreEqual(16, info["Item2"]);
         }
 
-        [TestMethod]
-        public void JoystickAxesDriveTheAssignedCamera()
+        /// <summary>
+        /// A logged-in client that receives notifications, and an initialised camera on a camera stand-in port.
+        /// </summary>
+        private static WebSocketProcess JoystickCamera(RecordingConnection connection, out int port, out ushort id)
         {
             TestSupport.FreshDatabase();
-            var connection = new RecordingConnection();
             CommonValue.SocketList.Add(connection);
             WebSocketProcess process = TestSupport.LoggedIn(connection);
-            int port = 18800 + new Random().Next(1000);
+            port = 18800 + new Random().Next(1000);
             CameraDevice.Start("127.0.0.1", port);
-            ushort id = AddDevice(2, port);
+            id = AddDevice(2, port);
             Program.rootPath = CommonValue.RootPath;
             CommonData.CameraArray[id] = new TrackingControl.Camera(id);
             WebSocketProcessDalPart.initCamera((object)id);
+            return process;
+        }
+
+        private static void StopJoystick(RecordingConnection connection)
+        {
+            TrackingControl.Joystick.getJoystickInterance().Stop();
+            TrackingControl.Joystick.getJoystickInterance().socketID = Guid.Empty;
+            CommonValue.SocketList.Remove(connection);
+            DirectInput.ClearVirtualDevices();
+        }
+
+        [TestMethod]
+        public void JoystickAxesDriveTheAssignedCamera()
+        {
+            var connection = new RecordingConnection();
+            WebSocketProcess process = JoystickCamera(connection, out int port, out ushort id);
             DeviceInstance pad = DirectInput.AddVirtualJoystick("pad");
             JoystickDal.EditJoystickCamera(new MJoystickCamera(null, (int)JoystickDal.JOYSTICK_AXIS.ZOOMCONTROLLER, "pad", pad.InstanceGuid.ToString(), "1", id), "add");
             ShortCutDal.EditShortcut(null, (int)JoystickDal.JOYSTICK_AXIS.ZOOM_SPEED, "editJoystick");
@@ -187,10 +204,7 @@ namespace UnitTestTrackingControl
             }
             finally
             {
-                TrackingControl.Joystick.getJoystickInterance().Stop();
-                TrackingControl.Joystick.getJoystickInterance().socketID = Guid.Empty;
-                CommonValue.SocketList.Remove(connection);
-                DirectInput.ClearVirtualDevices();
+                StopJoystick(connection);
             }
         }
 
@@ -201,16 +215,8 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void JoystickAfterAFailingOneStillDrivesItsCamera()
         {
-            TestSupport.FreshDatabase();
             var connection = new RecordingConnection();
-            CommonValue.SocketList.Add(connection);
-            WebSocketProcess process = TestSupport.LoggedIn(connection);
-            int port = 18800 + new Random().Next(1000);
-            CameraDevice.Start("127.0.0.1", port);
-            ushort id = AddDevice(2, port);
-            Program.rootPath = CommonValue.RootPath;
-            CommonData.CameraArray[id] = new TrackingControl.Camera(id);
-            WebSocketProcessDalPart.initCamera((object)id);
+            WebSocketProcess process = JoystickCamera(connection, out int port, out ushort id);
             DeviceInstance broken = DirectInput.AddVirtualJoystick("broken");
             DirectInput.SetVirtualState(broken.InstanceGuid, new JoystickState { Buttons = new bool[0] });
             DeviceInstance pad = DirectInput.AddVirtualJoystick("pad");
@@ -224,10 +230,7 @@ namespace UnitTestTrackingControl
             }
             finally
             {
-                TrackingControl.Joystick.getJoystickInterance().Stop();
-                TrackingControl.Joystick.getJoystickInterance().socketID = Guid.Empty;
-                CommonValue.SocketList.Remove(connection);
-                DirectInput.ClearVirtualDevices();
+                StopJoystick(connection);
             }
         }
     }
