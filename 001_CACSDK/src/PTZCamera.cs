@@ -104,7 +104,7 @@ namespace CACSDK
 
         public String GetIpAddressOfPTZCamera()
         {
-            return PtzCameraData.GetIPAddresOfPTZCamera();
+            return PtzCameraData.GetIpAddressOfPTZCamera();
         }
 
         public UInt32 SetPortNumOfPTZCamera(String portNum)
@@ -311,10 +311,10 @@ namespace CACSDK
             }
             else
             {
-                double[] makerSize = MakeMakerByTwoTaps(x1, y1, x2, y2);
+                double[] markerSize = MakeMarkerByTwoTaps(x1, y1, x2, y2);
                 // A marker width equal to the full sub view width maps to 95°, taken as the sub
                 // view's horizontal angle. For example a marker half the view wide gives 47.5°.
-                double currentHAngle = 95 * makerSize[0] / PtzCameraData.GetViewSizeOfSubCamera()[0];
+                double currentHAngle = 95 * markerSize[0] / PtzCameraData.GetViewSizeOfSubCamera()[0];
                 zoomValue = zoomRatioByhAngle(currentHAngle, PtzCameraData.GetDataOfGeneralCalibration().a0_HVA,
                     PtzCameraData.GetDataOfGeneralCalibration().a1_HVA, PtzCameraData.GetDataOfGeneralCalibration().a2_HVA);
                 // A negative ratio is floored at 0. zoomRatioByhAngle itself returns 0 whenever
@@ -368,11 +368,11 @@ namespace CACSDK
                 double currentHAngle = viewAngleByZoomRatioAndA0A1A2(zoomRatio,
                     PtzCameraData.GetDataOfGeneralCalibration().a0_HVA, PtzCameraData.GetDataOfGeneralCalibration().a1_HVA, PtzCameraData.GetDataOfGeneralCalibration().a2_HVA);
                 double[] viewSize = PtzCameraData.GetViewSizeOfPtzCamera();
-                double[] makerSize = MakeMakerByTwoTaps(x1, y1, x2, y2);
+                double[] markerSize = MakeMarkerByTwoTaps(x1, y1, x2, y2);
                 // The new view angle is the current angle scaled by the fraction of the view the
                 // marker covers. For example at 60° with a marker half the view wide, the new
                 // angle is 30°.
-                double originalHAngle = currentHAngle * makerSize[0] / viewSize[0];
+                double originalHAngle = currentHAngle * markerSize[0] / viewSize[0];
 
                 zoomValue = zoomRatioByhAngle(originalHAngle, PtzCameraData.GetDataOfGeneralCalibration().a0_HVA,
                     PtzCameraData.GetDataOfGeneralCalibration().a1_HVA, PtzCameraData.GetDataOfGeneralCalibration().a2_HVA);
@@ -399,7 +399,7 @@ namespace CACSDK
         /// <param name="x2">鼠标单击的第二个点的X坐标。</param>
         /// <param name="y2">鼠标单击的第二个点的Y坐标。</param>
         /// <returns>返回标记框的长和宽。</returns>
-        private double[] MakeMakerByTwoTaps(double x1, double y1, double x2, double y2)
+        private double[] MakeMarkerByTwoTaps(double x1, double y1, double x2, double y2)
         {
             double width = Math.Abs(x2 - x1);
             double height = Math.Abs(y2 - y1);
@@ -465,7 +465,7 @@ namespace CACSDK
 
         public UInt32 GetJPEGFile(ref ImageSource imageSrc)
         {
-            String wIP = PtzCameraData.GetIPAddresOfPTZCamera();
+            String wIP = PtzCameraData.GetIpAddressOfPTZCamera();
             try
             {
                 byte[] JPEG = new byte[0];
@@ -494,7 +494,7 @@ namespace CACSDK
             {
                     return ERROR_GET_PTZ_JPEG;
             }
-            return 0;
+            return ERROR_NO_ERROR;
 
         }
 
@@ -711,19 +711,15 @@ namespace CACSDK
             // lives as long as the image.
             biImg.EndInit();
 
-            ImageSource imgSrc = biImg as ImageSource;
-
-            return imgSrc;
+            return biImg;
         }
 
         // 算法：f(x)=a2*x*x+a1*x+a0;
         private double viewAngleByZoomRatioAndA0A1A2(double zoomRatio, double a0, double a1, double a2)
         {
-            double viewAngle = 0;
             // This evaluates the calibrated view angle for a zoom ratio in [0, 1]. At ratio 0 it
             // equals a0.
-            viewAngle = a2 * zoomRatio * zoomRatio + a1 * zoomRatio + a0;
-            return viewAngle;
+            return a2 * zoomRatio * zoomRatio + a1 * zoomRatio + a0;
         }
 
         private UInt32 panToCenterByViewAngle(double x, UInt32 data, double upperCenterX, double viewAngle, double width,
@@ -800,10 +796,10 @@ namespace CACSDK
         private double vAngleFromCenter(double y, double viewAngle, double upperCenterY, double height)
         {
             double length = y - upperCenterY;
-            double viewAngle1 = viewAngle * Math.PI / 180;
+            double viewAngleRadians = viewAngle * Math.PI / 180;
             // This projects a pixel offset onto a flat image plane. For example with a 60° view,
             // an offset of a quarter of the height gives atan(2·tan30°·0.25) ≈ 16.1°, not 15°.
-            return Math.Atan(2 * Math.Tan(viewAngle1 / 2) * length / height) * 180 / Math.PI;
+            return Math.Atan(2 * Math.Tan(viewAngleRadians / 2) * length / height) * 180 / Math.PI;
         }
 
         /// <summary>
@@ -860,8 +856,7 @@ namespace CACSDK
 
             // A quadratic is fitted exactly through (x1,z1), (x2,z2), (x3,z3) and evaluated at X.
             // Because z is in degrees, it is scaled into counts here.
-            double R = secondEquation(X, x1, z1, x2, z2, x3, z3) * 121.35 + 32768;
-            return R;
+            return secondEquation(X, x1, z1, x2, z2, x3, z3) * 121.35 + 32768;
         }
 
 
@@ -876,8 +871,7 @@ namespace CACSDK
         /// <returns></returns>
         private double secondEquationA0A1A2(double y, double a0, double a1, double a2)
         {
-            double result = a0 + a1 * y + a2 * y * y;
-            return result;
+            return a0 + a1 * y + a2 * y * y;
         }
 
         private double secondEquation(double x, double x1, double z1, double x2, double z2, double x3, double z3)
@@ -885,8 +879,7 @@ namespace CACSDK
             double a0 = secondEquationA0(x1, z1, x2, z2, x3, z3);
             double a1 = secondEquationA1(x1, z1, x2, z2, x3, z3);
             double a2 = secondEquationA2(x1, z1, x2, z2, x3, z3);
-            double result = a0 + a1 * x + a2 * x * x;
-            return result;
+            return a0 + a1 * x + a2 * x * x;
         }
 
 
@@ -977,9 +970,8 @@ namespace CACSDK
             Double a32, Double a33)
         {
             // This is the rule of Sarrus for a 3×3 determinant in row-major order.
-            Double result = a11 * a22 * a33 + a31 * a12 * a23 + a13 * a21 * a32 - a11 * a32 * a23 - a21 * a12 * a33 -
-                            a31 * a22 * a13;
-            return result;
+            return a11 * a22 * a33 + a31 * a12 * a23 + a13 * a21 * a32 - a11 * a32 * a23 - a21 * a12 * a33 -
+                   a31 * a22 * a13;
         }
 
         private UInt32 angleToUnsignedLong(double angle)
@@ -1003,8 +995,8 @@ namespace CACSDK
         private double hAngleFromCenter(double x, double viewAngle, double upperCenterX, double width)
         {
             double length = x - upperCenterX;
-            double viewAngle1 = viewAngle * Math.PI / 180;
-            return Math.Atan(2 * Math.Tan(viewAngle1 / 2) * length / width) * 180 / Math.PI;
+            double viewAngleRadians = viewAngle * Math.PI / 180;
+            return Math.Atan(2 * Math.Tan(viewAngleRadians / 2) * length / width) * 180 / Math.PI;
         }
     }
 }

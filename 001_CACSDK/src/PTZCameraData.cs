@@ -139,7 +139,7 @@ namespace CACSDK
             PtzIPAddress = ipAddress;
         }
 
-        public String GetIPAddresOfPTZCamera()
+        public String GetIpAddressOfPTZCamera()
         {
             return PtzIPAddress;
         }
@@ -1101,9 +1101,7 @@ namespace CACSDK
 
             // X4 pads to at least four upper-case hex digits. Codes above 0xFFFF, which are angles
             // above about 270 degrees, come out longer than four digits.
-            String valueStr = valueTmp.ToString("X4");
-
-            return valueStr;
+            return valueTmp.ToString("X4");
 
         }
 
@@ -1308,10 +1306,7 @@ namespace CACSDK
         /// </summary>
         private String addDifferenceH(double diffH, double position, int instPos)
         {
-
-            double temp = hAngleFactoryData(((int)position), instPos) + diffH;
-
-            return angleToString(temp);
+            return angleToString(hAngleFactoryData((int)position, instPos) + diffH);
         }
 
         /// <summary>
@@ -1319,9 +1314,7 @@ namespace CACSDK
         /// </summary>
         private String addDifferenceV(double diffV, double position, int instPos)
         {
-            double temp = vAngleFactoryData(((int)position), instPos) + diffV;
-
-            return angleToString(temp);
+            return angleToString(vAngleFactoryData((int)position, instPos) + diffV);
         }
 
         private double hexToAnglebyString(String Data)

@@ -54,18 +54,18 @@ namespace CACSDK
         {
             string pattern = @"^([1-9]|[1-9][0-9]|1[0-9][0-9]|2[0-4][0-9]|25[0-5])(\.([0-9]|[1-9][0-9]|1[0-9][0-9]|2[0-4][0-9]|25[0-5])){3}$";
             Regex regex = new Regex(pattern);
-            bool flag = false;
+            bool isCorrect = false;
             // An empty string is rejected before the regex runs. A null value would reach IsMatch
             // instead.
             if (ipStr == "")
             {
-                flag = false;
+                isCorrect = false;
             }
             else
             {
-                flag = regex.IsMatch(ipStr);
+                isCorrect = regex.IsMatch(ipStr);
             }
-            return flag;
+            return isCorrect;
         }
 
         
@@ -205,7 +205,7 @@ namespace CACSDK
 
                     // 結束關連後資料就保留在output
                     result = output.ToArray();
-                    ImageSource img =  (ImageSource)ByteToImage(result);
+                    ImageSource img = ByteToImage(result);
                     output.Close();
                     return img;
                 }
@@ -235,16 +235,16 @@ namespace CACSDK
         {
             string pattern = @"^([1-9]|[1-9][0-9]|1[0-9][0-9]|2[0-4][0-9]|25[0-5])(\.([0-9]|[1-9][0-9]|1[0-9][0-9]|2[0-4][0-9]|25[0-5])){3}$";
             Regex regex = new Regex(pattern);
-            bool flag = false;
+            bool isCorrect = false;
             if (ipAddress == "")
             {
-                flag = false;
+                isCorrect = false;
             }
             else
             {
-                flag = regex.IsMatch(ipAddress);
+                isCorrect = regex.IsMatch(ipAddress);
             }
-            return flag;
+            return isCorrect;
         }
   
         /// <summary>
@@ -258,8 +258,7 @@ namespace CACSDK
             biImg.BeginInit();
             biImg.StreamSource = ms;
             biImg.EndInit();
-            ImageSource imgSrc = (ImageSource)biImg;
-            return imgSrc;
+            return biImg;
         }
     }
 }
