@@ -16,7 +16,7 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
 
     public unsafe CAutoTrackingLib_Wrapper()
     {
-        // May store null, so construction never fails here; members then report -8 or -5 instead.
+        // May store null; members then report -8 or -5 instead.
         m_pCAutoTrackingLib = CreateNativeObject();
     }
 
@@ -49,7 +49,7 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
             // be freed here.
             if (!constructed)
             {
-                Module1.delete((void*)memory);
+                Module1.delete(memory);
             }
         }
     }
@@ -61,7 +61,7 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     private static unsafe void DestroyNativeObject(CAutoTrackingLib* native)
     {
         Module1.lb(native);
-        Module1.delete((void*)native);
+        Module1.delete(native);
     }
 
     /// <summary>
@@ -72,10 +72,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     {
         // The field is read once, so the null test and the destroy call use the same pointer
         // value.
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            DestroyNativeObject(t);
+            DestroyNativeObject(native);
         }
 
         // Keep this after the destroy call; it is what makes repeat releases harmless.
@@ -88,35 +88,35 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int Init(sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword, short MaxZoomRatio, short CameraPosHeight, short TargetDistance, short TargetAngle)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.la(t, IpAddress, HttpPort, UserAccount, UserPassword, MaxZoomRatio, CameraPosHeight, TargetDistance, TargetAngle);
+        return Module1.la(native, IpAddress, HttpPort, UserAccount, UserPassword, MaxZoomRatio, CameraPosHeight, TargetDistance, TargetAngle);
     }
 
     public unsafe int Init(sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword, short MaxZoomRatio, short CameraPosHeight, short TargetDistance, short TargetAngle, int TrackingType, int ImageCaptureType)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.la(t, IpAddress, HttpPort, UserAccount, UserPassword, MaxZoomRatio, CameraPosHeight, TargetDistance, TargetAngle, TrackingType, ImageCaptureType);
+        return Module1.la(native, IpAddress, HttpPort, UserAccount, UserPassword, MaxZoomRatio, CameraPosHeight, TargetDistance, TargetAngle, TrackingType, ImageCaptureType);
     }
 
     public unsafe int Init(sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword, short MaxZoomRatio, short CameraPosHeight, short TargetDistance, short TargetAngle, int TrackingType, int ImageCaptureType, int OperationAfterConnection)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.la(t, IpAddress, HttpPort, UserAccount, UserPassword, MaxZoomRatio, CameraPosHeight, TargetDistance, TargetAngle, TrackingType, ImageCaptureType, OperationAfterConnection);
+        return Module1.la(native, IpAddress, HttpPort, UserAccount, UserPassword, MaxZoomRatio, CameraPosHeight, TargetDistance, TargetAngle, TrackingType, ImageCaptureType, OperationAfterConnection);
     }
 
     /// <summary>
@@ -124,35 +124,35 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int InitWithNoTracking(sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword, sbyte* GlobalIpAddress, int ListenPort)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kz(t, IpAddress, HttpPort, UserAccount, UserPassword, GlobalIpAddress, ListenPort);
+        return Module1.kz(native, IpAddress, HttpPort, UserAccount, UserPassword, GlobalIpAddress, ListenPort);
     }
 
     public unsafe int InitWithNoTracking(sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kz(t, IpAddress, HttpPort, UserAccount, UserPassword);
+        return Module1.kz(native, IpAddress, HttpPort, UserAccount, UserPassword);
     }
 
     public unsafe int InitToRpController(sbyte* IpAddress, int HttpPort, int RcvPort)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ky(t, IpAddress, HttpPort, RcvPort);
+        return Module1.ky(native, IpAddress, HttpPort, RcvPort);
     }
 
     /// <summary>
@@ -161,66 +161,66 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe void Clear()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            Module1.kx(t);
+            Module1.kx(native);
         }
     }
 
     public unsafe int SetCameraMaxZoomRatio(short MaxZoomRatio)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kw(t, MaxZoomRatio);
+        return Module1.kw(native, MaxZoomRatio);
     }
 
     public unsafe int SetCameraPosHeight(short CameraPosHeight)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kv(t, CameraPosHeight);
+        return Module1.kv(native, CameraPosHeight);
     }
 
     public unsafe int SetTargetDistance(short TargetDistance)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ku(t, TargetDistance);
+        return Module1.ku(native, TargetDistance);
     }
 
     public unsafe int SetTargetAngle(short TargetAngle)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kt(t, TargetAngle);
+        return Module1.kt(native, TargetAngle);
     }
 
     public unsafe int CamCmdLoadPreset(sbyte PresetNumber)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kq(t, PresetNumber);
+        return Module1.kq(native, PresetNumber);
     }
 
     /// <summary>
@@ -231,10 +231,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int CamCmdLoadPreset2(sbyte PresetNumber, sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.kp(t, PresetNumber, IpAddress, HttpPort, UserAccount, UserPassword);
+            return Module1.kp(native, PresetNumber, IpAddress, HttpPort, UserAccount, UserPassword);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -251,68 +251,68 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
 
     public unsafe int CamCmdSavePreset(sbyte PresetNumber)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ko(t, PresetNumber);
+        return Module1.ko(native, PresetNumber);
     }
 
     public unsafe int CamCmdClearPreset(sbyte PresetNumber)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kn(t, PresetNumber);
+        return Module1.kn(native, PresetNumber);
     }
 
     public unsafe int CamCmdGetPresetState(sbyte* PresetState, sbyte* pIsSupportPresetName, sbyte* pIsSupportPresetThumbnail)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.km(t, PresetState, pIsSupportPresetName, pIsSupportPresetThumbnail);
+        return Module1.km(native, PresetState, pIsSupportPresetName, pIsSupportPresetThumbnail);
     }
 
     public unsafe int CamCmdGetPresetNameAndThumbnail(sbyte PresetNumber, sbyte* pPresetName, uint* pPresetNameBufferSize, sbyte* pPresetThumbnailBuffer, uint* pPresetThumbnailBufferSize)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kl(t, PresetNumber, pPresetName, pPresetNameBufferSize, pPresetThumbnailBuffer, pPresetThumbnailBufferSize);
+        return Module1.kl(native, PresetNumber, pPresetName, pPresetNameBufferSize, pPresetThumbnailBuffer, pPresetThumbnailBufferSize);
     }
 
     public unsafe int CamCmdSetPresetName(int PresetNo, sbyte* PresetName)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kk(t, PresetNo, PresetName);
+        return Module1.kk(native, PresetNo, PresetName);
     }
 
     public unsafe int CamCmdSetPresetSpeed(int PresetSpeed)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kj(t, PresetSpeed);
+        return Module1.kj(native, PresetSpeed);
     }
 
     /// <summary>
@@ -321,10 +321,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int CamCmdSetPresetSpeed2(int PresetSpeed, sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.ki(t, PresetSpeed, IpAddress, HttpPort, UserAccount, UserPassword);
+            return Module1.ki(native, PresetSpeed, IpAddress, HttpPort, UserAccount, UserPassword);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -340,13 +340,13 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
 
     public unsafe int CamCmdGetPresetSpeed(int* pPresetSpeed)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kh(t, pPresetSpeed);
+        return Module1.kh(native, pPresetSpeed);
     }
 
     /// <summary>
@@ -354,10 +354,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int CamCmdGetPresetSpeed2(int* pPresetSpeed, sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.kg(t, pPresetSpeed, IpAddress, HttpPort, UserAccount, UserPassword);
+            return Module1.kg(native, pPresetSpeed, IpAddress, HttpPort, UserAccount, UserPassword);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -373,35 +373,35 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
 
     public unsafe int CamCmdReset()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kf(t);
+        return Module1.kf(native);
     }
 
     public unsafe int CamCmdStop()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ke(t);
+        return Module1.ke(native);
     }
 
     public unsafe int CamCmdSetPanTiltSpeed(double PanSpeed, double TiltSpeed)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kd(t, PanSpeed, TiltSpeed);
+        return Module1.kd(native, PanSpeed, TiltSpeed);
     }
 
     /// <summary>
@@ -409,10 +409,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int CamCmdSetPanTiltSpeed2(double PanSpeed, double TiltSpeed, sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.kc(t, PanSpeed, TiltSpeed, IpAddress, HttpPort, UserAccount, UserPassword);
+            return Module1.kc(native, PanSpeed, TiltSpeed, IpAddress, HttpPort, UserAccount, UserPassword);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -428,398 +428,398 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
 
     public unsafe int CamCmdSetPanSpeed(double PanSpeed)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.kb(t, PanSpeed);
+        return Module1.kb(native, PanSpeed);
     }
 
     public unsafe int CamCmdSetTiltSpeed(double TiltSpeed)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ka(t, TiltSpeed);
+        return Module1.ka(native, TiltSpeed);
     }
 
     public unsafe int CamCmdSetZoomSpeed(double ZoomSpeed)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jz(t, ZoomSpeed);
+        return Module1.jz(native, ZoomSpeed);
     }
 
     public unsafe int CamCmdSetZoomPos(double ZoomPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jy(t, ZoomPos);
+        return Module1.jy(native, ZoomPos);
     }
 
     public unsafe int CamCmdGetZoomPos(double* pZoomPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jx(t, pZoomPos);
+        return Module1.jx(native, pZoomPos);
     }
 
     public unsafe int CamCmdSetPanTiltLimit(sbyte Dir, sbyte Action)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jw(t, Dir, Action);
+        return Module1.jw(native, Dir, Action);
     }
 
     public unsafe int CamCmdGetPanTiltLimit(sbyte* pUpSetting, sbyte* pDownSetting, sbyte* pLeftSetting, sbyte* pRightSetting)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jv(t, pUpSetting, pDownSetting, pLeftSetting, pRightSetting);
+        return Module1.jv(native, pUpSetting, pDownSetting, pLeftSetting, pRightSetting);
     }
 
     public unsafe int CamCmdGetImageAdjustCmdFeasibility(int* pCommandFeasibility)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ju(t, pCommandFeasibility);
+        return Module1.ju(native, pCommandFeasibility);
     }
 
     public unsafe int CamCmdGetCameraCapability(int* pCameraCapability)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jt(t, pCameraCapability);
+        return Module1.jt(native, pCameraCapability);
     }
 
     public unsafe int CamCmdSetFocusPos(double FocusPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.js(t, FocusPos);
+        return Module1.js(native, FocusPos);
     }
 
     public unsafe int CamCmdGetFocusPos(double* pFocusPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jr(t, pFocusPos);
+        return Module1.jr(native, pFocusPos);
     }
 
     public unsafe int CamCmdSetFocusMode(int Mode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jq(t, Mode);
+        return Module1.jq(native, Mode);
     }
 
     public unsafe int CamCmdGetFocusMode(int* pMode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jp(t, pMode);
+        return Module1.jp(native, pMode);
     }
 
     public unsafe int CamCmdSetIrisPos(double IrisPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jo(t, IrisPos);
+        return Module1.jo(native, IrisPos);
     }
 
     public unsafe int CamCmdGetIrisPos(double* pIrisPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jn(t, pIrisPos);
+        return Module1.jn(native, pIrisPos);
     }
 
     public unsafe int CamCmdSetIrisMode(int Mode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jm(t, Mode);
+        return Module1.jm(native, Mode);
     }
 
     public unsafe int CamCmdGetIrisMode(int* pMode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jl(t, pMode);
+        return Module1.jl(native, pMode);
     }
 
     public unsafe int CamCmdSetGain(int GainValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jk(t, GainValue);
+        return Module1.jk(native, GainValue);
     }
 
     public unsafe int CamCmdGetGain(int* pGainValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jj(t, pGainValue);
+        return Module1.jj(native, pGainValue);
     }
 
     public unsafe int CamCmdGetGainCapability(int* pGainValueList)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ji(t, pGainValueList);
+        return Module1.ji(native, pGainValueList);
     }
 
     public unsafe int CamCmdSetWbValue(int WbValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jh(t, WbValue);
+        return Module1.jh(native, WbValue);
     }
 
     public unsafe int CamCmdGetWbValue(int* pWbValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jg(t, pWbValue);
+        return Module1.jg(native, pWbValue);
     }
 
     public unsafe int CamCmdGetWbCapability(int* pWbValueList)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jf(t, pWbValueList);
+        return Module1.jf(native, pWbValueList);
     }
 
     public unsafe int CamCmdExecAWB()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.je(t);
+        return Module1.je(native);
     }
 
     public unsafe int CamCmdExecABB()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jd(t);
+        return Module1.jd(native);
     }
 
     public unsafe int CamCmdSetShutter(int ShutterValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jc(t, ShutterValue);
+        return Module1.jc(native, ShutterValue);
     }
 
     public unsafe int CamCmdGetShutter(int* pShutterValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.jb(t, pShutterValue);
+        return Module1.jb(native, pShutterValue);
     }
 
     public unsafe int CamCmdGetShutterCapability(int* pShutterValueList)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ja(t, pShutterValueList);
+        return Module1.ja(native, pShutterValueList);
     }
 
     public unsafe int CamCmdSetNDFilter(int NdFilterValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.iz(t, NdFilterValue);
+        return Module1.iz(native, NdFilterValue);
     }
 
     public unsafe int CamCmdGetNDFilter(int* pNdFilterValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.iy(t, pNdFilterValue);
+        return Module1.iy(native, pNdFilterValue);
     }
 
     public unsafe int CamCmdGetNDFilterCapability(int* pNdFilterValueList)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ix(t, pNdFilterValueList);
+        return Module1.ix(native, pNdFilterValueList);
     }
 
     public unsafe int CamCmdExecUserControl(int Number)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.iw(t, Number);
+        return Module1.iw(native, Number);
     }
 
     public unsafe int CamCmdGetPriorityMode(int* pMode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.iv(t, pMode);
+        return Module1.iv(native, pMode);
     }
 
     public unsafe int CamCmdGetRecState(int* pState)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.iu(t, pState);
+        return Module1.iu(native, pState);
     }
 
     public unsafe int CamCmdSetSdRecMode(int Mode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.it(t, Mode);
+        return Module1.it(native, Mode);
     }
 
     public unsafe int CamCmdGetModelName(sbyte* ModelName)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ir(t, ModelName);
+        return Module1.ir(native, ModelName);
     }
 
     /// <summary>
@@ -827,10 +827,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int CamCmdGetModelName2(sbyte* ModelName, sbyte* IpAddress, int HttpPort, sbyte* UserAccount, sbyte* UserPassword)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.iq(t, ModelName, IpAddress, HttpPort, UserAccount, UserPassword);
+            return Module1.iq(native, ModelName, IpAddress, HttpPort, UserAccount, UserPassword);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -849,13 +849,13 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int CamCmdGetH264TransmitMode(int ChannelNo, bool* isOn)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ip(t, ChannelNo, isOn);
+        return Module1.ip(native, ChannelNo, isOn);
     }
 
     /// <summary>
@@ -864,233 +864,233 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int CamCmdGetH264PriorityMode(int ChannelNo, int* pPriorityMode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.io(t, ChannelNo, pPriorityMode);
+        return Module1.io(native, ChannelNo, pPriorityMode);
     }
 
     public unsafe int CamCmdGetH264Resolution(int ChannelNo, int* pResolution)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.im(t, ChannelNo, pResolution);
+        return Module1.im(native, ChannelNo, pResolution);
     }
 
     public unsafe int CamCmdGetH264FrameRate(int ChannelNo, int* pFrameRate)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.il(t, ChannelNo, pFrameRate);
+        return Module1.il(native, ChannelNo, pFrameRate);
     }
 
     public unsafe int CamCmdGetH264BitRate(int ChannelNo, int* pBitRate)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.ik(t, ChannelNo, pBitRate);
+        return Module1.ik(native, ChannelNo, pBitRate);
     }
 
     public unsafe int CamCmdGetInstallPos(sbyte* pInstallPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.ij(t, pInstallPos);
+        return Module1.ij(native, pInstallPos);
     }
 
     public unsafe int CamCmdGetAudioSupportMode(int* isOn)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.ii(t, isOn);
+        return Module1.ii(native, isOn);
     }
 
     public unsafe int CamCmdSetPowerMode(int PowerMode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.ih(t, PowerMode);
+        return Module1.ih(native, PowerMode);
     }
 
     public unsafe int CamCmdGetPowerMode(int* pPowerMode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.ig(t, pPowerMode);
+        return Module1.ig(native, pPowerMode);
     }
 
     public unsafe int RpCmdSelectCamera(int CameraNo)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.ie(t, CameraNo);
+        return Module1.ie(native, CameraNo);
     }
 
     public unsafe int RpCmdGetCurrentCamera(int* pCameraNo)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -5;
         }
 
-        return Module1.id(t, pCameraNo);
+        return Module1.id(native, pCameraNo);
     }
 
     public unsafe int SetAngleType(sbyte AngleType)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ic(t, AngleType);
+        return Module1.ic(native, AngleType);
     }
 
     public unsafe int GetAngleType(sbyte* pAngleType)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ib(t, pAngleType);
+        return Module1.ib(native, pAngleType);
     }
 
     public unsafe int SetAngleTypeZoomPos(double UpperBodyZoomPos, double FullBodyZoomPos, double FullZoomPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ia(t, UpperBodyZoomPos, FullBodyZoomPos, FullZoomPos);
+        return Module1.ia(native, UpperBodyZoomPos, FullBodyZoomPos, FullZoomPos);
     }
 
     public unsafe int GetAngleTypeZoomPos(double* pUpperBodyZoomPos, double* pFullBodyZoomPos, double* pFullZoomPos)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hz(t, pUpperBodyZoomPos, pFullBodyZoomPos, pFullZoomPos);
+        return Module1.hz(native, pUpperBodyZoomPos, pFullBodyZoomPos, pFullZoomPos);
     }
 
     public unsafe int SetTrackingTargetPos(ushort PosX, ushort PosY)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hy(t, PosX, PosY);
+        return Module1.hy(native, PosX, PosY);
     }
 
     public unsafe int SetTrackingAction(sbyte Action)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hx(t, Action);
+        return Module1.hx(native, Action);
     }
 
     public unsafe int SetDetectMode(sbyte Mode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hw(t, Mode);
+        return Module1.hw(native, Mode);
     }
 
     public unsafe int SetControlCenterPos(ushort PosX, ushort PosY)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hv(t, PosX, PosY);
+        return Module1.hv(native, PosX, PosY);
     }
 
     public unsafe int GetControlCenterPos(ushort* pPosX, ushort* pPosY)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hu(t, pPosX, pPosY);
+        return Module1.hu(native, pPosX, pPosY);
     }
 
     public unsafe int GetControlCenterPosArea(int* Area_X, int* Area_Y, int* Area_Width, int* Area_Height)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ht(t, Area_X, Area_Y, Area_Width, Area_Height);
+        return Module1.ht(native, Area_X, Area_Y, Area_Width, Area_Height);
     }
 
     public unsafe int SetTargetLostAction(sbyte ActionMode, ushort WaitTime)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hs(t, ActionMode, WaitTime);
+        return Module1.hs(native, ActionMode, WaitTime);
     }
 
     /// <summary>
@@ -1099,167 +1099,167 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int SetTargetLostAction(sbyte ActionMode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hs(t, ActionMode);
+        return Module1.hs(native, ActionMode);
     }
 
     public unsafe int SetTargetLostAction2(sbyte ActionMode, ushort WaitTime)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hr(t, ActionMode, WaitTime);
+        return Module1.hr(native, ActionMode, WaitTime);
     }
 
     public unsafe int SetAutoTrackingStartMode(sbyte Mode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hq(t, Mode);
+        return Module1.hq(native, Mode);
     }
 
     public unsafe int SetUpperBodyDetectionMode(sbyte UpperBodyDetectionMode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hp(t, UpperBodyDetectionMode);
+        return Module1.hp(native, UpperBodyDetectionMode);
     }
 
     public unsafe int GetTrackingState(int* pState)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ho(t, pState);
+        return Module1.ho(native, pState);
     }
 
     public unsafe int SetSensitivity(sbyte Value)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hn(t, Value);
+        return Module1.hn(native, Value);
     }
 
     public unsafe int GetSensitivity(sbyte* pValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hm(t, pValue);
+        return Module1.hm(native, pValue);
     }
 
     public unsafe int SetTrackingMaskArea(int Area_X, int Area_Y, int Area_Width, int Area_Height)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hl(t, Area_X, Area_Y, Area_Width, Area_Height);
+        return Module1.hl(native, Area_X, Area_Y, Area_Width, Area_Height);
     }
 
     public unsafe int GetTrackingMaskArea(int* pArea_X, int* pArea_Y, int* pArea_Width, int* pArea_Height)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hk(t, pArea_X, pArea_Y, pArea_Width, pArea_Height);
+        return Module1.hk(native, pArea_X, pArea_Y, pArea_Width, pArea_Height);
     }
 
     public unsafe int SetAutoDetectMaskArea(int Area1_X, int Area1_Y, int Area1_Width, int Area1_Height, int Area2_X, int Area2_Y, int Area2_Width, int Area2_Height)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hj(t, Area1_X, Area1_Y, Area1_Width, Area1_Height, Area2_X, Area2_Y, Area2_Width, Area2_Height);
+        return Module1.hj(native, Area1_X, Area1_Y, Area1_Width, Area1_Height, Area2_X, Area2_Y, Area2_Width, Area2_Height);
     }
 
     public unsafe int SetTemplateMatchingPriority(int value)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hi(t, value);
+        return Module1.hi(native, value);
     }
 
     public unsafe int GetTemplateMatchingPriority(int* pValue)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hh(t, pValue);
+        return Module1.hh(native, pValue);
     }
 
     public unsafe int SetSceneFile(sbyte* pFilePath)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hg(t, pFilePath);
+        return Module1.hg(native, pFilePath);
     }
 
     public unsafe int SetTrackingCentering(ushort PosX, ushort PosY)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hf(t, PosX, PosY);
+        return Module1.hf(native, PosX, PosY);
     }
 
     public unsafe int SetFaceRecognitionTarget(sbyte* pFaceImage, int FaceImageDataSize, sbyte* pTargetName, int TargetNameDataSize)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.he(t, pFaceImage, FaceImageDataSize, pTargetName, TargetNameDataSize);
+        return Module1.he(native, pFaceImage, FaceImageDataSize, pTargetName, TargetNameDataSize);
     }
 
     /// <summary>
@@ -1268,68 +1268,68 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int SetFaceRecognitionTarget(sbyte* pTargetName, int TargetNameDataSize, int Target_X, int Target_Y)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.he(t, pTargetName, TargetNameDataSize, Target_X, Target_Y);
+        return Module1.he(native, pTargetName, TargetNameDataSize, Target_X, Target_Y);
     }
 
     public unsafe int SetFaceRecognitionTarget(sbyte* pTargetName, int TargetNameDataSize)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.he(t, pTargetName, TargetNameDataSize);
+        return Module1.he(native, pTargetName, TargetNameDataSize);
     }
 
     public unsafe int GetFaceRecognitionTarget(sbyte* pFaceImage, int* pFaceImageDataSize, sbyte* pTargetName)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hd(t, pFaceImage, pFaceImageDataSize, pTargetName);
+        return Module1.hd(native, pFaceImage, pFaceImageDataSize, pTargetName);
     }
 
     public unsafe int SetFaceRecognitionMode(sbyte Mode)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hc(t, Mode);
+        return Module1.hc(native, Mode);
     }
 
     public unsafe int SetFaceLostActionTime(uint Time)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.hb(t, Time);
+        return Module1.hb(native, Time);
     }
 
     public unsafe int SetFaceRecognitionTemporaryTarget(ushort Target_X, ushort Target_Y)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.ha(t, Target_X, Target_Y);
+        return Module1.ha(native, Target_X, Target_Y);
     }
 
     /// <summary>
@@ -1337,24 +1337,24 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int SetFaceRecognitionImageSize([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool UseHighResolutionImage)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gz(t, UseHighResolutionImage);
+        return Module1.gz(native, UseHighResolutionImage);
     }
 
     public unsafe int CheckFaceDataInImage(sbyte* pJpegImage, int JpegDataSize)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gy(t, pJpegImage, JpegDataSize);
+        return Module1.gy(native, pJpegImage, JpegDataSize);
     }
 
     /// <summary>
@@ -1363,13 +1363,13 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int ClipFaceImage(sbyte* pSrcFaceImage, int SrcFaceImageDataSize, int* pDetectedFaceCount, int** pClippedArea_X, int** pClippedArea_Y, int** pClippedArea_Width, int** pClippedArea_Height, sbyte** pClippedFaceImage, int** pClippedFaceImageSize)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gx(t, pSrcFaceImage, SrcFaceImageDataSize, pDetectedFaceCount, pClippedArea_X, pClippedArea_Y, pClippedArea_Width, pClippedArea_Height, pClippedFaceImage, pClippedFaceImageSize);
+        return Module1.gx(native, pSrcFaceImage, SrcFaceImageDataSize, pDetectedFaceCount, pClippedArea_X, pClippedArea_Y, pClippedArea_Width, pClippedArea_Height, pClippedFaceImage, pClippedFaceImageSize);
     }
 
     /// <summary>
@@ -1378,24 +1378,24 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int ClipFaceImage(sbyte* pSrcFaceImage, int SrcFaceImageDataSize, sbyte* pClippedFaceImage, int* pClippedFaceImageSize)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gx(t, pSrcFaceImage, SrcFaceImageDataSize, pClippedFaceImage, pClippedFaceImageSize);
+        return Module1.gx(native, pSrcFaceImage, SrcFaceImageDataSize, pClippedFaceImage, pClippedFaceImageSize);
     }
 
     public unsafe int CaptureFaceImage(sbyte* pFilePath, sbyte* pFileName)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gw(t, pFilePath, pFileName);
+        return Module1.gw(native, pFilePath, pFileName);
     }
 
     /// <summary>
@@ -1404,13 +1404,13 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int GetFaceInfoDataSize()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gv(t);
+        return Module1.gv(native);
     }
 
     /// <summary>
@@ -1419,35 +1419,35 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int AddFaceDataToList(int ID, sbyte* pFaceImage, int FaceImageDataSize, sbyte* pTargetName, int TargetNameDataSize, sbyte* pFaceInfoDataIn, sbyte* pFaceInfoDataOut)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gu(t, ID, pFaceImage, FaceImageDataSize, pTargetName, TargetNameDataSize, pFaceInfoDataIn, pFaceInfoDataOut);
+        return Module1.gu(native, ID, pFaceImage, FaceImageDataSize, pTargetName, TargetNameDataSize, pFaceInfoDataIn, pFaceInfoDataOut);
     }
 
     public unsafe int ClearFaceDataList()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gt(t);
+        return Module1.gt(native);
     }
 
     public unsafe int SetTargetFaceId(int ID)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gs(t, ID);
+        return Module1.gs(native, ID);
     }
 
     /// <summary>
@@ -1455,24 +1455,24 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int GetTrackingFaceId()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gr(t);
+        return Module1.gr(native);
     }
 
     public unsafe int SetUserAccountAndPassword(sbyte* Account, sbyte* Password)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gq(t, Account, Password);
+        return Module1.gq(native, Account, Password);
     }
 
     /// <summary>
@@ -1481,10 +1481,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int GetAvailableTrackingMethod(int* pMethod)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.gp(t, pMethod);
+            return Module1.gp(native, pMethod);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -1503,10 +1503,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int GetActivationStatus(byte* pStatus, byte* pLicenseCount)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.go(t, pStatus, pLicenseCount);
+            return Module1.go(native, pStatus, pLicenseCount);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -1525,10 +1525,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int GetActivationStatus(byte* pStatus)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.go(t, pStatus);
+            return Module1.go(native, pStatus);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -1547,10 +1547,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int GetLibraryVersion(byte* pMajorVersion, byte* pMinorVersion, byte* pBuildNumber)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.gn(t, pMajorVersion, pMinorVersion, pBuildNumber);
+            return Module1.gn(native, pMajorVersion, pMinorVersion, pBuildNumber);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
@@ -1570,24 +1570,24 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int GetSocketData(sbyte** IpAddress, sbyte** Port, sbyte** State, sbyte** ReceiveMsg1, sbyte** ReceiveMsg2)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gm(t, IpAddress, Port, State, ReceiveMsg1, ReceiveMsg2);
+        return Module1.gm(native, IpAddress, Port, State, ReceiveMsg1, ReceiveMsg2);
     }
 
     public unsafe int DisconnectCamera()
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gl(t);
+        return Module1.gl(native);
     }
 
     /// <summary>
@@ -1596,13 +1596,13 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int SendCommand(sbyte* pSendData, int SendDataSize, sbyte* pRecvDataBuffer, int RecvDataBufferSize, int* pRecvDataSize)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t == null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native == null)
         {
             return -8;
         }
 
-        return Module1.gk(t, pSendData, SendDataSize, pRecvDataBuffer, RecvDataBufferSize, pRecvDataSize);
+        return Module1.gk(native, pSendData, SendDataSize, pRecvDataBuffer, RecvDataBufferSize, pRecvDataSize);
     }
 
     /// <summary>
@@ -1611,10 +1611,10 @@ public class CAutoTrackingLib_Wrapper : System.IDisposable
     /// </summary>
     public unsafe int GetPtzccActivationStatus(byte** pStatus)
     {
-        CAutoTrackingLib* t = m_pCAutoTrackingLib;
-        if (t != null)
+        CAutoTrackingLib* native = m_pCAutoTrackingLib;
+        if (native != null)
         {
-            return Module1.gj(t, pStatus);
+            return Module1.gj(native, pStatus);
         }
 
         CAutoTrackingLib* temporary = CreateNativeObject();
