@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using System.Security.Permissions;
 using System.Diagnostics.CodeAnalysis;
-using StdCallAttribute = System.Runtime.InteropServices.CallingConvention;
 
 public class CLorvolinSdiRouterControlLib_Wrapper : IDisposable
 {
@@ -12,33 +11,33 @@ public class CLorvolinSdiRouterControlLib_Wrapper : IDisposable
 
 	public unsafe CLorvolinSdiRouterControlLib_Wrapper()
 	{
-		CLorvolinSdiRouterControlLib* ptr = (CLorvolinSdiRouterControlLib*)NativeModule.New(8uL);
-		CLorvolinSdiRouterControlLib* result;
-		// flag turns true only after construction returns, so if ConstructRouterLib throws, the
+		CLorvolinSdiRouterControlLib* memory = (CLorvolinSdiRouterControlLib*)NativeModule.New(8uL);
+		CLorvolinSdiRouterControlLib* native;
+		// constructed turns true only after construction returns, so if ConstructRouterLib throws, the
 		// finally block frees the 8-byte allocation.
-		bool flag = false;
+		bool constructed = false;
 		try
 		{
-			if (ptr != null)
+			if (memory != null)
 			{
-				result = NativeModule.ConstructRouterLib(ptr);
+				native = NativeModule.ConstructRouterLib(memory);
 			}
 			else
 			{
 				// A failed allocation leaves the pointer null, so later calls return their failure
 				// values without reaching native code.
-				result = null;
+				native = null;
 			}
-			flag = true;
+			constructed = true;
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				NativeModule.Delete((void*)ptr, 8uL);
+				NativeModule.Delete(memory, 8uL);
 			}
 		}
-		m_pCRouterControlLib = result;
+		m_pCRouterControlLib = native;
 	}
 
 	private void Destroy()
@@ -48,13 +47,11 @@ public class CLorvolinSdiRouterControlLib_Wrapper : IDisposable
 
 	private unsafe void ReleaseNative()
 	{
-		CLorvolinSdiRouterControlLib* ptr;
-		CLorvolinSdiRouterControlLib* ptr2 = m_pCRouterControlLib;
-		if (ptr2 != null)
+		CLorvolinSdiRouterControlLib* native = m_pCRouterControlLib;
+		if (native != null)
 		{
-			ptr = ptr2;
-			NativeModule.DestructRouterLib(ptr);
-			NativeModule.Delete((void*)ptr, 8uL);
+			NativeModule.DestructRouterLib(native);
+			NativeModule.Delete(native, 8uL);
 			// Clearing the pointer makes repeated releases do nothing and keeps later calls off
 			// freed memory.
 			m_pCRouterControlLib = null;
@@ -63,32 +60,32 @@ public class CLorvolinSdiRouterControlLib_Wrapper : IDisposable
 
 	public unsafe int Init(sbyte* pIpAddress, int httpPort)
 	{
-		CLorvolinSdiRouterControlLib* ptr = m_pCRouterControlLib;
-		if (ptr == null)
+		CLorvolinSdiRouterControlLib* native = m_pCRouterControlLib;
+		if (native == null)
 		{
 			return -2147467259;
 		}
-		return NativeModule.RouterLibInit(ptr, pIpAddress, httpPort);
+		return NativeModule.RouterLibInit(native, pIpAddress, httpPort);
 	}
 
 	public unsafe int GetSdiRouterInfo(int* pInputChNoMax, int* pOutputChNoMax)
 	{
-		CLorvolinSdiRouterControlLib* ptr = m_pCRouterControlLib;
-		if (ptr == null)
+		CLorvolinSdiRouterControlLib* native = m_pCRouterControlLib;
+		if (native == null)
 		{
 			return -2147467259;
 		}
-		return NativeModule.RouterLibGetSdiRouterInfo(ptr, pInputChNoMax, pOutputChNoMax);
+		return NativeModule.RouterLibGetSdiRouterInfo(native, pInputChNoMax, pOutputChNoMax);
 	}
 
 	public unsafe int SelectChannel(int InputChannel, int OutputChannel)
 	{
-		CLorvolinSdiRouterControlLib* ptr = m_pCRouterControlLib;
-		if (ptr == null)
+		CLorvolinSdiRouterControlLib* native = m_pCRouterControlLib;
+		if (native == null)
 		{
 			return -2147467259;
 		}
-		return NativeModule.RouterLibSelectChannel(ptr, InputChannel, OutputChannel);
+		return NativeModule.RouterLibSelectChannel(native, InputChannel, OutputChannel);
 	}
 
 	[HandleProcessCorruptedStateExceptions]

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using System.Security.Permissions;
 using System.Diagnostics.CodeAnalysis;
-using StdCallAttribute = System.Runtime.InteropServices.CallingConvention;
 
 namespace std
 {
@@ -23,13 +22,13 @@ namespace std
 		[SpecialName]
 		public unsafe static void CopyConstruct(exception_ptr* target, exception_ptr* source)
 		{
-			NativeModule.__ExceptionPtrCopy((void*)target, (void*)source);
+			NativeModule.__ExceptionPtrCopy(target, source);
 		}
 
 		[SpecialName]
 		public unsafe static void Destroy(exception_ptr* target)
 		{
-			NativeModule.__ExceptionPtrDestroy((void*)target);
+			NativeModule.__ExceptionPtrDestroy(target);
 		}
 	}
 }
