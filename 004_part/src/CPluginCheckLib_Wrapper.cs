@@ -3,24 +3,23 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 
-/*Wrapper for C++/CLI class(es) / function(s)...*/
 public partial class CPluginCheckLib_Wrapper : IDisposable
 {
 	private unsafe CPluginCheckLib* m_pCPluginCheckLib;
 
 	public unsafe CPluginCheckLib_Wrapper()
 	{
-		var local = (CPluginCheckLib*)CreateCPluginCheckLib();
+		CPluginCheckLib* created = (CPluginCheckLib*)CreateCPluginCheckLib();
 		bool initialized = false;
 		try
 		{
-			if (local != null)
+			if (created != null)
 			{
-				m_pCPluginCheckLib = InitCPluginCheckLib((CPluginCheckLib*)local);
+				m_pCPluginCheckLib = InitCPluginCheckLib(created);
 			}
 			else
 			{
-				m_pCPluginCheckLib = (CPluginCheckLib*)null;
+				m_pCPluginCheckLib = null;
 			}
 			initialized = true;
 		}
@@ -30,7 +29,7 @@ public partial class CPluginCheckLib_Wrapper : IDisposable
 			{
 				// Runs only when InitCPluginCheckLib throws, so the created object is freed and a
 				// failed constructor leaks nothing.
-				DeleteCPluginCheckLib((void*)local);
+				DeleteCPluginCheckLib(created);
 			}
 		}
 	}
@@ -43,9 +42,9 @@ public partial class CPluginCheckLib_Wrapper : IDisposable
 			// Teardown runs before the memory is freed; in the other order it would act on freed
 			// memory.
 			DestroyCPluginCheckLib(native);
-			DeleteCPluginCheckLib((void*)native);
+			DeleteCPluginCheckLib(native);
 			// Clearing the field makes a second Dispose call do nothing.
-			m_pCPluginCheckLib = (CPluginCheckLib*)null;
+			m_pCPluginCheckLib = null;
 		}
 	}
 
@@ -66,7 +65,7 @@ public partial class CPluginCheckLib_Wrapper : IDisposable
 [NativeCppClass]
 internal struct HINSTANCE__
 {
-	private int hw;
+	private int storage;
 }
 
 /// <summary>
@@ -77,7 +76,7 @@ internal struct HINSTANCE__
 [NativeCppClass]
 internal struct _EVENT_DATA_DESCRIPTOR
 {
-	private long hr;
+	private long storage;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 16)]
@@ -85,19 +84,19 @@ internal struct _EVENT_DATA_DESCRIPTOR
 [NativeCppClass]
 internal struct _EVENT_DESCRIPTOR
 {
-	private long hx;
+	private long storage;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
 internal struct _iobuf
 {
-	private long go;
+	private long storage;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
 internal struct OpaqueHandle
 {
-	private long hp;
+	private long storage;
 }
