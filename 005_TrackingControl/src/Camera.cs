@@ -266,7 +266,7 @@ namespace TrackingControl
             {
                 if (TrackingLib != null)
                 {
-                    CommonHelper.RecLog("Camera ID:" + ID + " Initializing...", 3);
+                    CommonHelper.RecLog("Camera ID:" + ID + " Initializing...", (ushort)LogLevel.INFORMATION);
 
                     int ret;
 
@@ -291,7 +291,7 @@ namespace TrackingControl
                     }
                     catch (System.Exception e)
                     {
-                        CommonHelper.RecLog(e.Message, 5);
+                        CommonHelper.RecLog(e.Message, (ushort)LogLevel.ERROR);
                         ret = (int)ERR_CODE.ERR_ERROR; //-99;
                     }
 
@@ -300,7 +300,7 @@ namespace TrackingControl
                     // IsInitialized stays at 2.
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("Init is Failed:" + ret, 5);
+                        CommonHelper.RecLog("Init is Failed:" + ret, (ushort)LogLevel.ERROR);
 
                         finalizeTrackingLib();
                         TrackingLib = new CAutoTrackingLib_Wrapper();
@@ -318,7 +318,7 @@ namespace TrackingControl
                         ret = TrackingLib.SetCameraMaxZoomRatio((short)MAX_PRESET_MAX_STATE_COUNT);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + ret, (ushort)LogLevel.ERROR);
 
                         }
 
@@ -331,7 +331,7 @@ namespace TrackingControl
 
                     UpdateCameraStatus();
 
-                    CommonHelper.RecLog("Camera ID:" + ID + " Initialized!", 3);
+                    CommonHelper.RecLog("Camera ID:" + ID + " Initialized!", (ushort)LogLevel.INFORMATION);
 
                     // Init for the PTZ camera connection and the sub-camera connection.
                     IsInitialized = initPTZCamera(ID, Setting.IpAddress, Setting.Login, Setting.Password);
@@ -1168,7 +1168,7 @@ namespace TrackingControl
                                 }
                                 else
                                 {
-                                    CommonHelper.RecLog("GetAngleType is Failed:" + retAngleType, 5);
+                                    CommonHelper.RecLog("GetAngleType is Failed:" + retAngleType, (ushort)LogLevel.ERROR);
                                 }
 
                                 if (retCenterPos == (int)ERR_CODE.ERR_OK) //0
@@ -1178,7 +1178,7 @@ namespace TrackingControl
                                 }
                                 else
                                 {
-                                    CommonHelper.RecLog("GetControlCenterPos is Failed:" + retCenterPos, 5);
+                                    CommonHelper.RecLog("GetControlCenterPos is Failed:" + retCenterPos, (ushort)LogLevel.ERROR);
                                 }
 
                                 if (retCenterPosArea == (int)ERR_CODE.ERR_OK) //0
@@ -1190,7 +1190,7 @@ namespace TrackingControl
                                 }
                                 else
                                 {
-                                    CommonHelper.RecLog("GetControlCenterPosArea is Failed:" + retCenterPosArea, 5);
+                                    CommonHelper.RecLog("GetControlCenterPosArea is Failed:" + retCenterPosArea, (ushort)LogLevel.ERROR);
                                 }
                             }
 
@@ -1203,12 +1203,12 @@ namespace TrackingControl
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetPanTiltLimit is Failed:" + retPanTiltLimit, 5);
+                                CommonHelper.RecLog("CamCmdGetPanTiltLimit is Failed:" + retPanTiltLimit, (ushort)LogLevel.ERROR);
                             }
                         }
                         else if (ret != (int)ERR_CODE.ERR_BUSY) //-8
                         {
-                            CommonHelper.RecLog("GetTrackingState is Failed:" + ret, 5);
+                            CommonHelper.RecLog("GetTrackingState is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
                     }
                     else
@@ -1263,7 +1263,7 @@ namespace TrackingControl
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("UpdateCameraStatus is failed:" + e.Message, 5);
+                CommonHelper.RecLog("UpdateCameraStatus is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
 
             return (int)ERR_CODE.ERR_ERROR;
@@ -1300,7 +1300,7 @@ namespace TrackingControl
                         }
                         else
                         {
-                            CommonHelper.RecLog("CamCmdGetAudioSupportMode is Failed:" + ret, 5);
+                            CommonHelper.RecLog("CamCmdGetAudioSupportMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         bool transmitMode = false;
@@ -1315,7 +1315,7 @@ namespace TrackingControl
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetH264TransmitMode is Failed:" + ret, 5);
+                                CommonHelper.RecLog("CamCmdGetH264TransmitMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                             }
 
                             int resolution = 0;
@@ -1326,7 +1326,7 @@ namespace TrackingControl
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetH264Resolution is Failed:" + ret, 5);
+                                CommonHelper.RecLog("CamCmdGetH264Resolution is Failed:" + ret, (ushort)LogLevel.ERROR);
                             }
 
                             int frameRate = 0;
@@ -1337,7 +1337,7 @@ namespace TrackingControl
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetH264FrameRate is Failed:" + ret, 5);
+                                CommonHelper.RecLog("CamCmdGetH264FrameRate is Failed:" + ret, (ushort)LogLevel.ERROR);
                             }
                         }
                     }
@@ -1345,7 +1345,7 @@ namespace TrackingControl
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("GetStreamParamDate is failed:" + e.Message, 5);
+                CommonHelper.RecLog("GetStreamParamDate is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
 
             return streamParam;
@@ -1447,14 +1447,14 @@ namespace TrackingControl
                         }
                         else
                         {
-                            CommonHelper.RecLog("GetFaceRecognitionTarget is Failed:" + ret, 5);
+                            CommonHelper.RecLog("GetFaceRecognitionTarget is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
                     }
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, 5);
+                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return ret;
             }
 
@@ -1527,7 +1527,7 @@ namespace TrackingControl
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("Create Face Recognition Command Data Failed(during image drawing):" + e.Message, 5);
+                CommonHelper.RecLog("Create Face Recognition Command Data Failed(during image drawing):" + e.Message, (ushort)LogLevel.ERROR);
                 return null;
             }
 
@@ -1567,7 +1567,7 @@ namespace TrackingControl
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("GetTrackingState is failed:" + e.Message, 5);
+                CommonHelper.RecLog("GetTrackingState is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return false;
             }
         }
@@ -1596,13 +1596,13 @@ namespace TrackingControl
                         // "100".
                         return Encoding.ASCII.GetBytes((zoomPos * 100).ToString("000"));
                     }
-                    CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return null;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, 5);
+                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return null;
             }
         }
@@ -1698,13 +1698,13 @@ namespace TrackingControl
                     int ret = TrackingLib.SetTrackingTargetPos(posX, posY);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("SetTrackingTargetPos is Failed:" + ret, 5);
+                        CommonHelper.RecLog("SetTrackingTargetPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("SetTrackingTargetPos is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("SetTrackingTargetPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 }
                 return (int)ERR_CODE.ERR_ERROR;
             }
@@ -1738,14 +1738,14 @@ namespace TrackingControl
                     }
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("SetTrackingAction is Failed:" + ret, 5);
+                        CommonHelper.RecLog("SetTrackingAction is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                 }
             }
             catch
             {
                 int errorCode = (int)ERR_CODE.ERR_ERROR;
-                CommonHelper.RecLog("SetTrackingAction is Failed:" + errorCode, 5);
+                CommonHelper.RecLog("SetTrackingAction is Failed:" + errorCode, (ushort)LogLevel.ERROR);
                 ret = (int)ERR_CODE.ERR_ERROR;
             }
 
@@ -1784,13 +1784,13 @@ namespace TrackingControl
                     int ret = TrackingLib.SetControlCenterPos(posX, posY);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("SetControlCenterPos is Failed:" + ret, 5);
+                        CommonHelper.RecLog("SetControlCenterPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("SetControlCenterPos is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("SetControlCenterPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 }
                 return (int)ERR_CODE.ERR_ERROR;
             }
@@ -1817,14 +1817,14 @@ namespace TrackingControl
                     int ret = TrackingLib.SetAngleType((sbyte)type);
                     if (ret != 0)
                     {
-                        CommonHelper.RecLog("SetAngleType is Failed:" + ret, 5);
+                        CommonHelper.RecLog("SetAngleType is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("SetAngleType is failed:" + e.Message, 5);
+                CommonHelper.RecLog("SetAngleType is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -1850,14 +1850,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetPanSpeed(speed);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetPanSpeed is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetPanSpeed is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetPanSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetPanSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -1883,14 +1883,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetTiltSpeed(speed);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetTiltSpeed is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetTiltSpeed is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetTiltSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetTiltSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -1921,14 +1921,14 @@ namespace TrackingControl
                     }
                     else
                     {
-                        CommonHelper.RecLog("CamCmdSetPanTiltSpeed is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetPanTiltSpeed is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetPanTiltSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetPanTiltSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -1955,14 +1955,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetZoomSpeed(speed);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetZoomSpeed is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetZoomSpeed is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetZoomSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetZoomSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -1988,14 +1988,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetZoomPos(position);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetZoomPos is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetZoomPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetZoomPos is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetZoomPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2026,14 +2026,14 @@ namespace TrackingControl
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("SetFaceRecognitionTarget is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("SetFaceRecognitionTarget is failed:" + e.Message, (ushort)LogLevel.ERROR);
                     return (int)ERR_CODE.ERR_ERROR;
                 }
             }
 
             if (ret != (int)ERR_CODE.ERR_OK)
             {
-                CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + ret, 5);
+                CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + ret, (ushort)LogLevel.ERROR);
             }
             else
             {
@@ -2066,14 +2066,14 @@ namespace TrackingControl
                     ret = TrackingLib.SetFaceRecognitionMode((sbyte)m);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("SetFaceRecognitionMode is Failed:" + ret, 5);
+                        CommonHelper.RecLog("SetFaceRecognitionMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("SetFaceRecognitionMode is failed:" + e.Message, 5);
+                CommonHelper.RecLog("SetFaceRecognitionMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2109,13 +2109,13 @@ namespace TrackingControl
                     ret = TrackingLib.CamCmdSetPanTiltLimit(dir, (sbyte)value);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetPanTiltLimit is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetPanTiltLimit is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("CamCmdSetPanTiltLimit is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("CamCmdSetPanTiltLimit is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 }
                 return (int)ERR_CODE.ERR_ERROR;
             }
@@ -2142,14 +2142,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetFocusPos(position);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetFocusPos is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetFocusPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetFocusPos is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetFocusPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2175,14 +2175,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetFocusMode(status);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetFocusMode is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetFocusMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetFocusMode is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetFocusMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2208,14 +2208,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetIrisPos(position);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetIrisPos is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetIrisPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetIrisPos is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetIrisPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2241,14 +2241,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetIrisMode(status);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetIrisMode is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetIrisMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetIrisMode is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetIrisMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2301,14 +2301,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetGain(setVal);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetGain is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetGain is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetGain is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetGain is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2354,14 +2354,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetWbValue(setVal);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetWbValue is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetWbValue is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetWbValue is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetWbValue is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2407,14 +2407,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetShutter(setVal);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetShutter is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetShutter is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetShutter is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetShutter is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2460,14 +2460,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSetNDFilter(setVal);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetNDFilter is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetNDFilter is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetNDFilter is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetNDFilter is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2492,14 +2492,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdExecAWB();
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdExecAWB is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdExecAWB is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdExecAWB is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdExecAWB is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2525,14 +2525,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdExecABB();
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdExecABB is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdExecABB is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdExecABB is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdExecABB is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2557,14 +2557,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdExecUserControl(btn);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdExecUserControl is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdExecUserControl is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdExecUserControl is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdExecUserControl is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2590,14 +2590,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdLoadPreset((sbyte)number);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdLoadPreset is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdLoadPreset is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdLoadPreset is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdLoadPreset is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2622,14 +2622,14 @@ namespace TrackingControl
                     int ret = TrackingLib.CamCmdSavePreset((sbyte)number);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSavePreset is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSavePreset is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSavePreset is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSavePreset is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2689,7 +2689,7 @@ namespace TrackingControl
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetPresetState is Failed:" + ret, 5);
+                                CommonHelper.RecLog("CamCmdGetPresetState is Failed:" + ret, (ushort)LogLevel.ERROR);
                                 return null;
                             }
                         }
@@ -2697,7 +2697,7 @@ namespace TrackingControl
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("GetPresetState is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("GetPresetState is failed:" + e.Message, (ushort)LogLevel.ERROR);
                     return null;
                 }
             }
@@ -2780,14 +2780,14 @@ namespace TrackingControl
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("CamCmdGetPresetNameAndThumbnail is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("CamCmdGetPresetNameAndThumbnail is failed:" + e.Message, (ushort)LogLevel.ERROR);
                     return new Tuple<string, string>(string.Empty, string.Empty);
                 }
 
 
                 if (ret != (int)CameraResponseCode.OK)
                 {
-                    CommonHelper.RecLog("GetPresetNameAndThumbnail is Failed:" + ret, 5);
+                    CommonHelper.RecLog("GetPresetNameAndThumbnail is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return new Tuple<string, string>(string.Empty, string.Empty);
                 }
 
@@ -2800,7 +2800,7 @@ namespace TrackingControl
         /// </summary>
         public int SetPresetName(int presetNo, string presetName)
         {
-            CommonHelper.RecLog("Camera.SetPresetName start", 2);
+            CommonHelper.RecLog("Camera.SetPresetName start", (ushort)LogLevel.COMMUNICATION);
             
             try
             {
@@ -2817,13 +2817,13 @@ namespace TrackingControl
                         
                         
                         var ret = TrackingLib.CamCmdSetPresetName(presetNo, (sbyte*)(void*)presetNamePtr);
-                        CommonHelper.RecLog("Camera.SetPresetName ret:" + ret, 2);
-                        CommonHelper.RecLog("Camera.SetPresetName presetNo :" + presetNo, 2);
+                        CommonHelper.RecLog("Camera.SetPresetName ret:" + ret, (ushort)LogLevel.COMMUNICATION);
+                        CommonHelper.RecLog("Camera.SetPresetName presetNo :" + presetNo, (ushort)LogLevel.COMMUNICATION);
 
-                        CommonHelper.RecLog("Camera.SetPresetName presetName : "  + presetName, 2);
+                        CommonHelper.RecLog("Camera.SetPresetName presetName : "  + presetName, (ushort)LogLevel.COMMUNICATION);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("CamCmdSetPresetName is Failed:" + ret, 5);
+                            CommonHelper.RecLog("CamCmdSetPresetName is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
                         return ret;
                     }
@@ -2831,7 +2831,7 @@ namespace TrackingControl
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetPresetName is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetPresetName is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
 
@@ -2843,7 +2843,7 @@ namespace TrackingControl
         /// </summary>
         public int GetPresetSpeed()
         {
-            CommonHelper.RecLog("Camera.GetPresetSpeed start", 2);
+            CommonHelper.RecLog("Camera.GetPresetSpeed start", (ushort)LogLevel.COMMUNICATION);
             try
             {
                 lock (trackingLibLock)
@@ -2857,11 +2857,11 @@ namespace TrackingControl
                     {
                         int presetSpeed;
                         int ret = TrackingLib.CamCmdGetPresetSpeed(&presetSpeed);
-                        CommonHelper.RecLog("Camera.GetPresetSpeed ret: " + ret, 2);
-                        CommonHelper.RecLog("Camera.GetPresetSpeed presetSpeed: " + presetSpeed, 2);
+                        CommonHelper.RecLog("Camera.GetPresetSpeed ret: " + ret, (ushort)LogLevel.COMMUNICATION);
+                        CommonHelper.RecLog("Camera.GetPresetSpeed presetSpeed: " + presetSpeed, (ushort)LogLevel.COMMUNICATION);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("CamCmdGetPresetSpeed is Failed:" + ret, 5);
+                            CommonHelper.RecLog("CamCmdGetPresetSpeed is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
                         // The speed value is returned even when the read fails.
                         return presetSpeed;
@@ -2870,7 +2870,7 @@ namespace TrackingControl
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdGetPresetSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdGetPresetSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2880,7 +2880,7 @@ namespace TrackingControl
         /// </summary>
         public int SetPresetSpeed(int speed)
         {
-            CommonHelper.RecLog("Camera.SetPresetSpeed start", 2);
+            CommonHelper.RecLog("Camera.SetPresetSpeed start", (ushort)LogLevel.COMMUNICATION);
             try
             {
                 lock (trackingLibLock)
@@ -2891,18 +2891,18 @@ namespace TrackingControl
                     }
 
                     var ret = TrackingLib.CamCmdSetPresetSpeed(speed);
-                    CommonHelper.RecLog("Camera.SetPresetSpeed ret ：" + ret, 2);
-                    CommonHelper.RecLog("Camera.SetPresetSpeed speed ：" + speed, 2);
+                    CommonHelper.RecLog("Camera.SetPresetSpeed ret ：" + ret, (ushort)LogLevel.COMMUNICATION);
+                    CommonHelper.RecLog("Camera.SetPresetSpeed speed ：" + speed, (ushort)LogLevel.COMMUNICATION);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("CamCmdSetPresetSpeed is Failed:" + ret, 5);
+                        CommonHelper.RecLog("CamCmdSetPresetSpeed is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
                     return ret;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetPresetSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetPresetSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return (int)ERR_CODE.ERR_ERROR;
         }
@@ -2922,7 +2922,7 @@ namespace TrackingControl
                     int ret = TrackingLib.SetCameraMaxZoomRatio((short)Setting.MaxZoom);
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
-                        CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + ret, 5);
+                        CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
 
                     if (WebSocketProcess.softwareType == true)
@@ -2931,19 +2931,19 @@ namespace TrackingControl
                         ret = TrackingLib.SetCameraPosHeight((short)Setting.PositionHeight);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetCameraPosHeight is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetCameraPosHeight is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         ret = TrackingLib.SetTargetDistance((short)Setting.PositionDistance);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetTargetDistance is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetTargetDistance is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         ret = TrackingLib.SetTargetAngle(Setting.PositionAngle);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetTargetAngle is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetTargetAngle is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         double retZ;
@@ -2963,35 +2963,35 @@ namespace TrackingControl
                         ret = TrackingLib.SetAngleTypeZoomPos(retZ, retT, retW);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetAngleTypeZoomPos is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetAngleTypeZoomPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         sbyte retDetect = (sbyte)(Setting.Detection == "auto" ? 1 : 0);
                         ret = TrackingLib.SetDetectMode(retDetect);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetDetectMode is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetDetectMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         retDetect = (sbyte)(Setting.AutoStart ? 1 : 0);
                         ret = TrackingLib.SetAutoTrackingStartMode(retDetect);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetAutoTrackingStartMode is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetAutoTrackingStartMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         retDetect = (sbyte)(Setting.Lost == "home" ? 1 : 0);
                         ret = TrackingLib.SetTargetLostAction(retDetect, Setting.LostActionWaitSec);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetTargetLostAction is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetTargetLostAction is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         retDetect = (sbyte)Setting.Sensitivity;
                         ret = TrackingLib.SetSensitivity(retDetect);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetSensitivity is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetSensitivity is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
 
@@ -3001,7 +3001,7 @@ namespace TrackingControl
                             ret = TrackingLib.SetTemplateMatchingPriority((int)retDetect);
                             if (ret != (int)ERR_CODE.ERR_OK)
                             {
-                                CommonHelper.RecLog("SetTemplateMatchingPriority is Failed:" + ret, 5);
+                                CommonHelper.RecLog("SetTemplateMatchingPriority is Failed:" + ret, (ushort)LogLevel.ERROR);
                             }
                         }
 
@@ -3013,7 +3013,7 @@ namespace TrackingControl
                             area_x, area_y, area_width, area_height);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetTrackingMaskArea is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetTrackingMaskArea is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         // The mask area is read back after it is set, so Setting keeps the values
@@ -3023,7 +3023,7 @@ namespace TrackingControl
 
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("GetTrackingMaskArea is Failed:" + ret, 5);
+                            CommonHelper.RecLog("GetTrackingMaskArea is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
                         else
                         {
@@ -3049,7 +3049,7 @@ namespace TrackingControl
                             autoDetectArea_xMax2, autoDetectArea_yMax2_1);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
-                            CommonHelper.RecLog("SetAutoDetectMaskArea is Failed:" + ret, 5);
+                            CommonHelper.RecLog("SetAutoDetectMaskArea is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
                         if ((Setting.SceneFileName!="") && Setting.SceneFileName != null)
@@ -3058,7 +3058,7 @@ namespace TrackingControl
                                 ret = TrackingLib.SetSceneFile(null);
                                 if (ret != (int)ERR_CODE.ERR_OK)
                                 {
-                                    CommonHelper.RecLog("SetSceneFile is Failed:" + ret, 5);
+                                    CommonHelper.RecLog("SetSceneFile is Failed:" + ret, (ushort)LogLevel.ERROR);
                                 }
                             }
                         }
@@ -3092,7 +3092,7 @@ namespace TrackingControl
 
                                             if (ret != (int)ERR_CODE.ERR_OK)
                                             {
-                                                CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + ret, 5);
+                                                CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + ret, (ushort)LogLevel.ERROR);
                                             }
                                             else
                                             {
@@ -3103,7 +3103,7 @@ namespace TrackingControl
                                     else
                                     {
                                         //not find the face recognition
-                                        CommonHelper.RecLog("Face Recognition File is invalid.", 5);
+                                        CommonHelper.RecLog("Face Recognition File is invalid.", (ushort)LogLevel.ERROR);
                                     }
                                 }
                             }
@@ -3114,7 +3114,7 @@ namespace TrackingControl
                                 ret = TrackingLib.SetFaceRecognitionTarget(null, 0, null, 0);
                                 if (ret != (int)ERR_CODE.ERR_OK)
                                 {
-                                    CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + ret, 5);
+                                    CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + ret, (ushort)LogLevel.ERROR);
                                 }
                                 else
                                 {
@@ -3127,7 +3127,7 @@ namespace TrackingControl
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("updateTrackingLibSetting is failed:" + e.Message, 5);
+                CommonHelper.RecLog("updateTrackingLibSetting is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
         }
 
@@ -3163,8 +3163,8 @@ namespace TrackingControl
                 }
             } catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdGetSdState is Failed:" + ret, 5);
-                CommonHelper.RecLog(e.ToString(), 5);
+                CommonHelper.RecLog("CamCmdGetSdState is Failed:" + ret, (ushort)LogLevel.ERROR);
+                CommonHelper.RecLog(e.ToString(), (ushort)LogLevel.ERROR);
                 return -1;
             }
 
@@ -3290,13 +3290,13 @@ namespace TrackingControl
                         return retImageAdjust;
                     }
 
-                    CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return null;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return null;
             }
         }
@@ -3334,13 +3334,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetFocus is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetFocus is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return null;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetFocus is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetFocus is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return null;
                 }
                 return null;
@@ -3376,13 +3376,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetIris is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetIris is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return null;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetIris is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetIris is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return null;
                 }
                 return null;
@@ -3418,13 +3418,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetFocusAuto is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetFocusAuto is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetFocusAuto is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetFocusAuto is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3460,13 +3460,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetIrisAuto is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetIrisAuto is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetIrisAuto is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetIrisAuto is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3502,13 +3502,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetGain is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetGain is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetGain is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetGain is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3544,13 +3544,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetWbValue is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetWbValue is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetWbValue is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetWbValue is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3586,13 +3586,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetShutter is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetShutter is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetShutter is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetShutter is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3628,13 +3628,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetNDFilter is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetNDFilter is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetNDFilter is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetNDFilter is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3674,13 +3674,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3737,13 +3737,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return (-1).ToString();
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return (-1).ToString();
                 }
                 return (-1).ToString();
@@ -3782,13 +3782,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetRecState is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetRecState is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetRecState is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetRecState is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3809,7 +3809,7 @@ namespace TrackingControl
                 {
                     if (TrackingLib != null)
                     {
-                        CommonHelper.RecLog("Camera ID:" + ID + " Finalizing...", 3);
+                        CommonHelper.RecLog("Camera ID:" + ID + " Finalizing...", (ushort)LogLevel.INFORMATION);
                         // The state is set to 2 while the library is being cleared, so other
                         // callers see "not ready" until it is reset to 0.
                         IsInitialized = 2;              // Stop Update Camera Status
@@ -3817,14 +3817,14 @@ namespace TrackingControl
                         TrackingLib.Dispose();
                         TrackingLib = null;
                         IsInitialized = 0;
-                        CommonHelper.RecLog("Camera ID:" + ID + " Finalized!", 3);
+                        CommonHelper.RecLog("Camera ID:" + ID + " Finalized!", (ushort)LogLevel.INFORMATION);
                     }
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("Camera ID:" + ID + " Finalized Error", 3);
-                CommonHelper.RecLog("Clear of TrackingLib is Failed:" + e.Message, 5);
+                CommonHelper.RecLog("Camera ID:" + ID + " Finalized Error", (ushort)LogLevel.INFORMATION);
+                CommonHelper.RecLog("Clear of TrackingLib is Failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
         }
 
@@ -3842,7 +3842,7 @@ namespace TrackingControl
                 // other result is treated as a possible image.
                 if (0x1301 == SubCamera.GetJPEGFile(ref img))
                 {
-                    CommonHelper.RecLog("Sub Camera (" + SubCamera.GetIpAddressOfSubCamera() + ") Connection failed", 5);
+                    CommonHelper.RecLog("Sub Camera (" + SubCamera.GetIpAddressOfSubCamera() + ") Connection failed", (ushort)LogLevel.ERROR);
                 }
                 else
                 {
@@ -3943,13 +3943,13 @@ namespace TrackingControl
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdSetSdRecMode is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdSetSdRecMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdSetSdRecMode is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdSetSdRecMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;

@@ -61,7 +61,7 @@ namespace TrackingControl
                 int ret = TrackingLib.CamCmdGetZoomPos(&zoomPos);
                 if (ret != (int)ERR_CODE.ERR_OK)
                 {
-                    CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret, 5);
+                    CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                     return ret;
                 }
                 Buffer.BlockCopy(jpeg, 0, imageBuffer, 0, jpeg.Length);

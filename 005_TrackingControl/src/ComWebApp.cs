@@ -14,6 +14,7 @@ using TrackingControl.Database.Dal.Common;
 using TrackingControl.Common.Model.Notify;
 using TrackingControl.Common.Model.Camera;
 using TrackingControl.Common.Model.Hdvc;
+using TrackingControl.Common.Model.Enum;
 
 namespace TrackingControl
 {
@@ -86,7 +87,7 @@ namespace TrackingControl
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("socket is Failed:" + ex.Message, 5);
+                CommonHelper.RecLog("socket is Failed:" + ex.Message, (ushort)LogLevel.ERROR);
                 throw;
             }
 
@@ -154,21 +155,21 @@ namespace TrackingControl
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("onOpen is Failed:" + ex.Message, 5);
+                CommonHelper.RecLog("onOpen is Failed:" + ex.Message, (ushort)LogLevel.ERROR);
             }
             // Set even when registration failed.
             CommonValue.InitialConnectionFlag = true;
 
             CommonHelper.RecLog("Open Connection : " + socket.ConnectionInfo.Id +
              ", Socket Count : " + CommonValue.SocketList.Count().ToString() +
-             ", Process Count : " + socketProcess.Count().ToString(), 3);
+             ", Process Count : " + socketProcess.Count().ToString(), (ushort)LogLevel.INFORMATION);
         }
         private void onClose(IWebSocketConnection socket)
         {
             this.deleteSocket(socket);
             CommonHelper.RecLog("Close Connection : " + socket.ConnectionInfo.Id +
              ", Socket Count : " + CommonValue.SocketList.Count().ToString() +
-             ", Process Count : " + socketProcess.Count().ToString(), 3);
+             ", Process Count : " + socketProcess.Count().ToString(), (ushort)LogLevel.INFORMATION);
         }
         private void onError(IWebSocketConnection socket, Exception error)
         {
@@ -176,7 +177,7 @@ namespace TrackingControl
             CommonHelper.RecLog("Error Connection : " + socket.ConnectionInfo.Id + ":" +
              error.Message +
              ", Socket Count : " + CommonValue.SocketList.Count().ToString() +
-             ", Process Count : " + socketProcess.Count().ToString(), 4);
+             ", Process Count : " + socketProcess.Count().ToString(), (ushort)LogLevel.WARNING);
         }
 
 
@@ -197,13 +198,13 @@ namespace TrackingControl
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("deleteSocket is failed:" + ex.Message, 5);
+                CommonHelper.RecLog("deleteSocket is failed:" + ex.Message, (ushort)LogLevel.ERROR);
             }
         }
 
         private void onMessage(IWebSocketConnection socket, string message)
         {
-            CommonHelper.RecLog("Data Received : " + message, 2);
+            CommonHelper.RecLog("Data Received : " + message, (ushort)LogLevel.COMMUNICATION);
             try
             {
                 // Any failure, including an unknown connection Id, is logged and dropped so one
@@ -244,11 +245,11 @@ namespace TrackingControl
                     // is sent before the entry and its cached JSON go away.
                     if (CommonData.CameraArray[id].IsInitialized == 1 && !CommonData.CameraArray[id].GetConnected())
                     {
-                        CommonHelper.RecLog("Detected Camera Communication Error : id = " + id.ToString(), 4);
+                        CommonHelper.RecLog("Detected Camera Communication Error : id = " + id.ToString(), (ushort)LogLevel.WARNING);
                         CommonData.CameraArray[id].DeleteCamera();
                         CommonData.CameraArray[id].UpdateCameraStatus();
                         String s = CommandControl.NotifyCameraState(id, CommonData.CameraArray[id].Status);
-                        sendData(s, 1);
+                        sendData(s, ELogLevel.DEBUG);
                         lostList.Add(id);
                     }
                 }
@@ -316,7 +317,7 @@ namespace TrackingControl
                         // Status change notification
                         if (isChangedState == (int)Camera.IS_CAHNGED.TRUE || CommonValue.lastUpdatedStateJson[id] != notifyCameraState)
                         {
-                            this.sendData(notifyCameraState, 1);
+                            this.sendData(notifyCameraState, ELogLevel.DEBUG);
                             CommonValue.lastUpdatedStateJson[id] = notifyCameraState;
                         }
 
@@ -326,7 +327,7 @@ namespace TrackingControl
                             // Settings are saved to the database before clients are told, so a
                             // client reading them back gets the new values.
                             CameraDal.SetCameraSetting(id, CommonData.CameraArray[id].Setting);
-                            this.sendData(CommandControl.NotifyCameraSetting(id, CommonData.CameraArray[id].Setting), 2);
+                            this.sendData(CommandControl.NotifyCameraSetting(id, CommonData.CameraArray[id].Setting), (ushort)LogLevel.COMMUNICATION);
                         }
                     }
 
@@ -339,7 +340,7 @@ namespace TrackingControl
                     if (!((Camera)CommonData.CameraArray[id]).EnabledFaceRecognition && WebSocketProcess.softwareType)
                     {
                         byte[] str = ((Camera)CommonData.CameraArray[id]).CreateFaceRecognitionCommandData();
-                        this.sendData(str, 2);
+                        this.sendData(str, (ushort)LogLevel.COMMUNICATION);
                     }
                 }
 
@@ -353,13 +354,13 @@ namespace TrackingControl
                     // GetHdvcConfInfo gives null before any invite, and then nothing is sent.
                     if (hdvc_conf_info.address_state != null)
                     {
-                        this.sendData(CommandControl.NotifyHdvcConfInfo(id, hdvc_conf_info), 2);
+                        this.sendData(CommandControl.NotifyHdvcConfInfo(id, hdvc_conf_info), (ushort)LogLevel.COMMUNICATION);
                     }
                 }
             }
             catch
             {
-                CommonHelper.RecLog("State Notify Failed...", 5);
+                CommonHelper.RecLog("State Notify Failed...", (ushort)LogLevel.ERROR);
             }
             finally
             {
@@ -384,7 +385,7 @@ namespace TrackingControl
                 // json形式の場合の判定
                 if (lastCameraListJson != notifyCameraListJson && newNotifyCameraList.id_list != null)
                 {
-                    sendData(notifyCameraListJson, 2);
+                    sendData(notifyCameraListJson, (ushort)LogLevel.COMMUNICATION);
                     lastCameraListJson = notifyCameraListJson;
 
                     // Skipped on the first list, so startup does not resend settings for every
@@ -400,7 +401,7 @@ namespace TrackingControl
                         {
                             // Notification of tracking camera settings
                             CameraSetting cameraSetting = CameraDal.GetCameraSetting(diff[i]);
-                            this.sendData(CommandControl.NotifyCameraSetting(diff[i], cameraSetting), 2);
+                            this.sendData(CommandControl.NotifyCameraSetting(diff[i], cameraSetting), (ushort)LogLevel.COMMUNICATION);
                         }
                     }
                     lastCameraList = newNotifyCameraList.id_list.ToArray();
@@ -408,7 +409,7 @@ namespace TrackingControl
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("Camera List Notify Failed..." + ex.ToString(), 5);
+                CommonHelper.RecLog("Camera List Notify Failed..." + ex.ToString(), (ushort)LogLevel.ERROR);
             }
             finally
             {
@@ -435,7 +436,7 @@ namespace TrackingControl
 
                     string notifyCategoryListJson = CommandControl.SerializeCommand(newNotifyCategoryList);
 
-                    sendData(notifyCategoryListJson, 2);
+                    sendData(notifyCategoryListJson, (ushort)LogLevel.COMMUNICATION);
 
                     DatabaseControl.NotifyFlagCameraCategory = false;
                 }
@@ -443,7 +444,7 @@ namespace TrackingControl
             }
             catch
             {
-                CommonHelper.RecLog("Camera Category Notify Failed...", 5);
+                CommonHelper.RecLog("Camera Category Notify Failed...", (ushort)LogLevel.ERROR);
             }
             finally
             {
@@ -489,7 +490,7 @@ namespace TrackingControl
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("Snapshot Controller Error" + ":" + ex.Message, 5);
+                CommonHelper.RecLog("Snapshot Controller Error" + ":" + ex.Message, (ushort)LogLevel.ERROR);
             }
             finally
             {
@@ -507,7 +508,7 @@ namespace TrackingControl
 
             if (this.lastAppStateJson != notifyAppStateJson)
             {
-                this.sendData(notifyAppStateJson, 2);
+                this.sendData(notifyAppStateJson, (ushort)LogLevel.COMMUNICATION);
                 this.lastAppStateJson = notifyAppStateJson;
             }
         }
@@ -518,7 +519,7 @@ namespace TrackingControl
 
             if (this.lastConnectStateJson != notifyConnectStateJson)
             {
-                this.sendData(notifyConnectStateJson, 2);
+                this.sendData(notifyConnectStateJson, (ushort)LogLevel.COMMUNICATION);
                 this.lastConnectStateJson = notifyConnectStateJson;
             }
         }
@@ -530,7 +531,7 @@ namespace TrackingControl
         private void sendNotifyPtzccActivationStatus(int status)
         {
             string notifyQueryPtzccActivationStatus = CommandControl.NotifyPtzccActivationStatus(status);
-            this.sendData(notifyQueryPtzccActivationStatus, 2);
+            this.sendData(notifyQueryPtzccActivationStatus, (ushort)LogLevel.COMMUNICATION);
         }
 
         /// <summary>
@@ -552,7 +553,7 @@ namespace TrackingControl
                 }
                 else if (!socket.IsAvailable)
                 {
-                    CommonHelper.RecLog("Cannot Send String Data(socket unavailable)", 4);
+                    CommonHelper.RecLog("Cannot Send String Data(socket unavailable)", (ushort)LogLevel.WARNING);
                 }
             }
         }
@@ -575,7 +576,7 @@ namespace TrackingControl
                 }
                 else if (!socket.IsAvailable)
                 {
-                    CommonHelper.RecLog("Cannot Send String Data(socket unavailable)", 4);
+                    CommonHelper.RecLog("Cannot Send String Data(socket unavailable)", (ushort)LogLevel.WARNING);
                 }
             }
         }

@@ -46,7 +46,7 @@ namespace TrackingControl
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("GetPtzccActivationStatus is failed:" + e.Message, 5);
+                CommonHelper.RecLog("GetPtzccActivationStatus is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
             return -1;
         }

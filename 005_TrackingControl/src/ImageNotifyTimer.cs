@@ -5,6 +5,7 @@ using TrackingControl.Common.CameraDatum;
 using TrackingControl.Common.Helper;
 using TrackingControl.Common.SendData;
 using TrackingControl.Hdvc;
+using TrackingControl.Common.Model.Enum;
 
 namespace TrackingControl
 {
@@ -98,18 +99,18 @@ namespace TrackingControl
                 // Only Camera and Hdvc entries produce an image; any other type sends nothing.
                 if(CommonData.CameraArray[cameraID] is Camera)
                 {
-                    sendData(socket, (CommonData.CameraArray[cameraID] as Camera).CreateImageCommandData("Image", true), 1);
+                    sendData(socket, (CommonData.CameraArray[cameraID] as Camera).CreateImageCommandData("Image", true), ELogLevel.DEBUG);
                 }
                 else if (CommonData.CameraArray[cameraID] is Hdvc.Hdvc)
                 {
-                    sendData(socket, (CommonData.CameraArray[cameraID] as Hdvc.Hdvc).CreateImageCommandData("Image", true), 1);
+                    sendData(socket, (CommonData.CameraArray[cameraID] as Hdvc.Hdvc).CreateImageCommandData("Image", true), ELogLevel.DEBUG);
                 }
             }
             catch (Exception ex)
             {
                 // Failures are logged at level 5 and the timer keeps firing, so the next tick
                 // tries again.
-                CommonHelper.RecLog("Image Notify Failed...(Camera ID:" + cameraID + ")" + ex.Message, 5);
+                CommonHelper.RecLog("Image Notify Failed...(Camera ID:" + cameraID + ")" + ex.Message, (ushort)LogLevel.ERROR);
             }
             finally
             {
@@ -122,7 +123,7 @@ namespace TrackingControl
 
             if (data == null)
             {
-                CommonHelper.RecLog("Cannot Send Binary Data(Data is null)", 4);
+                CommonHelper.RecLog("Cannot Send Binary Data(Data is null)", (ushort)LogLevel.WARNING);
                 return;
             }
 
@@ -135,11 +136,11 @@ namespace TrackingControl
             if (socket.IsAvailable)
             {
                 socket.Send(data);
-                CommonHelper.RecLog("Data Send(Image Notify). Camera ID:" + cameraID, 2);
+                CommonHelper.RecLog("Data Send(Image Notify). Camera ID:" + cameraID, (ushort)LogLevel.COMMUNICATION);
             }
             else
             {
-                CommonHelper.RecLog("Cannot Send Image Notify(socket unavailable)", 4);
+                CommonHelper.RecLog("Cannot Send Image Notify(socket unavailable)", (ushort)LogLevel.WARNING);
             }
         }
     }

@@ -5,6 +5,7 @@ using TrackingControl.Common.CameraDatum;
 using TrackingControl.Common.Helper;
 using TrackingControl.Common.SendData;
 using TrackingControl.Properties;
+using TrackingControl.Common.Model.Enum;
 
 namespace TrackingControl
 {
@@ -90,12 +91,12 @@ namespace TrackingControl
                 // Only Camera provides a sub-image; other camera types send nothing.
                 if( CommonData.CameraArray[cameraID] is Camera)
                 {
-                    sendData(socket, (CommonData.CameraArray[cameraID] as Camera).getSubImage(), 1);
+                    sendData(socket, (CommonData.CameraArray[cameraID] as Camera).getSubImage(), ELogLevel.DEBUG);
                 }              
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("Sub Image Notify Failed...(Camera ID:" + cameraID + ")" + ex.Message, 5);
+                CommonHelper.RecLog("Sub Image Notify Failed...(Camera ID:" + cameraID + ")" + ex.Message, (ushort)LogLevel.ERROR);
             }
             finally
             {
@@ -122,7 +123,7 @@ namespace TrackingControl
             }
             else
             {
-                CommonHelper.RecLog("Cannot Send Sub Image Notify(socket unavailable)", 4);
+                CommonHelper.RecLog("Cannot Send Sub Image Notify(socket unavailable)", (ushort)LogLevel.WARNING);
             }
         }
     }

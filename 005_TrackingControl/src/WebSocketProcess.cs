@@ -54,11 +54,11 @@ namespace TrackingControl
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("Request parse failed : " + ex.Message, 4);
+                CommonHelper.RecLog("Request parse failed : " + ex.Message, (ushort)LogLevel.WARNING);
             }
             if (request == null || request.command == null)
             {
-                CommonHelper.RecLog("Request without command", 4);
+                CommonHelper.RecLog("Request without command", (ushort)LogLevel.WARNING);
                 sendResponse(new ResponseCommand());
                 return;
             }
@@ -79,7 +79,7 @@ namespace TrackingControl
                 }
                 if (!LoginFlag)
                 {
-                    CommonHelper.RecLog("Not logged in : " + request.command, 4);
+                    CommonHelper.RecLog("Not logged in : " + request.command, (ushort)LogLevel.WARNING);
                     sendResponse(new ResponseCommand(request.command, false));
                     return;
                 }
@@ -91,12 +91,12 @@ namespace TrackingControl
             catch (Exception ex)
             {
                 // A body that does not fit its request class, or a failed handler, is answered nack.
-                CommonHelper.RecLog("Command " + request.command + " failed : " + ex.Message, 5);
+                CommonHelper.RecLog("Command " + request.command + " failed : " + ex.Message, (ushort)LogLevel.ERROR);
                 sendResponse(new ResponseCommand(request.command, false));
                 return;
             }
 
-            CommonHelper.RecLog("Unknown command : " + request.command, 4);
+            CommonHelper.RecLog("Unknown command : " + request.command, (ushort)LogLevel.WARNING);
             sendResponse(new ResponseCommand(request.command, false));
         }
 
@@ -116,10 +116,10 @@ namespace TrackingControl
             softwareType = "true".Equals(request.softwareType, StringComparison.OrdinalIgnoreCase);
             sendResponse(new ResponseLogin(true, user));
 
-            WebSocketProcessDalPart.sendData(socket, CommandControl.NotifyApplicationState(), 2);
-            WebSocketProcessDalPart.sendData(socket, CommandControl.NotifyConnectionState(), 2);
-            WebSocketProcessDalPart.sendData(socket, CommandControl.SerializeCommand(new NotifyCameraList(CameraDal.GetAllCameraID())), 2);
-            WebSocketProcessDalPart.sendData(socket, CommandControl.NotifyPtzccActivationStatus(CommonData.GetPtzccActivationStatus()), 2);
+            WebSocketProcessDalPart.sendData(socket, CommandControl.NotifyApplicationState(), (ushort)LogLevel.COMMUNICATION);
+            WebSocketProcessDalPart.sendData(socket, CommandControl.NotifyConnectionState(), (ushort)LogLevel.COMMUNICATION);
+            WebSocketProcessDalPart.sendData(socket, CommandControl.SerializeCommand(new NotifyCameraList(CameraDal.GetAllCameraID())), (ushort)LogLevel.COMMUNICATION);
+            WebSocketProcessDalPart.sendData(socket, CommandControl.NotifyPtzccActivationStatus(CommonData.GetPtzccActivationStatus()), (ushort)LogLevel.COMMUNICATION);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace TrackingControl
 
         private void sendResponse(object response)
         {
-            WebSocketProcessDalPart.sendData(socket, CommandControl.SerializeCommand(response), 2);
+            WebSocketProcessDalPart.sendData(socket, CommandControl.SerializeCommand(response), (ushort)LogLevel.COMMUNICATION);
         }
     }
 }

@@ -115,12 +115,12 @@ namespace TrackingControl
                         if (device is Camera)
                         {
                             Camera camera = (Camera)device;
-                            WebSocketProcessDalPart.sendData(socket, "response", camera.CreateImageCommandData(command, camera.SettingRecord(request.control) == (int)ERR_CODE.ERR_OK), 2);
+                            WebSocketProcessDalPart.sendData(socket, "response", camera.CreateImageCommandData(command, camera.SettingRecord(request.control) == (int)ERR_CODE.ERR_OK), (ushort)LogLevel.COMMUNICATION);
                         }
                         else if (device is Hdvc.Hdvc)
                         {
                             Hdvc.Hdvc hdvc = (Hdvc.Hdvc)device;
-                            WebSocketProcessDalPart.sendData(socket, "response", hdvc.CreateImageCommandData(command, hdvc.SettingRecord(request.control) == (int)ERR_CODE.ERR_OK), 2);
+                            WebSocketProcessDalPart.sendData(socket, "response", hdvc.CreateImageCommandData(command, hdvc.SettingRecord(request.control) == (int)ERR_CODE.ERR_OK), (ushort)LogLevel.COMMUNICATION);
                         }
                         else sendResponse(new ResponseCommand(command, false));
                         return true;
@@ -128,8 +128,8 @@ namespace TrackingControl
                 case "GetImage":
                     {
                         Device.Device device = getDevice(deserialize<RequestCameraControl>(message).id);
-                        if (device is Camera) WebSocketProcessDalPart.sendData(socket, "response", ((Camera)device).CreateImageCommandData(command, true), 2);
-                        else if (device is Hdvc.Hdvc) WebSocketProcessDalPart.sendData(socket, "response", ((Hdvc.Hdvc)device).CreateImageCommandData(command, true), 2);
+                        if (device is Camera) WebSocketProcessDalPart.sendData(socket, "response", ((Camera)device).CreateImageCommandData(command, true), (ushort)LogLevel.COMMUNICATION);
+                        else if (device is Hdvc.Hdvc) WebSocketProcessDalPart.sendData(socket, "response", ((Hdvc.Hdvc)device).CreateImageCommandData(command, true), (ushort)LogLevel.COMMUNICATION);
                         else sendResponse(new ResponseCommand(command, false));
                         return true;
                     }
@@ -549,7 +549,7 @@ namespace TrackingControl
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("ClipFaceImage is failed:" + ex.Message, 5);
+                CommonHelper.RecLog("ClipFaceImage is failed:" + ex.Message, (ushort)LogLevel.ERROR);
             }
             sendResponse(response);
         }

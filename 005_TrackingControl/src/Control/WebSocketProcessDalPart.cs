@@ -74,7 +74,7 @@ namespace TrackingControl.Control
             }
             else
             {
-                CommonHelper.RecLog("Cannot Send String Data(socket unavailable)", 4);
+                CommonHelper.RecLog("Cannot Send String Data(socket unavailable)", (ushort)LogLevel.WARNING);
             }
         }
         /// <summary>
@@ -101,7 +101,7 @@ namespace TrackingControl.Control
             else
             {
                 // Anything other than "notify" or "response" is logged at level 4 and not sent.
-                CommonHelper.RecLog("Invalid Command Type", 4); return;
+                CommonHelper.RecLog("Invalid Command Type", (ushort)LogLevel.WARNING); return;
             }
 
             if (socket != null && socket.IsAvailable)
@@ -112,7 +112,7 @@ namespace TrackingControl.Control
             }
             else
             {
-                CommonHelper.RecLog("Cannot Send Binary Data(socket unavailable)", 4);
+                CommonHelper.RecLog("Cannot Send Binary Data(socket unavailable)", (ushort)LogLevel.WARNING);
             }
         }
         /// <summary>
@@ -126,7 +126,7 @@ namespace TrackingControl.Control
             string json = CommandControl.NotifyCameraSetting(id, setting);
 
             // The text is sent and logged at level 2.
-            sendData(socket, json, 2);
+            sendData(socket, json, (ushort)LogLevel.COMMUNICATION);
         }
     }
 }

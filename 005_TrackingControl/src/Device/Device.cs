@@ -233,7 +233,7 @@ namespace TrackingControl.Device
         {
             if (ret != 0)
             {
-                CommonHelper.RecLog(name + " is Failed:" + ret, 5);
+                CommonHelper.RecLog(name + " is Failed:" + ret, (ushort)LogLevel.ERROR);
                 return null;
             }
             List<int> values = new List<int>();

@@ -244,14 +244,14 @@ namespace TrackingControl.Hdvc
             HdvcIsInitialized = 2;
             if (this.HdvcLib != null)
             {
-                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Initializing...", 3);
+                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Initializing...", (ushort)LogLevel.INFORMATION);
                 try
                 {
                     IntPtr ip = Marshal.StringToHGlobalAnsi(this.Setting.IpAddress);
                     IntPtr lo = Marshal.StringToHGlobalAnsi(this.Setting.Login);
                     IntPtr pass = Marshal.StringToHGlobalAnsi(this.Setting.Password);
 
-                    CommonHelper.RecLog("Hdvc InitCamera IpAddress:" + this.Setting.IpAddress + "  Login:" + this.Setting.Login, 2);
+                    CommonHelper.RecLog("Hdvc InitCamera IpAddress:" + this.Setting.IpAddress + "  Login:" + this.Setting.Login, (ushort)LogLevel.COMMUNICATION);
 
                     // The conference unit is connected first. A non-zero result stops the sequence
                     // before the tracking library is touched.
@@ -260,11 +260,11 @@ namespace TrackingControl.Hdvc
                     Marshal.FreeHGlobal(lo);
                     Marshal.FreeHGlobal(pass);
 
-                    CommonHelper.RecLog("Hdvc InitCamera ret:" + initError, 2);
+                    CommonHelper.RecLog("Hdvc InitCamera ret:" + initError, (ushort)LogLevel.COMMUNICATION);
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog(e.Message, 5);
+                    CommonHelper.RecLog(e.Message, (ushort)LogLevel.ERROR);
                     // -99 is the local code for an exception thrown during init, as distinct from
                     // codes returned by the library.
                     initError = -99;
@@ -272,7 +272,7 @@ namespace TrackingControl.Hdvc
 
                 if (initError != 0)
                 {
-                    CommonHelper.RecLog("Init is Failed:" + initError.ToString(), 5);
+                    CommonHelper.RecLog("Init is Failed:" + initError.ToString(), (ushort)LogLevel.ERROR);
                     // On failure both wrappers are disposed and replaced with fresh ones, so a
                     // later InitCamera call starts again with clean objects.
                     finalizeTrackingLib();
@@ -284,10 +284,10 @@ namespace TrackingControl.Hdvc
 
                 this.HdvcIsInitialized = 1;
 
-                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Initialized!", 3);
+                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Initialized!", (ushort)LogLevel.INFORMATION);
 
                 isConnection = true;
-                CommonHelper.RecLog("Hdvc PTZcamera begin init.", 3);
+                CommonHelper.RecLog("Hdvc PTZcamera begin init.", (ushort)LogLevel.INFORMATION);
                 if (this.TrackingLib != null)
                 {
                     int retInit = -99;
@@ -310,11 +310,11 @@ namespace TrackingControl.Hdvc
                             retInit = this.TrackingLib.InitWithNoTracking((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer());
                         }
 
-                        CommonHelper.RecLog("Hdvc PTZcamera init end. IsInitialized :" + IsInitialized, 3);
+                        CommonHelper.RecLog("Hdvc PTZcamera init end. IsInitialized :" + IsInitialized, (ushort)LogLevel.INFORMATION);
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("Hdvc PTZcamera init error :" + e.ToString(), 5);
+                        CommonHelper.RecLog("Hdvc PTZcamera init error :" + e.ToString(), (ushort)LogLevel.ERROR);
                     }
                     finally
                     {
@@ -343,7 +343,7 @@ namespace TrackingControl.Hdvc
                         int retState = this.TrackingLib.SetCameraMaxZoomRatio((short)100);
                         if (retState != 0)
                         {
-                            CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
                     }
 
@@ -353,7 +353,7 @@ namespace TrackingControl.Hdvc
                     this.GetImageAdjustCmdFeasibility(this.ID);
 
                     this.UpdateCameraStatus();
-                    CommonHelper.RecLog("Camera ID:" + this.ID + " Initialized!", 3);
+                    CommonHelper.RecLog("Camera ID:" + this.ID + " Initialized!", (ushort)LogLevel.INFORMATION);
                     //init ptz camera
                     this.IsInitialized = this.initPTZCamera(this.ID, Setting.SubIpAddress, Setting.SubLogin, Setting.SubPassword);
                 }
@@ -491,19 +491,19 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized == 1)
                     {
-                        CommonHelper.RecLog("before GetTrackingState ----------------------------", 5);
+                        CommonHelper.RecLog("before GetTrackingState ----------------------------", (ushort)LogLevel.ERROR);
                         retState = this.TrackingLib.GetTrackingState(&state);
-                        CommonHelper.RecLog("after GetTrackingState ----------------------------", 5);
+                        CommonHelper.RecLog("after GetTrackingState ----------------------------", (ushort)LogLevel.ERROR);
                         if (WebSocketProcess.softwareType)
                         {
-                            CommonHelper.RecLog("in WebSocketProcess.softwareType ----------------------------", 5);
+                            CommonHelper.RecLog("in WebSocketProcess.softwareType ----------------------------", (ushort)LogLevel.ERROR);
                             retGetAngleType = this.TrackingLib.GetAngleType(&retAngleType);
                             retGetControlCenterPos = this.TrackingLib.GetControlCenterPos(&retPosX, &retPosY);
                             retGetControlCenterPosArea = this.TrackingLib.GetControlCenterPosArea(&retLeftArea, &retTopArea, &retWidthArea, &retHeightArea);
                         }
                         else
                         {
-                            CommonHelper.RecLog("out WebSocketProcess.softwareType ----------------------------", 5);
+                            CommonHelper.RecLog("out WebSocketProcess.softwareType ----------------------------", (ushort)LogLevel.ERROR);
                             // Without tracking these values are never queried. -1 marks them as
                             // not read, and the later block that uses them is skipped for the same
                             // mode.
@@ -520,9 +520,9 @@ namespace TrackingControl.Hdvc
                             retHeightArea = -1;
                         }
 
-                        CommonHelper.RecLog("before CamCmdGetPanTiltLimit ----------------------------", 5);
+                        CommonHelper.RecLog("before CamCmdGetPanTiltLimit ----------------------------", (ushort)LogLevel.ERROR);
                         retGetPanTiltLimit = this.TrackingLib.CamCmdGetPanTiltLimit(&retPanLimitUp, &retPanLimitDown, &retPanLimitLeft, &retPanLimitRight);
-                        CommonHelper.RecLog("after CamCmdGetPanTiltLimit ----------------------------", 5);
+                        CommonHelper.RecLog("after CamCmdGetPanTiltLimit ----------------------------", (ushort)LogLevel.ERROR);
                         if (this.retImageAdjust.focus)
                         {
                             retFocus = this.GetFocus();
@@ -676,7 +676,7 @@ namespace TrackingControl.Hdvc
 
                         if (retState == CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("in retState == CommonValue.E_NOERROR ----------------------------", 5);
+                            CommonHelper.RecLog("in retState == CommonValue.E_NOERROR ----------------------------", (ushort)LogLevel.ERROR);
                             // State bits: 0x02 means detecting, 0x20 tracking, 0x08 target lost,
                             // 0x10 set means Angle is false, 0x800 face recognition on. 0x40 is
                             // read further below as the reset or auto-detect flag.
@@ -704,7 +704,7 @@ namespace TrackingControl.Hdvc
                                 }
                                 else
                                 {
-                                    CommonHelper.RecLog("GetAngleType is Failed:" + retGetAngleType.ToString(), 5);
+                                    CommonHelper.RecLog("GetAngleType is Failed:" + retGetAngleType.ToString(), (ushort)LogLevel.ERROR);
                                 }
 
                                 if (retGetControlCenterPos == 0)
@@ -714,7 +714,7 @@ namespace TrackingControl.Hdvc
                                 }
                                 else
                                 {
-                                    CommonHelper.RecLog("GetControlCenterPos is Failed:" + retGetControlCenterPos.ToString(), 5);
+                                    CommonHelper.RecLog("GetControlCenterPos is Failed:" + retGetControlCenterPos.ToString(), (ushort)LogLevel.ERROR);
                                 }
 
                                 if (retGetControlCenterPosArea == 0)
@@ -726,7 +726,7 @@ namespace TrackingControl.Hdvc
                                 }
                                 else
                                 {
-                                    CommonHelper.RecLog("GetControlCenterPosArea is Failed:" + retGetControlCenterPosArea.ToString(), 5);
+                                    CommonHelper.RecLog("GetControlCenterPosArea is Failed:" + retGetControlCenterPosArea.ToString(), (ushort)LogLevel.ERROR);
                                 }
                             }
                             if (retGetPanTiltLimit == 0)
@@ -740,7 +740,7 @@ namespace TrackingControl.Hdvc
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetPanTiltLimit is Failed:" + retGetPanTiltLimit.ToString(), 5);
+                                CommonHelper.RecLog("CamCmdGetPanTiltLimit is Failed:" + retGetPanTiltLimit.ToString(), (ushort)LogLevel.ERROR);
                             }
                         }
                         else
@@ -749,18 +749,18 @@ namespace TrackingControl.Hdvc
                             // still replaced below with whatever was gathered.
                             if (retState == -8)
                             {
-                                CommonHelper.RecLog("else 111 retState == CommonValue.E_NOERROR ----------------------------", 5);
+                                CommonHelper.RecLog("else 111 retState == CommonValue.E_NOERROR ----------------------------", (ushort)LogLevel.ERROR);
                             }
                             else
                             {
-                                CommonHelper.RecLog("else 222 retState == CommonValue.E_NOERROR ----------------------------", 5);
-                                CommonHelper.RecLog("GetTrackingState is Failed:" + retState.ToString(), 5);
+                                CommonHelper.RecLog("else 222 retState == CommonValue.E_NOERROR ----------------------------", (ushort)LogLevel.ERROR);
+                                CommonHelper.RecLog("GetTrackingState is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                             }
                         }
                     }
                     else
                     {
-                        CommonHelper.RecLog("else BIG retState == CommonValue.E_NOERROR ----------------------------", 5);
+                        CommonHelper.RecLog("else BIG retState == CommonValue.E_NOERROR ----------------------------", (ushort)LogLevel.ERROR);
                         retState = -99;
                     }
                 }
@@ -773,7 +773,7 @@ namespace TrackingControl.Hdvc
                 {
                     result = 1;
                 }
-                CommonHelper.RecLog("after Status.CheckValues(updateStatus) ----------------------------", 5);
+                CommonHelper.RecLog("after Status.CheckValues(updateStatus) ----------------------------", (ushort)LogLevel.ERROR);
                 // Status is swapped as a whole object under its own lock, so readers see either
                 // the old snapshot or the new one.
                 lock (this.Status)
@@ -782,7 +782,7 @@ namespace TrackingControl.Hdvc
                 }
                 if (retState == CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("second retState == CommonValue.E_NOERROR ----------------------------", 5);
+                    CommonHelper.RecLog("second retState == CommonValue.E_NOERROR ----------------------------", (ushort)LogLevel.ERROR);
                     if (IsInitialized == 1)
                     {
                         // Detection is made to follow bit 0x40 of the camera: the bit set means
@@ -801,13 +801,13 @@ namespace TrackingControl.Hdvc
                         }
                     }
                 }
-                CommonHelper.RecLog("last live UpdateCameraStatus ----------------------------", 5);
+                CommonHelper.RecLog("last live UpdateCameraStatus ----------------------------", (ushort)LogLevel.ERROR);
                 return result;
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("last catch:::::--------" + e, 5);
-                CommonHelper.RecLog("UpdateCameraStatus is failed:" + e.Message, 5);
+                CommonHelper.RecLog("last catch:::::--------" + e, (ushort)LogLevel.ERROR);
+                CommonHelper.RecLog("UpdateCameraStatus is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -839,7 +839,7 @@ namespace TrackingControl.Hdvc
                         }
                         else
                         {
-                            CommonHelper.RecLog("CamCmdGetAudioSupportMode is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("CamCmdGetAudioSupportMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
                         //--------------- Get H264TransmitMode  
@@ -855,7 +855,7 @@ namespace TrackingControl.Hdvc
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetH264TransmitMode is Failed:" + retState.ToString(), 5);
+                                CommonHelper.RecLog("CamCmdGetH264TransmitMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                             }
 
                             int retResolution = 0;
@@ -866,7 +866,7 @@ namespace TrackingControl.Hdvc
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetH264Resolution is Failed:" + retState.ToString(), 5);
+                                CommonHelper.RecLog("CamCmdGetH264Resolution is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                             }
 
                             int retFrameRate = 0;
@@ -877,7 +877,7 @@ namespace TrackingControl.Hdvc
                             }
                             else
                             {
-                                CommonHelper.RecLog("CamCmdGetH264FrameRate is Failed:" + retState.ToString(), 5);
+                                CommonHelper.RecLog("CamCmdGetH264FrameRate is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                             }
 
                         }
@@ -887,7 +887,7 @@ namespace TrackingControl.Hdvc
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("GetStreamParamDate is failed:" + ex.Message, 5);
+                CommonHelper.RecLog("GetStreamParamDate is failed:" + ex.Message, (ushort)LogLevel.ERROR);
             }
             return parm;
         }
@@ -984,14 +984,14 @@ namespace TrackingControl.Hdvc
                         }
                         else
                         {
-                            CommonHelper.RecLog("GetFaceRecognitionTarget is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("GetFaceRecognitionTarget is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
                     }
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, 5);
+                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return retState;
             }
 
@@ -1062,7 +1062,7 @@ namespace TrackingControl.Hdvc
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("Create Face Recognition Command Data Failed(during image drawing):" + ex.Message, 5);
+                CommonHelper.RecLog("Create Face Recognition Command Data Failed(during image drawing):" + ex.Message, (ushort)LogLevel.ERROR);
                 return null;
             }
 
@@ -1105,14 +1105,14 @@ namespace TrackingControl.Hdvc
                     }
                     else
                     {
-                        CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                         return null;
                     }
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, 5);
+                CommonHelper.RecLog("GetFaceRecognitionTarget is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return null;
             }
         }
@@ -1281,14 +1281,14 @@ namespace TrackingControl.Hdvc
                     }
                     else
                     {
-                        CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is Failed:" + ret.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                         return null;
                     }
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdGetImageAdjustCmdFeasibility is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return null;
             }
         }
@@ -1321,13 +1321,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetFocus is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetFocus is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return null;
                     }
                 }
                 if (ret != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetFocus is Failed:" + ret.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetFocus is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                     return null;
                 }
                 return null;
@@ -1357,13 +1357,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetIris is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetIris is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return null;
                     }
                 }
                 if (ret != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetIris is Failed:" + ret.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetIris is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                     return null;
                 }
                 return null;
@@ -1397,13 +1397,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetFocusAuto is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetFocusAuto is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetFocusAuto is Failed:" + ret.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetFocusAuto is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -1433,13 +1433,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetIrisAuto is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetIrisAuto is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (ret != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetIrisAuto is Failed:" + ret.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetIrisAuto is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -1478,8 +1478,8 @@ namespace TrackingControl.Hdvc
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdGetSdState is Failed:" + ret.ToString(), 5);
-                CommonHelper.RecLog(e.ToString(), 5);
+                CommonHelper.RecLog("CamCmdGetSdState is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
+                CommonHelper.RecLog(e.ToString(), (ushort)LogLevel.ERROR);
                 return -1;
             }
         }
@@ -1512,13 +1512,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (retState != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + retState.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -1558,13 +1558,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetPriorityMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return (-1).ToString();
                     }
                 }
                 if (retState != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + retState.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetPriorityMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     return (-1).ToString();
                 }
                 return (-1).ToString();
@@ -1593,13 +1593,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetRecState is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetRecState is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (retState != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetRecState is Failed:" + retState.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetRecState is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -1629,13 +1629,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetGain is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetGain is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (retState != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetGain is Failed:" + retState.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetGain is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -1665,13 +1665,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetWbValue is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetWbValue is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (retState != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetWbValue is Failed:" + retState.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetWbValue is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -1701,13 +1701,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetShutter is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetShutter is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (retState != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetShutter is Failed:" + retState.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetShutter is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -1737,13 +1737,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdGetNDFilter is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdGetNDFilter is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (retState != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetNDFilter is Failed:" + retState.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetNDFilter is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -1776,13 +1776,13 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.SetTrackingTargetPos(posX, posY);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("SetTrackingTargetPos is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("SetTrackingTargetPos is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("SetTrackingTargetPos is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("SetTrackingTargetPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
                     return -99;
                 }
             }
@@ -1809,14 +1809,14 @@ namespace TrackingControl.Hdvc
                     }
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("SetTrackingAction is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("SetTrackingAction is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch
             {
-                CommonHelper.RecLog("SetTrackingAction is Failed:" + (-99).ToString(), 5);
+                CommonHelper.RecLog("SetTrackingAction is Failed:" + (-99).ToString(), (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -1842,13 +1842,13 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.SetControlCenterPos(posX, posY);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("SetControlCenterPos is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("SetControlCenterPos is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("SetControlCenterPos is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("SetControlCenterPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
                     return -99;
                 }
             }
@@ -1867,14 +1867,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.SetAngleType((sbyte)type);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("SetAngleType is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("SetAngleType is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("SetAngleType is failed:" + e.Message, 5);
+                CommonHelper.RecLog("SetAngleType is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -1892,14 +1892,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetPanSpeed(speed);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetPanSpeed is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetPanSpeed is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetPanSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetPanSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -1917,14 +1917,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetTiltSpeed(speed);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetTiltSpeed is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetTiltSpeed is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetTiltSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetTiltSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -1947,14 +1947,14 @@ namespace TrackingControl.Hdvc
                     }
                     else
                     {
-                        CommonHelper.RecLog("CamCmdSetPanTiltSpeed is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetPanTiltSpeed is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetPanTiltSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetPanTiltSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -1972,14 +1972,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetZoomSpeed(speed);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetZoomSpeed is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetZoomSpeed is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetZoomSpeed is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetZoomSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -1997,14 +1997,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetZoomPos(position);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetZoomPos is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetZoomPos is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetZoomPos is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetZoomPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2031,13 +2031,13 @@ namespace TrackingControl.Hdvc
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("SetFaceRecognitionTarget is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("SetFaceRecognitionTarget is failed:" + e.Message, (ushort)LogLevel.ERROR);
                     return -99;
                 }
             }
             if (retState != CommonValue.E_NOERROR)
             {
-                CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), 5);
+                CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
             }
             else
             {
@@ -2070,14 +2070,14 @@ namespace TrackingControl.Hdvc
                     retState = this.TrackingLib.SetFaceRecognitionMode((sbyte)i);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("SetFaceRecognitionMode is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("SetFaceRecognitionMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("SetFaceRecognitionMode is failed:" + e.Message, 5);
+                CommonHelper.RecLog("SetFaceRecognitionMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2120,13 +2120,13 @@ namespace TrackingControl.Hdvc
                     retState = this.TrackingLib.CamCmdSetPanTiltLimit(direct, (sbyte)set_value);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetPanTiltLimit is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetPanTiltLimit is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
                 catch (Exception e)
                 {
-                    CommonHelper.RecLog("CamCmdSetPanTiltLimit is failed:" + e.Message, 5);
+                    CommonHelper.RecLog("CamCmdSetPanTiltLimit is failed:" + e.Message, (ushort)LogLevel.ERROR);
                     return -99;
                 }
             }
@@ -2147,14 +2147,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetFocusPos(position);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetFocusPos is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetFocusPos is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetFocusPos is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetFocusPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2174,14 +2174,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetFocusMode(status);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetFocusMode is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetFocusMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetFocusMode is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetFocusMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2199,14 +2199,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetIrisPos(position);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetIrisPos is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetIrisPos is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetIrisPos is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetIrisPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2224,14 +2224,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetIrisMode(status);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetIrisMode is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetIrisMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetIrisMode is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetIrisMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2275,14 +2275,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetGain(value);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetGain is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetGain is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetGain is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetGain is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2322,14 +2322,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetWbValue(value);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetWbValue is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetWbValue is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetWbValue is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetWbValue is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2369,14 +2369,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetShutter(value);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetShutter is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetShutter is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetShutter is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetShutter is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2416,14 +2416,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSetNDFilter(value);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSetNDFilter is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSetNDFilter is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSetNDFilter is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSetNDFilter is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2441,14 +2441,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdExecAWB();
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdExecAWB is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdExecAWB is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdExecAWB is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdExecAWB is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2466,14 +2466,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdExecABB();
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdExecABB is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdExecABB is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdExecABB is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdExecABB is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2491,14 +2491,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdExecUserControl(btn);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdExecUserControl is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdExecUserControl is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdExecUserControl is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdExecUserControl is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2515,14 +2515,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdLoadPreset((sbyte)number);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdLoadPreset is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdLoadPreset is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdLoadPreset is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdLoadPreset is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2540,14 +2540,14 @@ namespace TrackingControl.Hdvc
                     int retState = this.TrackingLib.CamCmdSavePreset((sbyte)number);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("CamCmdSavePreset is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("CamCmdSavePreset is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("CamCmdSavePreset is failed:" + e.Message, 5);
+                CommonHelper.RecLog("CamCmdSavePreset is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
@@ -2578,7 +2578,7 @@ namespace TrackingControl.Hdvc
                     retState = this.TrackingLib.SetCameraMaxZoomRatio((Int16)Setting.MaxZoom);
                     if (retState != CommonValue.E_NOERROR)
                     {
-                        CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
 
                     if (WebSocketProcess.softwareType)
@@ -2588,19 +2588,19 @@ namespace TrackingControl.Hdvc
                         retState = this.TrackingLib.SetCameraPosHeight((Int16)Setting.PositionHeight);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetCameraPosHeight is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetCameraPosHeight is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
                         retState = this.TrackingLib.SetTargetDistance((Int16)Setting.PositionDistance);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetTargetDistance is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetTargetDistance is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
                         retState = this.TrackingLib.SetTargetAngle(Setting.PositionAngle);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetTargetAngle is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetTargetAngle is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
                         double angleType0, angleType1, angleType2;
@@ -2636,7 +2636,7 @@ namespace TrackingControl.Hdvc
                         retState = this.TrackingLib.SetAngleTypeZoomPos(angleType0, angleType1, angleType2);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetAngleTypeZoomPos is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetAngleTypeZoomPos is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
                         
                         SByte wideAngle;
@@ -2652,7 +2652,7 @@ namespace TrackingControl.Hdvc
 
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetDetectMode is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetDetectMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
                         if (Setting.AutoStart)
@@ -2666,7 +2666,7 @@ namespace TrackingControl.Hdvc
                         retState = this.TrackingLib.SetAutoTrackingStartMode(wideAngle);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetAutoTrackingStartMode is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetAutoTrackingStartMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
                         if (Setting.Lost == "home")
@@ -2680,7 +2680,7 @@ namespace TrackingControl.Hdvc
                         retState = this.TrackingLib.SetTargetLostAction(wideAngle, Setting.LostActionWaitSec);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetTargetLostAction is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetTargetLostAction is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
 
@@ -2689,7 +2689,7 @@ namespace TrackingControl.Hdvc
                         retState = this.TrackingLib.SetSensitivity(wideAngle);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetSensitivity is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetSensitivity is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
                         if (templateMatchingLevelUpdate)
@@ -2698,7 +2698,7 @@ namespace TrackingControl.Hdvc
                             retState = this.TrackingLib.SetTemplateMatchingPriority(wideAngle);
                             if (retState != CommonValue.E_NOERROR)
                             {
-                                CommonHelper.RecLog("SetTemplateMatchingPriority is Failed:" + retState.ToString(), 5);
+                                CommonHelper.RecLog("SetTemplateMatchingPriority is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                             }
 
                         }
@@ -2710,14 +2710,14 @@ namespace TrackingControl.Hdvc
                         retState = this.TrackingLib.SetTrackingMaskArea(area_left, area_top, area_width, area_height);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetTrackingMaskArea is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetTrackingMaskArea is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
                         // The mask is read back and stored, so Setting holds the area as the
                         // library actually applied it.
                         retState = this.TrackingLib.GetTrackingMaskArea(&area_left, &area_top, &area_width, &area_height);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("GetTrackingMaskArea is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("GetTrackingMaskArea is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
                         else
                         {
@@ -2745,7 +2745,7 @@ namespace TrackingControl.Hdvc
                             extra_left_to);
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetAutoDetectMaskArea is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetAutoDetectMaskArea is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
 
                         }
                         // A non-empty scene file name is counted as success without any call. Only
@@ -2760,7 +2760,7 @@ namespace TrackingControl.Hdvc
                         }
                         if (retState != CommonValue.E_NOERROR)
                         {
-                            CommonHelper.RecLog("SetSceneFile is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("SetSceneFile is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
 
                         if (faceRecognitionIdUpdate)
@@ -2780,7 +2780,7 @@ namespace TrackingControl.Hdvc
                                         retState = this.TrackingLib.SetFaceRecognitionTarget((SByte*)ptr, fileContents.Length, (SByte*)target.ToPointer(), 512);
                                         if (retState != CommonValue.E_NOERROR)
                                         {
-                                            CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), 5);
+                                            CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                                         }
                                         else
                                         {
@@ -2790,7 +2790,7 @@ namespace TrackingControl.Hdvc
                                 }
                                 else
                                 {
-                                    CommonHelper.RecLog("Face Recognition File is invalid.", 5);
+                                    CommonHelper.RecLog("Face Recognition File is invalid.", (ushort)LogLevel.ERROR);
                                 }
                             }
                             else
@@ -2798,7 +2798,7 @@ namespace TrackingControl.Hdvc
                                 retState = this.TrackingLib.SetFaceRecognitionTarget(null, 0, null, 0);
                                 if (retState != CommonValue.E_NOERROR)
                                 {
-                                    CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), 5);
+                                    CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                                 }
                                 else
                                 {
@@ -2811,7 +2811,7 @@ namespace TrackingControl.Hdvc
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("updateTrackingLibSetting is failed:" + e.Message, 5);
+                CommonHelper.RecLog("updateTrackingLibSetting is failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
         }
 
@@ -2828,34 +2828,34 @@ namespace TrackingControl.Hdvc
                 {
                     if (this.TrackingLib != null)
                     {
-                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " SubCamera Finalizing...", 3);
+                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " SubCamera Finalizing...", (ushort)LogLevel.INFORMATION);
                         IsInitialized = 2;
                         this.TrackingLib.Clear();
                         this.TrackingLib.Dispose();
                         this.TrackingLib = null;
                         IsInitialized = 0;
-                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " SubCamera Finalized!", 3);
+                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " SubCamera Finalized!", (ushort)LogLevel.INFORMATION);
                     }
                 }
                 lock (this.HdvcLibLock)
                 {
                     if (this.HdvcLib != null)
                     {
-                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalizing...", 3);
+                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalizing...", (ushort)LogLevel.INFORMATION);
                         HdvcIsInitialized = 2;
                         this.HdvcLib.Clear();
                         this.HdvcLib.Dispose();
                         this.HdvcLib = null;
                         HdvcIsInitialized = 0;
-                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalized!", 3);
+                        CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalized!", (ushort)LogLevel.INFORMATION);
                     }
 
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalized Error", 3);
-                CommonHelper.RecLog("Clear of TrackingLib is Failed:" + e.Message, 5);
+                CommonHelper.RecLog("Hdvc ID:" + this.ID + " Finalized Error", (ushort)LogLevel.INFORMATION);
+                CommonHelper.RecLog("Clear of TrackingLib is Failed:" + e.Message, (ushort)LogLevel.ERROR);
             }
         }
 
@@ -3290,13 +3290,13 @@ namespace TrackingControl.Hdvc
                     }
                     catch (Exception e)
                     {
-                        CommonHelper.RecLog("CamCmdSetSdRecMode is failed:" + e.Message, 5);
+                        CommonHelper.RecLog("CamCmdSetSdRecMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
                         return -1;
                     }
                 }
                 if (retState != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdSetSdRecMode is Failed:" + retState.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdSetSdRecMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     return -1;
                 }
                 return -1;
@@ -3328,14 +3328,14 @@ namespace TrackingControl.Hdvc
         {
             if (string.IsNullOrEmpty(ipAddress))
             {
-                CommonHelper.RecLog("GetConfInfo ipAddress is null or empty.", 2);
+                CommonHelper.RecLog("GetConfInfo ipAddress is null or empty.", (ushort)LogLevel.COMMUNICATION);
                 return 0;
             }
 
-            CommonHelper.RecLog("GetConfInfo start.  ipAddress:" + ipAddress, 2);
+            CommonHelper.RecLog("GetConfInfo start.  ipAddress:" + ipAddress, (ushort)LogLevel.COMMUNICATION);
             if (HdvcIsInitialized != 1)
             {
-                CommonHelper.RecLog("GetConfInfo is NOT_INITIALIZED.", 2);
+                CommonHelper.RecLog("GetConfInfo is NOT_INITIALIZED.", (ushort)LogLevel.COMMUNICATION);
                 return 0;
             }
             try
@@ -3346,8 +3346,8 @@ namespace TrackingControl.Hdvc
                 ret = this.HdvcLib.HdvcCmdGetConfInfo(&state, (SByte*)ipIntPtr.ToPointer());
                 Marshal.FreeHGlobal(ipIntPtr);
 
-                CommonHelper.RecLog("GetConfInfo ipaddress:" + ipAddress + "  state:" + state, 2);
-                CommonHelper.RecLog("GetConfInfo of the result ret:" + ret, 2);
+                CommonHelper.RecLog("GetConfInfo ipaddress:" + ipAddress + "  state:" + state, (ushort)LogLevel.COMMUNICATION);
+                CommonHelper.RecLog("GetConfInfo of the result ret:" + ret, (ushort)LogLevel.COMMUNICATION);
                 if (state == 3 || state == 4 || state == 5)
                 {
                     state = 1;//isOnline
@@ -3360,12 +3360,12 @@ namespace TrackingControl.Hdvc
                 {
                     return state;
                 }
-                CommonHelper.RecLog("HdvcCmdGetConfInfo is Failed:" + ret.ToString(), 5);
+                CommonHelper.RecLog("HdvcCmdGetConfInfo is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                 return 0;
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("HdvcCmdGetConfInfo is failed:" + e.Message, 5);
+                CommonHelper.RecLog("HdvcCmdGetConfInfo is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return 0;
             }
         }
@@ -3377,15 +3377,15 @@ namespace TrackingControl.Hdvc
         /// </summary>
         public unsafe List<MAddressData> GetAddress()
         {
-            CommonHelper.RecLog("GetAddress start.", 2);
+            CommonHelper.RecLog("GetAddress start.", (ushort)LogLevel.COMMUNICATION);
             lock (HdvcLibLock)
             {
                 if (HdvcIsInitialized != 1)
                 {
-                    CommonHelper.RecLog("GetAddress is NOT_INITIALIZED.", 2);
+                    CommonHelper.RecLog("GetAddress is NOT_INITIALIZED.", (ushort)LogLevel.COMMUNICATION);
                     return null;
                 }
-                CommonHelper.RecLog("GetAddress  begin.", 2);
+                CommonHelper.RecLog("GetAddress  begin.", (ushort)LogLevel.COMMUNICATION);
                 int ret;
                 try
                 {
@@ -3400,8 +3400,8 @@ namespace TrackingControl.Hdvc
                         if (ret == 0)
                         {
 
-                            CommonHelper.RecLog("HdvcCmdGetAddress namePtrArray length:" + namePtrArray.Length, 2);
-                            CommonHelper.RecLog("HdvcCmdGetAddress ipPtrArray length:" + ipPtrArray.Length, 2);
+                            CommonHelper.RecLog("HdvcCmdGetAddress namePtrArray length:" + namePtrArray.Length, (ushort)LogLevel.COMMUNICATION);
+                            CommonHelper.RecLog("HdvcCmdGetAddress ipPtrArray length:" + ipPtrArray.Length, (ushort)LogLevel.COMMUNICATION);
                             for (int i = 0; i < HDVC_IP_ADDRESS_MAX_COUNT; i++)
                             {
                                 byte[] tempNameArray = new byte[HDVC_IP_NAME_MAX_SIZE];
@@ -3429,12 +3429,12 @@ namespace TrackingControl.Hdvc
                                 MAddressData obj = new MAddressData(nameString, ipString);
                                 list.Add(obj);
                             }
-                            CommonHelper.RecLog("GetAddress  end.", 2);
+                            CommonHelper.RecLog("GetAddress  end.", (ushort)LogLevel.COMMUNICATION);
                             return list;
                         }
                         else
                         {
-                            CommonHelper.RecLog("HdvcCmdGetAddress is Failed:" + ret.ToString(), 5);
+                            CommonHelper.RecLog("HdvcCmdGetAddress is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                             return null;
                         }
 
@@ -3442,7 +3442,7 @@ namespace TrackingControl.Hdvc
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("HdvcCmdGetAddress is failed:" + ex.Message, 5);
+                    CommonHelper.RecLog("HdvcCmdGetAddress is failed:" + ex.Message, (ushort)LogLevel.ERROR);
                     return null;
                 }
             }
@@ -3459,7 +3459,7 @@ namespace TrackingControl.Hdvc
 
             if (hdvcIpAddress == null || hdvcIpAddress.Length == 0)
             {
-                CommonHelper.RecLog("GetHdvcConfInfo hdvcIpAddress is null.", 3);
+                CommonHelper.RecLog("GetHdvcConfInfo hdvcIpAddress is null.", (ushort)LogLevel.INFORMATION);
                 return null;
             }
             for (int i = 0; i < hdvcIpAddress.Length; i++)
@@ -3478,7 +3478,7 @@ namespace TrackingControl.Hdvc
         /// </summary>
         public unsafe int SetInviteMember(string[] ipAddress)
         {
-            CommonHelper.RecLog("SetInviteMember start.", 2);
+            CommonHelper.RecLog("SetInviteMember start.", (ushort)LogLevel.COMMUNICATION);
             try
             {
                 this.hdvcIpAddress = ipAddress;
@@ -3486,7 +3486,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (HdvcIsInitialized != 1)
                     {
-                        CommonHelper.RecLog("SetInviteMember is NOT_INITIALIZED.", 2);
+                        CommonHelper.RecLog("SetInviteMember is NOT_INITIALIZED.", (ushort)LogLevel.COMMUNICATION);
                         return -99;
                     }
                     byte[] ipPtrArrayResult = new byte[400];
@@ -3511,10 +3511,10 @@ namespace TrackingControl.Hdvc
                     fixed (Byte* ipArrayPtr = ipPtrArrayResult)
                     {
                         int retState = this.HdvcLib.HdvcCmdSetInviteMember((SByte*)ipArrayPtr);
-                        CommonHelper.RecLog("SetInviteMember of the results. ret:" + retState, 2);
+                        CommonHelper.RecLog("SetInviteMember of the results. ret:" + retState, (ushort)LogLevel.COMMUNICATION);
                         if (retState != 0)
                         {
-                            CommonHelper.RecLog("HdvcCmdSetInviteMember is Failed:" + retState.ToString(), 5);
+                            CommonHelper.RecLog("HdvcCmdSetInviteMember is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
                         return retState;
                     }
@@ -3522,65 +3522,65 @@ namespace TrackingControl.Hdvc
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("HdvcCmdSetInviteMember is failed:" + e.Message, 5);
+                CommonHelper.RecLog("HdvcCmdSetInviteMember is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
         public int SetDropMember()
         {
 
-            CommonHelper.RecLog("SetDropMember start.", 2);
+            CommonHelper.RecLog("SetDropMember start.", (ushort)LogLevel.COMMUNICATION);
             try
             {
                 lock (HdvcLibLock)
                 {
                     if (HdvcIsInitialized != 1)
                     {
-                        CommonHelper.RecLog("SetDropMember is NOT_INITIALIZED.", 2);
+                        CommonHelper.RecLog("SetDropMember is NOT_INITIALIZED.", (ushort)LogLevel.COMMUNICATION);
                         return -99;
                     }
                     int retState = this.HdvcLib.HdvcCmdSetDropMember();
-                    CommonHelper.RecLog("SetDropMember of the results. ret:" + retState, 2);
+                    CommonHelper.RecLog("SetDropMember of the results. ret:" + retState, (ushort)LogLevel.COMMUNICATION);
                     if (retState != 0)
                     {
-                        CommonHelper.RecLog("HdvcCmdSetDropMember is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("HdvcCmdSetDropMember is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("HdvcCmdSetDropMember is failed:" + e.Message, 5);
+                CommonHelper.RecLog("HdvcCmdSetDropMember is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }
 
         public unsafe int SetRemoteControllerEmulation(HdvcModeEnum mode)
         {
-            CommonHelper.RecLog("SetRemoteControllerEmulation start. mode:" + mode.ToString(), 2);
+            CommonHelper.RecLog("SetRemoteControllerEmulation start. mode:" + mode.ToString(), (ushort)LogLevel.COMMUNICATION);
             try
             {
                 lock (HdvcLibLock)
                 {
                     if (HdvcIsInitialized != 1)
                     {
-                        CommonHelper.RecLog("SetRemoteControllerEmulation is NOT_INITIALIZED.", 2);
+                        CommonHelper.RecLog("SetRemoteControllerEmulation is NOT_INITIALIZED.", (ushort)LogLevel.COMMUNICATION);
                         return -99;
                     }
                     // The mode is sent as the enum member name in ANSI.
                     IntPtr strIntPtr = Marshal.StringToHGlobalAnsi(mode.ToString());
                     int retState = this.HdvcLib.HdvcCmdSetRemoteControllerEmulation((SByte*)strIntPtr.ToPointer());
-                    CommonHelper.RecLog("SetRemoteControllerEmulation of the results. ret:" + retState, 2);
+                    CommonHelper.RecLog("SetRemoteControllerEmulation of the results. ret:" + retState, (ushort)LogLevel.COMMUNICATION);
                     if (retState != 0)
                     {
-                        CommonHelper.RecLog("HdvcCmdSetRemoteControllerEmulation is Failed:" + retState.ToString(), 5);
+                        CommonHelper.RecLog("HdvcCmdSetRemoteControllerEmulation is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                     }
                     return retState;
                 }
             }
             catch (Exception e)
             {
-                CommonHelper.RecLog("HdvcCmdSetRemoteControllerEmulation is failed:" + e.Message, 5);
+                CommonHelper.RecLog("HdvcCmdSetRemoteControllerEmulation is failed:" + e.Message, (ushort)LogLevel.ERROR);
                 return -99;
             }
         }

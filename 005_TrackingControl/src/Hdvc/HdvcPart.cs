@@ -27,7 +27,7 @@ namespace TrackingControl.Hdvc
                 int ret = this.TrackingLib.CamCmdGetZoomPos(&zoomPos);
                 if (ret != CommonValue.E_NOERROR)
                 {
-                    CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret.ToString(), 5);
+                    CommonHelper.RecLog("CamCmdGetZoomPos is Failed:" + ret.ToString(), (ushort)LogLevel.ERROR);
                     return ret;
                 }
                 Buffer.BlockCopy(jpeg, 0, imageBuffer, 0, jpeg.Length);
