@@ -1222,11 +1222,11 @@ namespace TrackingControl
                 // changed. Callers use this to decide whether to notify clients.
                 if (Status.CheckValues(updateStatus))
                 {
-                    retVal = 0;
+                    retVal = (int)IS_CAHNGED.FALSE;
                 }
                 else
                 {
-                    retVal = 1;
+                    retVal = (int)IS_CAHNGED.TRUE;
                 }
 
 
@@ -1249,13 +1249,13 @@ namespace TrackingControl
                         // Adding 10 marks that Setting changed, separately from the 0/1
                         // status-change flag. For example, a return of 11 means both the status
                         // and the detection mode changed.
-                        retVal += 10;
+                        retVal += (int)IS_CAHNGED.DESCRIBED_BASE;
                     }
 
                     if (Setting.Detection == "manual" && check_detect)
                     {
                         Setting.Detection = "auto";
-                        retVal += 10;
+                        retVal += (int)IS_CAHNGED.DESCRIBED_BASE;
                     }
                 }
 
@@ -1625,13 +1625,13 @@ namespace TrackingControl
             }
             if (Status.Lost)
             {
-                return 1;
+                return (ushort)deviceStatus.DEVICE_STATUS_ERROR;
             }
             if (Status.Detection)
             {
-                return 2;
+                return (ushort)deviceStatus.DEVICE_STATUS_TRACKING_ON;
             }
-            return 3;
+            return (ushort)deviceStatus.DEVICE_STATUS_TRACKING_OFF;
         }
 
         public byte[] GetPattern()
@@ -1815,7 +1815,7 @@ namespace TrackingControl
                     }
 
                     int ret = TrackingLib.SetAngleType((sbyte)type);
-                    if (ret != 0)
+                    if (ret != (int)ERR_CODE.ERR_OK)
                     {
                         CommonHelper.RecLog("SetAngleType is Failed:" + ret, (ushort)LogLevel.ERROR);
                     }
@@ -3324,7 +3324,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetFocusPos(&position);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             // The position (0.0–1.0) is scaled to a three-digit percentage, so 0.5
                             // becomes "050".
@@ -3368,7 +3368,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetIrisPos(&position);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return (position * 100).ToString("000");
                         }
@@ -3410,7 +3410,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetFocusMode(&mode);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return mode;
                         }
@@ -3452,7 +3452,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetIrisMode(&mode);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return mode;
                         }
@@ -3494,7 +3494,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetGain(&value);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return value;
                         }
@@ -3536,7 +3536,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetWbValue(&value);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return value;
                         }
@@ -3578,7 +3578,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetShutter(&value);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return value;
                         }
@@ -3620,7 +3620,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetNDFilter(&value);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return value;
                         }
@@ -3666,7 +3666,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetPriorityMode(&mode);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return mode;
                         }
@@ -3725,7 +3725,7 @@ namespace TrackingControl
                             }
                         }
 
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             byte[] ss = new byte[name.Length];
                             Buffer.BlockCopy(name, 0, ss, 0, name.Length);
@@ -3774,7 +3774,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdGetRecState(&state);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return state;
                         }
@@ -3935,7 +3935,7 @@ namespace TrackingControl
                     try
                     {
                         ret = TrackingLib.CamCmdSetSdRecMode(mode);
-                        if (ret == 0)
+                        if (ret == (int)ERR_CODE.ERR_OK)
                         {
                             return ret;
                         }

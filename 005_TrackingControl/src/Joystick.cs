@@ -939,18 +939,18 @@ namespace TrackingControl
                     speedValue = getMaxSpeedValue(speedValue);
                     pan = (int)JoystickButtons.PAN_SPEED_STOP;
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP + speedValue;
-                    if (tilt > 99)
+                    if (tilt > (int)JoystickButtons.TILT_UP_SPEED_MAX)
                     {
-                        tilt = 99;
+                        tilt = (int)JoystickButtons.TILT_UP_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.UP:
                     pan = (int)JoystickButtons.PAN_SPEED_STOP;
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP + speedValue;
-                    if (tilt > 99)
+                    if (tilt > (int)JoystickButtons.TILT_UP_SPEED_MAX)
                     {
-                        tilt = 99;
+                        tilt = (int)JoystickButtons.TILT_UP_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
@@ -958,18 +958,18 @@ namespace TrackingControl
                     speedValue = getMaxSpeedValue(speedValue);
                     pan = (int)JoystickButtons.PAN_SPEED_STOP;
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP - speedValue;
-                    if (tilt < 1)
+                    if (tilt < (int)JoystickButtons.TILT_DOWN_SPEED_MAX)
                     {
-                        tilt = 1;
+                        tilt = (int)JoystickButtons.TILT_DOWN_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.Down:
                     pan = (int)JoystickButtons.PAN_SPEED_STOP;
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP - speedValue;
-                    if (tilt < 1)
+                    if (tilt < (int)JoystickButtons.TILT_DOWN_SPEED_MAX)
                     {
-                        tilt = 1;
+                        tilt = (int)JoystickButtons.TILT_DOWN_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
@@ -1001,109 +1001,109 @@ namespace TrackingControl
                 case (int)JoystickButtons.UPLeftMax:
                     speedValue = getMaxSpeedValue(speedValue);
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP + speedValue;
-                    if (tilt > 99)
+                    if (tilt > (int)JoystickButtons.TILT_UP_SPEED_MAX)
                     {
-                        tilt = 99;
+                        tilt = (int)JoystickButtons.TILT_UP_SPEED_MAX;
                     }
                     pan = (int)JoystickButtons.PAN_SPEED_STOP - speedValue;
-                    if (pan < 1)
+                    if (pan < (int)JoystickButtons.PAN_LEFT_SPEED_MAX)
                     {
-                        pan = 1;
+                        pan = (int)JoystickButtons.PAN_LEFT_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.UPLeft:
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP + speedValue;
 
-                    if (tilt > 99)
+                    if (tilt > (int)JoystickButtons.TILT_UP_SPEED_MAX)
                     {
-                        tilt = 99;
+                        tilt = (int)JoystickButtons.TILT_UP_SPEED_MAX;
                     }
                     pan = (int)JoystickButtons.PAN_SPEED_STOP - speedValue;
-                    if (pan < 1)
+                    if (pan < (int)JoystickButtons.PAN_LEFT_SPEED_MAX)
                     {
-                        pan = 1;
+                        pan = (int)JoystickButtons.PAN_LEFT_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.DownLeftMax:
                     speedValue = getMaxSpeedValue(speedValue);
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP - speedValue;
-                    if (tilt < 1)
+                    if (tilt < (int)JoystickButtons.TILT_DOWN_SPEED_MAX)
                     {
-                        tilt = 1;
+                        tilt = (int)JoystickButtons.TILT_DOWN_SPEED_MAX;
                     }
                     pan = (int)JoystickButtons.PAN_SPEED_STOP - speedValue;
-                    if (pan < 1)
+                    if (pan < (int)JoystickButtons.PAN_LEFT_SPEED_MAX)
                     {
-                        pan = 1;
+                        pan = (int)JoystickButtons.PAN_LEFT_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.DownLeft:
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP - speedValue;
-                    if (tilt < 1)
+                    if (tilt < (int)JoystickButtons.TILT_DOWN_SPEED_MAX)
                     {
-                        tilt = 1;
+                        tilt = (int)JoystickButtons.TILT_DOWN_SPEED_MAX;
                     }
                     pan = (int)JoystickButtons.PAN_SPEED_STOP - speedValue;
-                    if (pan < 1)
+                    if (pan < (int)JoystickButtons.PAN_LEFT_SPEED_MAX)
                     {
-                        pan = 1;
+                        pan = (int)JoystickButtons.PAN_LEFT_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.UPRightMax:
                     speedValue = getMaxSpeedValue(speedValue);
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP + speedValue;
-                    if (tilt > 99)
+                    if (tilt > (int)JoystickButtons.TILT_UP_SPEED_MAX)
                     {
-                        tilt = 99;
+                        tilt = (int)JoystickButtons.TILT_UP_SPEED_MAX;
                     }
                     pan = (int)JoystickButtons.PAN_SPEED_STOP + speedValue;
-                    if (pan > 99)
+                    if (pan > (int)JoystickButtons.PAN_RIGHT_SPEED_MAX)
                     {
-                        pan = 99;
+                        pan = (int)JoystickButtons.PAN_RIGHT_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.UPRight:
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP + speedValue;
-                    if (tilt > 99)
+                    if (tilt > (int)JoystickButtons.TILT_UP_SPEED_MAX)
                     {
-                        tilt = 99;
+                        tilt = (int)JoystickButtons.TILT_UP_SPEED_MAX;
                     }
                     pan = (int)JoystickButtons.PAN_SPEED_STOP + speedValue;
-                    if (pan > 99)
+                    if (pan > (int)JoystickButtons.PAN_RIGHT_SPEED_MAX)
                     {
-                        pan = 99;
+                        pan = (int)JoystickButtons.PAN_RIGHT_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.DownRightMax:
                     speedValue = getMaxSpeedValue(speedValue);
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP - speedValue;
-                    if (tilt < 1)
+                    if (tilt < (int)JoystickButtons.TILT_DOWN_SPEED_MAX)
                     {
-                        tilt = 1;
+                        tilt = (int)JoystickButtons.TILT_DOWN_SPEED_MAX;
                     }
                     pan = (int)JoystickButtons.PAN_SPEED_STOP + speedValue;
-                    if (pan > 99)
+                    if (pan > (int)JoystickButtons.PAN_RIGHT_SPEED_MAX)
                     {
-                        pan = 99;
+                        pan = (int)JoystickButtons.PAN_RIGHT_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
                 case (int)JoystickButtons.DownRight:
                     tilt = (int)JoystickButtons.TILT_SPEED_STOP - speedValue;
-                    if (tilt < 1)
+                    if (tilt < (int)JoystickButtons.TILT_DOWN_SPEED_MAX)
                     {
-                        tilt = 1;
+                        tilt = (int)JoystickButtons.TILT_DOWN_SPEED_MAX;
                     }
                     pan = (int)JoystickButtons.PAN_SPEED_STOP + speedValue;
-                    if (pan > 99)
+                    if (pan > (int)JoystickButtons.PAN_RIGHT_SPEED_MAX)
                     {
-                        pan = 99;
+                        pan = (int)JoystickButtons.PAN_RIGHT_SPEED_MAX;
                     }
                     result = this.doPTS(id, pan, tilt);
                     break;
@@ -1133,11 +1133,11 @@ namespace TrackingControl
                 }
                 else
                 {
-                    result = -99;
+                    result = (int)ERR_CODE.ERR_ERROR;
                 }
 
                 // A camera result of 0 counts as success; anything else as failure.
-                if (result == 0)
+                if (result == (int)ERR_CODE.ERR_OK)
                 {
                     return true;
                 }
@@ -1283,10 +1283,10 @@ namespace TrackingControl
                     }
                     else
                     {
-                        result = -99;
+                        result = (int)ERR_CODE.ERR_ERROR;
                     }
 
-                    if (result == 0)
+                    if (result == (int)ERR_CODE.ERR_OK)
                     {
                         return true;
                     }

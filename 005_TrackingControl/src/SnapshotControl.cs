@@ -171,7 +171,7 @@ namespace TrackingControl
                 // A job is keyed by address alone, so several IDs sharing one address share one
                 // job, and a running job is never restarted here even if its other settings
                 // changed.
-                if (!this.taskControl.ContainsKey(kvp.Value[0].ToString()))
+                if (!this.taskControl.ContainsKey(kvp.Value[(int)INFO_LIST.INDEX_ADDRESS].ToString()))
                 {
                     // Entries without exactly six fields start no job but are still recorded in
                     // newIpList and kept in ipList.
@@ -454,14 +454,14 @@ namespace TrackingControl
                         }
                     }
                     break;
-                case 1:                     // normal間欠
+                case CONST_NORMAL:                     // normal間欠
                     snapshot = this.getSnapshot(CONST_NORMAL, ip, port, account, password, cameraType, subIpAdress);
                     if (snapshot != null)
                     {
                         retType = CONST_NORMAL;
                     }
                     break;
-                case 2:                     // リモート間欠。 
+                case CONST_REMOTE:                     // リモート間欠。 
                     snapshot = this.getSnapshot(CONST_REMOTE, ip, port, account, password, cameraType, subIpAdress);
                     if (snapshot != null)
                     {

@@ -267,10 +267,10 @@ namespace TrackingControl.Hdvc
                     CommonHelper.RecLog(e.Message, (ushort)LogLevel.ERROR);
                     // -99 is the local code for an exception thrown during init, as distinct from
                     // codes returned by the library.
-                    initError = -99;
+                    initError = (int)ERR_CODE.ERR_ERROR;
                 }
 
-                if (initError != 0)
+                if (initError != CommonValue.E_NOERROR)
                 {
                     CommonHelper.RecLog("Init is Failed:" + initError.ToString(), (ushort)LogLevel.ERROR);
                     // On failure both wrappers are disposed and replaced with fresh ones, so a
@@ -290,7 +290,7 @@ namespace TrackingControl.Hdvc
                 CommonHelper.RecLog("Hdvc PTZcamera begin init.", (ushort)LogLevel.INFORMATION);
                 if (this.TrackingLib != null)
                 {
-                    int retInit = -99;
+                    int retInit = (int)ERR_CODE.ERR_ERROR;
                     IntPtr ip = IntPtr.Zero, lo = IntPtr.Zero, pass = IntPtr.Zero;
                     try
                     {
@@ -326,7 +326,7 @@ namespace TrackingControl.Hdvc
                         this.isConnection = true;
                     }
                     // The conference unit stays usable; the camera calls stay refused.
-                    if (retInit != 0)
+                    if (retInit != CommonValue.E_NOERROR)
                     {
                         this.IsInitialized = 0;
                         return;
@@ -341,7 +341,7 @@ namespace TrackingControl.Hdvc
                         // Without tracking, the zoom ratio is fixed at 100 instead of being taken
                         // from the setting.
                         int retState = this.TrackingLib.SetCameraMaxZoomRatio((short)100);
-                        if (retState != 0)
+                        if (retState != CommonValue.E_NOERROR)
                         {
                             CommonHelper.RecLog("SetCameraMaxZoomRatio is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
@@ -412,7 +412,7 @@ namespace TrackingControl.Hdvc
             {
                 retState = 2;
             }
-            else if (ushort.Parse(Setting.CameraType.ToString()) == 0 && Setting.SubIpAddress != update.SubIpAddress)
+            else if (ushort.Parse(Setting.CameraType.ToString()) == (int)TrackingControl.Camera.CameraType.AW_HE130 && Setting.SubIpAddress != update.SubIpAddress)
             {
                 retState = 2;
             }
@@ -698,7 +698,7 @@ namespace TrackingControl.Hdvc
                             updateStatus.Preset[8] = true;
                             if (WebSocketProcess.softwareType)
                             {
-                                if (retGetAngleType == 0)
+                                if (retGetAngleType == CommonValue.E_NOERROR)
                                 {
                                     updateStatus.AngleType = (ushort)retAngleType;
                                 }
@@ -707,7 +707,7 @@ namespace TrackingControl.Hdvc
                                     CommonHelper.RecLog("GetAngleType is Failed:" + retGetAngleType.ToString(), (ushort)LogLevel.ERROR);
                                 }
 
-                                if (retGetControlCenterPos == 0)
+                                if (retGetControlCenterPos == CommonValue.E_NOERROR)
                                 {
                                     updateStatus.TargetPosition[0] = retPosX;
                                     updateStatus.TargetPosition[1] = retPosY;
@@ -717,7 +717,7 @@ namespace TrackingControl.Hdvc
                                     CommonHelper.RecLog("GetControlCenterPos is Failed:" + retGetControlCenterPos.ToString(), (ushort)LogLevel.ERROR);
                                 }
 
-                                if (retGetControlCenterPosArea == 0)
+                                if (retGetControlCenterPosArea == CommonValue.E_NOERROR)
                                 {
                                     updateStatus.TargetPositionSetArea.area_x = retLeftArea;
                                     updateStatus.TargetPositionSetArea.area_y = retTopArea;
@@ -729,7 +729,7 @@ namespace TrackingControl.Hdvc
                                     CommonHelper.RecLog("GetControlCenterPosArea is Failed:" + retGetControlCenterPosArea.ToString(), (ushort)LogLevel.ERROR);
                                 }
                             }
-                            if (retGetPanTiltLimit == 0)
+                            if (retGetPanTiltLimit == CommonValue.E_NOERROR)
                             {
                                 // The limits arrive as sbyte and are cast to ushort. A negative
                                 // limit would appear as a large value.
@@ -747,7 +747,7 @@ namespace TrackingControl.Hdvc
                         {
                             // -8 is logged separately from other failures. In both cases Status is
                             // still replaced below with whatever was gathered.
-                            if (retState == -8)
+                            if (retState == (int)ERR_CODE.ERR_BUSY)
                             {
                                 CommonHelper.RecLog("else 111 retState == CommonValue.E_NOERROR ----------------------------", (ushort)LogLevel.ERROR);
                             }
@@ -761,17 +761,17 @@ namespace TrackingControl.Hdvc
                     else
                     {
                         CommonHelper.RecLog("else BIG retState == CommonValue.E_NOERROR ----------------------------", (ushort)LogLevel.ERROR);
-                        retState = -99;
+                        retState = (int)ERR_CODE.ERR_ERROR;
                     }
                 }
 
                 if (this.Status.CheckValues(updateStatus))
                 {
-                    result = CommonValue.E_NOERROR;
+                    result = (int)TrackingControl.Camera.IS_CAHNGED.FALSE;
                 }
                 else
                 {
-                    result = 1;
+                    result = (int)TrackingControl.Camera.IS_CAHNGED.TRUE;
                 }
                 CommonHelper.RecLog("after Status.CheckValues(updateStatus) ----------------------------", (ushort)LogLevel.ERROR);
                 // Status is swapped as a whole object under its own lock, so readers see either
@@ -792,12 +792,12 @@ namespace TrackingControl.Hdvc
                         if (this.Setting.Detection == "auto" && resetMode == false)
                         {
                             this.Setting.Detection = "manual";
-                            result += 10;
+                            result += (int)TrackingControl.Camera.IS_CAHNGED.DESCRIBED_BASE;
                         }
                         if (this.Setting.Detection == "manual" && resetMode == true)
                         {
                             this.Setting.Detection = "auto";
-                            result += 10;
+                            result += (int)TrackingControl.Camera.IS_CAHNGED.DESCRIBED_BASE;
                         }
                     }
                 }
@@ -808,7 +808,7 @@ namespace TrackingControl.Hdvc
             {
                 CommonHelper.RecLog("last catch:::::--------" + e, (ushort)LogLevel.ERROR);
                 CommonHelper.RecLog("UpdateCameraStatus is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -833,7 +833,7 @@ namespace TrackingControl.Hdvc
                     {
                         int ret_audio = 0;
                         retState = this.TrackingLib.CamCmdGetAudioSupportMode(&ret_audio);
-                        if (retState == 0)
+                        if (retState == CommonValue.E_NOERROR)
                         {
                             parm.audioIsOn = ret_audio;
                         }
@@ -849,7 +849,7 @@ namespace TrackingControl.Hdvc
                         for (; index1 <= 4; index1++)
                         {
                             retState = this.TrackingLib.CamCmdGetH264TransmitMode(index1, &retFlag);
-                            if (retState == 0)
+                            if (retState == CommonValue.E_NOERROR)
                             {
                                 parm.H264TransmitIsOn[index1 - 1] = retFlag;
                             }
@@ -860,7 +860,7 @@ namespace TrackingControl.Hdvc
 
                             int retResolution = 0;
                             retState = this.TrackingLib.CamCmdGetH264Resolution(index1, &retResolution);
-                            if (retState == 0)
+                            if (retState == CommonValue.E_NOERROR)
                             {
                                 parm.resolution[index1 - 1] = retResolution;
                             }
@@ -871,7 +871,7 @@ namespace TrackingControl.Hdvc
 
                             int retFrameRate = 0;
                             retState = this.TrackingLib.CamCmdGetH264FrameRate(index1, &retFrameRate);
-                            if (retState == 0)
+                            if (retState == CommonValue.E_NOERROR)
                             {
                                 parm.frameRate[index1 - 1] = retFrameRate;
                             }
@@ -977,7 +977,7 @@ namespace TrackingControl.Hdvc
                     fixed (Byte* ptr = &faceRecImageBuffer[0], targetGetPtr = &faceRecTargetName[0])
                     {
                         retState = this.TrackingLib.GetFaceRecognitionTarget((SByte*)ptr, &size, (SByte*)targetGetPtr);
-                        if (retState == 0)
+                        if (retState == CommonValue.E_NOERROR)
                         {
                             faceRecBufferLength = size;
                             EnabledFaceRecognition = true;
@@ -1133,14 +1133,14 @@ namespace TrackingControl.Hdvc
             }
             if (this.Status.Lost == true)
             {
-                return 1;
+                return (ushort)deviceStatus.DEVICE_STATUS_ERROR;
             }
             if (this.Status.Detection == true)
             {
-                return 2;
+                return (ushort)deviceStatus.DEVICE_STATUS_TRACKING_ON;
             }
 
-            return 3;
+            return (ushort)deviceStatus.DEVICE_STATUS_TRACKING_OFF;
         }
 
         /// <summary>
@@ -1760,16 +1760,16 @@ namespace TrackingControl.Hdvc
             {
                 if (IsInitialized != 1)
                 {
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
                 // posX < 0 can never be true for a ushort. Only the upper bound has any effect.
                 if (posX < 0 || posX >= imageWidth)
                 {
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
                 if (posY < 0 || posY >= imageHeight)
                 {
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
                 try
                 {
@@ -1783,7 +1783,7 @@ namespace TrackingControl.Hdvc
                 catch (Exception e)
                 {
                     CommonHelper.RecLog("SetTrackingTargetPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
             }
         }
@@ -1796,16 +1796,16 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState;
                     if (action)
                     {
-                        retState = this.TrackingLib.SetTrackingAction((sbyte)1);
+                        retState = this.TrackingLib.SetTrackingAction((sbyte)TrackingControl.Camera.Action.ACTION_ON);
                     }
                     else
                     {
-                        retState = this.TrackingLib.SetTrackingAction((sbyte)0);
+                        retState = this.TrackingLib.SetTrackingAction((sbyte)TrackingControl.Camera.Action.ACTION_OFF);
                     }
                     if (retState != CommonValue.E_NOERROR)
                     {
@@ -1816,8 +1816,8 @@ namespace TrackingControl.Hdvc
             }
             catch
             {
-                CommonHelper.RecLog("SetTrackingAction is Failed:" + (-99).ToString(), (ushort)LogLevel.ERROR);
-                return -99;
+                CommonHelper.RecLog("SetTrackingAction is Failed:" + ((int)ERR_CODE.ERR_ERROR).ToString(), (ushort)LogLevel.ERROR);
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -1827,15 +1827,15 @@ namespace TrackingControl.Hdvc
             {
                 if (IsInitialized != 1)
                 {
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
                 if (posX < 0 || posX >= imageWidth)
                 {
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
                 if (posY < 0 || posY >= imageHeight)
                 {
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
                 try
                 {
@@ -1849,7 +1849,7 @@ namespace TrackingControl.Hdvc
                 catch (Exception e)
                 {
                     CommonHelper.RecLog("SetControlCenterPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
             }
         }
@@ -1862,7 +1862,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.SetAngleType((sbyte)type);
                     if (retState != CommonValue.E_NOERROR)
@@ -1875,7 +1875,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("SetAngleType is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -1887,7 +1887,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetPanSpeed(speed);
                     if (retState != CommonValue.E_NOERROR)
@@ -1900,7 +1900,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetPanSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -1912,7 +1912,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetTiltSpeed(speed);
                     if (retState != CommonValue.E_NOERROR)
@@ -1925,7 +1925,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetTiltSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -1937,7 +1937,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetPanTiltSpeed(pan, tilt);
                     if (retState == CommonValue.E_NOERROR)
@@ -1955,7 +1955,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetPanTiltSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -1967,7 +1967,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetZoomSpeed(speed);
                     if (retState != CommonValue.E_NOERROR)
@@ -1980,7 +1980,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetZoomSpeed is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -1992,7 +1992,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetZoomPos(position);
                     if (retState != CommonValue.E_NOERROR)
@@ -2005,7 +2005,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetZoomPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2016,7 +2016,7 @@ namespace TrackingControl.Hdvc
         /// </summary>
         public unsafe int SetFaceRecognitionTarget(uint x, uint y)
         {
-            int retState = -99;
+            int retState = (int)ERR_CODE.ERR_ERROR;
 
             lock (this.trackingLibLock)
             {
@@ -2032,7 +2032,7 @@ namespace TrackingControl.Hdvc
                 catch (Exception e)
                 {
                     CommonHelper.RecLog("SetFaceRecognitionTarget is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
             }
             if (retState != CommonValue.E_NOERROR)
@@ -2049,7 +2049,7 @@ namespace TrackingControl.Hdvc
 
         public int SetFaceRecognitionMode(bool mode)
         {
-            int retState = -99;
+            int retState = (int)ERR_CODE.ERR_ERROR;
             try
             {
                 lock (trackingLibLock)
@@ -2078,13 +2078,13 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("SetFaceRecognitionMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
         
         public int SetPanTiltLimit(string direction, ushort value)
         {
-            int retState = -99;
+            int retState = (int)ERR_CODE.ERR_ERROR;
 
             lock (this.trackingLibLock)
             {
@@ -2094,22 +2094,22 @@ namespace TrackingControl.Hdvc
                 }
 
                 // Direction codes are up 1, down 2, left 3 and right 4. Any other string sends 0.
-                sbyte direct = 0;
+                sbyte direct = (sbyte)TrackingControl.Camera.PanTiltLimit.COMMAND_NO;
                 if (direction == "up")
                 {
-                    direct = 1;
+                    direct = (sbyte)TrackingControl.Camera.PanTiltLimit.COMMAND_UP;
                 }
                 if (direction == "down")
                 {
-                    direct = 2;
+                    direct = (sbyte)TrackingControl.Camera.PanTiltLimit.COMMAND_DOWN;
                 }
                 if (direction == "left")
                 {
-                    direct = 3;
+                    direct = (sbyte)TrackingControl.Camera.PanTiltLimit.COMMAND_LEFT;
                 }
                 if (direction == "right")
                 {
-                    direct = 4;
+                    direct = (sbyte)TrackingControl.Camera.PanTiltLimit.COMMAND_RIGHT;
                 }
 
                 try
@@ -2127,7 +2127,7 @@ namespace TrackingControl.Hdvc
                 catch (Exception e)
                 {
                     CommonHelper.RecLog("CamCmdSetPanTiltLimit is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                    return -99;
+                    return (int)ERR_CODE.ERR_ERROR;
                 }
             }
 
@@ -2142,7 +2142,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetFocusPos(position);
                     if (retState != CommonValue.E_NOERROR)
@@ -2155,7 +2155,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetFocusPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2169,7 +2169,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetFocusMode(status);
                     if (retState != CommonValue.E_NOERROR)
@@ -2182,7 +2182,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetFocusMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2194,7 +2194,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetIrisPos(position);
                     if (retState != CommonValue.E_NOERROR)
@@ -2207,7 +2207,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetIrisPos is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2219,7 +2219,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSetIrisMode(status);
                     if (retState != CommonValue.E_NOERROR)
@@ -2232,7 +2232,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetIrisMode is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2252,7 +2252,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     for (int i = 0; i < retImageAdjust.gainList.Count; i++)
                     {
@@ -2283,7 +2283,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetGain is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2299,7 +2299,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     for (int i = 0; i < retImageAdjust.wbList.Count; i++)
                     {
@@ -2330,7 +2330,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetWbValue is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2346,7 +2346,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     for (int i = 0; i < retImageAdjust.shutterList.Count; i++)
                     {
@@ -2377,7 +2377,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetShutter is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2393,7 +2393,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     for (int i = 0; i < retImageAdjust.ndFilterList.Count; i++)
                     {
@@ -2424,7 +2424,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSetNDFilter is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2436,7 +2436,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdExecAWB();
                     if (retState != CommonValue.E_NOERROR)
@@ -2449,7 +2449,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdExecAWB is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2461,7 +2461,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdExecABB();
                     if (retState != CommonValue.E_NOERROR)
@@ -2474,7 +2474,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdExecABB is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2486,7 +2486,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdExecUserControl(btn);
                     if (retState != CommonValue.E_NOERROR)
@@ -2499,7 +2499,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdExecUserControl is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
         public int LoadPreset(ushort number)
@@ -2510,7 +2510,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdLoadPreset((sbyte)number);
                     if (retState != CommonValue.E_NOERROR)
@@ -2523,7 +2523,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdLoadPreset is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2535,7 +2535,7 @@ namespace TrackingControl.Hdvc
                 {
                     if (IsInitialized != 1)
                     {
-                        return -99;
+                        return (int)ERR_CODE.ERR_ERROR;
                     }
                     int retState = this.TrackingLib.CamCmdSavePreset((sbyte)number);
                     if (retState != CommonValue.E_NOERROR)
@@ -2548,7 +2548,7 @@ namespace TrackingControl.Hdvc
             catch (Exception e)
             {
                 CommonHelper.RecLog("CamCmdSavePreset is failed:" + e.Message, (ushort)LogLevel.ERROR);
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
         }
 
@@ -2777,7 +2777,7 @@ namespace TrackingControl.Hdvc
                                     IntPtr target = Marshal.StringToHGlobalAnsi(faceRecognition.target_name);
                                     fixed (Byte* ptr = &fileContents[0])
                                     {
-                                        retState = this.TrackingLib.SetFaceRecognitionTarget((SByte*)ptr, fileContents.Length, (SByte*)target.ToPointer(), 512);
+                                        retState = this.TrackingLib.SetFaceRecognitionTarget((SByte*)ptr, fileContents.Length, (SByte*)target.ToPointer(), (int)MAX_TARGET_NAME_SIZE);
                                         if (retState != CommonValue.E_NOERROR)
                                         {
                                             CommonHelper.RecLog("SetFaceRecognitionTarget is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
@@ -3348,7 +3348,7 @@ namespace TrackingControl.Hdvc
 
                 CommonHelper.RecLog("GetConfInfo ipaddress:" + ipAddress + "  state:" + state, (ushort)LogLevel.COMMUNICATION);
                 CommonHelper.RecLog("GetConfInfo of the result ret:" + ret, (ushort)LogLevel.COMMUNICATION);
-                if (state == 3 || state == 4 || state == 5)
+                if (state == (int)HdvcStateEnum.DuringCall || state == (int)HdvcStateEnum.ContentionSharingSent || state == (int)HdvcStateEnum.ContentionSharingSent_H239)
                 {
                     state = 1;//isOnline
                 }

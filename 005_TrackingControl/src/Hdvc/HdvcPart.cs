@@ -18,7 +18,7 @@ namespace TrackingControl.Hdvc
             byte[] jpeg = GetCameraImage(Setting.SubIpAddress, Setting.PortNo, Setting.SubLogin, Setting.SubPassword, out width, out height);
             if (jpeg == null || jpeg.Length > imageBuffer.Length)
             {
-                return -99;
+                return (int)ERR_CODE.ERR_ERROR;
             }
 
             lock (this.trackingLibLock)

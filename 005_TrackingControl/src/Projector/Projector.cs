@@ -237,7 +237,7 @@ namespace TrackingControl.Projector
                 {
                     iCheckIp = 2;
                 }
-                else if (ushort.Parse(Setting.CameraType.ToString()) == 0 && Setting.SubIpAddress != update.SubIpAddress)
+                else if (ushort.Parse(Setting.CameraType.ToString()) == (int)TrackingControl.Camera.CameraType.AW_HE130 && Setting.SubIpAddress != update.SubIpAddress)
                 {
                     iCheckIp = 2;
                 }
@@ -297,7 +297,7 @@ namespace TrackingControl.Projector
                 projectorInputList = GetInput().ToArray();
             }
             // Returns 0 when CheckValues reports no difference from the previous status and 1 otherwise.
-            if (Status.CheckValues(projectorStatus)) result = 0; else result = 1;
+            if (Status.CheckValues(projectorStatus)) result = (int)TrackingControl.Camera.IS_CAHNGED.FALSE; else result = (int)TrackingControl.Camera.IS_CAHNGED.TRUE;
             lock (Status)
             {
                 Status = projectorStatus;
