@@ -84,7 +84,7 @@ namespace TrackingControl
         private const int CAM_CTRL_PARA_SHUTTER_MAX = 41;
         private const int CAM_CTRL_PARA_NDFILTER_MAX = 6;
         private const int CAM_CTRL_PARA_BUF_SIZE = 128;
-        private const int MAX_FACE_RECONGNITION_BUF_SIZE = 102400;
+        private const int MAX_FACE_RECOGNITION_BUF_SIZE = 102400;
         private const int MAX_TARGET_NAME_SIZE = 512;
         private const int MAX_PRESET_MAX_COUNT = 50;
         private const int MAX_PRESET_MAX_STATE_COUNT = 100;
@@ -102,9 +102,9 @@ namespace TrackingControl
         private SQUAREDATA faceDetectionArea;
         private SQUAREDATA upperBodyDetectionArea;
         private double focus;
-        private int retFocusAuto;
+        private int lastFocusMode;
         private double iris;
-        private int retIrisAuto;
+        private int lastIrisMode;
         private byte[] faceRecImageBuffer;
         private int faceRecBufferLength;
         private byte[] faceRecTargetName;
@@ -140,14 +140,14 @@ namespace TrackingControl
             faceDetectionArea = new SQUAREDATA();
             upperBodyDetectionArea = new SQUAREDATA();
             focus = default(double);
-            retFocusAuto = int.MinValue;
+            lastFocusMode = int.MinValue;
             iris = default(double);
-            retIrisAuto = int.MinValue;
+            lastIrisMode = int.MinValue;
             retImageAdjust = new CameraImageAdjust();
             recordList = new CameraPresetImage();
 
             EnabledFaceRecognition = false;
-            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecImageBuffer = new byte[MAX_FACE_RECOGNITION_BUF_SIZE];
             faceRecBufferLength = 0;
             faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
 
@@ -198,14 +198,14 @@ namespace TrackingControl
             faceDetectionArea = new SQUAREDATA();
             upperBodyDetectionArea = new SQUAREDATA();
             focus = default(double);
-            retFocusAuto = int.MinValue;
+            lastFocusMode = int.MinValue;
             iris = default(double);
-            retIrisAuto = int.MinValue;
+            lastIrisMode = int.MinValue;
             retImageAdjust = new CameraImageAdjust();
             recordList = new CameraPresetImage();
 
             EnabledFaceRecognition = false;
-            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecImageBuffer = new byte[MAX_FACE_RECOGNITION_BUF_SIZE];
             faceRecBufferLength = 0;
             faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
 
@@ -234,14 +234,14 @@ namespace TrackingControl
             faceDetectionArea = new SQUAREDATA();
             upperBodyDetectionArea = new SQUAREDATA();
             focus = default(double);
-            retFocusAuto = int.MinValue;
+            lastFocusMode = int.MinValue;
             iris = default(double);
-            retIrisAuto = int.MinValue;
+            lastIrisMode = int.MinValue;
             retImageAdjust = new CameraImageAdjust();
             recordList = new CameraPresetImage();
 
             EnabledFaceRecognition = false;
-            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecImageBuffer = new byte[MAX_FACE_RECOGNITION_BUF_SIZE];
             faceRecBufferLength = 0;
             faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
 
@@ -426,7 +426,7 @@ namespace TrackingControl
         /// <summary>
         /// Click on the PTZ camera view and move the camera to that point
         /// </summary>
-        public int PtzCLIck(uint position_x, uint position_y, uint view_x, uint view_y)
+        public int PtzClick(uint position_x, uint position_y, uint view_x, uint view_y)
         {
             if (IsConnectionWithPTZCamera)
             {
@@ -439,11 +439,11 @@ namespace TrackingControl
                 // the last known position and zoom. Those strings are then sent to the camera.
                 if (PtzCamera.ClickPTZCamera(LastPan, LastTilt, position_x, position_y, zoomValue, ref retArray) == 0)
                 {
-                    cmnParsingRawData tool = new cmnParsingRawData();
+                    cmnParsingRawData parser = new cmnParsingRawData();
                     // TempPan and TempTilt hold the target position. updateLastPanLastTilt copies
                     // them into LastPan and LastTilt.
-                    TempPan = tool.hexToDec(retArray[0]);
-                    TempTilt = tool.hexToDec(retArray[1]);
+                    TempPan = parser.hexToDec(retArray[0]);
+                    TempTilt = parser.hexToDec(retArray[1]);
 
                     PTZCameraService.sharedInstance().setPanTiltPosition(PtzCamera, retArray[0], retArray[1]);
                     return (int)ERR_CODE.ERR_OK;
@@ -456,7 +456,7 @@ namespace TrackingControl
         /// <summary>
         /// Click on the sub camera view and move the PTZ camera to that point
         /// </summary>
-        public int SUBCLIck(double position_x, double position_y, uint view_x, uint view_y)
+        public int SubClick(double position_x, double position_y, uint view_x, uint view_y)
         {
             if (IsConnectionWithPTZCamera)
             {
@@ -469,9 +469,9 @@ namespace TrackingControl
                     subClickX = position_x;
                     subClickY = position_y;
 
-                    cmnParsingRawData tool = new cmnParsingRawData();
-                    TempPan = tool.hexToDec(retArray[0]);
-                    TempTilt = tool.hexToDec(retArray[1]);
+                    cmnParsingRawData parser = new cmnParsingRawData();
+                    TempPan = parser.hexToDec(retArray[0]);
+                    TempTilt = parser.hexToDec(retArray[1]);
 
                     PTZCameraService.sharedInstance().setPanTiltPosition(PtzCamera, retArray[0], retArray[1]);
                     return (int)ERR_CODE.ERR_OK;
@@ -520,11 +520,11 @@ namespace TrackingControl
                     // The zoom is applied before the pan/tilt move, using the ratio computed from
                     // the selected rectangle.
                     PTZCameraService.sharedInstance().setZoomByRatioConnection(PtzCamera, newZoom);
-                    cmnParsingRawData tool = new cmnParsingRawData();
+                    cmnParsingRawData parser = new cmnParsingRawData();
                     if (retArray != null && retArray.Length > 0)
                     {
-                        TempPan = tool.hexToDec(retArray[0]);
-                        TempTilt = tool.hexToDec(retArray[1]);
+                        TempPan = parser.hexToDec(retArray[0]);
+                        TempTilt = parser.hexToDec(retArray[1]);
 
                         PTZCameraService.sharedInstance().setPanTiltPosition(PtzCamera, retArray[0], retArray[1]);
                         return (int)ERR_CODE.ERR_OK;
@@ -565,7 +565,7 @@ namespace TrackingControl
         /// <param name="x"></param>
         /// <param name="y"></param>
         /// <returns></returns>
-        public int CalibrationSubCLIck(uint btnNum, uint x, uint y)
+        public int CalibrationSubClick(uint btnNum, uint x, uint y)
         {
             ClickGeneralButton(btnNum, x, y);
             return (int)ERR_CODE.ERR_OK;
@@ -581,7 +581,7 @@ namespace TrackingControl
 
             //This will update the lastpan and lasttilt value.
             PTZCameraService.sharedInstance().getPanTiltPosition(PtzCamera);
-            cmnParsingRawData tool = new cmnParsingRawData();
+            cmnParsingRawData parser = new cmnParsingRawData();
 
             // Only buttons 7, 8, 9, 12, 13, 14, 17, 18 and 19 are recorded, which form a 3x3 grid
             // of the 25 slots. Any other button number is ignored.
@@ -590,62 +590,62 @@ namespace TrackingControl
                 marketsData.marketsData[6].isConfirm = true;
                 // The current camera position is stored as an angle string. This is why
                 // getPanTiltPosition is called first, to refresh LastPan and LastTilt.
-                marketsData.marketsData[6].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[6].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[6].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[6].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 8)
             {
                 marketsData.marketsData[7].isConfirm = true;
-                marketsData.marketsData[7].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[7].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[7].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[7].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 9)
             {
                 marketsData.marketsData[8].isConfirm = true;
-                marketsData.marketsData[8].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[8].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[8].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[8].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
 
             if (btnNum == 12)
             {
                 marketsData.marketsData[11].isConfirm = true;
-                marketsData.marketsData[11].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[11].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[11].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[11].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
 
             if (btnNum == 13)
             {
                 marketsData.marketsData[12].isConfirm = true;
-                marketsData.marketsData[12].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[12].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[12].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[12].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
 
             if (btnNum == 14)
             {
                 marketsData.marketsData[13].isConfirm = true;
-                marketsData.marketsData[13].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[13].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[13].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[13].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
 
             if (btnNum == 17)
             {
                 marketsData.marketsData[16].isConfirm = true;
-                marketsData.marketsData[16].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[16].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[16].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[16].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
 
             if (btnNum == 18)
             {
                 marketsData.marketsData[17].isConfirm = true;
-                marketsData.marketsData[17].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[17].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[17].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[17].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
 
             if (btnNum == 19)
             {
                 marketsData.marketsData[18].isConfirm = true;
-                marketsData.marketsData[18].panValue = tool.angleToString(tool.hexToAngle(LastPan));
-                marketsData.marketsData[18].tiltValue = tool.angleToString(tool.hexToAngle(LastTilt));
+                marketsData.marketsData[18].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[18].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
 
             return (int)ERR_CODE.ERR_OK;
@@ -820,11 +820,11 @@ namespace TrackingControl
                 default: break;
             }
 
-            cmnParsingRawData tool = new cmnParsingRawData();
+            cmnParsingRawData parser = new cmnParsingRawData();
             // For a button not in the switch, retArray keeps null entries and these are still
             // parsed and sent.
-            TempPan = tool.hexToDec(retArray[0]);
-            TempTilt = tool.hexToDec(retArray[1]);
+            TempPan = parser.hexToDec(retArray[0]);
+            TempTilt = parser.hexToDec(retArray[1]);
 
             PTZCameraService.sharedInstance().setPanTiltPosition(PtzCamera, retArray[0], retArray[1]);
         }
@@ -916,7 +916,7 @@ namespace TrackingControl
         {
             try
             {
-                int retTracking = 0;
+                int trackingState = 0;
                 int retAngleType = 0;
                 int retCenterPos = 0;
                 int retCenterPosArea = 0;
@@ -948,7 +948,7 @@ namespace TrackingControl
                     // returns to 1.
                     if (IsInitialized == 1)
                     {
-                        ret = TrackingLib.GetTrackingState(&retTracking);
+                        ret = TrackingLib.GetTrackingState(&trackingState);
                         if (WebSocketProcess.softwareType == true)
                         {
                             retAngleType = TrackingLib.GetAngleType(&angleType);
@@ -1013,18 +1013,18 @@ namespace TrackingControl
 
                         if (retImageAdjust.focusMode)
                         {
-                            int retFocusAuto = GetFocusAuto();
-                            if (retFocusAuto >= 0)
+                            int focusMode = GetFocusAuto();
+                            if (focusMode >= 0)
                             {
                                 // FocusAuto is true only on the poll where the mode value differs
                                 // from the last seen value. It works as a change flag, not as the
                                 // mode itself. The field starts at int.MinValue so the first
                                 // successful read always counts as a change.
-                                if (this.retFocusAuto != retFocusAuto)
+                                if (this.lastFocusMode != focusMode)
                                 {
                                     updateStatus.FocusAuto = true;
-                                    retImageAdjust.focusModeValue = retFocusAuto;
-                                    this.retFocusAuto = retFocusAuto;
+                                    retImageAdjust.focusModeValue = focusMode;
+                                    this.lastFocusMode = focusMode;
                                 }
                                 else
                                 {
@@ -1039,15 +1039,15 @@ namespace TrackingControl
 
                         if (retImageAdjust.irisMode)
                         {
-                            int retIrisAuto = GetIrisAuto();
-                            if (retIrisAuto >= 0)
+                            int irisMode = GetIrisAuto();
+                            if (irisMode >= 0)
                             {
                                 // IrisAuto follows the same change-flag rule as FocusAuto.
-                                if (this.retIrisAuto != retIrisAuto)
+                                if (this.lastIrisMode != irisMode)
                                 {
                                     updateStatus.IrisAuto = true;
-                                    retImageAdjust.irisModeValue = retIrisAuto;
-                                    this.retIrisAuto = retIrisAuto;
+                                    retImageAdjust.irisModeValue = irisMode;
+                                    this.lastIrisMode = irisMode;
                                 }
                                 else
                                 {
@@ -1143,12 +1143,12 @@ namespace TrackingControl
                             // These are the tracking-state bit masks: 1 connection, 2 detection, 8
                             // lost, 16 angle (true when the bit is clear), 32 tracking, and 2048
                             // face recognition.
-                            updateStatus.Connection = (retTracking & 1) != 0;
-                            updateStatus.Detection = (retTracking & 2) != 0;
-                            updateStatus.Tracking = (retTracking & 32) != 0;
-                            updateStatus.Lost = (retTracking & 8) != 0;
-                            updateStatus.Angle = (retTracking & 16) == 0;
-                            updateStatus.FaceRecognition = (retTracking & 2048) != 0;
+                            updateStatus.Connection = (trackingState & 1) != 0;
+                            updateStatus.Detection = (trackingState & 2) != 0;
+                            updateStatus.Tracking = (trackingState & 32) != 0;
+                            updateStatus.Lost = (trackingState & 8) != 0;
+                            updateStatus.Angle = (trackingState & 16) == 0;
+                            updateStatus.FaceRecognition = (trackingState & 2048) != 0;
 
                             updateStatus.Preset[0] = true;
                             updateStatus.Preset[1] = true;
@@ -1222,11 +1222,11 @@ namespace TrackingControl
                 // changed. Callers use this to decide whether to notify clients.
                 if (Status.CheckValues(updateStatus))
                 {
-                    retVal = (int)IS_CAHNGED.FALSE;
+                    retVal = (int)IS_CHANGED.FALSE;
                 }
                 else
                 {
-                    retVal = (int)IS_CAHNGED.TRUE;
+                    retVal = (int)IS_CHANGED.TRUE;
                 }
 
 
@@ -1242,20 +1242,20 @@ namespace TrackingControl
                     // Bit 64 of the tracking state shows whether the library is in auto-detect
                     // mode. Setting.Detection is changed to match it, so the stored setting
                     // follows mode changes made on the camera side.
-                    check_detect = ((retTracking & 64) == 0 ? 0 : 1) != 0;
+                    check_detect = ((trackingState & 64) == 0 ? 0 : 1) != 0;
                     if (Setting.Detection == "auto" && !check_detect)
                     {
                         Setting.Detection = "manual";
                         // Adding 10 marks that Setting changed, separately from the 0/1
                         // status-change flag. For example, a return of 11 means both the status
                         // and the detection mode changed.
-                        retVal += (int)IS_CAHNGED.DESCRIBED_BASE;
+                        retVal += (int)IS_CHANGED.DESCRIBED_BASE;
                     }
 
                     if (Setting.Detection == "manual" && check_detect)
                     {
                         Setting.Detection = "auto";
-                        retVal += (int)IS_CAHNGED.DESCRIBED_BASE;
+                        retVal += (int)IS_CHANGED.DESCRIBED_BASE;
                     }
                 }
 
@@ -1409,16 +1409,16 @@ namespace TrackingControl
                 Enumerable.Concat(bytes_Pattern, Enumerable.Concat(bytes_TrackingArea,
                 Enumerable.Concat(bytes_FaceArea, bytes_UpperBodyArea)))))).ToArray();
 
-            int length = responseData.Length;
-            int length2 = (int)imageBufferLength;
-            Byte[] b = new Byte[length + length2];
-            int typeSize = Marshal.SizeOf(b.GetType().GetElementType());
-            Buffer.BlockCopy(responseData, 0, b, 0, length * typeSize);
+            int headerLength = responseData.Length;
+            int imageLength = (int)imageBufferLength;
+            Byte[] message = new Byte[headerLength + imageLength];
+            int typeSize = Marshal.SizeOf(message.GetType().GetElementType());
+            Buffer.BlockCopy(responseData, 0, message, 0, headerLength * typeSize);
             // Only the first imageBufferLength bytes of the fixed 512000-byte buffer are appended.
             // This is the valid length of the last frame, not the whole buffer.
-            Buffer.BlockCopy(imageBuffer, 0, b, length, length2);
+            Buffer.BlockCopy(imageBuffer, 0, message, headerLength, imageLength);
 
-            return b;
+            return message;
         }
 
         /// <summary>
@@ -1433,8 +1433,8 @@ namespace TrackingControl
             {
                 lock (trackingLibLock)
                 {
-                    int bufferLength = MAX_FACE_RECONGNITION_BUF_SIZE;
-                    // The library writes up to MAX_FACE_RECONGNITION_BUF_SIZE image bytes and the
+                    int bufferLength = MAX_FACE_RECOGNITION_BUF_SIZE;
+                    // The library writes up to MAX_FACE_RECOGNITION_BUF_SIZE image bytes and the
                     // target name. bufferLength goes in as the capacity and comes back as the
                     // number of bytes used.
                     fixed (byte* p_image = &faceRecImageBuffer[0], p_name = &faceRecTargetName[0])
@@ -1531,13 +1531,13 @@ namespace TrackingControl
                 return null;
             }
 
-            int length = responseData.Length;
-            int length2 = bytes_FaceImage.Length;
-            Byte[] b = new Byte[length + length2];
-            Buffer.BlockCopy(responseData, 0, b, 0, length * typeSize);
-            Buffer.BlockCopy(bytes_FaceImage, 0, b, length, length2);
+            int headerLength = responseData.Length;
+            int imageLength = bytes_FaceImage.Length;
+            Byte[] message = new Byte[headerLength + imageLength];
+            Buffer.BlockCopy(responseData, 0, message, 0, headerLength * typeSize);
+            Buffer.BlockCopy(bytes_FaceImage, 0, message, headerLength, imageLength);
 
-            return b;
+            return message;
         }
 
         /// <summary>
@@ -2946,49 +2946,49 @@ namespace TrackingControl
                             CommonHelper.RecLog("SetTargetAngle is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
-                        double retZ;
+                        double upperBodyZoomPos;
                         // 255 is passed as the zoom value when auto mode is on for that angle.
                         // Otherwise the 0–100 percentage is scaled to 0.0–1.0, so 45 becomes 0.45.
-                        if (Setting.AngleMode[0]) { retZ = 255; }
-                        else { retZ = ((double)Setting.AngleZoom[0]) / 100; }
+                        if (Setting.AngleMode[0]) { upperBodyZoomPos = 255; }
+                        else { upperBodyZoomPos = ((double)Setting.AngleZoom[0]) / 100; }
 
-                        double retT;
-                        if (Setting.AngleMode[1]) { retT = 255; }
-                        else { retT = ((double)Setting.AngleZoom[1]) / 100; }
+                        double fullBodyZoomPos;
+                        if (Setting.AngleMode[1]) { fullBodyZoomPos = 255; }
+                        else { fullBodyZoomPos = ((double)Setting.AngleZoom[1]) / 100; }
 
-                        double retW;
-                        if (Setting.AngleMode[2]) { retW = 255; }
-                        else { retW = ((double)Setting.AngleZoom[2]) / 100; }
+                        double fullZoomPos;
+                        if (Setting.AngleMode[2]) { fullZoomPos = 255; }
+                        else { fullZoomPos = ((double)Setting.AngleZoom[2]) / 100; }
 
-                        ret = TrackingLib.SetAngleTypeZoomPos(retZ, retT, retW);
+                        ret = TrackingLib.SetAngleTypeZoomPos(upperBodyZoomPos, fullBodyZoomPos, fullZoomPos);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
                             CommonHelper.RecLog("SetAngleTypeZoomPos is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
-                        sbyte retDetect = (sbyte)(Setting.Detection == "auto" ? 1 : 0);
-                        ret = TrackingLib.SetDetectMode(retDetect);
+                        sbyte modeValue = (sbyte)(Setting.Detection == "auto" ? 1 : 0);
+                        ret = TrackingLib.SetDetectMode(modeValue);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
                             CommonHelper.RecLog("SetDetectMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
-                        retDetect = (sbyte)(Setting.AutoStart ? 1 : 0);
-                        ret = TrackingLib.SetAutoTrackingStartMode(retDetect);
+                        modeValue = (sbyte)(Setting.AutoStart ? 1 : 0);
+                        ret = TrackingLib.SetAutoTrackingStartMode(modeValue);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
                             CommonHelper.RecLog("SetAutoTrackingStartMode is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
-                        retDetect = (sbyte)(Setting.Lost == "home" ? 1 : 0);
-                        ret = TrackingLib.SetTargetLostAction(retDetect, Setting.LostActionWaitSec);
+                        modeValue = (sbyte)(Setting.Lost == "home" ? 1 : 0);
+                        ret = TrackingLib.SetTargetLostAction(modeValue, Setting.LostActionWaitSec);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
                             CommonHelper.RecLog("SetTargetLostAction is Failed:" + ret, (ushort)LogLevel.ERROR);
                         }
 
-                        retDetect = (sbyte)Setting.Sensitivity;
-                        ret = TrackingLib.SetSensitivity(retDetect);
+                        modeValue = (sbyte)Setting.Sensitivity;
+                        ret = TrackingLib.SetSensitivity(modeValue);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
                             CommonHelper.RecLog("SetSensitivity is Failed:" + ret, (ushort)LogLevel.ERROR);
@@ -2997,8 +2997,8 @@ namespace TrackingControl
 
                         if (templateMatchingLevelUpdate)
                         {
-                            retDetect = (sbyte)Setting.TemplateMatchingLevel;
-                            ret = TrackingLib.SetTemplateMatchingPriority((int)retDetect);
+                            modeValue = (sbyte)Setting.TemplateMatchingLevel;
+                            ret = TrackingLib.SetTemplateMatchingPriority((int)modeValue);
                             if (ret != (int)ERR_CODE.ERR_OK)
                             {
                                 CommonHelper.RecLog("SetTemplateMatchingPriority is Failed:" + ret, (ushort)LogLevel.ERROR);
@@ -3033,20 +3033,20 @@ namespace TrackingControl
                             Setting.DisableArea.area_height = area_height;
                         }
 
-                        int autoDetectArea_xMin = 0;
-                        int autoDetectArea_yMin = 0;
+                        int area1X = 0;
+                        int area1Y = 0;
                         // The auto-detect mask uses coordinates from 0 to 4096. The first band
                         // runs from the top down to DetectArea[0]. The second band runs from
                         // DetectArea[1] down to 4096.
-                        int autoDetectArea_xMax = 4096;
-                        int autoDetectArea_yMax = Setting.DetectArea[0];
-                        int autoDetectArea_xMin2 = 0;
-                        int autoDetectArea_yMax2 = Setting.DetectArea[1];
-                        int autoDetectArea_xMax2 = 4096;
-                        int autoDetectArea_yMax2_1 = 4096;
-                        ret = TrackingLib.SetAutoDetectMaskArea(autoDetectArea_xMin, autoDetectArea_yMin,
-                            autoDetectArea_xMax, autoDetectArea_yMax, autoDetectArea_xMin2, autoDetectArea_yMax2,
-                            autoDetectArea_xMax2, autoDetectArea_yMax2_1);
+                        int area1Width = 4096;
+                        int area1Height = Setting.DetectArea[0];
+                        int area2X = 0;
+                        int area2Y = Setting.DetectArea[1];
+                        int area2Width = 4096;
+                        int area2Height = 4096;
+                        ret = TrackingLib.SetAutoDetectMaskArea(area1X, area1Y,
+                            area1Width, area1Height, area2X, area2Y,
+                            area2Width, area2Height);
                         if (ret != (int)ERR_CODE.ERR_OK)
                         {
                             CommonHelper.RecLog("SetAutoDetectMaskArea is Failed:" + ret, (ushort)LogLevel.ERROR);
@@ -3141,13 +3141,13 @@ namespace TrackingControl
 
             // The SD state is reported only in priority modes 1, 4, 8 and 9. Any other mode
             // returns -1.
-            int pmode = GetpMode();
-            if (pmode.ToString() != "1" && pmode.ToString() != "4" && pmode.ToString() != "8" && pmode.ToString() != "9")
+            int priorityMode = GetPriorityMode();
+            if (priorityMode.ToString() != "1" && priorityMode.ToString() != "4" && priorityMode.ToString() != "8" && priorityMode.ToString() != "9")
             {
                 return -1;
             }
 
-            int state = GetpState();
+            int state = GetRecState();
             if (state < 0)
             {
                 return -1;
@@ -3642,12 +3642,12 @@ namespace TrackingControl
         }
 
         /// <summary>
-        /// Get p Mode
+        /// Get Priority Mode
         /// </summary>
         /// <returns></returns>
         /// 
 
-        public unsafe int GetpMode()
+        public unsafe int GetPriorityMode()
         {
             int ret = -1;
             int mode = (int)ERR_CODE.ERR_OK;
@@ -3689,7 +3689,7 @@ namespace TrackingControl
 
 
         /// <summary>
-        /// Get Get Model Name
+        /// Get Model Name
         /// </summary>
         /// <returns></returns>
         /// 
@@ -3727,11 +3727,11 @@ namespace TrackingControl
 
                         if (ret == (int)ERR_CODE.ERR_OK)
                         {
-                            byte[] ss = new byte[name.Length];
-                            Buffer.BlockCopy(name, 0, ss, 0, name.Length);
+                            byte[] nameBytes = new byte[name.Length];
+                            Buffer.BlockCopy(name, 0, nameBytes, 0, name.Length);
 
-                            string data = System.Text.Encoding.Default.GetString(ss);
-                            return data.Substring(0, data.IndexOf("\0"));
+                            string modelName = System.Text.Encoding.Default.GetString(nameBytes);
+                            return modelName.Substring(0, modelName.IndexOf("\0"));
                         }
                         Thread.Sleep(MAX_WAIT_TIME);
                     }
@@ -3751,11 +3751,11 @@ namespace TrackingControl
         }
 
         /// <summary>
-        /// Get p State
+        /// Get Rec State
         /// </summary>
         /// <returns></returns>
         ///         
-        public unsafe int GetpState()
+        public unsafe int GetRecState()
         {
             int ret = -1;
             int state = (int)ERR_CODE.ERR_OK;
@@ -3848,7 +3848,7 @@ namespace TrackingControl
                 {
                     if (img != null)
                     {
-                        BitmapImage j = img as BitmapImage;
+                        BitmapImage subBitmap = img as BitmapImage;
                         string cmdName = "notify,SubImage";
                         Byte[] cmdNameBytes = Enumerable.Concat(Encoding.ASCII.GetBytes(cmdName), new Byte[32 - cmdName.Length]).ToArray();
 
@@ -3858,7 +3858,7 @@ namespace TrackingControl
                         Byte[] bytes_SubX = Encoding.ASCII.GetBytes(subClickX.ToString("0000"));
                         Byte[] bytes_SubY = Encoding.ASCII.GetBytes(subClickY.ToString("0000"));
 
-                        Byte[] bytes_SubImage = BitmapImageToByteArray(j);
+                        Byte[] bytes_SubImage = BitmapImageToByteArray(subBitmap);
                         int responseImageBufferLength = bytes_SubImage.Length;
 
                         // The sub image message is a 32-byte name, a 4-digit ID, a 4-digit X and a
@@ -3867,14 +3867,14 @@ namespace TrackingControl
                             Enumerable.Concat(bytes_ID, Enumerable.Concat(bytes_SubX,
                             bytes_SubY))).ToArray();
 
-                        int length = responseData.Length;
-                        int length2 = responseImageBufferLength;
-                        Byte[] b = new Byte[length + length2];
-                        int typeSize = Marshal.SizeOf(b.GetType().GetElementType());
-                        Buffer.BlockCopy(responseData, 0, b, 0, length * typeSize);
-                        Buffer.BlockCopy(bytes_SubImage, 0, b, length, length2);
+                        int headerLength = responseData.Length;
+                        int imageLength = responseImageBufferLength;
+                        Byte[] message = new Byte[headerLength + imageLength];
+                        int typeSize = Marshal.SizeOf(message.GetType().GetElementType());
+                        Buffer.BlockCopy(responseData, 0, message, 0, headerLength * typeSize);
+                        Buffer.BlockCopy(bytes_SubImage, 0, message, headerLength, imageLength);
 
-                        return b;
+                        return message;
                     }
                 }
             }

@@ -10,7 +10,7 @@ namespace TrackingControl
         /// UpdateCameraStatus result: TRUE when the status changed; DESCRIBED_BASE is added when
         /// the settings changed too.
         /// </summary>
-        public enum IS_CAHNGED
+        public enum IS_CHANGED
         {
             FALSE = 0,
             TRUE = 1,

@@ -295,9 +295,9 @@ namespace TrackingControl
                         // The return packs two flags: values at or above DESCRIBED_BASE also mean
                         // the settings changed. Subtracting the base leaves the plain change code
                         // for the check below.
-                        if (isChangedState >= ((int)Camera.IS_CAHNGED.DESCRIBED_BASE))
+                        if (isChangedState >= ((int)Camera.IS_CHANGED.DESCRIBED_BASE))
                         {
-                            isChangedState -= ((int)Camera.IS_CAHNGED.DESCRIBED_BASE);
+                            isChangedState -= ((int)Camera.IS_CHANGED.DESCRIBED_BASE);
                             notifySettingFlag = 1;
                         }
                         else
@@ -315,7 +315,7 @@ namespace TrackingControl
                         }
 
                         // Status change notification
-                        if (isChangedState == (int)Camera.IS_CAHNGED.TRUE || CommonValue.lastUpdatedStateJson[id] != notifyCameraState)
+                        if (isChangedState == (int)Camera.IS_CHANGED.TRUE || CommonValue.lastUpdatedStateJson[id] != notifyCameraState)
                         {
                             this.sendData(notifyCameraState, ELogLevel.DEBUG);
                             CommonValue.lastUpdatedStateJson[id] = notifyCameraState;
@@ -474,8 +474,8 @@ namespace TrackingControl
                         if (connection.Value.ThumbnailNotifyID != null) allThumbnailIds.UnionWith(connection.Value.ThumbnailNotifyID);
                     }
                 }
-                ushort[] threunnailNotifyId = new ushort[allThumbnailIds.Count];
-                allThumbnailIds.CopyTo(threunnailNotifyId);
+                ushort[] thumbnailIds = new ushort[allThumbnailIds.Count];
+                allThumbnailIds.CopyTo(thumbnailIds);
 
                 // Camera ID required for thumbnails
                 var cameraSettings = new Dictionary<ushort, ArrayList>();
@@ -483,7 +483,7 @@ namespace TrackingControl
                 // gets an empty list instead of keeping the old one.
                 if (allThumbnailIds.Count > 0)
                 {
-                    cameraSettings = CameraDal.GetCameraAddressLoginPassword(threunnailNotifyId);
+                    cameraSettings = CameraDal.GetCameraAddressLoginPassword(thumbnailIds);
                 }
 
                 CommonData.SnapshotManager.SetIpList(cameraSettings);
@@ -608,7 +608,7 @@ namespace TrackingControl
 
             // default value
             int hour = 0;
-            int minu = 0;
+            int minute = 0;
 
             // Split by ':'
             string[] splitStrings = "00:00".Split(':');
@@ -618,11 +618,11 @@ namespace TrackingControl
             {
                 // Numerical conversion. Discard failures because they are not important.
                 int.TryParse(splitStrings[0], out hour);
-                int.TryParse(splitStrings[1], out minu);
+                int.TryParse(splitStrings[1], out minute);
             }
 
             // Hour information setting
-            DateTime baseHourOfTheDay = new DateTime(now.Year, now.Month, now.Day, hour, minu, 0, DateTimeKind.Local);
+            DateTime baseHourOfTheDay = new DateTime(now.Year, now.Month, now.Day, hour, minute, 0, DateTimeKind.Local);
 
             // firing process
             if (licenseLoadedAt < baseHourOfTheDay && baseHourOfTheDay <= now)

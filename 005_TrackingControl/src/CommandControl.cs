@@ -48,7 +48,7 @@ namespace TrackingControl
             return SerializeCommand(new NotifyPtzccActivationStatus(status));
         }
 
-        public static string NoitfyJoyStickDeviceList(ArrayList deviceList)
+        public static string NotifyJoyStickDeviceList(ArrayList deviceList)
         {
             return SerializeCommand(new NotifyJoyStickDeviceList(deviceList));
         }

@@ -21,16 +21,16 @@ namespace TrackingControl
         private bool isRunning;
         private bool isProcessing;
         private Timer timer;
-        private int camerFrame;
+        private int frameInterval;
 
-        public ImageNotifyTimer(ushort id, Guid socket, int frame)
+        public ImageNotifyTimer(ushort id, Guid socketId, int frame)
         {
-            socketID = socket;
+            socketID = socketId;
             cameraID = id;
             isProcessing = false;
             isRunning = false;
             timer = null;
-            camerFrame = frame;
+            frameInterval = frame;
         }
 
         ~ImageNotifyTimer()
@@ -39,7 +39,7 @@ namespace TrackingControl
 
         public void SetFrame(int frame)
         {
-           camerFrame = frame;
+           frameInterval = frame;
         }
         public void Start()
         {
@@ -52,9 +52,9 @@ namespace TrackingControl
 
             timer = new Timer();
             timer.Elapsed += OnElapsed_ImageNotifyTimer;
-            // camerFrame is the interval in milliseconds; 100 gives about ten sends a second.
+            // frameInterval is the interval in milliseconds; 100 gives about ten sends a second.
             // SetFrame only takes effect on the next Start.
-            timer.Interval = camerFrame;
+            timer.Interval = frameInterval;
 
             isRunning = true;
             isProcessing = false;

@@ -31,8 +31,8 @@ namespace TrackingControl
         private bool isRunning;
         private bool isProcessingJoyStickNotify;
         private JoystickButtons[] previousButtons;
-        private int[] previousPanTileSpeedIndex;
-        private int[] previousPovPostionIndex;
+        private int[] previousPanTiltSpeedIndex;
+        private int[] previousPovPositionIndex;
         private int[] previousZoomSpeedIndex;
         private int[] selectAxis;
         private JoystickButtons[] buttons;
@@ -52,7 +52,7 @@ namespace TrackingControl
             isRunning = false;
             this.timer = null;
             isProcessingJoyStickNotify = false;
-            previousPanTileSpeedIndex = new int[]
+            previousPanTiltSpeedIndex = new int[]
             {
                 int.MaxValue,
                 int.MaxValue,
@@ -68,7 +68,7 @@ namespace TrackingControl
                 int.MaxValue,
                 int.MaxValue
             };
-            previousPovPostionIndex = new int[]
+            previousPovPositionIndex = new int[]
             {
                 int.MaxValue,
                 int.MaxValue,
@@ -115,7 +115,7 @@ namespace TrackingControl
         /// getInstance
         /// </summary>
         /// <returns>Instance</returns>
-        public static Joystick getJoystickInterance()
+        public static Joystick getJoystickInstance()
         {
             if (Joystick.joystick == null)
             {
@@ -224,7 +224,7 @@ namespace TrackingControl
         /// </summary>
         public List<JoystickDeviceModel> searchJoyStickDevice()
         {
-            List<JoystickDeviceModel> jj = new List<JoystickDeviceModel>();
+            List<JoystickDeviceModel> devices = new List<JoystickDeviceModel>();
             // Initialize DirectInput
             var directInput = new DirectInput();
             bool isKept = false;
@@ -260,13 +260,13 @@ namespace TrackingControl
                         }
                     }
 
-                    JoystickDeviceModel jjj = new JoystickDeviceModel(
+                    JoystickDeviceModel device = new JoystickDeviceModel(
                         deviceInstance.InstanceGuid.ToString(),
                         deviceInstance.ProductGuid.ToString(),
                         deviceInstance.InstanceName.ToString(),
                         deviceInstance.ProductName.ToString(),
                         deviceInstance.Type.ToString());
-                    jj.Add(jjj);
+                    devices.Add(device);
                 }
             }
             // Kept joysticks still use their DirectInput; a scan that kept none releases it.
@@ -274,7 +274,7 @@ namespace TrackingControl
             {
                 directInput.Dispose();
             }
-            return jj;
+            return devices;
 
 
         }
@@ -292,10 +292,10 @@ namespace TrackingControl
 
                 this.joystickDevices = this.searchJoyStickDevice();
 
-                ArrayList saveBuffer = new ArrayList();
-                saveBuffer.AddRange(joystickDevices);
+                ArrayList deviceList = new ArrayList();
+                deviceList.AddRange(joystickDevices);
                 var socket = CommonValue.SocketList.Find(s => s.ConnectionInfo.Id == this.socketID);
-                string json = CommandControl.NoitfyJoyStickDeviceList(saveBuffer);
+                string json = CommandControl.NotifyJoyStickDeviceList(deviceList);
                 // The device list is only sent to the client when its JSON text changes.
                 if (this.lastJoyStickInfo != json)
                 {
@@ -355,7 +355,7 @@ namespace TrackingControl
                     buttons[i] = GetButtons(state.Buttons);
                     GetXYButtons(state.X, state.Y, ref buttons[i]);
 
-                    MShortcut jostickShortcuts = getShortcut();
+                    MShortcut joystickShortcut = getShortcut();
 
                     // The camera assigned to this joystick and its type; these are passed on in
                     // every notification.
@@ -363,7 +363,7 @@ namespace TrackingControl
 
                     // Shortcut values not listed leave the previous axis value, initially
                     // int.MaxValue.
-                    switch (jostickShortcuts.joystick)
+                    switch (joystickShortcut.joystick)
                     {
                         case (int)JoystickDal.JOYSTICK_AXIS.PAN_SPEED:
                             selectAxis[i] = state.RotationZ;
@@ -386,10 +386,10 @@ namespace TrackingControl
 
                     // Pan/tilt speed comes from the Z axis in nine bands; the zoom axis chosen by
                     // the shortcut setting is tracked separately.
-                    bool isChangePanTiltSpeed = this.isPTSpeedChange(state.Z, ref this.previousPanTileSpeedIndex[i]);
+                    bool isChangePanTiltSpeed = this.isPTSpeedChange(state.Z, ref this.previousPanTiltSpeedIndex[i]);
 
                     // Only the first point-of-view hat is read.
-                    bool isPovPostionChange = this.isPovPostionChange(state.PointOfViewControllers[0], ref this.previousPovPostionIndex[i]);
+                    bool isPovPositionChange = this.isPovPositionChange(state.PointOfViewControllers[0], ref this.previousPovPositionIndex[i]);
 
 
 
@@ -433,7 +433,7 @@ namespace TrackingControl
                                 // Here the zoom mode comes from the shortcut setting, while the
                                 // assigned-camera branch passes the camera type from the lookup as
                                 // the zoom mode.
-                                this.doZoomSpeed((ushort)CommonValue.CurrentSeletcCameraId.Value, jostickShortcuts.joystick, this.selectAxis[i]);
+                                this.doZoomSpeed((ushort)CommonValue.CurrentSeletcCameraId.Value, joystickShortcut.joystick, this.selectAxis[i]);
                             }
                             else
                             {
@@ -448,7 +448,7 @@ namespace TrackingControl
                         previousButtons[i] = buttons[i];
                         continue;
                     }
-                    else if (isChangePanTiltSpeed || isChangeZoomSpeed || isPovPostionChange)
+                    else if (isChangePanTiltSpeed || isChangeZoomSpeed || isPovPositionChange)
                     {
                         // Keeps only the direction bits (values below Mid) so axis-only changes
                         // are reported without button bits.
@@ -472,7 +472,7 @@ namespace TrackingControl
                                     // checkButtonForDoPTS.
                                     this.checkButtonForDoPTS((ushort)CommonValue.CurrentSeletcCameraId.Value, (int)UpDownLeftRightbuttons, speedValue2);
 
-                                    this.doZoomSpeed((ushort)CommonValue.CurrentSeletcCameraId.Value, jostickShortcuts.joystick, this.selectAxis[i]);
+                                    this.doZoomSpeed((ushort)CommonValue.CurrentSeletcCameraId.Value, joystickShortcut.joystick, this.selectAxis[i]);
 
                                 }
 
@@ -551,12 +551,12 @@ namespace TrackingControl
 
         }
 
-        private bool isPovPostionChange(int currentPovPostion, ref int previousPovPostionIndex)
+        private bool isPovPositionChange(int currentPovPosition, ref int previousPovPositionIndex)
         {
-            int currentCurrentPovPostionIndex = this.getPovPostionIndex(currentPovPostion);
-            if (previousPovPostionIndex != currentCurrentPovPostionIndex)
+            int currentPovPositionIndex = this.getPovPositionIndex(currentPovPosition);
+            if (previousPovPositionIndex != currentPovPositionIndex)
             {
-                previousPovPostionIndex = currentCurrentPovPostionIndex;
+                previousPovPositionIndex = currentPovPositionIndex;
                 return true;
             }
             return false;
@@ -606,21 +606,21 @@ namespace TrackingControl
         /// Hat positions are hundredths of a degree: 0 up, 9000 right, 18000 down, 27000 left;
         /// diagonals and the centred value all map to 5.
         /// </summary>
-        private int getPovPostionIndex(int povPostion)
+        private int getPovPositionIndex(int povPosition)
         {
-            if (povPostion == 0)
+            if (povPosition == 0)
             {
                 return 1;
             }
-            else if (povPostion == 9000)
+            else if (povPosition == 9000)
             {
                 return 2;
             }
-            else if (povPostion == 18000)
+            else if (povPosition == 18000)
             {
                 return 3;
             }
-            else if (povPostion == 27000)
+            else if (povPosition == 27000)
             {
                 return 4;
             }

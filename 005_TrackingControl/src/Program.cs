@@ -29,7 +29,7 @@ namespace TrackingControl
         /// The delegate is kept in a static field so the garbage collector cannot reclaim it while
         /// the native console handler still points to it.
         /// </summary>
-        static ControlCtrlDelegate newDelegate = new ControlCtrlDelegate(HandlerRoutine);
+        static ControlCtrlDelegate consoleCtrlHandler = new ControlCtrlDelegate(HandlerRoutine);
         [DllImport("kernel32.dll")]
         static extern bool SetConsoleCtrlHandler(ControlCtrlDelegate HandlerRoutine, bool Add);
         static void Main(string[] args)
@@ -41,7 +41,7 @@ namespace TrackingControl
                 CommonValue.Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
                 
                 // Initialize PTZ 
-                Joystick.getJoystickInterance().firstSearchJoystickDevices();
+                Joystick.getJoystickInstance().firstSearchJoystickDevices();
 
                 // Check the duplicate start
                 var thisProc = Process.GetCurrentProcess();
@@ -136,7 +136,7 @@ namespace TrackingControl
 
                 // The handler is registered last, so a console close before this point does not go
                 // through HandlerRoutine.
-                if (Environment.OSVersion.Platform == PlatformID.Win32NT) SetConsoleCtrlHandler(newDelegate, true);
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT) SetConsoleCtrlHandler(consoleCtrlHandler, true);
 
                 // This loop keeps the main thread alive. The process ends through HandlerRoutine's
                 // Environment.Exit, not by leaving the loop.

@@ -222,7 +222,7 @@ namespace TrackingControl
             this.ipList = list;
 
             //追加削除分の画像リストをクリアする
-            ArrayList key = new ArrayList();
+            ArrayList staleIds = new ArrayList();
             // Keys are collected first and removed in a second loop, because removing entries
             // while enumerating the dictionary would throw.
             lock (this.imageList)
@@ -231,27 +231,27 @@ namespace TrackingControl
                 {
                     if (!this.ipList.ContainsKey(kvp.Key))
                     {
-                        key.Add(kvp.Key);
+                        staleIds.Add(kvp.Key);
                     }
                 }
-                foreach (ushort id in key)
+                foreach (ushort id in staleIds)
                 {
                     this.imageList[id] = null;
                     this.imageList.Remove(id);
                 }
             }
 
-            key = new ArrayList();
+            staleIds = new ArrayList();
             lock (this.powerStateList)
             {
                 foreach (KeyValuePair<ushort, string> kvp in this.powerStateList)
                 {
                     if (!this.ipList.ContainsKey(kvp.Key))
                     {
-                        key.Add(kvp.Key);
+                        staleIds.Add(kvp.Key);
                     }
                 }
-                foreach (ushort id in key)
+                foreach (ushort id in staleIds)
                 {
                     this.powerStateList[id] = null;
                     this.powerStateList.Remove(id);
@@ -296,18 +296,18 @@ namespace TrackingControl
         /// <returns>ID</returns>
         public ushort[] GetEnableID(ushort[] list)
         {
-            ArrayList enableIp = new ArrayList();
+            ArrayList enabledIds = new ArrayList();
             for (int i = 0; i < list.Length; i++)
             {
                 // An ID counts as enabled once any thumbnail is stored for it, including the OFF
                 // image drawn for a failed fetch.
                 if (this.imageList.ContainsKey(list[i]))
                 {
-                    enableIp.Add(list[i]);
+                    enabledIds.Add(list[i]);
                 }
             }
 
-            return (ushort[])enableIp.ToArray(typeof(ushort));
+            return (ushort[])enabledIds.ToArray(typeof(ushort));
         }
         #endregion
 
@@ -317,7 +317,7 @@ namespace TrackingControl
         /// サムネイル取得タスクを開始する
         /// </summary>
         /// <param name="ip">IP</param>
-        private void startTask(string ip, string port, string account, string password, string cameraType, string subIpAdress)
+        private void startTask(string ip, string port, string account, string password, string cameraType, string subIpAddress)
         {
             // An empty address never gets a job.
             if (ip == "")
@@ -354,7 +354,7 @@ namespace TrackingControl
                         // snapshot and falls back to switching remote on, 1 keeps using the normal
                         // request and 2 keeps using the remote request. A failed pass returns 0,
                         // so the next pass starts over with the fallback sequence.
-                        isSubTask = this.setCameraImage(isSubTask, ip, port, account, password, cameraType, subIpAdress);
+                        isSubTask = this.setCameraImage(isSubTask, ip, port, account, password, cameraType, subIpAddress);
 
                         // Sets the polling interval to one pass about every 3 seconds. A pass that
                         // throws waits as long before it retries.
@@ -423,9 +423,9 @@ namespace TrackingControl
         /// <param name="account">アカウント</param>
         /// <param name="password">パスワード</param>
         /// <param name="cameraType">カメラ機種</param>
-        /// <param name="subIpAdress">サブIPアドレス</param>
+        /// <param name="subIpAddress">サブIPアドレス</param>
         /// <returns></returns>
-        private int setCameraImage(int type, string ip, string port, string account, string password, string cameraType, string subIpAdress)
+        private int setCameraImage(int type, string ip, string port, string account, string password, string cameraType, string subIpAddress)
         {
             Bitmap snapshot;
             int retType = 0;
@@ -435,7 +435,7 @@ namespace TrackingControl
             switch (type)
             {
                 case 0:                     // normal間欠
-                    snapshot = this.getSnapshot(CONST_NORMAL, ip, port, account, password, cameraType, subIpAdress);
+                    snapshot = this.fetchSnapshot(CONST_NORMAL, ip, port, account, password, cameraType, subIpAddress);
                     if (snapshot != null)
                     {
                         retType = CONST_NORMAL;
@@ -446,7 +446,7 @@ namespace TrackingControl
                         //リモートオン
                         if(this.snapShotOperation(ip, port, true))
                         {
-                            snapshot = this.getSnapshot(CONST_REMOTE, ip, port, account, password, cameraType, subIpAdress);
+                            snapshot = this.fetchSnapshot(CONST_REMOTE, ip, port, account, password, cameraType, subIpAddress);
                         }
                         if (snapshot != null)
                         {
@@ -455,14 +455,14 @@ namespace TrackingControl
                     }
                     break;
                 case CONST_NORMAL:                     // normal間欠
-                    snapshot = this.getSnapshot(CONST_NORMAL, ip, port, account, password, cameraType, subIpAdress);
+                    snapshot = this.fetchSnapshot(CONST_NORMAL, ip, port, account, password, cameraType, subIpAddress);
                     if (snapshot != null)
                     {
                         retType = CONST_NORMAL;
                     }
                     break;
                 case CONST_REMOTE:                     // リモート間欠。 
-                    snapshot = this.getSnapshot(CONST_REMOTE, ip, port, account, password, cameraType, subIpAdress);
+                    snapshot = this.fetchSnapshot(CONST_REMOTE, ip, port, account, password, cameraType, subIpAddress);
                     if (snapshot != null)
                     {
                         retType = CONST_REMOTE;
@@ -546,7 +546,7 @@ namespace TrackingControl
             return retType;
         }
 
-        private Bitmap getSnapshot(int type, string ip, string port, string account, string password, string cameraType, string subIpAdress)
+        private Bitmap fetchSnapshot(int type, string ip, string port, string account, string password, string cameraType, string subIpAddress)
         {
             try
             {
@@ -554,14 +554,14 @@ namespace TrackingControl
                 Stream resultStream;
                 NetworkCredential cred = new NetworkCredential(account, password);
                 const int CONST_NORMAL = 1;
-                const int CONST_REAMOTE = 2;
+                const int CONST_REMOTE = 2;
 
                 if (type == CONST_NORMAL)
                 {
                     // リモートオフ
                     request = (HttpWebRequest)WebRequest.Create("http://" + ip + ":" + port + "/cgi-bin/camera?resolution=640");
                 }
-                else if (type == CONST_REAMOTE)
+                else if (type == CONST_REMOTE)
                 {
                     // リモートオン
                     request = (HttpWebRequest)WebRequest.Create("http://" + ip + ":" + port + "/cgi-bin/view.cgi?action=snapshot&n=1");

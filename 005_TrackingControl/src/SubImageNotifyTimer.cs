@@ -22,9 +22,9 @@ namespace TrackingControl
         private bool isProcessing;
         private Timer timer;
 
-        public SubImageNotifyTimer(ushort id, Guid socket)
+        public SubImageNotifyTimer(ushort id, Guid socketId)
         {
-            socketID = socket;
+            socketID = socketId;
             cameraID = id;
             isProcessing = false;
             isRunning = false;

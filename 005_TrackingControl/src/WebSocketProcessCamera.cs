@@ -472,10 +472,10 @@ namespace TrackingControl
                     }
                 case "presetspeed": ret = camera != null ? camera.SetPresetSpeed((int)request.value) : -1; break;
                 case "home": ret = camera != null ? camera.SetPresetToHome() : -1; break;
-                case "ptzclick": ret = camera != null ? camera.PtzCLIck((uint)request.position_x, (uint)request.position_y, request.view_x, request.view_y) : hdvc.PtzCLIck((uint)request.position_x, (uint)request.position_y, request.view_x, request.view_y); break;
-                case "subclick": ret = camera != null ? camera.SUBCLIck(request.position_x, request.position_y, request.view_x, request.view_y) : hdvc.SUBCLIck(request.position_x, request.position_y, request.view_x, request.view_y); break;
+                case "ptzclick": ret = camera != null ? camera.PtzClick((uint)request.position_x, (uint)request.position_y, request.view_x, request.view_y) : hdvc.PtzClick((uint)request.position_x, (uint)request.position_y, request.view_x, request.view_y); break;
+                case "subclick": ret = camera != null ? camera.SubClick(request.position_x, request.position_y, request.view_x, request.view_y) : hdvc.SubClick(request.position_x, request.position_y, request.view_x, request.view_y); break;
                 case "calibrationbtnclick": ret = camera != null ? camera.CalibrationBtnClick(request.view_x, request.view_y, request.sub_view_x, request.sub_view_y) : hdvc.CalibrationBtnClick(request.view_x, request.view_y, request.sub_view_x, request.sub_view_y); break;
-                case "calibrationsubclick": ret = camera != null ? camera.CalibrationSubCLIck((uint)request.value, (uint)request.position_x, (uint)request.position_y) : hdvc.CalibrationSubCLIck((uint)request.value, (uint)request.position_x, (uint)request.position_y); break;
+                case "calibrationsubclick": ret = camera != null ? camera.CalibrationSubClick((uint)request.value, (uint)request.position_x, (uint)request.position_y) : hdvc.CalibrationSubClick((uint)request.value, (uint)request.position_x, (uint)request.position_y); break;
                 case "calibrationsubconfirm": ret = camera != null ? camera.CalibrationSubConfirm((ushort)request.value) : hdvc.CalibrationSubConfirm((ushort)request.value); break;
                 case "calibrationsubcancel": ret = camera != null ? camera.CalibrationSubCancel() : hdvc.CalibrationSubCancel(); break;
                 case "calibrationsubupdate": ret = camera != null ? camera.CalibrationSubUpdate() : hdvc.CalibrationSubUpdate(); break;

@@ -116,7 +116,7 @@ namespace TrackingControl
                     }
                 case "GetJoystickDeviceList":
                     {
-                        Joystick joystick = Joystick.getJoystickInterance();
+                        Joystick joystick = Joystick.getJoystickInstance();
                         ArrayList devices = new ArrayList(joystick.searchJoyStickDevice());
                         joystick.socketID = socket.ConnectionInfo.Id;
                         joystick.Start();

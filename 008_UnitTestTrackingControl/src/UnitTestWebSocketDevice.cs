@@ -170,8 +170,8 @@ namespace UnitTestTrackingControl
 
         private static void StopJoystick(RecordingConnection connection)
         {
-            TrackingControl.Joystick.getJoystickInterance().Stop();
-            TrackingControl.Joystick.getJoystickInterance().socketID = Guid.Empty;
+            TrackingControl.Joystick.getJoystickInstance().Stop();
+            TrackingControl.Joystick.getJoystickInstance().socketID = Guid.Empty;
             CommonValue.SocketList.Remove(connection);
             DirectInput.ClearVirtualDevices();
         }
@@ -184,7 +184,7 @@ namespace UnitTestTrackingControl
             DeviceInstance pad = DirectInput.AddVirtualJoystick("pad");
             JoystickDal.EditJoystickCamera(new MJoystickCamera(null, (int)JoystickDal.JOYSTICK_AXIS.ZOOMCONTROLLER, "pad", pad.InstanceGuid.ToString(), "1", id), "add");
             ShortCutDal.EditShortcut(null, (int)JoystickDal.JOYSTICK_AXIS.ZOOM_SPEED, "editJoystick");
-            TrackingControl.Joystick.getJoystickInterance().firstSearchJoystickDevices();
+            TrackingControl.Joystick.getJoystickInstance().firstSearchJoystickDevices();
             try
             {
                 process.DoProcess("{\"type\":\"request\",\"command\":\"GetJoystickDeviceList\"}");
@@ -221,7 +221,7 @@ namespace UnitTestTrackingControl
             DirectInput.SetVirtualState(broken.InstanceGuid, new JoystickState { Buttons = new bool[0] });
             DeviceInstance pad = DirectInput.AddVirtualJoystick("pad");
             JoystickDal.EditJoystickCamera(new MJoystickCamera(null, (int)JoystickDal.JOYSTICK_AXIS.ZOOMCONTROLLER, "pad", pad.InstanceGuid.ToString(), "1", id), "add");
-            TrackingControl.Joystick.getJoystickInterance().firstSearchJoystickDevices();
+            TrackingControl.Joystick.getJoystickInstance().firstSearchJoystickDevices();
             try
             {
                 process.DoProcess("{\"type\":\"request\",\"command\":\"GetJoystickDeviceList\"}");

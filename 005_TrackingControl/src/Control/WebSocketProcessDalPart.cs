@@ -14,18 +14,18 @@ namespace TrackingControl.Control
         /// <summary>
         /// 카메라 초기화
         /// </summary>
-        /// <param name="param">카메라 고유번호</param>
-        public static void initCamera(object param)
+        /// <param name="cameraId">카메라 고유번호</param>
+        public static void initCamera(object cameraId)
         {
             // The parameter is object and unboxed straight to ushort, so it must arrive as a boxed
             // ushort; any other boxed type throws InvalidCastException.
-            if (CommonData.CameraArray.ContainsKey((ushort)param))
+            if (CommonData.CameraArray.ContainsKey((ushort)cameraId))
             {
                 // Only a camera whose IsInitialized is still zero is started, so repeated calls
                 // for the same id do nothing further.
-                if (CommonData.CameraArray[(ushort)param].IsInitialized == 0)
+                if (CommonData.CameraArray[(ushort)cameraId].IsInitialized == 0)
                 {
-                    CommonData.CameraArray[(ushort)param].InitCamera();
+                    CommonData.CameraArray[(ushort)cameraId].InitCamera();
                 }
             }
         }

@@ -75,7 +75,7 @@ namespace TrackingControl.Hdvc
         private const int CAM_CTRL_PARA_SHUTTER_MAX = 34;
         private const int CAM_CTRL_PARA_NDFILTER_MAX = 6;
         private const int CAM_CTRL_PARA_BUF_SIZE = 128;
-        private const int MAX_FACE_RECONGNITION_BUF_SIZE = 102400;
+        private const int MAX_FACE_RECOGNITION_BUF_SIZE = 102400;
         private const uint MAX_TARGET_NAME_SIZE = 512;
         private const int HDVC_IP_NAME_MAX_SIZE = 50;
         private const int HDVC_IP_ADDRESS_MAX_SIZE = 20;
@@ -104,14 +104,14 @@ namespace TrackingControl.Hdvc
         /// int.MinValue never equals a mode the camera reports, so the first good read of the focus
         /// mode always counts as a change.
         /// </summary>
-        private int retFocusAuto = int.MinValue;
+        private int lastFocusMode = int.MinValue;
         private double iris = 0;
         /// <summary>
         /// Same sentinel for the iris mode, for the same reason.
         /// </summary>
-        private int retIrisAuto = int.MinValue;
+        private int lastIrisMode = int.MinValue;
 
-        private byte[] faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+        private byte[] faceRecImageBuffer = new byte[MAX_FACE_RECOGNITION_BUF_SIZE];
         private int faceRecBufferLength = 0;
         private byte[] faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
 
@@ -146,13 +146,13 @@ namespace TrackingControl.Hdvc
             faceDetectionArea = new SQUAREDATA();
             upperBodyDetectionArea = new SQUAREDATA();
             focus = 0;
-            retFocusAuto = int.MinValue;
+            lastFocusMode = int.MinValue;
             iris = 0;
-            retIrisAuto = int.MinValue;
+            lastIrisMode = int.MinValue;
             retImageAdjust = new CameraImageAdjust();
             recordList = new CameraPresetImage();
             EnabledFaceRecognition = false;
-            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecImageBuffer = new byte[MAX_FACE_RECOGNITION_BUF_SIZE];
             faceRecBufferLength = 0;
             faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
             initError = 0;
@@ -181,13 +181,13 @@ namespace TrackingControl.Hdvc
             faceDetectionArea = new SQUAREDATA();
             upperBodyDetectionArea = new SQUAREDATA();
             focus = 0;
-            retFocusAuto = int.MinValue;
+            lastFocusMode = int.MinValue;
             iris = 0;
-            retIrisAuto = int.MinValue;
+            lastIrisMode = int.MinValue;
             retImageAdjust = new CameraImageAdjust();
             recordList = new CameraPresetImage();
             EnabledFaceRecognition = false;
-            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecImageBuffer = new byte[MAX_FACE_RECOGNITION_BUF_SIZE];
             faceRecBufferLength = 0;
             faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
             initError = 0;
@@ -215,13 +215,13 @@ namespace TrackingControl.Hdvc
             faceDetectionArea = new SQUAREDATA();
             upperBodyDetectionArea = new SQUAREDATA();
             focus = 0;
-            retFocusAuto = int.MinValue;
+            lastFocusMode = int.MinValue;
             iris = 0;
-            retIrisAuto = int.MinValue;
+            lastIrisMode = int.MinValue;
             retImageAdjust = new CameraImageAdjust();
             recordList = new CameraPresetImage();
             EnabledFaceRecognition = false;
-            faceRecImageBuffer = new byte[MAX_FACE_RECONGNITION_BUF_SIZE];
+            faceRecImageBuffer = new byte[MAX_FACE_RECOGNITION_BUF_SIZE];
             faceRecBufferLength = 0;
             faceRecTargetName = new byte[MAX_TARGET_NAME_SIZE];
             initError = 0;
@@ -248,17 +248,17 @@ namespace TrackingControl.Hdvc
                 try
                 {
                     IntPtr ip = Marshal.StringToHGlobalAnsi(this.Setting.IpAddress);
-                    IntPtr lo = Marshal.StringToHGlobalAnsi(this.Setting.Login);
-                    IntPtr pass = Marshal.StringToHGlobalAnsi(this.Setting.Password);
+                    IntPtr login = Marshal.StringToHGlobalAnsi(this.Setting.Login);
+                    IntPtr password = Marshal.StringToHGlobalAnsi(this.Setting.Password);
 
                     CommonHelper.RecLog("Hdvc InitCamera IpAddress:" + this.Setting.IpAddress + "  Login:" + this.Setting.Login, (ushort)LogLevel.COMMUNICATION);
 
                     // The conference unit is connected first. A non-zero result stops the sequence
                     // before the tracking library is touched.
-                    initError = this.HdvcLib.Init((SByte*)ip.ToPointer(), this.Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer());
+                    initError = this.HdvcLib.Init((SByte*)ip.ToPointer(), this.Setting.PortNo, (SByte*)login.ToPointer(), (SByte*)password.ToPointer());
                     Marshal.FreeHGlobal(ip);
-                    Marshal.FreeHGlobal(lo);
-                    Marshal.FreeHGlobal(pass);
+                    Marshal.FreeHGlobal(login);
+                    Marshal.FreeHGlobal(password);
 
                     CommonHelper.RecLog("Hdvc InitCamera ret:" + initError, (ushort)LogLevel.COMMUNICATION);
                 }
@@ -291,23 +291,23 @@ namespace TrackingControl.Hdvc
                 if (this.TrackingLib != null)
                 {
                     int retInit = (int)ERR_CODE.ERR_ERROR;
-                    IntPtr ip = IntPtr.Zero, lo = IntPtr.Zero, pass = IntPtr.Zero;
+                    IntPtr ip = IntPtr.Zero, login = IntPtr.Zero, password = IntPtr.Zero;
                     try
                     {
 
                         ip = Marshal.StringToHGlobalAnsi(Setting.SubIpAddress);
-                        lo = Marshal.StringToHGlobalAnsi(Setting.SubLogin);
-                        pass = Marshal.StringToHGlobalAnsi(Setting.SubPassword);
+                        login = Marshal.StringToHGlobalAnsi(Setting.SubLogin);
+                        password = Marshal.StringToHGlobalAnsi(Setting.SubPassword);
 
                         // Full tracking init passes the zoom and position geometry. Otherwise the
                         // library is opened without tracking and only camera commands are used.
                         if (WebSocketProcess.softwareType)
                         {
-                            retInit = this.TrackingLib.Init((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer(), (short)Setting.MaxZoom, (short)Setting.PositionHeight, (short)Setting.PositionDistance, Setting.PositionAngle);
+                            retInit = this.TrackingLib.Init((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)login.ToPointer(), (SByte*)password.ToPointer(), (short)Setting.MaxZoom, (short)Setting.PositionHeight, (short)Setting.PositionDistance, Setting.PositionAngle);
                         }
                         else
                         {
-                            retInit = this.TrackingLib.InitWithNoTracking((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)lo.ToPointer(), (SByte*)pass.ToPointer());
+                            retInit = this.TrackingLib.InitWithNoTracking((SByte*)ip.ToPointer(), Setting.PortNo, (SByte*)login.ToPointer(), (SByte*)password.ToPointer());
                         }
 
                         CommonHelper.RecLog("Hdvc PTZcamera init end. IsInitialized :" + IsInitialized, (ushort)LogLevel.INFORMATION);
@@ -319,8 +319,8 @@ namespace TrackingControl.Hdvc
                     finally
                     {
                         Marshal.FreeHGlobal(ip);
-                        Marshal.FreeHGlobal(lo);
-                        Marshal.FreeHGlobal(pass);
+                        Marshal.FreeHGlobal(login);
+                        Marshal.FreeHGlobal(password);
                         // Connection is marked true even when the sub-camera init threw, because
                         // the conference unit is already up at this point.
                         this.isConnection = true;
@@ -473,7 +473,7 @@ namespace TrackingControl.Hdvc
             int retState, retGetAngleType, retGetControlCenterPos, retGetControlCenterPosArea, retGetPanTiltLimit;
             string retFocus;
             string retIris;
-            int retGainCapability, retWbCapability, retShutterCapability, retNDFilterCapability;
+            int retGain, retWb, retShutter, retNdFilter;
             int focusAuto, irisAuto;
             int result;
             CameraStatus updateStatus = new CameraStatus();
@@ -567,11 +567,11 @@ namespace TrackingControl.Hdvc
                                 // FocusAuto reports whether the mode changed since the last poll,
                                 // not the mode itself. It is true only on the poll where a new
                                 // value first appears.
-                                if (this.retFocusAuto != focusAuto)
+                                if (this.lastFocusMode != focusAuto)
                                 {
                                     updateStatus.FocusAuto = true;
                                     this.retImageAdjust.focusModeValue = focusAuto;
-                                    this.retFocusAuto = focusAuto;
+                                    this.lastFocusMode = focusAuto;
                                 }
                                 else
                                 {
@@ -589,11 +589,11 @@ namespace TrackingControl.Hdvc
                             if (irisAuto >= 0)
                             {
                                 // Same edge detection for the iris mode.
-                                if (this.retIrisAuto != irisAuto)
+                                if (this.lastIrisMode != irisAuto)
                                 {
                                     updateStatus.IrisAuto = true;
                                     this.retImageAdjust.irisModeValue = irisAuto;
-                                    this.retIrisAuto = irisAuto;
+                                    this.lastIrisMode = irisAuto;
                                 }
                                 else
                                 {
@@ -607,11 +607,11 @@ namespace TrackingControl.Hdvc
                         }
                         if (this.retImageAdjust.gain)
                         {
-                            retGainCapability = this.GetGain();
-                            if (retGainCapability >= 0)
+                            retGain = this.GetGain();
+                            if (retGain >= 0)
                             {
-                                updateStatus.Gain = retGainCapability;
-                                this.retImageAdjust.gainValue = retGainCapability;
+                                updateStatus.Gain = retGain;
+                                this.retImageAdjust.gainValue = retGain;
                             }
                             else
                             {
@@ -620,11 +620,11 @@ namespace TrackingControl.Hdvc
                         }
                         if (this.retImageAdjust.wb)
                         {
-                            retWbCapability = this.GetWbValue();
-                            if (retWbCapability >= 0)
+                            retWb = this.GetWbValue();
+                            if (retWb >= 0)
                             {
-                                updateStatus.Wb = retWbCapability;
-                                this.retImageAdjust.wbValue = retWbCapability;
+                                updateStatus.Wb = retWb;
+                                this.retImageAdjust.wbValue = retWb;
                             }
                             else
                             {
@@ -633,11 +633,11 @@ namespace TrackingControl.Hdvc
                         }
                         if (this.retImageAdjust.shutter)
                         {
-                            retShutterCapability = this.GetShutter();
-                            if (retShutterCapability >= 0)
+                            retShutter = this.GetShutter();
+                            if (retShutter >= 0)
                             {
-                                updateStatus.Shutter = retShutterCapability;
-                                this.retImageAdjust.shutterValue = retShutterCapability;
+                                updateStatus.Shutter = retShutter;
+                                this.retImageAdjust.shutterValue = retShutter;
                             }
                             else
                             {
@@ -646,11 +646,11 @@ namespace TrackingControl.Hdvc
                         }
                         if (this.retImageAdjust.ndFilter)
                         {
-                            retNDFilterCapability = this.GetNDFilter();
-                            if (retNDFilterCapability >= 0)
+                            retNdFilter = this.GetNDFilter();
+                            if (retNdFilter >= 0)
                             {
-                                updateStatus.NdFilter = retNDFilterCapability;
-                                this.retImageAdjust.ndFilterValue = retNDFilterCapability;
+                                updateStatus.NdFilter = retNdFilter;
+                                this.retImageAdjust.ndFilterValue = retNdFilter;
                             }
                             else
                             {
@@ -767,11 +767,11 @@ namespace TrackingControl.Hdvc
 
                 if (this.Status.CheckValues(updateStatus))
                 {
-                    result = (int)TrackingControl.Camera.IS_CAHNGED.FALSE;
+                    result = (int)TrackingControl.Camera.IS_CHANGED.FALSE;
                 }
                 else
                 {
-                    result = (int)TrackingControl.Camera.IS_CAHNGED.TRUE;
+                    result = (int)TrackingControl.Camera.IS_CHANGED.TRUE;
                 }
                 CommonHelper.RecLog("after Status.CheckValues(updateStatus) ----------------------------", (ushort)LogLevel.ERROR);
                 // Status is swapped as a whole object under its own lock, so readers see either
@@ -792,12 +792,12 @@ namespace TrackingControl.Hdvc
                         if (this.Setting.Detection == "auto" && resetMode == false)
                         {
                             this.Setting.Detection = "manual";
-                            result += (int)TrackingControl.Camera.IS_CAHNGED.DESCRIBED_BASE;
+                            result += (int)TrackingControl.Camera.IS_CHANGED.DESCRIBED_BASE;
                         }
                         if (this.Setting.Detection == "manual" && resetMode == true)
                         {
                             this.Setting.Detection = "auto";
-                            result += (int)TrackingControl.Camera.IS_CAHNGED.DESCRIBED_BASE;
+                            result += (int)TrackingControl.Camera.IS_CHANGED.DESCRIBED_BASE;
                         }
                     }
                 }
@@ -814,28 +814,28 @@ namespace TrackingControl.Hdvc
 
         /// <summary>
         /// Collects audio support and, for H.264 streams 1 to 4, the transmit flag, resolution and
-        /// frame rate. Reads that fail leave the defaults in parm in place and are only logged.
+        /// frame rate. Reads that fail leave the defaults in streamParam in place and are only logged.
         /// </summary>
         public unsafe MStreamParamDate GetStreamParamDate(ushort cameraID)
         {
             ushort[] ids = { cameraID };
             Dictionary<ushort, ArrayList> list = CameraDal.GetCameraAddressLoginPassword(ids);
-            MStreamParamDate parm = new MStreamParamDate(ids, list);
+            MStreamParamDate streamParam = new MStreamParamDate(ids, list);
 
             int retState = -1;
             try
             {
                 CameraSetting thisSetting = CameraDal.GetCameraSetting(cameraID);
-                parm.ip = thisSetting.IpAddress;
+                streamParam.ip = thisSetting.IpAddress;
                 lock (this.trackingLibLock)
                 {
                     if (IsInitialized == 1)
                     {
-                        int ret_audio = 0;
-                        retState = this.TrackingLib.CamCmdGetAudioSupportMode(&ret_audio);
+                        int audioMode = 0;
+                        retState = this.TrackingLib.CamCmdGetAudioSupportMode(&audioMode);
                         if (retState == CommonValue.E_NOERROR)
                         {
-                            parm.audioIsOn = ret_audio;
+                            streamParam.audioIsOn = audioMode;
                         }
                         else
                         {
@@ -843,15 +843,15 @@ namespace TrackingControl.Hdvc
                         }
 
                         //--------------- Get H264TransmitMode  
-                        bool retFlag = false;
-                        int index1 = 1;
+                        bool transmitMode = false;
+                        int channel = 1;
                         // Stream indexes are 1-based for the library and stored at index - 1.
-                        for (; index1 <= 4; index1++)
+                        for (; channel <= 4; channel++)
                         {
-                            retState = this.TrackingLib.CamCmdGetH264TransmitMode(index1, &retFlag);
+                            retState = this.TrackingLib.CamCmdGetH264TransmitMode(channel, &transmitMode);
                             if (retState == CommonValue.E_NOERROR)
                             {
-                                parm.H264TransmitIsOn[index1 - 1] = retFlag;
+                                streamParam.H264TransmitIsOn[channel - 1] = transmitMode;
                             }
                             else
                             {
@@ -859,10 +859,10 @@ namespace TrackingControl.Hdvc
                             }
 
                             int retResolution = 0;
-                            retState = this.TrackingLib.CamCmdGetH264Resolution(index1, &retResolution);
+                            retState = this.TrackingLib.CamCmdGetH264Resolution(channel, &retResolution);
                             if (retState == CommonValue.E_NOERROR)
                             {
-                                parm.resolution[index1 - 1] = retResolution;
+                                streamParam.resolution[channel - 1] = retResolution;
                             }
                             else
                             {
@@ -870,10 +870,10 @@ namespace TrackingControl.Hdvc
                             }
 
                             int retFrameRate = 0;
-                            retState = this.TrackingLib.CamCmdGetH264FrameRate(index1, &retFrameRate);
+                            retState = this.TrackingLib.CamCmdGetH264FrameRate(channel, &retFrameRate);
                             if (retState == CommonValue.E_NOERROR)
                             {
-                                parm.frameRate[index1 - 1] = retFrameRate;
+                                streamParam.frameRate[channel - 1] = retFrameRate;
                             }
                             else
                             {
@@ -889,7 +889,7 @@ namespace TrackingControl.Hdvc
             {
                 CommonHelper.RecLog("GetStreamParamDate is failed:" + ex.Message, (ushort)LogLevel.ERROR);
             }
-            return parm;
+            return streamParam;
         }
         
         /// <summary>
@@ -933,8 +933,8 @@ namespace TrackingControl.Hdvc
             // The ID is always formatted as four digits, for example 7 becomes "0007".
             byte[] cameraID = Encoding.ASCII.GetBytes(ID.ToString("0000"));
 
-            byte[] zoomValue = GetZoom();
-            if (zoomValue == null)
+            byte[] zoomBytes = GetZoom();
+            if (zoomBytes == null)
             {
                 return resultOnlyHeader;
             }
@@ -949,15 +949,15 @@ namespace TrackingControl.Hdvc
             byte[] faceAreaValue = GetFaceArea();
             byte[] upperBodyAreaValue = GetUpperBodyArea();
 
-            var resultWithCommandData = resultOnlyHeader.Concat(cameraID.Concat(zoomValue.Concat(patternValue.Concat(trackingAreaValue.Concat(faceAreaValue.Concat(upperBodyAreaValue)))))).ToArray();
+            var resultWithCommandData = resultOnlyHeader.Concat(cameraID.Concat(zoomBytes.Concat(patternValue.Concat(trackingAreaValue.Concat(faceAreaValue.Concat(upperBodyAreaValue)))))).ToArray();
 
             int resultWithCommandDataLen = resultWithCommandData.Length;
             int imageBufferLengthInt = (int)imageBufferLength;
             byte[] resultWithImageData = new byte[resultWithCommandDataLen + imageBufferLengthInt];
 
             // The element size of byte is 1, so the copy length equals the command data length.
-            int BytestoCopy = Marshal.SizeOf(resultWithImageData.GetType().GetElementType());
-            Buffer.BlockCopy(resultWithCommandData, 0, resultWithImageData, 0, resultWithCommandDataLen * BytestoCopy);
+            int typeSize = Marshal.SizeOf(resultWithImageData.GetType().GetElementType());
+            Buffer.BlockCopy(resultWithCommandData, 0, resultWithImageData, 0, resultWithCommandDataLen * typeSize);
             Buffer.BlockCopy(imageBuffer, 0, resultWithImageData, resultWithCommandDataLen, imageBufferLengthInt);
             return resultWithImageData;
         }
@@ -973,7 +973,7 @@ namespace TrackingControl.Hdvc
             {
                 lock (this.trackingLibLock)
                 {
-                    int size = MAX_FACE_RECONGNITION_BUF_SIZE;
+                    int size = MAX_FACE_RECOGNITION_BUF_SIZE;
                     fixed (Byte* ptr = &faceRecImageBuffer[0], targetGetPtr = &faceRecTargetName[0])
                     {
                         retState = this.TrackingLib.GetFaceRecognitionTarget((SByte*)ptr, &size, (SByte*)targetGetPtr);
@@ -1031,16 +1031,16 @@ namespace TrackingControl.Hdvc
                 return result;
             }
             byte[] resultWithImageData;
-            int BytesOfLen;
+            int typeSize;
             try
             {
                 resultWithImageData = new byte[faceRecBufferLength];
-                BytesOfLen = Marshal.SizeOf(resultWithImageData.GetType().GetElementType());
+                typeSize = Marshal.SizeOf(resultWithImageData.GetType().GetElementType());
                 Buffer.BlockCopy(faceRecImageBuffer, 0, resultWithImageData, 0, faceRecBufferLength);
                 // The stream stays open: the bitmap reads from it while it is drawn.
                 MemoryStream stream = new MemoryStream(resultWithImageData);
 
-                Bitmap orgImg = new Bitmap(stream);
+                Bitmap originalImage = new Bitmap(stream);
 
                 Bitmap resizedImg = new Bitmap(46, 46);
                 // Drawing is serialized with the shared graphics lock.
@@ -1048,9 +1048,9 @@ namespace TrackingControl.Hdvc
                 {
                     Graphics canvas = Graphics.FromImage(resizedImg);
                     canvas.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                    if (orgImg != null)
+                    if (originalImage != null)
                     {
-                        canvas.DrawImage(orgImg, 0, 0, 46, 46);
+                        canvas.DrawImage(originalImage, 0, 0, 46, 46);
                     }
                 }
                 using (stream = new MemoryStream())
@@ -1067,13 +1067,13 @@ namespace TrackingControl.Hdvc
             }
 
             int resultLen = result.Length;
-            int resutlWithImage = resultWithImageData.Length;
-            byte[] totalResut = new byte[resultLen + resutlWithImage];
+            int imageDataLength = resultWithImageData.Length;
+            byte[] totalResult = new byte[resultLen + imageDataLength];
 
-            Buffer.BlockCopy(result, 0, totalResut, 0, resultLen * BytesOfLen);
-            Buffer.BlockCopy(resultWithImageData, 0, totalResut, resultLen, resutlWithImage);
+            Buffer.BlockCopy(result, 0, totalResult, 0, resultLen * typeSize);
+            Buffer.BlockCopy(resultWithImageData, 0, totalResult, resultLen, imageDataLength);
 
-            return totalResut;
+            return totalResult;
         }
 
         public override bool GetConnected()
@@ -1198,40 +1198,40 @@ namespace TrackingControl.Hdvc
             int ret;
             try
             {
-                int retCapability;
+                int capabilityBits;
                 lock (this.trackingLibLock)
                 {
                     if (IsInitialized != 1)
                     {
                         return null;
                     }
-                    ret = this.TrackingLib.CamCmdGetImageAdjustCmdFeasibility(&retCapability);
+                    ret = this.TrackingLib.CamCmdGetImageAdjustCmdFeasibility(&capabilityBits);
                     if (ret == CommonValue.E_NOERROR)
                     {
                         retImageAdjust.id = id;
                         // Bits: 0x01 focus, 0x02 focus mode, 0x04 iris, 0x08 iris mode, 0x10 gain,
                         // 0x20 white balance, 0x40 AWB, 0x80 ABB, 0x100 shutter, 0x200 ND filter.
-                        retImageAdjust.focus = (retCapability & 0x01) == 0x00 ? false : true;
+                        retImageAdjust.focus = (capabilityBits & 0x01) == 0x00 ? false : true;
                         if (retImageAdjust.focus)
                         {
                             retImageAdjust.focusValue = this.GetFocus();
                         }
-                        retImageAdjust.focusMode = (retCapability & 0x02) == 0x00 ? false : true;
+                        retImageAdjust.focusMode = (capabilityBits & 0x02) == 0x00 ? false : true;
                         if (retImageAdjust.focusMode)
                         {
                             retImageAdjust.focusModeValue = this.GetFocusAuto();
                         }
-                        retImageAdjust.iris = (retCapability & 0x04) == 0x00 ? false : true;
+                        retImageAdjust.iris = (capabilityBits & 0x04) == 0x00 ? false : true;
                         if (retImageAdjust.iris)
                         {
                             retImageAdjust.irisValue = this.GetIris();
                         }
-                        retImageAdjust.irisMode = (retCapability & 0x08) == 0x00 ? false : true;
+                        retImageAdjust.irisMode = (capabilityBits & 0x08) == 0x00 ? false : true;
                         if (retImageAdjust.irisMode)
                         {
                             retImageAdjust.irisModeValue = this.GetIrisAuto();
                         }
-                        retImageAdjust.gain = (retCapability & 0x10) == 0x00 ? false : true;
+                        retImageAdjust.gain = (capabilityBits & 0x10) == 0x00 ? false : true;
                         if (retImageAdjust.gain)
                         {
                             retImageAdjust.gainList = this.GetGainCapability();
@@ -1242,7 +1242,7 @@ namespace TrackingControl.Hdvc
                             retImageAdjust.gainList = null;
                             retImageAdjust.gainValue = -1;
                         }
-                        retImageAdjust.wb = (retCapability & 0x20) == 0x00 ? false : true;
+                        retImageAdjust.wb = (capabilityBits & 0x20) == 0x00 ? false : true;
                         if (retImageAdjust.wb)
                         {
                             retImageAdjust.wbList = this.GetWbCapability();
@@ -1253,9 +1253,9 @@ namespace TrackingControl.Hdvc
                             retImageAdjust.wbList = null;
                             retImageAdjust.wbValue = -1;
                         }
-                        retImageAdjust.awb = (retCapability & 0x40) == 0x00 ? false : true;
-                        retImageAdjust.abb = (retCapability & 0x80) == 0x00 ? false : true;
-                        retImageAdjust.shutter = (retCapability & 0x100) == 0x00 ? false : true;
+                        retImageAdjust.awb = (capabilityBits & 0x40) == 0x00 ? false : true;
+                        retImageAdjust.abb = (capabilityBits & 0x80) == 0x00 ? false : true;
+                        retImageAdjust.shutter = (capabilityBits & 0x100) == 0x00 ? false : true;
                         if (retImageAdjust.shutter)
                         {
                             retImageAdjust.shutterList = this.GetShutterCapability();
@@ -1266,7 +1266,7 @@ namespace TrackingControl.Hdvc
                             retImageAdjust.shutterList = null;
                             retImageAdjust.shutterValue = -1;
                         }
-                        retImageAdjust.ndFilter = (retCapability & 0x200) == 0x00 ? false : true;
+                        retImageAdjust.ndFilter = (capabilityBits & 0x200) == 0x00 ? false : true;
                         if (retImageAdjust.ndFilter)
                         {
                             retImageAdjust.ndFilterList = this.GetNDFilterCapability();
@@ -1457,20 +1457,20 @@ namespace TrackingControl.Hdvc
             try
             {
                 if(PtzCamera == null) return -1;
-                int pMode = GetpMode();
+                int priorityMode = GetPriorityMode();
 
-                if (pMode.ToString() != "1" && pMode.ToString() != "4" && pMode.ToString() != "8" && pMode.ToString() != "9")
+                if (priorityMode.ToString() != "1" && priorityMode.ToString() != "4" && priorityMode.ToString() != "8" && priorityMode.ToString() != "9")
                 {
                     return -1;
                 }
 
-                int cardState = GetpState();
+                int cardState = GetRecState();
 
                 if (cardState < 0) return -1;
-                string strcardState = String.Format("{0:X2}", cardState);
+                string cardStateHex = String.Format("{0:X2}", cardState);
 
-                if (strcardState == "41") return 1;
-                if (strcardState == "40") return 0;
+                if (cardStateHex == "41") return 1;
+                if (cardStateHex == "40") return 0;
 
                 return -1;
 
@@ -1489,7 +1489,7 @@ namespace TrackingControl.Hdvc
             return state.Substring(i, 1);
         }
 
-        public unsafe int GetpMode()
+        public unsafe int GetPriorityMode()
         {
             int retState = -1;
             int state = 0;
@@ -1570,7 +1570,7 @@ namespace TrackingControl.Hdvc
                 return (-1).ToString();
             }
         }
-        public unsafe int GetpState()
+        public unsafe int GetRecState()
         {
             int retState = -1;
             int state = 0;
@@ -1645,7 +1645,7 @@ namespace TrackingControl.Hdvc
         public unsafe int GetWbValue()
         {
             int retState = -1;
-            int WBValue = 0;
+            int wbValue = 0;
             lock (this.trackingLibLock)
             {
                 if (IsInitialized != 1)
@@ -1656,10 +1656,10 @@ namespace TrackingControl.Hdvc
                 {
                     try
                     {
-                        retState = this.TrackingLib.CamCmdGetWbValue(&WBValue);
+                        retState = this.TrackingLib.CamCmdGetWbValue(&wbValue);
                         if (retState == CommonValue.E_NOERROR)
                         {
-                            return WBValue;
+                            return wbValue;
                         }
                         Thread.Sleep(MAX_WAIT_TIME);
                     }
@@ -2058,16 +2058,16 @@ namespace TrackingControl.Hdvc
                     {
                         return retState;
                     }
-                    int i;
+                    int modeValue;
                     if (mode)
                     {
-                        i = 1;
+                        modeValue = 1;
                     }
                     else
                     {
-                        i = 0;
+                        modeValue = 0;
                     }
-                    retState = this.TrackingLib.SetFaceRecognitionMode((sbyte)i);
+                    retState = this.TrackingLib.SetFaceRecognitionMode((sbyte)modeValue);
                     if (retState != CommonValue.E_NOERROR)
                     {
                         CommonHelper.RecLog("SetFaceRecognitionMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
@@ -2639,16 +2639,16 @@ namespace TrackingControl.Hdvc
                             CommonHelper.RecLog("SetAngleTypeZoomPos is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
                         }
                         
-                        SByte wideAngle;
+                        SByte modeValue;
                         if (Setting.Detection == "auto")
                         {
-                            wideAngle = 1;
+                            modeValue = 1;
                         }
                         else
                         {
-                            wideAngle = 0;
+                            modeValue = 0;
                         }
-                        retState = this.TrackingLib.SetDetectMode(wideAngle);
+                        retState = this.TrackingLib.SetDetectMode(modeValue);
 
                         if (retState != CommonValue.E_NOERROR)
                         {
@@ -2657,13 +2657,13 @@ namespace TrackingControl.Hdvc
 
                         if (Setting.AutoStart)
                         {
-                            wideAngle = 1;
+                            modeValue = 1;
                         }
                         else
                         {
-                            wideAngle = 0;
+                            modeValue = 0;
                         }
-                        retState = this.TrackingLib.SetAutoTrackingStartMode(wideAngle);
+                        retState = this.TrackingLib.SetAutoTrackingStartMode(modeValue);
                         if (retState != CommonValue.E_NOERROR)
                         {
                             CommonHelper.RecLog("SetAutoTrackingStartMode is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
@@ -2671,13 +2671,13 @@ namespace TrackingControl.Hdvc
 
                         if (Setting.Lost == "home")
                         {
-                            wideAngle = 1;
+                            modeValue = 1;
                         }
                         else
                         {
-                            wideAngle = 0;
+                            modeValue = 0;
                         }
-                        retState = this.TrackingLib.SetTargetLostAction(wideAngle, Setting.LostActionWaitSec);
+                        retState = this.TrackingLib.SetTargetLostAction(modeValue, Setting.LostActionWaitSec);
                         if (retState != CommonValue.E_NOERROR)
                         {
                             CommonHelper.RecLog("SetTargetLostAction is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
@@ -2685,8 +2685,8 @@ namespace TrackingControl.Hdvc
 
 
 
-                        wideAngle = (SByte)Setting.Sensitivity;
-                        retState = this.TrackingLib.SetSensitivity(wideAngle);
+                        modeValue = (SByte)Setting.Sensitivity;
+                        retState = this.TrackingLib.SetSensitivity(modeValue);
                         if (retState != CommonValue.E_NOERROR)
                         {
                             CommonHelper.RecLog("SetSensitivity is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
@@ -2694,8 +2694,8 @@ namespace TrackingControl.Hdvc
 
                         if (templateMatchingLevelUpdate)
                         {
-                            wideAngle = (SByte)Setting.TemplateMatchingLevel;
-                            retState = this.TrackingLib.SetTemplateMatchingPriority(wideAngle);
+                            modeValue = (SByte)Setting.TemplateMatchingLevel;
+                            retState = this.TrackingLib.SetTemplateMatchingPriority(modeValue);
                             if (retState != CommonValue.E_NOERROR)
                             {
                                 CommonHelper.RecLog("SetTemplateMatchingPriority is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
@@ -2732,17 +2732,17 @@ namespace TrackingControl.Hdvc
                         area_left = 0;
                         area_top = 0;
                         area_width = 4096;
-                        int height_top_from = Setting.DetectArea[0];
-                        int extra_left_from = 0;
-                        int hight_top_to = Setting.DetectArea[1];
-                        int height_bottom_to = 4096;
-                        int extra_left_to = 4096;
+                        int area1Height = Setting.DetectArea[0];
+                        int area2X = 0;
+                        int area2Y = Setting.DetectArea[1];
+                        int area2Width = 4096;
+                        int area2Height = 4096;
 
                         retState = this.TrackingLib.SetAutoDetectMaskArea(area_left, area_top, area_width,
-                            height_top_from,
-                            extra_left_from,
-                            hight_top_to, height_bottom_to,
-                            extra_left_to);
+                            area1Height,
+                            area2X,
+                            area2Y, area2Width,
+                            area2Height);
                         if (retState != CommonValue.E_NOERROR)
                         {
                             CommonHelper.RecLog("SetAutoDetectMaskArea is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
@@ -2864,7 +2864,7 @@ namespace TrackingControl.Hdvc
         /// current zoom, and moves there. Returns 0 on success and -1 when the PTZ link is down or
         /// the conversion fails. Last is updated later, through updateLastPanLastTilt.
         /// </summary>
-        public int PtzCLIck(uint position_x, uint position_y, uint view_x, uint view_y)
+        public int PtzClick(uint position_x, uint position_y, uint view_x, uint view_y)
         {
             if (this.IsConnectionWithPTZCamera == true)
             {
@@ -2874,11 +2874,11 @@ namespace TrackingControl.Hdvc
                 PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
                 if (this.PtzCamera.ClickPTZCamera(LastPan, LastTilt, (double)position_x, (double)position_y, zoomValue, ref angle) == 0)
                 {
-                    global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+                    global::TrackingControl.Common.Helper.cmnParsingRawData parser = new global::TrackingControl.Common.Helper.cmnParsingRawData();
                     // The angles come back as hex strings and are stored as numbers until
                     // updateLastPanLastTilt copies them into Last.
-                    TempPan = p.hexToDec(angle[0]);
-                    TempTilt = p.hexToDec(angle[1]);
+                    TempPan = parser.hexToDec(angle[0]);
+                    TempTilt = parser.hexToDec(angle[1]);
                     PTZCameraService.sharedInstance().setPanTiltPosition(this.PtzCamera, angle[0], angle[1]);
                     return 0;
                 }
@@ -2889,10 +2889,10 @@ namespace TrackingControl.Hdvc
         }
 
         /// <summary>
-        /// Same as PtzCLIck but for a click in the helper camera view. The zoom is not used, and
+        /// Same as PtzClick but for a click in the helper camera view. The zoom is not used, and
         /// the click point is remembered.
         /// </summary>
-        public int SUBCLIck(double position_x, double position_y, uint view_x, uint view_y)
+        public int SubClick(double position_x, double position_y, uint view_x, uint view_y)
         {
             if (this.IsConnectionWithPTZCamera == true)
             {
@@ -2903,9 +2903,9 @@ namespace TrackingControl.Hdvc
                 {
                     subClickX = position_x;
                     subClickY = position_y;
-                    global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
-                    TempPan = p.hexToDec(angle[0]);
-                    TempTilt = p.hexToDec(angle[1]);
+                    global::TrackingControl.Common.Helper.cmnParsingRawData parser = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+                    TempPan = parser.hexToDec(angle[0]);
+                    TempTilt = parser.hexToDec(angle[1]);
                     PTZCameraService.sharedInstance().setPanTiltPosition(this.PtzCamera, angle[0], angle[1]);
                     return 0;
                 }
@@ -2951,11 +2951,11 @@ namespace TrackingControl.Hdvc
                 if (result == 0)
                 {
                     PTZCameraService.sharedInstance().setZoomByRatioConnection(this.PtzCamera, newZoom);
-                    global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+                    global::TrackingControl.Common.Helper.cmnParsingRawData parser = new global::TrackingControl.Common.Helper.cmnParsingRawData();
                     if (angle != null && angle.Length != 0)
                     {
-                        TempPan = p.hexToDec(angle[0]);
-                        TempTilt =  p.hexToDec(angle[1]);
+                        TempPan = parser.hexToDec(angle[0]);
+                        TempTilt =  parser.hexToDec(angle[1]);
                         PTZCameraService.sharedInstance().setPanTiltPosition(this.PtzCamera, angle[0], angle[1]);
                         return 0;
                     }
@@ -2984,7 +2984,7 @@ namespace TrackingControl.Hdvc
             return 0;
         }
 
-        public int CalibrationSubCLIck(uint btnNum, uint x, uint y)
+        public int CalibrationSubClick(uint btnNum, uint x, uint y)
         {
             ClickGeneralButton(btnNum, x, y);
             return 0;
@@ -2997,60 +2997,60 @@ namespace TrackingControl.Hdvc
         public int CalibrationSubConfirm(ushort btnNum)
         {
             PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
-            global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+            global::TrackingControl.Common.Helper.cmnParsingRawData parser = new global::TrackingControl.Common.Helper.cmnParsingRawData();
             if (btnNum == 7)
             {
                 marketsData.marketsData[6].isConfirm = true;
-                marketsData.marketsData[6].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[6].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[6].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[6].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 8)
             {
                 marketsData.marketsData[7].isConfirm = true;
-                marketsData.marketsData[7].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[7].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[7].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[7].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 9)
             {
                 marketsData.marketsData[8].isConfirm = true;
-                marketsData.marketsData[8].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[8].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[8].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[8].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 12)
             {
                 marketsData.marketsData[11].isConfirm = true;
-                marketsData.marketsData[11].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[11].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[11].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[11].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 13)
             {
                 marketsData.marketsData[12].isConfirm = true;
-                marketsData.marketsData[12].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[12].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[12].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[12].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 14)
             {
                 marketsData.marketsData[13].isConfirm = true;
-                marketsData.marketsData[13].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[13].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[13].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[13].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 17)
             {
                 marketsData.marketsData[16].isConfirm = true;
-                marketsData.marketsData[16].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[16].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[16].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[16].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 18)
             {
                 marketsData.marketsData[17].isConfirm = true;
-                marketsData.marketsData[17].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[17].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[17].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[17].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
             if (btnNum == 19)
             {
                 marketsData.marketsData[18].isConfirm = true;
-                marketsData.marketsData[18].panValue = p.angleToString(p.hexToAngle(LastPan));
-                marketsData.marketsData[18].tiltValue = p.angleToString(p.hexToAngle(LastTilt));
+                marketsData.marketsData[18].panValue = parser.angleToString(parser.hexToAngle(LastPan));
+                marketsData.marketsData[18].tiltValue = parser.angleToString(parser.hexToAngle(LastTilt));
             }
 
             return 0;
@@ -3233,9 +3233,9 @@ namespace TrackingControl.Hdvc
                }
 
 
-               global::TrackingControl.Common.Helper.cmnParsingRawData p = new global::TrackingControl.Common.Helper.cmnParsingRawData();
-               TempPan = p.hexToDec(angle[0]);
-               TempTilt = p.hexToDec(angle[1]);
+               global::TrackingControl.Common.Helper.cmnParsingRawData parser = new global::TrackingControl.Common.Helper.cmnParsingRawData();
+               TempPan = parser.hexToDec(angle[0]);
+               TempTilt = parser.hexToDec(angle[1]);
                PTZCameraService.sharedInstance().setPanTiltPosition(this.PtzCamera, angle[0], angle[1]);
 
            }
@@ -3390,29 +3390,29 @@ namespace TrackingControl.Hdvc
                 try
                 {
                     List<MAddressData> list = new List<MAddressData>();
-                    byte[] namePtrArray = new byte[HDVC_IP_NAME_MAX_SIZE * HDVC_IP_ADDRESS_MAX_COUNT];
-                    byte[] ipPtrArray = new byte[HDVC_IP_ADDRESS_MAX_SIZE * HDVC_IP_ADDRESS_MAX_COUNT];
+                    byte[] nameBuffer = new byte[HDVC_IP_NAME_MAX_SIZE * HDVC_IP_ADDRESS_MAX_COUNT];
+                    byte[] ipBuffer = new byte[HDVC_IP_ADDRESS_MAX_SIZE * HDVC_IP_ADDRESS_MAX_COUNT];
 
-                    fixed (Byte* nameArrayPtr = namePtrArray, ipArrayPtr = ipPtrArray)
+                    fixed (Byte* nameArrayPtr = nameBuffer, ipArrayPtr = ipBuffer)
                     {
                         ret = this.HdvcLib.HdvcCmdGetAddress((SByte*)nameArrayPtr, (SByte*)ipArrayPtr);
 
                         if (ret == 0)
                         {
 
-                            CommonHelper.RecLog("HdvcCmdGetAddress namePtrArray length:" + namePtrArray.Length, (ushort)LogLevel.COMMUNICATION);
-                            CommonHelper.RecLog("HdvcCmdGetAddress ipPtrArray length:" + ipPtrArray.Length, (ushort)LogLevel.COMMUNICATION);
+                            CommonHelper.RecLog("HdvcCmdGetAddress namePtrArray length:" + nameBuffer.Length, (ushort)LogLevel.COMMUNICATION);
+                            CommonHelper.RecLog("HdvcCmdGetAddress ipPtrArray length:" + ipBuffer.Length, (ushort)LogLevel.COMMUNICATION);
                             for (int i = 0; i < HDVC_IP_ADDRESS_MAX_COUNT; i++)
                             {
                                 byte[] tempNameArray = new byte[HDVC_IP_NAME_MAX_SIZE];
                                 byte[] tempIpArray = new byte[HDVC_IP_ADDRESS_MAX_SIZE];
                                 for (int j = 0; j < HDVC_IP_NAME_MAX_SIZE; j++)
                                 {
-                                    tempNameArray[j] = namePtrArray[i * HDVC_IP_NAME_MAX_SIZE + j];
+                                    tempNameArray[j] = nameBuffer[i * HDVC_IP_NAME_MAX_SIZE + j];
                                 }
                                 for (int j = 0; j < HDVC_IP_ADDRESS_MAX_SIZE; j++)
                                 {
-                                    tempIpArray[j] = ipPtrArray[i * HDVC_IP_ADDRESS_MAX_SIZE + j];
+                                    tempIpArray[j] = ipBuffer[i * HDVC_IP_ADDRESS_MAX_SIZE + j];
                                 }
                                 string nameString = System.Text.Encoding.UTF8.GetString(tempNameArray);
                                 int nameIndex = nameString.IndexOf('\0');
@@ -3426,8 +3426,8 @@ namespace TrackingControl.Hdvc
                                 {
                                     ipString = ipString.Substring(0, ipIndex);
                                 }
-                                MAddressData obj = new MAddressData(nameString, ipString);
-                                list.Add(obj);
+                                MAddressData address = new MAddressData(nameString, ipString);
+                                list.Add(address);
                             }
                             CommonHelper.RecLog("GetAddress  end.", (ushort)LogLevel.COMMUNICATION);
                             return list;
@@ -3448,7 +3448,7 @@ namespace TrackingControl.Hdvc
             }
         }
 
-        string[] hdvcIpAddress;
+        string[] invitedIpAddresses;
         /// <summary>
         /// Queries each address from the last SetInviteMember call. Returns null before any invite
         /// has been made.
@@ -3457,17 +3457,17 @@ namespace TrackingControl.Hdvc
         {
             List<MAddressState> list = new List<MAddressState>();
 
-            if (hdvcIpAddress == null || hdvcIpAddress.Length == 0)
+            if (invitedIpAddresses == null || invitedIpAddresses.Length == 0)
             {
                 CommonHelper.RecLog("GetHdvcConfInfo hdvcIpAddress is null.", (ushort)LogLevel.INFORMATION);
                 return null;
             }
-            for (int i = 0; i < hdvcIpAddress.Length; i++)
+            for (int i = 0; i < invitedIpAddresses.Length; i++)
             {
-                int retState = GetConfInfo(hdvcIpAddress[i]);
-                MAddressState obj = new MAddressState(retState.ToString(), hdvcIpAddress[i]);
+                int retState = GetConfInfo(invitedIpAddresses[i]);
+                MAddressState addressState = new MAddressState(retState.ToString(), invitedIpAddresses[i]);
 
-                list.Add(obj);
+                list.Add(addressState);
             }
             return list;
         }
@@ -3481,7 +3481,7 @@ namespace TrackingControl.Hdvc
             CommonHelper.RecLog("SetInviteMember start.", (ushort)LogLevel.COMMUNICATION);
             try
             {
-                this.hdvcIpAddress = ipAddress;
+                this.invitedIpAddresses = ipAddress;
                 lock (HdvcLibLock)
                 {
                     if (HdvcIsInitialized != 1)
@@ -3489,26 +3489,26 @@ namespace TrackingControl.Hdvc
                         CommonHelper.RecLog("SetInviteMember is NOT_INITIALIZED.", (ushort)LogLevel.COMMUNICATION);
                         return -99;
                     }
-                    byte[] ipPtrArrayResult = new byte[400];
+                    byte[] inviteBlock = new byte[400];
                     List<byte[]> list = new List<byte[]>();
                     for (int i = 0; i < ipAddress.Length; i++)
                     {
                         if (!string.IsNullOrEmpty(ipAddress[i]))
                         {
-                            byte[] ipPtrArray = new byte[HDVC_IP_ADDRESS_MAX_SIZE];
+                            byte[] ipSlot = new byte[HDVC_IP_ADDRESS_MAX_SIZE];
                             byte[] strBytes = new ASCIIEncoding().GetBytes(ipAddress[i]);
                             for (int j = 0; j < strBytes.Length; j++)
                             {
-                                ipPtrArray[j] = strBytes[j];
+                                ipSlot[j] = strBytes[j];
                             }
-                            list.Add(ipPtrArray);
+                            list.Add(ipSlot);
                         }
                     }
                     for (int i = 0; i < list.Count; i++)
                     {
-                        list[i].CopyTo(ipPtrArrayResult, i * HDVC_IP_ADDRESS_MAX_SIZE);
+                        list[i].CopyTo(inviteBlock, i * HDVC_IP_ADDRESS_MAX_SIZE);
                     }
-                    fixed (Byte* ipArrayPtr = ipPtrArrayResult)
+                    fixed (Byte* ipArrayPtr = inviteBlock)
                     {
                         int retState = this.HdvcLib.HdvcCmdSetInviteMember((SByte*)ipArrayPtr);
                         CommonHelper.RecLog("SetInviteMember of the results. ret:" + retState, (ushort)LogLevel.COMMUNICATION);
@@ -3568,8 +3568,8 @@ namespace TrackingControl.Hdvc
                         return -99;
                     }
                     // The mode is sent as the enum member name in ANSI.
-                    IntPtr strIntPtr = Marshal.StringToHGlobalAnsi(mode.ToString());
-                    int retState = this.HdvcLib.HdvcCmdSetRemoteControllerEmulation((SByte*)strIntPtr.ToPointer());
+                    IntPtr modePtr = Marshal.StringToHGlobalAnsi(mode.ToString());
+                    int retState = this.HdvcLib.HdvcCmdSetRemoteControllerEmulation((SByte*)modePtr.ToPointer());
                     CommonHelper.RecLog("SetRemoteControllerEmulation of the results. ret:" + retState, (ushort)LogLevel.COMMUNICATION);
                     if (retState != 0)
                     {

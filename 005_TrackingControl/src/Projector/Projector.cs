@@ -222,12 +222,12 @@ namespace TrackingControl.Projector
         /// </returns>
         public override int UpdateCameraSetting(CameraSetting update, ImageNotifyTimer timerImg)
         {
-            int iCheckIp, iCheckImgTimeout;
+            int result, iCheckImgTimeout;
             // When CheckValues reports no difference, Setting is kept and 0 is returned without
             // touching the timer.
             if (Setting.CheckValues(update))
             {
-                iCheckIp = 0;
+                result = 0;
             }
             else
             {
@@ -235,23 +235,23 @@ namespace TrackingControl.Projector
                 // 0, or a type change returns 2 (restart) before an ImagePath change can return 1.
                 if (Setting.IpAddress != update.IpAddress)
                 {
-                    iCheckIp = 2;
+                    result = 2;
                 }
                 else if (ushort.Parse(Setting.CameraType.ToString()) == (int)TrackingControl.Camera.CameraType.AW_HE130 && Setting.SubIpAddress != update.SubIpAddress)
                 {
-                    iCheckIp = 2;
+                    result = 2;
                 }
                 else if (!Setting.CameraType.Equals(update.CameraType))
                 {
-                    iCheckIp = 2;
+                    result = 2;
                 }
                 else if (Setting.ImagePath != update.ImagePath)
                 {
-                    iCheckIp = 1;
+                    result = 1;
                 }
                 else
                 {
-                    iCheckIp = 0;
+                    result = 0;
                 }
 
                 // The image timer is restarted only when a new, different Frame is given and a
@@ -267,7 +267,7 @@ namespace TrackingControl.Projector
                 Setting = update;
             }
             
-            return iCheckIp;
+            return result;
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace TrackingControl.Projector
                 projectorInputList = GetInput().ToArray();
             }
             // Returns 0 when CheckValues reports no difference from the previous status and 1 otherwise.
-            if (Status.CheckValues(projectorStatus)) result = (int)TrackingControl.Camera.IS_CAHNGED.FALSE; else result = (int)TrackingControl.Camera.IS_CAHNGED.TRUE;
+            if (Status.CheckValues(projectorStatus)) result = (int)TrackingControl.Camera.IS_CHANGED.FALSE; else result = (int)TrackingControl.Camera.IS_CHANGED.TRUE;
             lock (Status)
             {
                 Status = projectorStatus;
@@ -481,15 +481,15 @@ namespace TrackingControl.Projector
                     {
                         // BlockCopy copies the sbyte buffer into a byte array bit for bit, which
                         // Encoding needs.
-                        byte[] tmp = new byte[name.Length];
-                        Buffer.BlockCopy(name, 0, tmp, 0, name.Length);
+                        byte[] nameBytes = new byte[name.Length];
+                        Buffer.BlockCopy(name, 0, nameBytes, 0, name.Length);
 
                         // Encoding.Default is the system ANSI code page, matching the ANSI strings
                         // passed to Init.
-                        string ret = Encoding.Default.GetString(tmp);
+                        string modelName = Encoding.Default.GetString(nameBytes);
                         // Keeps the text before the first NUL. If there is none, IndexOf returns
                         // -1, Substring throws, and the catch returns "-1".
-                        return ret.Substring(0, ret.IndexOf("\0"));
+                        return modelName.Substring(0, modelName.IndexOf("\0"));
                     }
                     else
                     {

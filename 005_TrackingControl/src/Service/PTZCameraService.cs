@@ -94,17 +94,17 @@ namespace TrackingControl.Service
                     return false;
                 }
 
-                int cam_installPosition = GetCameraInstallationPosition(PtzCamera);
-                _logger.Info(string.Format("INIT camera model: {0}", cam_installPosition));
+                int installPosition = GetCameraInstallationPosition(PtzCamera);
+                _logger.Info(string.Format("INIT camera model: {0}", installPosition));
                 // A result of 0 is the failure sentinel from GetCameraInstallationPosition, which
                 // returns 0 only when the query throws.
-                if (cam_installPosition == 0)
+                if (installPosition == 0)
                 {
                     _logger.Info(string.Format("INIT: camera install position is null"));
                     CommonHelper.RecLog("PTZ Camera (" + PtzCamera.GetIpAddressOfPTZCamera() + ") Initialize Error.", Convert.ToUInt16(EnumValues.MsgLogPrefix.Network));
                     return false;
                 }
-                result = PtzCamera.SetInstallPosition(cam_installPosition);
+                result = PtzCamera.SetInstallPosition(installPosition);
                 
                 if (result != 0)
                 {
@@ -163,15 +163,15 @@ namespace TrackingControl.Service
                     return false;
                 }
 
-                int cam_installPosition = GetCameraInstallationPosition(PtzCamera);
-                _logger.Info(string.Format("INIT camera model: {0}", cam_installPosition));
-                if (cam_installPosition == 0)
+                int installPosition = GetCameraInstallationPosition(PtzCamera);
+                _logger.Info(string.Format("INIT camera model: {0}", installPosition));
+                if (installPosition == 0)
                 {
                     _logger.Info(string.Format("INIT: camera install position is null"));
                     CommonHelper.RecLog("PTZ Camera (" + PtzCamera.GetIpAddressOfPTZCamera() + ") Initialize Error.", Convert.ToUInt16(EnumValues.MsgLogPrefix.Network));
                     return false;
                 }
-                result = PtzCamera.SetInstallPosition(cam_installPosition);
+                result = PtzCamera.SetInstallPosition(installPosition);
 
                 if (result != 0)
                 {
@@ -257,9 +257,9 @@ namespace TrackingControl.Service
             {
                 // Gain goes through aw_cam rather than aw_ptz, and the value is sent as a decimal
                 // number after "OGU:".
-                string cameraSetIrisModeURL = string.Format("http://{0}/cgi-bin/aw_cam?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "OGU:" + gainValue + "&res=1");
+                string cameraSetGainURL = string.Format("http://{0}/cgi-bin/aw_cam?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "OGU:" + gainValue + "&res=1");
 
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetIrisModeURL);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetGainURL);
                 NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 request.Credentials = myNetworkCredential;
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -304,12 +304,12 @@ namespace TrackingControl.Service
                 // Maps a ratio from 0..1 onto the range 0x555..0xFFF. For example 0.5 gives 0x555
                 // + 0x555 = 0xAAA, sent as "AAA". A ratio above 1 pushes the value past three hex
                 // digits.
-                uint v2 = 0x555 + (uint)(zoomValue * 0xaaa);
-                string hexPanPos = v2.ToString("X3");
-                string server = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23AXZ" + hexPanPos + "&res=1");
-                Console.WriteLine(server);
-                _logger.Info(server);
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(server);
+                uint zoomPos = 0x555 + (uint)(zoomValue * 0xaaa);
+                string hexZoomPos = zoomPos.ToString("X3");
+                string cameraSetZoomURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23AXZ" + hexZoomPos + "&res=1");
+                Console.WriteLine(cameraSetZoomURL);
+                _logger.Info(cameraSetZoomURL);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetZoomURL);
 
                 NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 request.Credentials = myNetworkCredential;
@@ -344,13 +344,13 @@ namespace TrackingControl.Service
                 // LastTilt unchanged.
                 string responsePanValue = responseData.Substring((int)(EnumValues.CameraResponseData.FuncCode) + (int)(EnumValues.CameraResponseData.Length), (int)(EnumValues.CameraResponseData.PANTiltToFCode));
                 string responseTiltValue = responseData.Substring((int)(EnumValues.CameraResponseData.Length) + (int)(EnumValues.CameraResponseData.FuncCode) + (int)(EnumValues.CameraResponseData.PantiltCode), (int)(EnumValues.CameraResponseData.PANTiltToFCode));
-                cmnParsingRawData tmp = new cmnParsingRawData();
-                Camera.LastPan = tmp.hexToDec(responsePanValue);
-                Camera.LastTilt = tmp.hexToDec(responseTiltValue);
+                cmnParsingRawData parser = new cmnParsingRawData();
+                Camera.LastPan = parser.hexToDec(responsePanValue);
+                Camera.LastTilt = parser.hexToDec(responseTiltValue);
                 // Both camera classes share the same static last position, so whichever class is
                 // in use sees the value.
-                Hdvc.Hdvc.LastPan = tmp.hexToDec(responsePanValue);
-                Hdvc.Hdvc.LastTilt = tmp.hexToDec(responseTiltValue);
+                Hdvc.Hdvc.LastPan = parser.hexToDec(responsePanValue);
+                Hdvc.Hdvc.LastTilt = parser.hexToDec(responseTiltValue);
             }
             catch
             {
@@ -433,10 +433,10 @@ namespace TrackingControl.Service
         {
             try
             {
-                string cameraGetPostInfoURL = string.Format("http://{0}:{1}/cgi-bin/get_preposi?command=list",
+                string cameraGetPresetListURL = string.Format("http://{0}:{1}/cgi-bin/get_preposi?command=list",
                     PtzCamera.GetIpAddressOfPTZCamera(), PtzCamera.GetPortNumOfPTZCamera());
-                Console.WriteLine(cameraGetPostInfoURL);
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPostInfoURL);
+                Console.WriteLine(cameraGetPresetListURL);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPresetListURL);
 
                 NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 request.Credentials = myNetworkCredential;
@@ -478,15 +478,15 @@ namespace TrackingControl.Service
                 {
                     
                     // The preset number is zero-padded to two digits, for example 5 becomes "05".
-                    string cameraGetPostInfoImageURL = string.Format("http://{0}:{1}/cgi-bin/get_preset_thumbnail?preset_number={2}",
+                    string cameraGetPresetThumbnailURL = string.Format("http://{0}:{1}/cgi-bin/get_preset_thumbnail?preset_number={2}",
                         PtzCamera.GetIpAddressOfPTZCamera(), PtzCamera.GetPortNumOfPTZCamera(), string.Format("{0:D2}", presetId));
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPostInfoImageURL);
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPresetThumbnailURL);
                     NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                     request.Credentials = myNetworkCredential;
                     request.Method = "GET";
                     request.Timeout = Settings.Default.ThumbnailTimeout;
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                    System.IO.Stream s = response.GetResponseStream();
+                    System.IO.Stream responseStream = response.GetResponseStream();
 
                     const int size = 32768;
                     byte[] buf = new byte[size];
@@ -497,13 +497,13 @@ namespace TrackingControl.Service
                         // not a valid image, returns null.
                         while (true)
                         {
-                            int read = s.Read(buf, 0, buf.Length);
+                            int read = responseStream.Read(buf, 0, buf.Length);
                             if (read > 0)
                                 ms.Write(buf, 0, read);
                             else
                                 break;
                         }
-                        s.Close();
+                        responseStream.Close();
 
                         return CommonHelper.ImgToBase64String(new Bitmap(ms));
                     }
@@ -520,11 +520,11 @@ namespace TrackingControl.Service
 
             try
             {
-                string cameraGetPostInfoImageURL = string.Format("http://{0}:{1}/cgi-bin/aw_cam?cmd=QSJ:35:{2}&res=1",
+                string cameraGetPresetNameURL = string.Format("http://{0}:{1}/cgi-bin/aw_cam?cmd=QSJ:35:{2}&res=1",
                     PtzCamera.GetIpAddressOfPTZCamera(), PtzCamera.GetPortNumOfPTZCamera(), string.Format("{0:D2}", presetId));
 
-                Console.WriteLine(cameraGetPostInfoImageURL);
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPostInfoImageURL);
+                Console.WriteLine(cameraGetPresetNameURL);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPresetNameURL);
                 NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 request.Credentials = myNetworkCredential;
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
