@@ -1283,8 +1283,7 @@ namespace TrackingControl
 
             try
             {
-                CameraSetting cameraSetting = TrackingControl.Database.Dal.Camera.CameraDal.GetCameraSetting(cameraID);
-                streamParam.ip = cameraSetting.IpAddress;
+                streamParam.ip = TrackingControl.Database.Dal.Camera.CameraDal.GetCameraSetting(cameraID).IpAddress;
 
                 lock (trackingLibLock)
                 {
@@ -1744,8 +1743,7 @@ namespace TrackingControl
             }
             catch
             {
-                int errorCode = (int)ERR_CODE.ERR_ERROR;
-                CommonHelper.RecLog("SetTrackingAction is Failed:" + errorCode, (ushort)LogLevel.ERROR);
+                CommonHelper.RecLog("SetTrackingAction is Failed:" + (int)ERR_CODE.ERR_ERROR, (ushort)LogLevel.ERROR);
                 ret = (int)ERR_CODE.ERR_ERROR;
             }
 
@@ -2062,8 +2060,7 @@ namespace TrackingControl
                         return ret;
                     }
 
-                    int m = mode ? 1 : 0;
-                    ret = TrackingLib.SetFaceRecognitionMode((sbyte)m);
+                    ret = TrackingLib.SetFaceRecognitionMode((sbyte)(mode ? 1 : 0));
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
                         CommonHelper.RecLog("SetFaceRecognitionMode is Failed:" + ret, (ushort)LogLevel.ERROR);
@@ -2669,8 +2666,7 @@ namespace TrackingControl
                     {
                         fixed (byte* pPresetStateString = presetStateString)
                         {
-                            sbyte* pPreset = (sbyte*)pPresetStateString;
-                            ret = TrackingLib.CamCmdGetPresetState(pPreset, &isSupportingPresetName, &isSupportingPresetThumbnail);
+                            ret = TrackingLib.CamCmdGetPresetState((sbyte*)pPresetStateString, &isSupportingPresetName, &isSupportingPresetThumbnail);
 
                             if (ret == (int)CameraResponseCode.OK)
                             {

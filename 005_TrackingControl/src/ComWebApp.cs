@@ -248,8 +248,7 @@ namespace TrackingControl
                         CommonHelper.RecLog("Detected Camera Communication Error : id = " + id.ToString(), (ushort)LogLevel.WARNING);
                         CommonData.CameraArray[id].DeleteCamera();
                         CommonData.CameraArray[id].UpdateCameraStatus();
-                        String s = CommandControl.NotifyCameraState(id, CommonData.CameraArray[id].Status);
-                        sendData(s, ELogLevel.DEBUG);
+                        sendData(CommandControl.NotifyCameraState(id, CommonData.CameraArray[id].Status), ELogLevel.DEBUG);
                         lostList.Add(id);
                     }
                 }
@@ -339,8 +338,7 @@ namespace TrackingControl
                     if (!CommonData.CameraArray[id].GetConnected()) continue;
                     if (!((Camera)CommonData.CameraArray[id]).EnabledFaceRecognition && WebSocketProcess.softwareType)
                     {
-                        byte[] str = ((Camera)CommonData.CameraArray[id]).CreateFaceRecognitionCommandData();
-                        this.sendData(str, (ushort)LogLevel.COMMUNICATION);
+                        this.sendData(((Camera)CommonData.CameraArray[id]).CreateFaceRecognitionCommandData(), (ushort)LogLevel.COMMUNICATION);
                     }
                 }
 
@@ -400,8 +398,7 @@ namespace TrackingControl
                         for (int i = 0; i < diff.Length; i++)
                         {
                             // Notification of tracking camera settings
-                            CameraSetting cameraSetting = CameraDal.GetCameraSetting(diff[i]);
-                            this.sendData(CommandControl.NotifyCameraSetting(diff[i], cameraSetting), (ushort)LogLevel.COMMUNICATION);
+                            this.sendData(CommandControl.NotifyCameraSetting(diff[i], CameraDal.GetCameraSetting(diff[i])), (ushort)LogLevel.COMMUNICATION);
                         }
                     }
                     lastCameraList = newNotifyCameraList.id_list.ToArray();
@@ -434,9 +431,7 @@ namespace TrackingControl
                 {
                     var newNotifyCategoryList = new NotifyCameraCategory(CategoryDal.GetAllCategory());
 
-                    string notifyCategoryListJson = CommandControl.SerializeCommand(newNotifyCategoryList);
-
-                    sendData(notifyCategoryListJson, (ushort)LogLevel.COMMUNICATION);
+                    sendData(CommandControl.SerializeCommand(newNotifyCategoryList), (ushort)LogLevel.COMMUNICATION);
 
                     DatabaseControl.NotifyFlagCameraCategory = false;
                 }
@@ -530,8 +525,7 @@ namespace TrackingControl
         /// <param name="status">PTZCC data acquisition flag</param>
         private void sendNotifyPtzccActivationStatus(int status)
         {
-            string notifyQueryPtzccActivationStatus = CommandControl.NotifyPtzccActivationStatus(status);
-            this.sendData(notifyQueryPtzccActivationStatus, (ushort)LogLevel.COMMUNICATION);
+            this.sendData(CommandControl.NotifyPtzccActivationStatus(status), (ushort)LogLevel.COMMUNICATION);
         }
 
         /// <summary>

@@ -836,38 +836,38 @@ namespace TrackingControl
             speed = speed / 65535.0;
             if (speed >= 0.86)
             {
-                return (int)3;
+                return 3;
             }
             else if (speed >= 0.76)
             {
-                return (int)6;
+                return 6;
             }
             else if (speed >= 0.66)
             {
-                return (int)9;
+                return 9;
             }
             else if (speed >= 0.56)
             {
-                return (int)12;
+                return 12;
             }
             else if (speed >= 0.46)
             {
-                return (int)15;
+                return 15;
             }
             else if (speed >= 0.36)
             {
-                return (int)18;
+                return 18;
             }
             else if (speed >= 0.26)
             {
-                return (int)22;
+                return 22;
             }
             else if (speed >= 0.16)
             {
-                return (int)26;
+                return 26;
             }
 
-            return (int)30;
+            return 30;
         }
 
         /// <summary>
@@ -1212,7 +1212,7 @@ namespace TrackingControl
                     zoomPer = 99;
                 }
 
-                this.zoomCtrl((int)Convert.ToInt32(zoomPer), cameraId);
+                this.zoomCtrl(Convert.ToInt32(zoomPer), cameraId);
             } 
             else if ((int)JoystickDal.JOYSTICK_AXIS.ZOOM_CONTROLLER_REVERSE == zoomControl)
             {
@@ -1246,7 +1246,7 @@ namespace TrackingControl
                     zoomPer = 99;
                 }
 
-                this.zoomCtrl(100 - (int)Convert.ToInt32(zoomPer), cameraId);
+                this.zoomCtrl(100 - Convert.ToInt32(zoomPer), cameraId);
 
             }
             else

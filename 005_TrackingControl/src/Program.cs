@@ -123,8 +123,7 @@ namespace TrackingControl
                 CommonData.SdiRouterControl = new SdiRouterControl();
                 // Only Item2's router address is used from the "get" result. The router port is
                 // fixed at 80.
-                var result = ShortCutDal.EditImageCaputreDevice(null , null, 0,0, "get");
-                CommonData.SdiRouterControl.Init(result.Item2.sdiRouterAddress, 80);
+                CommonData.SdiRouterControl.Init(ShortCutDal.EditImageCaputreDevice(null , null, 0,0, "get").Item2.sdiRouterAddress, 80);
 
                 webApp.Start();
 

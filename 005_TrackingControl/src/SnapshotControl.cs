@@ -270,7 +270,7 @@ namespace TrackingControl
             // time. It returns null when the ID has no entry yet.
             if (this.imageList.ContainsKey(id))
             {
-                return (Bitmap)this.imageList[id];
+                return this.imageList[id];
             }
             return null;
         }
@@ -284,7 +284,7 @@ namespace TrackingControl
         {
             if (this.powerStateList.ContainsKey(id))
             {
-                return (string)this.powerStateList[id];
+                return this.powerStateList[id];
             }
             return null;
         }
@@ -333,8 +333,7 @@ namespace TrackingControl
                 {
                     return;
                 }
-                CancellationTokenSource tSource = new CancellationTokenSource();
-                this.taskControl.Add(ip, tSource);
+                this.taskControl.Add(ip, new CancellationTokenSource());
             }
 
             Action<CancellationToken> taskProc = (cToken) =>
@@ -628,8 +627,7 @@ namespace TrackingControl
                 request.Timeout = TrackingControl.Properties.Settings.Default.ThumbnailTimeout;
 
                 // Any response without an exception counts as success; the body is not read.
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                response.Close();
+                request.GetResponse().Close();
                 return true;
             }
             catch

@@ -92,8 +92,7 @@ namespace TrackingControl.Control
             XElement ipAddressConfig = XElement.Load(CommonValue.PATH_RP150_ADDRESS_CONFIG);
             XElement ipElement = ipAddressConfig.Element("IP");
             XElement portElement = ipAddressConfig.Element("Port");
-            Tuple<string, string> ipAddressInfo = new Tuple<string, string>(ipElement.Value.Trim(), portElement.Value.Trim());
-            return ipAddressInfo;
+            return new Tuple<string, string>(ipElement.Value.Trim(), portElement.Value.Trim());
         }
 
     }

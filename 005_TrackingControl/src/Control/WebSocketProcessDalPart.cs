@@ -123,10 +123,7 @@ namespace TrackingControl.Control
         /// <param name="socket"></param>
         public static void sendNotifyCameraSetting(ushort id, CameraSetting setting, IWebSocketConnection socket)
         {
-            string json = CommandControl.NotifyCameraSetting(id, setting);
-
-            // The text is sent and logged at level 2.
-            sendData(socket, json, (ushort)LogLevel.COMMUNICATION);
+            sendData(socket, CommandControl.NotifyCameraSetting(id, setting), (ushort)LogLevel.COMMUNICATION);
         }
     }
 }

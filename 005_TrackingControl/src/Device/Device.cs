@@ -168,7 +168,7 @@ namespace TrackingControl.Device
                 request = (HttpWebRequest)System.Net.WebRequest.Create(url);
                 request.Credentials = myNetworkCredential;
                 request.Method = "GET";
-                request.Timeout = (int)(300);
+                request.Timeout = 300;
                 response = (HttpWebResponse)request.GetResponse();
                 if (response.StatusCode == HttpStatusCode.OK)
                 {

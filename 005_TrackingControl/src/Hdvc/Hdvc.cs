@@ -2114,10 +2114,9 @@ namespace TrackingControl.Hdvc
 
                 try
                 {
-                    int set_value = value;
                     // The value is cast to sbyte, so the camera only receives values from 0 to 127
                     // as written.
-                    retState = this.TrackingLib.CamCmdSetPanTiltLimit(direct, (sbyte)set_value);
+                    retState = this.TrackingLib.CamCmdSetPanTiltLimit(direct, (sbyte)value);
                     if (retState != CommonValue.E_NOERROR)
                     {
                         CommonHelper.RecLog("CamCmdSetPanTiltLimit is Failed:" + retState.ToString(), (ushort)LogLevel.ERROR);
@@ -2899,7 +2898,7 @@ namespace TrackingControl.Hdvc
                 String[] angle = new String[2];
                 PtzCamera.SetViewSizeOfSubCamera((double)view_x, (double)view_y);
                 PTZCameraService.sharedInstance().getPanTiltPosition(this.PtzCamera);
-                if (this.PtzCamera.ClickSubCamera(LastPan, LastTilt, (double)position_x, (double)position_y, ref angle) == 0)
+                if (this.PtzCamera.ClickSubCamera(LastPan, LastTilt, position_x, position_y, ref angle) == 0)
                 {
                     subClickX = position_x;
                     subClickY = position_y;

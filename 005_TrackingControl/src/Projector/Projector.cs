@@ -160,7 +160,7 @@ namespace TrackingControl.Projector
                         CommonHelper.RecLog(ex.Message, TrackingMessageLevel.Error);
                         // -99 stands for an exception thrown here, as opposed to a return code
                         // from Init, so both cases reach the failure branch below.
-                        iret = (Int32)(-99);//原因不明のエラー()
+                        iret = -99;//原因不明のエラー()
                     }
                     if (iret != 0)
                     {

@@ -39,8 +39,7 @@ namespace TrackingControl.Service
 
         public Uri WebDisplayURL(PTZCamera PtzCamera)
         {
-            string t = PtzCamera.userName + ":" + PtzCamera.passWord + "@";
-            return new Uri("http://" + t + PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera() + "/mobile/PTZLiveView.html");
+            return new Uri("http://" + PtzCamera.userName + ":" + PtzCamera.passWord + "@" + PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera() + "/mobile/PTZLiveView.html");
         }
 
 
@@ -208,8 +207,7 @@ namespace TrackingControl.Service
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraInstallationInfoURL);
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 if (GetDataFromResponse(response) == "iNS0")
                 {
@@ -236,8 +234,7 @@ namespace TrackingControl.Service
                 string cameraSetIrisModeURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23D3" + irisMode + "&res=1");
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetIrisModeURL);
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 string responseData = GetDataFromResponse(response);
@@ -260,8 +257,7 @@ namespace TrackingControl.Service
                 string cameraSetGainURL = string.Format("http://{0}/cgi-bin/aw_cam?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "OGU:" + gainValue + "&res=1");
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetGainURL);
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 string responseData = GetDataFromResponse(response);
@@ -282,8 +278,7 @@ namespace TrackingControl.Service
                 string cameraSetFocusModeURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23D1" + focusMode + "&res=1");
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetFocusModeURL);
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 string responseData = GetDataFromResponse(response);
@@ -311,12 +306,10 @@ namespace TrackingControl.Service
                 _logger.Info(cameraSetZoomURL);
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetZoomURL);
 
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
-                string responseData = GetDataFromResponse(response);
-                _logger.Info(string.Format("set Zoom response {0}", responseData));
+                _logger.Info(string.Format("set Zoom response {0}", GetDataFromResponse(response)));
                 return true;
             }
             catch (Exception e)
@@ -334,8 +327,7 @@ namespace TrackingControl.Service
                 string cameraGetPanTiltInfoURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23APC&res=1");
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPanTiltInfoURL);
 
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 string responseData = GetDataFromResponse(response);
@@ -370,8 +362,7 @@ namespace TrackingControl.Service
                 Console.WriteLine(cameraSetPanTiltInfoURL);
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetPanTiltInfoURL);
 
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 GetDataFromResponse(response);
                 Camera.updateLastPanLastTilt();
@@ -389,8 +380,7 @@ namespace TrackingControl.Service
                 string cameraGetZoomValueURL = string.Format("http://{0}/cgi-bin/aw_ptz?cmd={1}", PtzCamera.GetIpAddressOfPTZCamera() + ":" + PtzCamera.GetPortNumOfPTZCamera(), "%23GZ&res=1");
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetZoomValueURL);
 
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 string responseData = GetDataFromResponse(response);
@@ -416,8 +406,7 @@ namespace TrackingControl.Service
                 Console.WriteLine(cameraSetPanTiltInfoURL);
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraSetPanTiltInfoURL);
 
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 GetDataFromResponse(response);
                 Camera.updateLastPanLastTilt();
@@ -438,8 +427,7 @@ namespace TrackingControl.Service
                 Console.WriteLine(cameraGetPresetListURL);
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPresetListURL);
 
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 string responseData = GetDataFromResponse(response);
@@ -457,16 +445,14 @@ namespace TrackingControl.Service
                     string responsePresetValue = responsePresetParam[1];
                     for (int index = 0; index < responsePresetValue.Length; index++)
                     {
-                        char presetValue = responsePresetValue[index];
-                        presetList.Add(presetValue);
+                        presetList.Add(responsePresetValue[index]);
                     }
                 }
                 return presetList;
             }
             catch
             {
-                System.Collections.ArrayList preset = new System.Collections.ArrayList();
-                return preset;
+                return new System.Collections.ArrayList();
 
             }
         }
@@ -481,8 +467,7 @@ namespace TrackingControl.Service
                     string cameraGetPresetThumbnailURL = string.Format("http://{0}:{1}/cgi-bin/get_preset_thumbnail?preset_number={2}",
                         PtzCamera.GetIpAddressOfPTZCamera(), PtzCamera.GetPortNumOfPTZCamera(), string.Format("{0:D2}", presetId));
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPresetThumbnailURL);
-                    NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                    request.Credentials = myNetworkCredential;
+                    request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                     request.Method = "GET";
                     request.Timeout = Settings.Default.ThumbnailTimeout;
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -525,8 +510,7 @@ namespace TrackingControl.Service
 
                 Console.WriteLine(cameraGetPresetNameURL);
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(cameraGetPresetNameURL);
-                NetworkCredential myNetworkCredential = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
-                request.Credentials = myNetworkCredential;
+                request.Credentials = new NetworkCredential(PtzCamera.userName, PtzCamera.passWord);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 
                 string responseData = GetDataFromResponse(response);
