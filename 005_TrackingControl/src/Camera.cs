@@ -297,7 +297,7 @@ namespace TrackingControl
 
                     // If Init fails, the library is disposed and a fresh wrapper is created. This
                     // means TrackingLib is never left null, and a later InitCamera can retry.
-                    // IsInitialized stays at 2.
+                    // IsInitialized ends at 0, as finalizeTrackingLib leaves it.
                     if (ret != (int)ERR_CODE.ERR_OK)
                     {
                         CommonHelper.RecLog("Init is Failed:" + ret, (ushort)LogLevel.ERROR);
@@ -1751,7 +1751,7 @@ namespace TrackingControl
         }
 
         /// <summary>
-        /// Set detection area
+        /// Set control center position
         /// </summary>
         /// <param name="posX">X-coordinate</param>
         /// <param name="posY">Y-coordinate</param>
@@ -3235,8 +3235,8 @@ namespace TrackingControl
                         }
                         else
                         {
-                            // An unsupported setting gets a null list and the value -1, which the
-                            // Set* stepping code reads as having no list to step through.
+                            // An unsupported setting gets a null list and the value -1; the Set*
+                            // stepping code then fails on the null list and sends nothing.
                             retImageAdjust.gainList = null;
                             retImageAdjust.gainValue = -1;
                         }

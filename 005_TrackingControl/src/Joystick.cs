@@ -1192,8 +1192,8 @@ namespace TrackingControl
                 }
                 else if(zoomPer < 0.4)
                 {
-                    // Maps the lower band [0.01, 0.4) onto roughly 99..51: 0.01 gives (99-51)+51 =
-                    // 99, 0.39 gives about 50.8, so pulling the axis low zooms the other way from
+                    // Maps the lower band [0.01, 0.4) onto roughly 99..67: 0.01 gives (99-51)+51 =
+                    // 99, 0.39 gives about 68.1, so pulling the axis low zooms the other way from
                     // pushing it high.
                     zoomPer = (99 - ((zoomPer - 0.01) * 48 / 0.59 + 51)) + 51;
                 }

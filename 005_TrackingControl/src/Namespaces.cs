@@ -1,4 +1,4 @@
-// Namespaces that several 005 files import but that hold no type.
+// Namespaces that ImageNotifyTimer, SubImageNotifyTimer and Joystick import but that hold no type.
 namespace TrackingControl.Common.CameraDatum { }
 namespace TrackingControl.Common.SendData { }
 namespace TrackingControl.Database.Common.UserControl { }

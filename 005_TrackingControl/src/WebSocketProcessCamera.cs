@@ -27,7 +27,7 @@ namespace TrackingControl
     public partial class WebSocketProcess
     {
         /// <summary>
-        /// Returns false when the command is not one of this part.
+        /// Returns false when the command is not handled here.
         /// </summary>
         private bool DoCameraCommand(string command, string message)
         {

@@ -25,7 +25,7 @@ namespace TrackingControl
         private const int SDI_OUTPUT_CHANNEL = 1;
 
         /// <summary>
-        /// Returns false when the command is not one of this part.
+        /// Returns false when the command is not handled here.
         /// </summary>
         private unsafe bool DoDeviceCommand(string command, string message)
         {

@@ -66,8 +66,8 @@ namespace TrackingControl.Service
                     modelName = camera.GetModelName();
                 }
                 _logger.Info(string.Format("INIT camera model: {0}",modelName));
-                // GetModelName returning null means the camera did not identify itself. This is
-                // logged as an initialize error.
+                // GetModelName reports a failure as "-1", never as null, so this branch does not run
+                // for a camera that failed to identify itself.
                 if ( modelName == null)
                 {
                     _logger.Info(string.Format("INIT: camera model number is null"));
