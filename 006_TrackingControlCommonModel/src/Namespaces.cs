@@ -1,4 +1,4 @@
-// Namespaces that 007's DAL files import but that hold no type.
+// Namespaces that CategoryDal and JoystickDal import but that hold no type.
 namespace TrackingControl.Common.Model.Command { }
 namespace TrackingControl.Common.Model.Camera.Request { }
 namespace TrackingControl.Common.Model.Camera.Response { }

@@ -424,16 +424,16 @@ namespace TrackingControl
                             // is driven instead; with none selected the device is skipped.
                             if ((ushort)cameraIdAndType.Item1 == 0 || cameraIdAndType.Item1 == int.MaxValue)
                             {
-                                if(CommonValue.CurrentSeletcCameraId == null)
+                                if(CommonValue.CurrentSelectCameraId == null)
                                 {
                                     continue;
                                 }
-                                this.checkButtonForDoPTS((ushort)CommonValue.CurrentSeletcCameraId.Value, (int)changedButtons, speedValue);
+                                this.checkButtonForDoPTS((ushort)CommonValue.CurrentSelectCameraId.Value, (int)changedButtons, speedValue);
 
                                 // Here the zoom mode comes from the shortcut setting, while the
                                 // assigned-camera branch passes the camera type from the lookup as
                                 // the zoom mode.
-                                this.doZoomSpeed((ushort)CommonValue.CurrentSeletcCameraId.Value, joystickShortcut.joystick, this.selectAxis[i]);
+                                this.doZoomSpeed((ushort)CommonValue.CurrentSelectCameraId.Value, joystickShortcut.joystick, this.selectAxis[i]);
                             }
                             else
                             {
@@ -465,14 +465,14 @@ namespace TrackingControl
                             if ((ushort)cameraIdAndType.Item1 == 0 || cameraIdAndType.Item1 == int.MaxValue)
                             {
 
-                                if (CommonValue.CurrentSeletcCameraId != null)
+                                if (CommonValue.CurrentSelectCameraId != null)
                                 {
                                     // The held direction is sent again so a new speed takes effect;
                                     // a centred stick gives None, which matches no case in
                                     // checkButtonForDoPTS.
-                                    this.checkButtonForDoPTS((ushort)CommonValue.CurrentSeletcCameraId.Value, (int)UpDownLeftRightbuttons, speedValue2);
+                                    this.checkButtonForDoPTS((ushort)CommonValue.CurrentSelectCameraId.Value, (int)UpDownLeftRightbuttons, speedValue2);
 
-                                    this.doZoomSpeed((ushort)CommonValue.CurrentSeletcCameraId.Value, joystickShortcut.joystick, this.selectAxis[i]);
+                                    this.doZoomSpeed((ushort)CommonValue.CurrentSelectCameraId.Value, joystickShortcut.joystick, this.selectAxis[i]);
 
                                 }
 

@@ -29,8 +29,7 @@ namespace TrackingControl.Common.Model.Camera
             this.camera_group_name = (dataReader["m_camera_group_name"].ToString());
             this.camera_group_color = (dataReader["m_camera_group_color"].ToString());
             // The position column must hold a string; the cast throws on DB null.
-            double[] array  = CommonHelper.ArrStr2Array2((string)dataReader["m_camera_group_position"]);
-            this.camera_group_position = array;
+            this.camera_group_position = CommonHelper.ArrStr2DoubleArray((string)dataReader["m_camera_group_position"]);
             this.camera_group_icon_type = (Convert.ToUInt16(dataReader["m_camera_group_icon_type"]));
             this.camera_id = (Convert.ToUInt16(dataReader["m_camera_id"].ToString()));
             this.category_id = (Convert.ToUInt16(dataReader["m_category_id"].ToString()));

@@ -327,7 +327,7 @@ namespace TrackingControl.Common.Model.Camera
             this.LightRuntime = val;
         }
 
-        public void SetModeName(string val)
+        public void SetModelName(string val)
         {
             this.ModelName = val;
         }

@@ -106,7 +106,7 @@ namespace TrackingControl.Common.Model.Camera
         }
 
         /// <summary>
-        /// True only when every field matches; the first difference returns false. Loops assume
+        /// True only when every field but imageList matches; the first difference returns false. Loops assume
         /// input arrays are at least as long as this one's.
         /// </summary>
         public bool CheckValues(CameraStatus input)

@@ -66,7 +66,7 @@ namespace TrackingControl.Common.Model.Camera
             }
             else
             {
-                this.port_no = (int?)(Convert.ToInt32(dataReader["port_no"]));
+                this.port_no = Convert.ToInt32(dataReader["port_no"]);
             }
             this.login = (dataReader["login"].ToString());
             this.password = (dataReader["password"].ToString());
@@ -76,22 +76,22 @@ namespace TrackingControl.Common.Model.Camera
             this.distance = (Convert.ToInt32(dataReader["distance"]));
             // Each array holds three slots and starts at 65535; stored values fill the front. More
             // than three values throws.
-            int[] array = CommonHelper.ArrStr2Array((string)dataReader["angle_mode"]);
-            ushort[] angle_mode = { 65535, 65535, 65535 };
-            for (int i = 0; i < array.Length; i++)
+            int[] stored = CommonHelper.ArrStr2Array((string)dataReader["angle_mode"]);
+            ushort[] slots = { 65535, 65535, 65535 };
+            for (int i = 0; i < stored.Length; i++)
             {
-                angle_mode[i] = Convert.ToUInt16(array[i]);
+                slots[i] = Convert.ToUInt16(stored[i]);
             }
-            this.angle_mode = angle_mode;
-            // The local is reused for angle_zoom; a new array is created first so angle_mode is
+            this.angle_mode = slots;
+            // The local is reused for angle_zoom; a new stored is created first so slots is
             // not overwritten.
-            angle_mode = new ushort[] { 65535, 65535, 65535 };
-            array = CommonHelper.ArrStr2Array((string)dataReader["angle_zoom"]);
-            for (int i = 0; i < array.Length; i++)
+            slots = new ushort[] { 65535, 65535, 65535 };
+            stored = CommonHelper.ArrStr2Array((string)dataReader["angle_zoom"]);
+            for (int i = 0; i < stored.Length; i++)
             {
-                angle_mode[i] = Convert.ToUInt16(array[i]);
+                slots[i] = Convert.ToUInt16(stored[i]);
             }
-            this.angle_zoom = angle_mode;
+            this.angle_zoom = slots;
 
             this.sub_name = (dataReader["sub_name"].ToString());
             this.sub_ip_address = (dataReader["sub_ip_address"].ToString());

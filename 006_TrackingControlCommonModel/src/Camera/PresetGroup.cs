@@ -28,7 +28,7 @@ namespace TrackingControl.Common.Model.Camera
             preset_group_color = dataReader["m_preset_group_color"].ToString();
             // The position column is a comma-separated list of doubles, e.g. "10.5,20" gives
             // {10.5, 20}; a DBNull here fails the string cast.
-            preset_group_position = CommonHelper.ArrStr2Array2((string)dataReader["m_preset_group_position"]);
+            preset_group_position = CommonHelper.ArrStr2DoubleArray((string)dataReader["m_preset_group_position"]);
             preset_group_thumbnail = dataReader["m_preset_group_thumbnail"].ToString();
             category_id = Convert.ToUInt16(dataReader["m_category_id"].ToString());
         }

@@ -6,7 +6,8 @@ namespace TrackingControl.Common.Model.Response
     public class ResponseCameraControl : ResponseCommand
     {
         /// <summary>
-        /// Command is fixed to "CameraControl" whatever control was requested.
+        /// Detail text beside ack/nack; the command is fixed to "CameraControl" whatever control
+        /// was requested.
         /// </summary>
         public string message;
 

@@ -6,7 +6,8 @@ namespace TrackingControl.Common.Model.Response
     public class ResponseEditTable : ResponseCommand
     {
         /// <summary>
-        /// Command name comes from the caller so one class serves several table edits.
+        /// Detail text beside ack/nack; the command name comes from the caller so one class serves
+        /// several table edits.
         /// </summary>
         public string message;
 

@@ -8,7 +8,7 @@ namespace TrackingControl.Common.Model.Response
     public class ResponseGetCameraPowerByCameraId : ResponseCommand
     {
         /// <summary>
-        /// Snake_case name is the wire key; renaming it changes the message format.
+        /// Snake_case name is the wire key.
         /// </summary>
         public CameraPowerState[] power_states;
 
@@ -19,7 +19,7 @@ namespace TrackingControl.Common.Model.Response
         /// <param name="powerStates"> カメラ電源状態の配列。 </param>
         public ResponseGetCameraPowerByCameraId(bool val, CameraPowerState[] powerStates)
         {
-            // Type repeats the base constructor's "response"; removing it leaves the same value.
+            // Type repeats the base constructor's "response".
             type  = "response";
             command = "GetCameraPowerByCameraId";
             this.value = val ? "ack" : "nack" ;

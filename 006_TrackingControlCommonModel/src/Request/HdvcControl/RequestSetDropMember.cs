@@ -17,7 +17,7 @@ namespace TrackingControl.Common.Model.Request.HdvcControl
             type = "request";
             command = "setdropmember";
 
-            // Empty list by default; the members to drop are added from the request.
+            // Empty list by default; the members to drop are filled from the request.
             id = new ArrayList();
         }
     }

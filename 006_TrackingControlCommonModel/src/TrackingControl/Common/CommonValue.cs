@@ -58,6 +58,6 @@ namespace TrackingControl.Common
         /// Camera ids (ushort) checked in the client; category 6.
         /// </summary>
         public static ArrayList CheckedCameraIdList = new ArrayList();
-        public static int? CurrentSeletcCameraId;
+        public static int? CurrentSelectCameraId;
     }
 }

@@ -1,7 +1,7 @@
 namespace TrackingControl.Common
 {
     /// <summary>
-    /// RecLog levels used by Program.
+    /// RecLog levels.
     /// </summary>
     public static class Constants
     {

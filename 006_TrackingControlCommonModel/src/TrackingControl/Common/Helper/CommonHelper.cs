@@ -16,23 +16,23 @@ namespace TrackingControl.Common.Helper
         /// </summary>
         public static int[] ArrStr2Array(string arrStr)
         {
-            string[] arr = arrStr.Split(',');
-            int[] outArr = new int[arr.Length];
-            for (int i = 0; i < arr.Length; i++)
+            string[] items = arrStr.Split(',');
+            int[] values = new int[items.Length];
+            for (int i = 0; i < items.Length; i++)
             {
-                outArr[i] = Convert.ToUInt16(arr[i]);
+                values[i] = Convert.ToUInt16(items[i]);
             }
-            return outArr;
+            return values;
         }
-        public static double[] ArrStr2Array2(string arrStr)
+        public static double[] ArrStr2DoubleArray(string arrStr)
         {
-            string[] arr = arrStr.Split(',');
-            double[] outArr = new double[arr.Length];
-            for (int i = 0; i < arr.Length; i++)
+            string[] items = arrStr.Split(',');
+            double[] values = new double[items.Length];
+            for (int i = 0; i < items.Length; i++)
             {
-                outArr[i] = Convert.ToDouble(arr[i], CultureInfo.InvariantCulture);
+                values[i] = Convert.ToDouble(items[i], CultureInfo.InvariantCulture);
             }
-            return outArr;
+            return values;
         }
         /// <summary>
         /// Returns an empty string for login, user and camera messages, so they are left out of the
@@ -41,32 +41,32 @@ namespace TrackingControl.Common.Helper
         public static String HideUserMessage(String message)
         {
             string out_message = message;
-            var ser = new JavaScriptSerializer { MaxJsonLength = Int32.MaxValue };
-            CommandBase cb = null;
+            var serializer = new JavaScriptSerializer { MaxJsonLength = Int32.MaxValue };
+            CommandBase parsed = null;
             try
             {
-                cb = (CommandBase)ser.Deserialize(message, typeof(CommandBase));
+                parsed = (CommandBase)serializer.Deserialize(message, typeof(CommandBase));
             }
             catch (Exception ex)
             {
                 // RecLog with level 5 on a message that holds no braces does not call back here,
                 // so this cannot recurse.
-                RecLog("Hide user message deserialize failed: " + ex.Message, 5);
+                RecLog("Hide user message deserialize failed: " + ex.Message, Constants.LOG_LEVEL_ERROR);
                 return message;
             }
 
             // A missing command or type leaves the field null, which matches none of these.
-            if (cb.command == "Login" && cb.type == "request")
+            if (parsed.command == "Login" && parsed.type == "request")
                 out_message = string.Empty;
-            else if (cb.command == "Login" && cb.type == "response")
+            else if (parsed.command == "Login" && parsed.type == "response")
                 out_message = string.Empty;
-            else if (cb.command == "GetUser" && cb.type == "response")
+            else if (parsed.command == "GetUser" && parsed.type == "response")
                 out_message = string.Empty;
-            else if (cb.command == "EditUser" && cb.type == "request")
+            else if (parsed.command == "EditUser" && parsed.type == "request")
                 out_message = string.Empty;
-            else if (cb.command == "GetCamera" && cb.type == "response")
+            else if (parsed.command == "GetCamera" && parsed.type == "response")
                 out_message = string.Empty;
-            else if (cb.command == "EditValnoLinCamera" && cb.type == "request")
+            else if (parsed.command == "EditValnoLinCamera" && parsed.type == "request")
                 out_message = string.Empty;
             return out_message;
         }
@@ -76,54 +76,54 @@ namespace TrackingControl.Common.Helper
         /// </summary>
         public static void RecLog(string mesg, UInt16 level)
         {
-            var cate_msg = mesg;
-            if (cate_msg.Contains("request") && cate_msg.Contains("{") && cate_msg.Contains("}"))
+            var logText = mesg;
+            if (logText.Contains("request") && logText.Contains("{") && logText.Contains("}"))
             {
                 // Keeps only the text from the first "{" to the last "}" so HideUserMessage sees
                 // the JSON body alone.
-                var parse_start = cate_msg.IndexOf("{");
-                var parse_end = cate_msg.LastIndexOf("}");
-                cate_msg = cate_msg.Substring(parse_start, parse_end - parse_start + 1);
-                cate_msg = HideUserMessage(cate_msg);
+                var parse_start = logText.IndexOf("{");
+                var parse_end = logText.LastIndexOf("}");
+                logText = logText.Substring(parse_start, parse_end - parse_start + 1);
+                logText = HideUserMessage(logText);
             }
-            else if (cate_msg.Contains("response") && cate_msg.Contains("{") && cate_msg.Contains("}"))
+            else if (logText.Contains("response") && logText.Contains("{") && logText.Contains("}"))
             {
-                var parse_start = cate_msg.IndexOf("{");
-                var parse_end = cate_msg.LastIndexOf("}");
-                cate_msg = cate_msg.Substring(parse_start, parse_end - parse_start + 1);
-                cate_msg = HideUserMessage(cate_msg);
+                var parse_start = logText.IndexOf("{");
+                var parse_end = logText.LastIndexOf("}");
+                logText = logText.Substring(parse_start, parse_end - parse_start + 1);
+                logText = HideUserMessage(logText);
             }
 
 
             // An empty string here means the message was hidden, so nothing is written.
-            if (string.IsNullOrEmpty(cate_msg))
+            if (string.IsNullOrEmpty(logText))
                 return;
 
             switch (level)
             {
                 case 1:
-                    CommonValue.Logger.Debug(cate_msg);
-                    Fleck.FleckLog.Info(cate_msg);
+                    CommonValue.Logger.Debug(logText);
+                    Fleck.FleckLog.Info(logText);
                     break;
                 case 2:
-                    CommonValue.Logger.Info(cate_msg);
-                    Fleck.FleckLog.Info(cate_msg);
+                    CommonValue.Logger.Info(logText);
+                    Fleck.FleckLog.Info(logText);
                     break;
                 case 3:
-                    CommonValue.Logger.Info(cate_msg);
-                    Fleck.FleckLog.Info(cate_msg);
+                    CommonValue.Logger.Info(logText);
+                    Fleck.FleckLog.Info(logText);
                     break;
                 case 4:
-                    CommonValue.Logger.Warn(cate_msg);
-                    Fleck.FleckLog.Info(cate_msg);
+                    CommonValue.Logger.Warn(logText);
+                    Fleck.FleckLog.Info(logText);
                     break;
                 case 5:
-                    CommonValue.Logger.Error(cate_msg);
-                    Fleck.FleckLog.Info(cate_msg);
+                    CommonValue.Logger.Error(logText);
+                    Fleck.FleckLog.Info(logText);
                     break;
                 case 6:
-                    CommonValue.Logger.Fatal(cate_msg);
-                    Fleck.FleckLog.Info(cate_msg);
+                    CommonValue.Logger.Fatal(logText);
+                    Fleck.FleckLog.Info(logText);
                     break;
                 default:
                     break;
@@ -133,9 +133,9 @@ namespace TrackingControl.Common.Helper
         /// <summary>
         /// The stream is left open: GDI+ needs it for the bitmap's lifetime.
         /// </summary>
-        public static System.Drawing.Bitmap ConvertStreamToBitmap(string streamStr)
+        public static System.Drawing.Bitmap ConvertStreamToBitmap(string base64)
         {
-            byte[] bytes = System.Convert.FromBase64String(streamStr);
+            byte[] bytes = System.Convert.FromBase64String(base64);
             var ms = new MemoryStream(bytes);
             return new System.Drawing.Bitmap(ms);
         }
@@ -149,11 +149,11 @@ namespace TrackingControl.Common.Helper
                 MemoryStream ms = new MemoryStream();
                 bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
 
-                byte[] arr = new byte[ms.Length];
+                byte[] jpegBytes = new byte[ms.Length];
                 ms.Position = 0;
-                ms.Read(arr, 0, (int)ms.Length);
+                ms.Read(jpegBytes, 0, (int)ms.Length);
                 ms.Close();
-                return Convert.ToBase64String(arr);
+                return Convert.ToBase64String(jpegBytes);
             }
             catch
             {
@@ -163,18 +163,18 @@ namespace TrackingControl.Common.Helper
         /// <summary>
         /// Identical to the Bitmap overload; Bitmap arguments bind to that overload instead.
         /// </summary>
-        public static String ImgToBase64String(Image bmp)
+        public static String ImgToBase64String(Image image)
         {
             try
             {
                 MemoryStream ms = new MemoryStream();
-                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                image.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
 
-                byte[] arr = new byte[ms.Length];
+                byte[] jpegBytes = new byte[ms.Length];
                 ms.Position = 0;
-                ms.Read(arr, 0, (int)ms.Length);
+                ms.Read(jpegBytes, 0, (int)ms.Length);
                 ms.Close();
-                return Convert.ToBase64String(arr);
+                return Convert.ToBase64String(jpegBytes);
             }
             catch
             {

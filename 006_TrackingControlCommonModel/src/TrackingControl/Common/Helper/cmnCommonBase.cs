@@ -25,9 +25,9 @@ namespace TrackingControl.Common.Helper
                     throw new Exception(@"Local Network is disable");
                 }
 
-                Ping p = new Ping();
+                Ping ping = new Ping();
                 // A missing HostAddress setting makes the indexer return null and ToString throw.
-                PingReply reply = p.Send(ConfigurationSettings.AppSettings["HostAddress"].ToString(CultureInfo.CurrentCulture), 5);
+                PingReply reply = ping.Send(ConfigurationSettings.AppSettings["HostAddress"].ToString(CultureInfo.CurrentCulture), 5);
                 if (reply.Status != IPStatus.Success)
                 {
                     throw new Exception(@"Camera server is not reachable");

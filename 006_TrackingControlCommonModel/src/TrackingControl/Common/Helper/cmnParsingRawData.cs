@@ -11,15 +11,15 @@ namespace TrackingControl.Common.Helper
         public cmnParsingRawData()
         {
         }
-        public double hexToAngle(uint Data)
+        public double hexToAngle(uint raw)
         {
             // The subtraction wraps as uint, and the Int32 cast restores the sign: 0x7000 (28672)
             // gives -4096 / 121.35 ≈ -33.75 degrees.
-            return ((Int32)(Data - 32768)) / 121.35;
+            return ((Int32)(raw - 32768)) / 121.35;
         }
-        public double hexToAnglebyString(string Data)
+        public double hexToAnglebyString(string hex)
         {
-            return ((Int32)(hexToDec(Data) - 32768)) / 121.35;
+            return ((Int32)(hexToDec(hex) - 32768)) / 121.35;
         }
         internal uint angleToUnsignedLong(Double angle)
         {
@@ -31,11 +31,11 @@ namespace TrackingControl.Common.Helper
             // "84BE"; roughly ±270 degrees fit in 0..0xFFFF.
             return ((uint)Math.Round(32768 + 121.35 * angle)).ToString("X4");
         }
-        public uint hexToDec(string Data)
+        public uint hexToDec(string hex)
         {
             // Parsed as Int64 and then truncated to uint, so inputs wider than 32 bits lose their
             // high bits.
-            return (uint)Convert.ToInt64(Data, 16);
+            return (uint)Convert.ToInt64(hex, 16);
         }
 
     }//end class

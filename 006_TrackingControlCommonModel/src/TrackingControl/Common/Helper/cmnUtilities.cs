@@ -12,14 +12,14 @@ namespace TrackingControl.Common.Helper
     {
         private static ILog _logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         [DllImport("wininet.dll")]
-        private static extern bool InternetGetConnectedState(out int Description, int ReservedValue);
+        private static extern bool InternetGetConnectedState(out int flags, int ReservedValue);
         /// <summary>
         /// Reports the Windows connected state from wininet, not whether a given host responds.
         /// </summary>
         public static bool IsNetworkConnected()
         {
-            int Desc;
-            return InternetGetConnectedState(out Desc, 0);
+            int flags;
+            return InternetGetConnectedState(out flags, 0);
         }
         /// <summary>
         /// Overwrites Camera.xml in the working directory. Attribute order is PTZIPAddress,
@@ -28,12 +28,12 @@ namespace TrackingControl.Common.Helper
         /// </summary>
         public static void writeCameraInfoToXML(string ptzIp, string subIP, string subImagePath,bool isStilImageModeth)
         {
-            XmlWriterSettings Settings = new XmlWriterSettings();
-            Settings.Indent = true;
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.Indent = true;
 
             // The writer is not disposed if an exception occurs before Close, which leaves the
             // file handle open.
-            XmlWriter xmlWriter = XmlWriter.Create("Camera.xml", Settings);
+            XmlWriter xmlWriter = XmlWriter.Create("Camera.xml", settings);
             xmlWriter.WriteStartDocument();
             xmlWriter.WriteStartElement("Camera");
             xmlWriter.WriteAttributeString("PTZIPAddress", ptzIp);
@@ -134,7 +134,7 @@ namespace TrackingControl.Common.Helper
         /// <summary>
         /// Returns attribute 3, SUBIMAGEPath, which is written last.
         /// </summary>
-        public static string getSUBImagePAthFromXML()
+        public static string getSUBImagePathFromXML()
         {
             string returnValue;
             XmlReader xmlReader = null;
@@ -212,10 +212,10 @@ namespace TrackingControl.Common.Helper
         public static bool CheckReplyFromIPServer(string strIP)
         {
             bool returnValue = false;
-            Ping Sender = new Ping();
+            Ping ping = new Ping();
             try
             {
-                if (Sender.Send(strIP, 200).Status == IPStatus.Success)//反射延遲 200 ms
+                if (ping.Send(strIP, 200).Status == IPStatus.Success)//反射延遲 200 ms
                 {
                         returnValue = true;
                 }
@@ -232,4 +232,4 @@ namespace TrackingControl.Common.Helper
             return returnValue;
         }//end method
     }//end class
-}//end namepace
+}//end namespace
