@@ -84,8 +84,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutArray = null;
-                    CommonHelper.RecLog("CameraDal.GetAllCameraID:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetAllCameraID:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -127,8 +127,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     idList = null;
-                    CommonHelper.RecLog("CameraDal.GetAllCategoryID:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetAllCategoryID:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -273,8 +273,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutArray = null;
-                    CommonHelper.RecLog("CameraDal.GetCameraID:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetCameraID:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -317,8 +317,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutArray = null;
-                    CommonHelper.RecLog("CameraDal.GetCameraIDAndName:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetCameraIDAndName:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -435,7 +435,7 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutArray = null;
-                    CommonHelper.RecLog("CameraDal.GetCameraID:" + ex.Message, 5);
+                    CommonHelper.RecLog("CameraDal.GetCameraID:" + ex.Message, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -474,7 +474,7 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutArray = null;
-                    CommonHelper.RecLog("CameraDal.GetAllCameraID:" + ex.Message, 5);
+                    CommonHelper.RecLog("CameraDal.GetAllCameraID:" + ex.Message, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -516,7 +516,7 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     dr = null;
-                    CommonHelper.RecLog("CameraDal.GetSelectCameraIdByIpAddressAndPort:" + ex.Message, 5);
+                    CommonHelper.RecLog("CameraDal.GetSelectCameraIdByIpAddressAndPort:" + ex.Message, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -725,8 +725,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutInfo = null;
-                    CommonHelper.RecLog("CameraDal.GetCameraSetting:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetCameraSetting:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -829,8 +829,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.SetCameraSetting:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.SetCameraSetting:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -882,7 +882,7 @@ namespace TrackingControl.Database.Dal.Camera
                     {
                         // A failed update or commit rolls the whole list back.
                         myTransaction.Rollback();
-                        CommonHelper.RecLog("CameraDal.UpdataTargetSpeedByIndexList:" + ex.Message, 5);
+                        CommonHelper.RecLog("CameraDal.UpdataTargetSpeedByIndexList:" + ex.Message, ELogLevel.ERROR);
                     }
                 }
                 conn.Close();
@@ -934,8 +934,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutInfo = null;
-                    CommonHelper.RecLog("CameraDal.GetCameraAddress:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetCameraAddress:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1007,8 +1007,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutArray = null;
-                    CommonHelper.RecLog("CameraDal.GetCameralList:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetCameralList:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1062,8 +1062,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutArray = null;
-                    CommonHelper.RecLog("CameraDal.GetCameralList:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetCameralList:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1168,8 +1168,8 @@ namespace TrackingControl.Database.Dal.Camera
                 {
                     tran.Rollback();
                     OutInt = DbOperationResult.DB_RESULT_ERROR;
-                    CommonHelper.RecLog("CameraDal.EditCamera:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.EditCamera:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1356,8 +1356,8 @@ namespace TrackingControl.Database.Dal.Camera
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("CameraDal.EditPreset:" + ex.Message, 5);
-                CommonHelper.RecLog(ex.StackTrace, 5);
+                CommonHelper.RecLog("CameraDal.EditPreset:" + ex.Message, ELogLevel.ERROR);
+                CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
             }
 
             return OutInt;
@@ -1403,8 +1403,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     status = DbOperationResult.DB_RESULT_ERROR;
-                    CommonHelper.RecLog("CameraDal.GetPresetList:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetPresetList:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1447,8 +1447,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.GetPreset:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetPreset:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1490,8 +1490,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.GetPreset:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetPreset:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1529,8 +1529,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.GetPreset:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetPreset:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1572,8 +1572,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.GetPresetByCameraIdAndNum:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetPresetByCameraIdAndNum:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1629,8 +1629,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.GetPresetMap:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetPresetMap:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1675,8 +1675,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.GetPresetIndexMap:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetPresetIndexMap:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1717,8 +1717,8 @@ namespace TrackingControl.Database.Dal.Camera
                 catch (Exception ex)
                 {
                     OutInt = DbOperationResult.DB_RESULT_ERROR;
-                    CommonHelper.RecLog("CameraDal.EditPresetIndexMap:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 1);
+                    CommonHelper.RecLog("CameraDal.EditPresetIndexMap:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                 }
                 finally
                 {
@@ -1769,8 +1769,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.DeletePreset:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.DeletePreset:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1814,8 +1814,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.GetDeviceThumbnailImageId:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetDeviceThumbnailImageId:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1858,8 +1858,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.GetCameraZoomSpeedState:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.GetCameraZoomSpeedState:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1902,8 +1902,8 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("CameraDal.SetCameraZoomSpeedState:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("CameraDal.SetCameraZoomSpeedState:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -1964,7 +1964,7 @@ namespace TrackingControl.Database.Dal.Camera
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("DatabaseControl.UpdataCameraDate:" + ex.Message, 5);
+                    CommonHelper.RecLog("DatabaseControl.UpdataCameraDate:" + ex.Message, ELogLevel.ERROR);
 
                     // false is returned only when reading or updating throws. When there is no
                     // connection, the method returns true without changing anything.

@@ -59,8 +59,8 @@ namespace TrackingControl.Database.Dal.Common
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("DatabaseControl.GetAllPresetGroup:" + ex.Message, (ushort)5);
-                    CommonHelper.RecLog(ex.StackTrace, (ushort)5);
+                    CommonHelper.RecLog("DatabaseControl.GetAllPresetGroup:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                     result = null;
 
                 }
@@ -153,8 +153,8 @@ namespace TrackingControl.Database.Dal.Common
                         {
                             trans.Rollback();
                             dbOperationResult = DbOperationResult.dbOperationErrorOper;
-                            CommonHelper.RecLog("DatabaseControl.EditPresetGroup:" + ex.Message, (ushort)5);
-                            CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                            CommonHelper.RecLog("DatabaseControl.EditPresetGroup:" + ex.Message, ELogLevel.ERROR);
+                            CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                         }
                         finally
                         {
@@ -223,8 +223,8 @@ namespace TrackingControl.Database.Dal.Common
                         {
                             trans.Rollback();
                             dbOperationResult = DbOperationResult.dbOperationErrorOper;
-                            CommonHelper.RecLog("DatabaseControl.EditPresetGroup:" + ex.Message, (ushort)5);
-                            CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                            CommonHelper.RecLog("DatabaseControl.EditPresetGroup:" + ex.Message, ELogLevel.ERROR);
+                            CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                         }
                         finally
                         {
@@ -261,8 +261,8 @@ namespace TrackingControl.Database.Dal.Common
                         {
                             trans.Rollback();
                             dbOperationResult = DbOperationResult.dbOperationErrorOper;
-                            CommonHelper.RecLog("DatabaseControl.EditPresetGroup:" + ex.Message, (ushort)5);
-                            CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                            CommonHelper.RecLog("DatabaseControl.EditPresetGroup:" + ex.Message, ELogLevel.ERROR);
+                            CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                         }
                         finally
                         {
@@ -315,8 +315,8 @@ namespace TrackingControl.Database.Dal.Common
                     {
                         trans.Rollback();
                         dbOperationResult = DbOperationResult.dbOperationErrorOper;
-                        CommonHelper.RecLog("DatabaseControl.EditPresetGroupPosition:" + ex.Message, (ushort)5);
-                        CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                        CommonHelper.RecLog("DatabaseControl.EditPresetGroupPosition:" + ex.Message, ELogLevel.ERROR);
+                        CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                     }
                     finally
                     {
@@ -406,8 +406,8 @@ namespace TrackingControl.Database.Dal.Common
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("DatabaseControl.GetAllPresetByGroupId:" + ex.Message, (ushort)5);
-                    CommonHelper.RecLog(ex.StackTrace, (ushort)5);
+                    CommonHelper.RecLog("DatabaseControl.GetAllPresetByGroupId:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                     result = null;
                 }
                 finally
@@ -461,8 +461,8 @@ namespace TrackingControl.Database.Dal.Common
                         {
                             trans.Rollback();
                             dbOperationResult = DbOperationResult.dbOperationErrorOper;
-                            CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, (ushort)5);
-                            CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                            CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, ELogLevel.ERROR);
+                            CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                         }
                         finally
                         {
@@ -495,8 +495,8 @@ namespace TrackingControl.Database.Dal.Common
                         {
                             trans.Rollback();
                             dbOperationResult = DbOperationResult.dbOperationErrorOper;
-                            CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, (ushort)5);
-                            CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                            CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, ELogLevel.ERROR);
+                            CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                         }
                         finally
                         {
@@ -528,8 +528,8 @@ namespace TrackingControl.Database.Dal.Common
                         {
                             trans.Rollback();
                             dbOperationResult = DbOperationResult.dbOperationErrorOper;
-                            CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, (ushort)5);
-                            CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                            CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, ELogLevel.ERROR);
+                            CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                         }
                         finally
                         {
@@ -583,8 +583,8 @@ namespace TrackingControl.Database.Dal.Common
                     {
                         trans.Rollback();
                         dbOperationResult = DbOperationResult.dbOperationErrorOper;
-                        CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, (ushort)5);
-                        CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                        CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, ELogLevel.ERROR);
+                        CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                     }
                     finally
                     {
@@ -660,8 +660,8 @@ namespace TrackingControl.Database.Dal.Common
                     catch (Exception ex)
                     {
                         trans.Rollback();
-                        CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, (ushort)5);
-                        CommonHelper.RecLog(ex.StackTrace, (ushort)1);
+                        CommonHelper.RecLog("DatabaseControl.EditGroupPreset:" + ex.Message, ELogLevel.ERROR);
+                        CommonHelper.RecLog(ex.StackTrace, ELogLevel.DEBUG);
                         return DbOperationResult.dbOperationErrorOper;
 
                     }

@@ -74,8 +74,8 @@ namespace TrackingControl.Database.Dal.Common
                 {
                     result = DbOperationResult.dbOperationErrorOper;
                     _result = shortcut;
-                    CommonHelper.RecLog("DatabaseControl.EidtShortcut:" + ex.Message, (ushort)5);
-                    CommonHelper.RecLog(ex.StackTrace, (ushort)5);
+                    CommonHelper.RecLog("DatabaseControl.EidtShortcut:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -157,8 +157,8 @@ namespace TrackingControl.Database.Dal.Common
                 {
                     result = DbOperationResult.dbOperationErrorOper;
                     _result = imageCaptureDevice;
-                    CommonHelper.RecLog("DatabaseControl.EidtShortcut:" + ex.Message, (ushort)5);
-                    CommonHelper.RecLog(ex.StackTrace, (ushort)5);
+                    CommonHelper.RecLog("DatabaseControl.EidtShortcut:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {

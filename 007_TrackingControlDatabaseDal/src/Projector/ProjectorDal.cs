@@ -3,6 +3,7 @@ using System.Data.Common;
 using System.Data.SQLite;
 using TrackingControl.Common.Helper;
 using TrackingControl.Common.Model.Projector;
+using TrackingControl.Common.Model.Enum;
 
 namespace TrackingControl.Database.Dal.Projector
 {
@@ -37,8 +38,8 @@ namespace TrackingControl.Database.Dal.Projector
                 catch (Exception ex)
                 {
                     thumbnailImage = null;
-                    CommonHelper.RecLog("ProjectorDal.GetThumbnailImage:" + ex.Message, 5);
-                    CommonHelper.RecLog(ex.StackTrace, 5);
+                    CommonHelper.RecLog("ProjectorDal.GetThumbnailImage:" + ex.Message, ELogLevel.ERROR);
+                    CommonHelper.RecLog(ex.StackTrace, ELogLevel.ERROR);
                 }
                 finally
                 {

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using TrackingControl.Common;
 using TrackingControl.Common.Helper;
+using TrackingControl.Common.Model.Enum;
 
 namespace TrackingControl.Database
 {
@@ -90,7 +91,7 @@ namespace TrackingControl.Database
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("DatabaseControl.getConnDB:" + ex.Message, 5);
+                CommonHelper.RecLog("DatabaseControl.getConnDB:" + ex.Message, ELogLevel.ERROR);
                 return null;
             }
         }
@@ -110,7 +111,7 @@ namespace TrackingControl.Database
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("DatabaseControl.getConnImportDB:" + ex.Message, 5);
+                CommonHelper.RecLog("DatabaseControl.getConnImportDB:" + ex.Message, ELogLevel.ERROR);
                 return null;
             }
         }
@@ -159,7 +160,7 @@ namespace TrackingControl.Database
             }
             catch (Exception ex)
             {
-                CommonHelper.RecLog("DatabaseControl.setUpdateConnDB:" + ex.Message, 5);
+                CommonHelper.RecLog("DatabaseControl.setUpdateConnDB:" + ex.Message, ELogLevel.ERROR);
                 return false;
             }
         }
@@ -201,7 +202,7 @@ namespace TrackingControl.Database
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("DatabaseControl.ExistRecord:" + ex.Message, 5);
+                    CommonHelper.RecLog("DatabaseControl.ExistRecord:" + ex.Message, ELogLevel.ERROR);
                 }
                 finally
                 {
@@ -239,7 +240,7 @@ namespace TrackingControl.Database
                 }
                 catch (Exception ex)
                 {
-                    CommonHelper.RecLog("DatabaseControl.CheckDBVersion:" + ex.Message, 5);
+                    CommonHelper.RecLog("DatabaseControl.CheckDBVersion:" + ex.Message, ELogLevel.ERROR);
                 }
                 finally
                 {
