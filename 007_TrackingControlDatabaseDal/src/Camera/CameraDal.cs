@@ -306,8 +306,7 @@ namespace TrackingControl.Database.Dal.Camera
                     {
                         while (dr.Read())
                         {
-                            CameraIdAndName ele = new CameraIdAndName(Convert.ToUInt16(dr["m_camera_id"]), dr["name"].ToString());
-                            idList.Add(ele);
+                            idList.Add(new CameraIdAndName(Convert.ToUInt16(dr["m_camera_id"]), dr["name"].ToString()));
                         }
                         dr.Close();
                         OutArray = (CameraIdAndName[])idList.ToArray(typeof(CameraIdAndName));
@@ -493,7 +492,7 @@ namespace TrackingControl.Database.Dal.Camera
             var conn = DatabaseControl.GetInterance().getConnDB();
             var idList = new List<ushort>();
 
-            ushort? dr = null;
+            ushort? cameraId = null;
 
             if (conn != null)
             {
@@ -510,12 +509,12 @@ namespace TrackingControl.Database.Dal.Camera
                     }
                     // FirstOrDefault on an empty List<ushort> yields 0, not null. A result of 0
                     // therefore means no camera has this address and port.
-                    dr = idList.FirstOrDefault();
+                    cameraId = idList.FirstOrDefault();
                     searchResult.Close();
                 }
                 catch (Exception ex)
                 {
-                    dr = null;
+                    cameraId = null;
                     CommonHelper.RecLog("CameraDal.GetSelectCameraIdByIpAddressAndPort:" + ex.Message, ELogLevel.ERROR);
                 }
                 finally
@@ -523,7 +522,7 @@ namespace TrackingControl.Database.Dal.Camera
                     conn.Close();
                 }
             }
-            return dr;
+            return cameraId;
         }
 
         /// <summary>
@@ -646,21 +645,21 @@ namespace TrackingControl.Database.Dal.Camera
                             OutInfo.PositionAngle = Convert.ToInt16(dr["angle"]);
 
                             //--------------------------- angle_mode
-                            int[] curArray = arrStr2Array((string)dr["angle_mode"]);
-                            for (int i = 0; i < curArray.Length; i++)
+                            int[] values = arrStr2Array((string)dr["angle_mode"]);
+                            for (int i = 0; i < values.Length; i++)
                             {
                                 // angle_mode is stored as 1/0 flags, so "1,0,1" becomes
                                 // true,false,true. AngleMode must hold at least as many entries as
                                 // the stored list, or the index throws.
-                                OutInfo.AngleMode[i] = (curArray[i] == 1 ? true : false);
+                                OutInfo.AngleMode[i] = (values[i] == 1 ? true : false);
                             }
                             //--------------------------- angle_zoom
-                            curArray = arrStr2Array((string)dr["angle_zoom"]);
+                            values = arrStr2Array((string)dr["angle_zoom"]);
                             // angle_zoom entries must fit ushort, and AngleZoom must be at least
                             // as long as the stored list.
-                            for (int i = 0; i < curArray.Length; i++)
+                            for (int i = 0; i < values.Length; i++)
                             {
-                                OutInfo.AngleZoom[i] = Convert.ToUInt16(curArray[i]);
+                                OutInfo.AngleZoom[i] = Convert.ToUInt16(values[i]);
                             }
 
                             OutInfo.Detection = dr["detection"].ToString();
@@ -673,19 +672,19 @@ namespace TrackingControl.Database.Dal.Camera
                             // disable_area is expected as "x,y,width,height". Fewer than four
                             // entries throws IndexOutOfRangeException, and the method returns
                             // null.
-                            curArray = arrStr2Array((string)dr["disable_area"]);
-                            OutInfo.DisableArea.area_x = curArray[0];
-                            OutInfo.DisableArea.area_y = curArray[1];
-                            OutInfo.DisableArea.area_width = curArray[2];
-                            OutInfo.DisableArea.area_height = curArray[3];
+                            values = arrStr2Array((string)dr["disable_area"]);
+                            OutInfo.DisableArea.area_x = values[0];
+                            OutInfo.DisableArea.area_y = values[1];
+                            OutInfo.DisableArea.area_width = values[2];
+                            OutInfo.DisableArea.area_height = values[3];
 
                             //--------------------------- detect_area
-                            curArray = arrStr2Array((string)dr["detect_area"]);
+                            values = arrStr2Array((string)dr["detect_area"]);
                             // detect_area entries pass through arrStr2Array, so they must be
                             // between 0 and 65535 even though DetectArea holds int.
-                            for (int i = 0; i < curArray.Length; i++)
+                            for (int i = 0; i < values.Length; i++)
                             {
-                                OutInfo.DetectArea[i] = curArray[i];
+                                OutInfo.DetectArea[i] = values[i];
                             }
 
                             OutInfo.SceneFileName = dr["scene_file_name"].ToString();
@@ -917,16 +916,16 @@ namespace TrackingControl.Database.Dal.Camera
                             // decrypted login, 3 decrypted password, 4 camera_type, 5
                             // sub_ip_address. Adding or reordering entries changes what every
                             // reader gets.
-                            ArrayList temp = new ArrayList();
-                            temp.Add(dr["ip_address"].ToString());
-                            temp.Add(dr["port_no"].ToString());
-                            temp.Add(AESEncryption.AESDecrypt(dr["login"].ToString(), AESEncryption.AesKey));
-                            temp.Add(AESEncryption.AESDecrypt(dr["password"].ToString(), AESEncryption.AesKey));
-                            temp.Add(dr["camera_type"].ToString());
-                            temp.Add(dr["sub_ip_address"].ToString());
+                            ArrayList connectionInfo = new ArrayList();
+                            connectionInfo.Add(dr["ip_address"].ToString());
+                            connectionInfo.Add(dr["port_no"].ToString());
+                            connectionInfo.Add(AESEncryption.AESDecrypt(dr["login"].ToString(), AESEncryption.AesKey));
+                            connectionInfo.Add(AESEncryption.AESDecrypt(dr["password"].ToString(), AESEncryption.AesKey));
+                            connectionInfo.Add(dr["camera_type"].ToString());
+                            connectionInfo.Add(dr["sub_ip_address"].ToString());
                             // Dictionary.Add throws on a repeated key. If one camera id is
                             // returned twice, the whole result becomes null.
-                            OutInfo.Add(Convert.ToUInt16(dr["m_camera_id"]), temp);
+                            OutInfo.Add(Convert.ToUInt16(dr["m_camera_id"]), connectionInfo);
                         }
                         dr.Close();
                     }
@@ -971,34 +970,32 @@ namespace TrackingControl.Database.Dal.Camera
                     sql += " order by m_camera_id";
                     sql += " asc limit " + dataNum.ToString();
                     // page is zero-based. With dataNum 20, page 3 starts at row 60. Both values
-                    // are ushort, but their product is computed as int, so it cannot wrap.
+                    // are ushort and their product is computed as int.
                     sql += " offset " + (page * dataNum).ToString();
                     DbDataReader dr = DatabaseControl.GetInterance().runSql(conn, sql);
                     if (dr != null)
                     {
                         while (dr.Read())
                         {
-                            MCamera ele = new MCamera(dr);
-                            ele.login = AESEncryption.AESDecrypt(dr["login"].ToString(), AESEncryption.AesKey);
-                            ele.password = AESEncryption.AESDecrypt(dr["password"].ToString(), AESEncryption.AesKey);
+                            MCamera camera = new MCamera(dr);
+                            camera.login = AESEncryption.AESDecrypt(dr["login"].ToString(), AESEncryption.AesKey);
+                            camera.password = AESEncryption.AESDecrypt(dr["password"].ToString(), AESEncryption.AesKey);
                             // An empty or null m_thumbnail_id means the camera has no thumbnail,
                             // and thumnail_image keeps its default.
                             if (!string.IsNullOrEmpty(dr["m_thumbnail_id"].ToString()))
                             {
-                                int dbId = Convert.ToInt32(dr["m_thumbnail_id"].ToString());
-                                ele.thumnail_image = Database.Dal.Projector.ProjectorDal.GetThumbnailImage(dbId);
+                                camera.thumnail_image = Database.Dal.Projector.ProjectorDal.GetThumbnailImage(Convert.ToInt32(dr["m_thumbnail_id"].ToString()));
                                 // The image data text is cleared, so list entries carry the
                                 // thumbnail record without its image content.
-                                ele.thumnail_image.thumnail = string.Empty;
+                                camera.thumnail_image.thumnail = string.Empty;
                             }
 
                             if (!string.IsNullOrEmpty(dr["m_main_image_id"].ToString()))
                             {
-                                int dbId = Convert.ToInt32(dr["m_main_image_id"].ToString());
-                                ele.main_thumnail_image = Database.Dal.Projector.ProjectorDal.GetThumbnailImage(dbId);
-                                ele.main_thumnail_image.thumnail = string.Empty;
+                                camera.main_thumnail_image = Database.Dal.Projector.ProjectorDal.GetThumbnailImage(Convert.ToInt32(dr["m_main_image_id"].ToString()));
+                                camera.main_thumnail_image.thumnail = string.Empty;
                             }
-                            mList.Add(ele);
+                            mList.Add(camera);
                         }
                         OutArray = (MCamera[])mList.ToArray(typeof(MCamera));
                         dr.Close();
@@ -1048,12 +1045,12 @@ namespace TrackingControl.Database.Dal.Camera
                     {
                         while (dr.Read())
                         {
-                            MCamera ele = new MCamera(dr);
+                            MCamera camera = new MCamera(dr);
                             // Logins in the file being read are decrypted with the same AesKey, so
                             // that file must have been encrypted with this key.
-                            ele.login = AESEncryption.AESDecrypt(dr["login"].ToString(), AESEncryption.AesKey);
-                            ele.password = AESEncryption.AESDecrypt(dr["password"].ToString(), AESEncryption.AesKey);
-                            mList.Add(ele);
+                            camera.login = AESEncryption.AESDecrypt(dr["login"].ToString(), AESEncryption.AesKey);
+                            camera.password = AESEncryption.AESDecrypt(dr["password"].ToString(), AESEncryption.AesKey);
+                            mList.Add(camera);
                         }
                         OutArray = (MCamera[])mList.ToArray(typeof(MCamera));
                         dr.Close();
@@ -1184,11 +1181,11 @@ namespace TrackingControl.Database.Dal.Camera
         /// </summary>
         /// <param name="id">カメラID</param>
         /// <param name="presetInput">プリセット値</param>
-        /// <param name="imageIdInput">プリセット番号</param>
+        /// <param name="presetNumberInput">プリセット番号</param>
         /// <param name="controlInput">操作種別</param>
         /// <param name="nameInput">プリセット名</param>
         /// <returns></returns>
-        public static DbOperationResult EditPreset(ushort id, string presetInput, string imageIdInput, string controlInput, string nameInput)
+        public static DbOperationResult EditPreset(ushort id, string presetInput, string presetNumberInput, string controlInput, string nameInput)
         {
             DbConnection conn;
             DbOperationResult OutInt = DbOperationResult.DB_RESULT_SUCCESS;
@@ -1197,7 +1194,7 @@ namespace TrackingControl.Database.Dal.Camera
                 string sql = null;
                 // The column name is validated before any SQL is built. A non-numeric number
                 // throws here, and the catch logs it and returns the current result.
-                string presetColumn = PresetColumn(imageIdInput);
+                string presetColumn = PresetColumn(presetNumberInput);
                 //ID値、データベースの更新
                 string preset = presetInput == null ? "null" : presetInput;
 
@@ -1221,11 +1218,11 @@ namespace TrackingControl.Database.Dal.Camera
                 {
                    
                     //該レコードがない場合、プリセット欄にデータベースを新規
-                    string sName = "9*Preset" + string.Format("{0:D3}", Convert.ToInt32(imageIdInput) + 1);
+                    string presetName = "9*Preset" + string.Format("{0:D3}", Convert.ToInt32(presetNumberInput) + 1);
 
                     if (nameInput != null && nameInput.Length > 0)
                     {
-                        sName = name;
+                        presetName = name;
                     }
                  
                     // This is the first preset for this camera id, so the m_preset row is created
@@ -1233,16 +1230,16 @@ namespace TrackingControl.Database.Dal.Camera
                     // default.
                     sql = "insert into m_preset(m_preset_id," + presetColumn + ") ";
                     sql += "values('" + id.ToString() + "',";
-                    sql += "'" + SqlText(sName + preset) + "')";
+                    sql += "'" + SqlText(presetName + preset) + "')";
                 }
                 else
                 {
                      
                     // Returns "" when the row has no value for this column, and also when the read
                     // fails. In both cases the code takes the "no existing entry" path below.
-                    string tmpList = GetPreset(id, imageIdInput);
+                    string storedPreset = GetPreset(id, presetNumberInput);
                     //既存一覧の閾値の位置があった場合   &&  以前存在していた場合    &&    Presetだけな場合 (key:以前はないが、名前を先にして、変更することがありますので)
-                    if (tmpList == "" && controlInput != "EditPresetAndName")
+                    if (storedPreset == "" && controlInput != "EditPresetAndName")
                     {
                         if (controlInput == "EditPreset")
                         {
@@ -1267,35 +1264,35 @@ namespace TrackingControl.Database.Dal.Camera
                     else if (controlInput == "EditPresetAndName")
                     {
                         // 配置する単語を転換する
-                        string tempList = "";
+                        string newPreset = "";
 
                         // Uses the same default-name rule as the insert path, so an unnamed entry
                         // still gets a parsable "9*PresetNNN" prefix.
-                        string nameT = "9*Preset" + string.Format("{0:D3}", Convert.ToInt32(imageIdInput) + 1);
+                        string presetName = "9*Preset" + string.Format("{0:D3}", Convert.ToInt32(presetNumberInput) + 1);
 
                         if (nameInput != null && nameInput.Length > 0)
                         {
-                            nameT = name;
+                            presetName = name;
                         }
 
-                        tempList = nameT + presetInput;
+                        newPreset = presetName + presetInput;
 
                         // A null or empty preset value leaves just the encoded name, so the cell
                         // still parses with an empty value part.
                         if (string.IsNullOrEmpty(presetInput))
                         {
-                            tempList = nameT;
+                            newPreset = presetName;
                         }
 
                         sql = "update m_preset set ";
-                        sql += presetColumn + "='" + SqlText(tempList) + "' ";
+                        sql += presetColumn + "='" + SqlText(newPreset) + "' ";
                         sql += "where m_preset_id='" + id.ToString() + "' ";
                         OutInt = DbOperationResult.DB_RESULT_ERROR;
                     }                    
                     else
                     {
                         //既存一覧の閾値の位置があった場合   &&  以前存在していた場合
-                        int nameLengthOld = int.Parse(tmpList.Split("*".ToCharArray(), StringSplitOptions.RemoveEmptyEntries)[0]);
+                        int nameLengthOld = int.Parse(storedPreset.Split("*".ToCharArray(), StringSplitOptions.RemoveEmptyEntries)[0]);
 
                         // This is the width of the length prefix plus its '*'. For "5*Frontxyz" it
                         // is 1 + 1 = 2; for a 12-character name ("12*...") it is 3.
@@ -1304,19 +1301,19 @@ namespace TrackingControl.Database.Dal.Camera
                         // This is the preset value after the name. For "5*Frontxyz" it is
                         // Substring(5 + 2) = "xyz". The value can be empty when only a name is
                         // stored.
-                        string preOld = tmpList.Substring(nameLengthOld + nameSplitIndex);
+                        string preOld = storedPreset.Substring(nameLengthOld + nameSplitIndex);
 
-                        string tempList = "";
+                        string newPreset = "";
 
                         if (controlInput == "EditPreset")
                         {
                             // Keeps the stored name part unchanged and replaces only the preset
                             // value after it. For "5*Frontxyz" with new input "abc" the result is
                             // "5*Frontabc".
-                            tempList = tmpList.Substring(0, nameLengthOld + nameSplitIndex) + presetInput;
+                            newPreset = storedPreset.Substring(0, nameLengthOld + nameSplitIndex) + presetInput;
 
                             sql = "update m_preset set ";
-                            sql += presetColumn + "='" + SqlText(tempList) + "' ";
+                            sql += presetColumn + "='" + SqlText(newPreset) + "' ";
                             sql += "where m_preset_id='" + id.ToString() + "' ";
                             OutInt = DbOperationResult.DB_RESULT_ERROR;
                         }
@@ -1325,10 +1322,10 @@ namespace TrackingControl.Database.Dal.Camera
                             // Rebuilds the name prefix from the new name and keeps the old preset
                             // value. With new name "Rear" and preOld "xyz" the result is
                             // "4*Rearxyz".
-                            tempList = nameInput.Length.ToString() + "*" + nameInput + preOld;
+                            newPreset = nameInput.Length.ToString() + "*" + nameInput + preOld;
 
                             sql = "update m_preset set ";
-                            sql += presetColumn + "='" + SqlText(tempList) + "' ";
+                            sql += presetColumn + "='" + SqlText(newPreset) + "' ";
                             sql += "where m_preset_id='" + id.ToString() + "' ";
                             OutInt = DbOperationResult.DB_RESULT_ERROR;
                         }
@@ -1467,7 +1464,7 @@ namespace TrackingControl.Database.Dal.Camera
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
             // These stay as three empty strings when there is no connection, no row or an error.
             // Index 0 is the IP, 1 the HTTP port and 2 the receive port.
-            string[] preset = { "", "", "" };
+            string[] rpCamera = { "", "", "" };
             if (conn != null)
             {
                 try
@@ -1481,9 +1478,9 @@ namespace TrackingControl.Database.Dal.Camera
                     {
                         if (dr.Read())
                         {
-                            preset[0] = dr["camera_ip"].ToString();
-                            preset[1] = dr["http_port_no"].ToString();
-                            preset[2] = dr["rcv_port_no"].ToString();
+                            rpCamera[0] = dr["camera_ip"].ToString();
+                            rpCamera[1] = dr["http_port_no"].ToString();
+                            rpCamera[2] = dr["rcv_port_no"].ToString();
                         }
                         dr.Close();
                     }
@@ -1498,7 +1495,7 @@ namespace TrackingControl.Database.Dal.Camera
                     conn.Close();
                 }
             }
-            return preset;
+            return rpCamera;
         }
 
         /// <summary>
@@ -1664,10 +1661,10 @@ namespace TrackingControl.Database.Dal.Camera
                         // A NULL preset_index_map yields an empty list, the same as a missing row.
                         if (dr.Read() && !Equals(dr["preset_index_map"], DBNull.Value))
                         {
-                            int[] curArray = arrStr2Array((string)dr["preset_index_map"]);
-                            for (int i = 0; i < curArray.Length; i++)
+                            int[] values = arrStr2Array((string)dr["preset_index_map"]);
+                            for (int i = 0; i < values.Length; i++)
                             {
-                                outInfo.Add(curArray[i]);
+                                outInfo.Add(values[i]);
                             }
                         }
                         dr.Close();
@@ -1919,7 +1916,7 @@ namespace TrackingControl.Database.Dal.Camera
         /// </summary>
         public static bool UpdataCameraDate()
         {
-            ArrayList l = new ArrayList();
+            ArrayList cameras = new ArrayList();
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
 
             if (conn != null)
@@ -1932,11 +1929,11 @@ namespace TrackingControl.Database.Dal.Camera
 
                     while (dr.Read())
                     {
-                        MCamera m = new MCamera();
-                        m.id = Convert.ToInt32(dr["m_camera_id"]);
-                        m.login = dr["login"].ToString();
-                        m.password = dr["password"].ToString();
-                        l.Add(m);
+                        MCamera camera = new MCamera();
+                        camera.id = Convert.ToInt32(dr["m_camera_id"]);
+                        camera.login = dr["login"].ToString();
+                        camera.password = dr["password"].ToString();
+                        cameras.Add(camera);
                     }
                     dr.Close();
 
@@ -1947,14 +1944,14 @@ namespace TrackingControl.Database.Dal.Camera
                         //トランザクションの作成
                         System.Data.Common.DbTransaction myTransaction = conn.BeginTransaction();
 
-                        foreach (MCamera m in l)
+                        foreach (MCamera camera in cameras)
                         {
                             // Each value is encrypted with the same AesKey that the read methods
                             // use to decrypt.
                             cmd.Parameters.Clear();
-                            cmd.Parameters.AddWithValue("@login", AESEncryption.AESEncrypt(m.login, AESEncryption.AesKey));
-                            cmd.Parameters.AddWithValue("@password", AESEncryption.AESEncrypt(m.password, AESEncryption.AesKey));
-                            cmd.Parameters.AddWithValue("@m_camera_id", m.id);
+                            cmd.Parameters.AddWithValue("@login", AESEncryption.AESEncrypt(camera.login, AESEncryption.AesKey));
+                            cmd.Parameters.AddWithValue("@password", AESEncryption.AESEncrypt(camera.password, AESEncryption.AesKey));
+                            cmd.Parameters.AddWithValue("@m_camera_id", camera.id);
                             cmd.ExecuteNonQuery();
                         }
 

@@ -77,7 +77,7 @@ namespace TrackingControl.Database.Dal.Camera
             ArrayList faceRecognitionList = new ArrayList();
             // Stays null when there is no connection, no reader, or an error. It is an empty array
             // when no rows match, so callers can tell "none found" from "failed".
-            MFaceRecognition[] faceRecognition = null;
+            MFaceRecognition[] faceRecognitions = null;
 
             // DB接続エラーハンドル
             if (connDB != null)
@@ -114,7 +114,7 @@ namespace TrackingControl.Database.Dal.Camera
                             faceRecognitionList.Add(new MFaceRecognition(reader));
                         }
 
-                        faceRecognition = (MFaceRecognition[])faceRecognitionList.ToArray(typeof(MFaceRecognition));
+                        faceRecognitions = (MFaceRecognition[])faceRecognitionList.ToArray(typeof(MFaceRecognition));
 
                         reader.Close();
                     }
@@ -124,7 +124,7 @@ namespace TrackingControl.Database.Dal.Camera
                     CommonHelper.RecLog("DatabaseControl.GetFaceRecognitionList:" + e.Message, (ushort)ELogType.LOG_ERROR);
                     CommonHelper.RecLog(e.StackTrace, (ushort)ELogType.LOG_ERROR);
 
-                    faceRecognition = null;
+                    faceRecognitions = null;
                 }
                 finally
                 {
@@ -132,7 +132,7 @@ namespace TrackingControl.Database.Dal.Camera
                 }
             }
 
-            return faceRecognition;
+            return faceRecognitions;
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace TrackingControl.Database.Dal.Camera
         /// <returns></returns>
         public static DbOperationResult EditFaceRecognition(MFaceRecognition request, string method)
         {
-            int result = 0;
+            int affectedRows = 0;
 
             // 戻り値
             DbOperationResult ret = DbOperationResult.FAILED;
@@ -215,9 +215,9 @@ namespace TrackingControl.Database.Dal.Camera
                 {
                     // This connection is opened only when a statement was built.
                     DbConnection connDB = DatabaseControl.GetInterance().getConnDB();
-                    result = DatabaseControl.GetInterance().runSqlNonQuery(connDB, sql);
+                    affectedRows = DatabaseControl.GetInterance().runSqlNonQuery(connDB, sql);
 
-                    if (result != 0)
+                    if (affectedRows != 0)
                     {
                         ret = DbOperationResult.SUCCESS;
                     }

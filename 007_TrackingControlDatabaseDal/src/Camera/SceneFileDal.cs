@@ -98,7 +98,7 @@ namespace TrackingControl.Database.Dal.Camera
             ArrayList fileNameList = new ArrayList();
             // Stays null when there is no connection or an error. It is an empty array when no
             // scene files exist.
-            string[] fileName = null;
+            string[] fileNames = null;
 
             // DB接続エラーハンドル
             if (connDB != null)
@@ -120,12 +120,12 @@ namespace TrackingControl.Database.Dal.Camera
 
                         reader.Close();
 
-                        fileName = (string[])fileNameList.ToArray(typeof(string));
+                        fileNames = (string[])fileNameList.ToArray(typeof(string));
                     }
                 }
                 catch (Exception e)
                 {
-                    fileName = null;
+                    fileNames = null;
                     CommonHelper.RecLog("DatabaseControl.GetAllSceneFile:" + e.Message, (ushort)ELogType.LOG_ERROR);
                     CommonHelper.RecLog(e.StackTrace, (ushort)ELogType.LOG_ERROR);
                 }
@@ -135,7 +135,7 @@ namespace TrackingControl.Database.Dal.Camera
                 }
             }
 
-            return fileName;
+            return fileNames;
         }
 
         /// <summary>

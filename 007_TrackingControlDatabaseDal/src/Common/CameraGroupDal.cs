@@ -67,7 +67,7 @@ namespace TrackingControl.Database.Dal.Common
         {
             DbConnection conn = null;
             DbOperationResult result = DbOperationResult.EXECUTE_ERROR;
-            string errmsg = string.Empty;
+            string newGroupName = string.Empty;
             CameraGroup insertData = null;
             conn = DatabaseControl.GetInterance().getConnDB();
             string sqlCmd = null;
@@ -113,11 +113,11 @@ namespace TrackingControl.Database.Dal.Common
                             DbDataReader readerSumNum = DatabaseControl.GetInterance().runSql(conn, sqlCmd);
                             if (readerSumNum.Read())
                             {
-                                errmsg = "Camera Group" + (Convert.ToInt32(readerSumNum[0]) + 1).ToString();
+                                newGroupName = "Camera Group" + (Convert.ToInt32(readerSumNum[0]) + 1).ToString();
                                 readerSumNum.Close();
                             }
                             sqlCmd = "insert into m_camera_group(m_camera_group_name, m_camera_group_color,m_camera_group_position,m_camera_group_icon_type,m_camera_id,m_category_id) ";
-                            sqlCmd += "values('" + errmsg + "',";
+                            sqlCmd += "values('" + newGroupName + "',";
                             sqlCmd += "'" + EscapeSql(groupColor) + "',";
                             sqlCmd += "'" + string.Join(",", Array.ConvertAll(groupPosition, p => p.ToString(CultureInfo.InvariantCulture)));
                             sqlCmd += "',";
@@ -180,7 +180,7 @@ namespace TrackingControl.Database.Dal.Common
                             // ...". It relies on the closing quote to separate the tokens.
                             sqlCmd += "where m_camera_group_id=" + request.camera_group_id.ToString();
                             DatabaseControl.GetInterance().runSqlNonQuery(conn, sqlCmd);
-                            errmsg = groupName;
+                            newGroupName = groupName;
                             result = DbOperationResult.EXECUTE_SUCCESS;
                             trans.Commit();
                         }
@@ -216,7 +216,7 @@ namespace TrackingControl.Database.Dal.Common
                             DatabaseControl.GetInterance().runSqlNonQuery(conn, sqlCmd);
                             result = DbOperationResult.EXECUTE_SUCCESS;
                             trans.Commit();
-                            errmsg = groupName;
+                            newGroupName = groupName;
                         }
                         catch (Exception ex)
                         {

@@ -124,7 +124,7 @@ namespace TrackingControl.Database.Dal.Common
         public static CameraCategory[] GetAllCategory()
         {
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
-            ArrayList ret = new ArrayList();
+            ArrayList categoryList = new ArrayList();
             CameraCategory[] categorys = null;
 
             #region 数据获取
@@ -135,23 +135,23 @@ namespace TrackingControl.Database.Dal.Common
                 {
                     // 获取默认分类信息
                     // ALL/Main/Sub
-                    ret.Add(new CameraCategory(0, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_ALL).ToString()));
-                    ret.Add(new CameraCategory(4, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_MAIN).ToString()));
+                    categoryList.Add(new CameraCategory(0, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_ALL).ToString()));
+                    categoryList.Add(new CameraCategory(4, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_MAIN).ToString()));
                     // If the ApplicationType setting is missing, ToString on null throws. The
                     // catch block then logs the error and the method returns null.
-                    object obj = System.Configuration.ConfigurationManager.AppSettings["ApplicationType"];
+                    object applicationType = System.Configuration.ConfigurationManager.AppSettings["ApplicationType"];
                     // The PTZ_PJ_HDVC application type shows categories 7 and 8 instead of
                     // category 5. The two checks are complementary, so exactly one of the two sets
                     // is added.
-                    if (!obj.ToString().Equals("PTZ_PJ_HDVC"))
+                    if (!applicationType.ToString().Equals("PTZ_PJ_HDVC"))
                     {
-                        ret.Add(new CameraCategory(5, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_SUB).ToString()));
+                        categoryList.Add(new CameraCategory(5, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_SUB).ToString()));
                     }
-                    ret.Add(new CameraCategory(6, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_MULTI_LAYOUT).ToString()));
-                    if (obj.ToString().Equals("PTZ_PJ_HDVC"))
+                    categoryList.Add(new CameraCategory(6, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_MULTI_LAYOUT).ToString()));
+                    if (applicationType.ToString().Equals("PTZ_PJ_HDVC"))
                     {
-                        ret.Add(new CameraCategory(7, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_USER).ToString()));
-                        ret.Add(new CameraCategory(8, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_COMPANY).ToString()));
+                        categoryList.Add(new CameraCategory(7, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_USER).ToString()));
+                        categoryList.Add(new CameraCategory(8, Convert.ToInt16(MSG_FOR_MULTI_LANGUAGE.TRACKINGCONTROL_CAMERA_CATEGORY_COMPANY).ToString()));
                     }
                     string sql = "select * from m_category order by m_category_id";
                     DbDataReader sdr = DatabaseControl.GetInterance().runSql(conn, sql);
@@ -161,9 +161,9 @@ namespace TrackingControl.Database.Dal.Common
                         {
                             // Shifting by 8 keeps user views from colliding with the reserved ids.
                             // GetCameraCategoryPageNum reverses this by subtracting 8.
-                            ret.Add(new CameraCategory((ushort)(Convert.ToUInt16(sdr["m_category_id"]) + 8), sdr["name"].ToString()));
+                            categoryList.Add(new CameraCategory((ushort)(Convert.ToUInt16(sdr["m_category_id"]) + 8), sdr["name"].ToString()));
                         }
-                        categorys = (CameraCategory[])ret.ToArray(typeof(CameraCategory));
+                        categorys = (CameraCategory[])categoryList.ToArray(typeof(CameraCategory));
                         sdr.Close();
                     }
                     
@@ -194,7 +194,7 @@ namespace TrackingControl.Database.Dal.Common
         public static MCameraCategory[] GetCategoryList(ushort page, string query, ushort dataNum)
         {
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
-            ArrayList ret = new ArrayList();
+            ArrayList categoryList = new ArrayList();
             MCameraCategory[] categorys = null;
 
             if (conn != null)
@@ -213,8 +213,7 @@ namespace TrackingControl.Database.Dal.Common
 
                     sql += " order by m_category_id";
                     sql = sql + " asc limit " + dataNum;
-                    // page * dataNum is computed as int from two ushorts, so it cannot overflow.
-                    // For example, 65535 * 65535 still fits.
+                    // page * dataNum is computed as int from two ushorts.
                     sql = sql + " offset " + (page * dataNum);
 
                     DbDataReader sdr = DatabaseControl.GetInterance().runSql(conn, sql);
@@ -222,7 +221,7 @@ namespace TrackingControl.Database.Dal.Common
                     {
                         while (sdr.Read())
                         {
-                            ret.Add(new MCameraCategory(sdr));
+                            categoryList.Add(new MCameraCategory(sdr));
                         }
                         sdr.Close();
 
@@ -233,12 +232,12 @@ namespace TrackingControl.Database.Dal.Common
                         // A single list is reused for every view and cleared after each view's ids
                         // are copied out, so ids do not carry over into the next view.
                         ArrayList ids = new ArrayList();
-                        for (int i = 0; i < ret.Count; i++)
+                        for (int i = 0; i < categoryList.Count; i++)
                         {
-                            MCameraCategory __info = (MCameraCategory)ret[i];
+                            MCameraCategory category = (MCameraCategory)categoryList[i];
 
                             sql = "select m_camera_id from m_camera_category";
-                            sql = sql + " where m_category_id=" + __info.id;
+                            sql = sql + " where m_category_id=" + category.id;
 
                             sql += " order by m_camera_id";
 
@@ -249,17 +248,15 @@ namespace TrackingControl.Database.Dal.Common
                                 {
                                     ids.Add(Convert.ToInt32(sdr["m_camera_id"]));
                                 }
-                                __info.SetCameraID((int[])ids.ToArray(typeof(int)));
-                                // Stores the updated item back into the list by index. If
-                                // MCameraCategory is a struct, the edit made through __info would
-                                // otherwise be lost.
-                                ret[i] = (MCameraCategory)__info;
+                                category.SetCameraID((int[])ids.ToArray(typeof(int)));
+                                // Stores the updated item back into the list by index.
+                                categoryList[i] = category;
                                 ids.Clear();
                                 sdr.Close();
                             }
                         }
 
-                        categorys = (MCameraCategory[])ret.ToArray(typeof(MCameraCategory));
+                        categorys = (MCameraCategory[])categoryList.ToArray(typeof(MCameraCategory));
 
                         #endregion 取摄像头
                     }
@@ -434,10 +431,7 @@ namespace TrackingControl.Database.Dal.Common
                                     cameraIdArray.Add(Convert.ToInt32(dataReader["m_camera_id"]));
                                 }
                             }
-                            IEnumerable<int>
-                             deletedResult = cameraIdArray.Except(request.camera_id_list);
-
-                            foreach (int camerId in deletedResult)
+                            foreach (int camerId in cameraIdArray.Except(request.camera_id_list))
                             { 
                                 sql = string.Format("delete from m_preset_group_preset where m_camera_id={0} and m_preset_group_id in (select m_preset_group_id from m_preset_group where m_category_id = {1})", camerId, request.id);
                                 DatabaseControl.GetInterance().runSqlNonQuery(conn, sql);

@@ -198,7 +198,7 @@ namespace TrackingControl.Database.Dal.Common
         public static int[] GetStepOperation()
         {
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
-            int[] state = null;
+            int[] stepOperations = null;
             System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
             if (conn != null)
             {
@@ -213,7 +213,7 @@ namespace TrackingControl.Database.Dal.Common
                             arrayList.Add(Convert.ToInt32(reader["presetlist_step_operation"]));
                             arrayList.Add(Convert.ToInt32(reader["parliament_step_operation"]));
                         }
-                        state = (int[])arrayList.ToArray(typeof(int));
+                        stepOperations = (int[])arrayList.ToArray(typeof(int));
                         reader.Close();
                     }
                 }
@@ -227,7 +227,7 @@ namespace TrackingControl.Database.Dal.Common
                     conn.Close();
                 }
             }
-            return state;
+            return stepOperations;
         }
 
 

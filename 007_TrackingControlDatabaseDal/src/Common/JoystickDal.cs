@@ -48,7 +48,7 @@ namespace TrackingControl.Database.Dal.Common
         public static MJoystickCamera[] GetAllJoystick()
         {
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
-            ArrayList ret = new ArrayList();
+            ArrayList joystickList = new ArrayList();
             MJoystickCamera[] joystickCamera = null;
 
             #region 数据获取
@@ -64,9 +64,9 @@ namespace TrackingControl.Database.Dal.Common
                     {
                         while (sdr.Read())
                         {
-                            ret.Add(new MJoystickCamera(sdr));
+                            joystickList.Add(new MJoystickCamera(sdr));
                         }
-                        joystickCamera = (MJoystickCamera[])ret.ToArray(typeof(MJoystickCamera));
+                        joystickCamera = (MJoystickCamera[])joystickList.ToArray(typeof(MJoystickCamera));
                         sdr.Close();
                     }
                 }
@@ -239,8 +239,8 @@ namespace TrackingControl.Database.Dal.Common
         public static Tuple<int,int> GetCameraIdByJoystickId(string joystickId)
         {
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
-            int _camearId = Int32.MaxValue;
-            int _zoomControl = Int32.MaxValue;
+            int cameraId = Int32.MaxValue;
+            int zoomControl = Int32.MaxValue;
             if (conn != null)
             {
                 try
@@ -257,13 +257,13 @@ namespace TrackingControl.Database.Dal.Common
                         {
                             if (DBNull.Value.Equals(sdr["m_camera_id"]))
                             {
-                                _camearId = Int32.MaxValue;
+                                cameraId = Int32.MaxValue;
                             }
                             else
                             {
-                                _camearId = Convert.ToInt32(sdr["m_camera_id"]);
+                                cameraId = Convert.ToInt32(sdr["m_camera_id"]);
                             }
-                            _zoomControl = Convert.ToInt32(sdr["zoom_control"]);
+                            zoomControl = Convert.ToInt32(sdr["zoom_control"]);
                         }
                         sdr.Close();
                     }
@@ -278,7 +278,7 @@ namespace TrackingControl.Database.Dal.Common
                     conn.Close();
                 }
             }
-            return Tuple.Create(_camearId, _zoomControl);
+            return Tuple.Create(cameraId, zoomControl);
         }
         #endregion
 
@@ -290,7 +290,7 @@ namespace TrackingControl.Database.Dal.Common
         public static Boolean checkExistRecord(string joystickId, string cameraId, string Id, string method)
         {
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
-            Boolean flag = false;
+            Boolean exists = false;
             string sql = null;
             if (conn != null)
             {
@@ -308,11 +308,11 @@ namespace TrackingControl.Database.Dal.Common
                             {
                                 if ("0".Equals(sdr["count"].ToString()))
                                 {
-                                    flag = false;
+                                    exists = false;
                                 }
                                 else
                                 {
-                                    flag = true;
+                                    exists = true;
                                 }
                             }
                             sdr.Close();
@@ -331,11 +331,11 @@ namespace TrackingControl.Database.Dal.Common
                             {
                                 if ("0".Equals(sdr["count"].ToString()))
                                 {
-                                    flag = false;
+                                    exists = false;
                                 }
                                 else
                                 {
-                                    flag = true;
+                                    exists = true;
                                 }
                             }
                             sdr.Close();
@@ -352,7 +352,7 @@ namespace TrackingControl.Database.Dal.Common
                     conn.Close();
                 }
             }
-            return flag;
+            return exists;
         }
         #endregion
 

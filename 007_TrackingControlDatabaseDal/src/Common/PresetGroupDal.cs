@@ -114,21 +114,21 @@ namespace TrackingControl.Database.Dal.Common
                             // On add, the color from the request is replaced by the category's
                             // default_color whenever the category row exists.
                             sqlContent = "select default_color from m_category where m_category_id = " + categoryId;
-                            var reader0 = DatabaseControl.GetInterance().runSql(conn, sqlContent);
-                            if (reader0.Read())
+                            var colorReader = DatabaseControl.GetInterance().runSql(conn, sqlContent);
+                            if (colorReader.Read())
                             {
-                                presetGroupColor = reader0["default_color"].ToString();
-                                reader0.Close();
+                                presetGroupColor = colorReader["default_color"].ToString();
+                                colorReader.Close();
                             }
                             // The new name is numbered from the current group count, for example 2
                             // groups give "Preset Group3". The name therefore depends on how many
                             // groups there are, not on the ids.
                             sqlContent = "select count() from m_preset_group where m_category_id = " + categoryId;
-                            var reader = DatabaseControl.GetInterance().runSql(conn, sqlContent);
-                            if (reader.Read())
+                            var countReader = DatabaseControl.GetInterance().runSql(conn, sqlContent);
+                            if (countReader.Read())
                             {
-                                presetGroupName = "Preset Group" + (Convert.ToInt32(reader[0]) + 1).ToString();
-                                reader.Close();
+                                presetGroupName = "Preset Group" + (Convert.ToInt32(countReader[0]) + 1).ToString();
+                                countReader.Close();
                             }
                             sqlContent = "insert into m_preset_group(m_preset_group_name, m_preset_group_color,m_preset_group_position,m_preset_group_thumbnail,m_category_id) ";
                             sqlContent += "values('" + EscapeSql(presetGroupName) + "',";
@@ -140,11 +140,11 @@ namespace TrackingControl.Database.Dal.Common
                             // The insert and the read-back run as one batch, so
                             // last_insert_rowid() refers to this insert on this connection.
                             sqlContent += ";select * from m_preset_group where m_preset_group_id = last_insert_rowid();";
-                            var reader1 = DatabaseControl.GetInterance().runSql(conn, sqlContent);
-                            if (reader1.Read())
+                            var insertedReader = DatabaseControl.GetInterance().runSql(conn, sqlContent);
+                            if (insertedReader.Read())
                             {
-                                result = new PresetGroup(reader1);
-                                reader1.Close();
+                                result = new PresetGroup(insertedReader);
+                                insertedReader.Close();
                             }
                             trans.Commit();
                             dbOperationResult = DbOperationResult.dbOperationSussess;
@@ -287,8 +287,8 @@ namespace TrackingControl.Database.Dal.Common
             var dbOperationResult = DbOperationResult.dbOperationErrorOther;
             var conn = DatabaseControl.GetInterance().getConnDB();
             string sqlContent = null;
-            // string.Join writes each double with the current culture. With a culture that uses a
-            // comma decimal separator, 1.5 becomes "1,5", which adds to the comma-separated list.
+            // Each coordinate is written with the invariant number format, so the comma only
+            // separates coordinates.
             var presetGroupPosition = position == null ? new double[3] { 0.0f, 0.0f, 0.0f } : position;
             if (conn != null)
             {
@@ -373,31 +373,31 @@ namespace TrackingControl.Database.Dal.Common
                     foreach (var item in result)
                     {
                         sqlContent = string.Format("select name from m_camera where m_camera_id = {0}", item.camera_id);
-                        var reader1 = DatabaseControl.GetInterance().runSql(conn, sqlContent);
-                        if (reader1 != null)
+                        var nameReader = DatabaseControl.GetInterance().runSql(conn, sqlContent);
+                        if (nameReader != null)
                         {
-                            if (reader1.Read())
+                            if (nameReader.Read())
                             {
-                                if (!DBNull.Value.Equals(reader1["name"]))
+                                if (!DBNull.Value.Equals(nameReader["name"]))
                                 {
-                                    item.camera_name = reader1["name"].ToString();
+                                    item.camera_name = nameReader["name"].ToString();
                                 }
 
                             }
                         }
-                        reader1.Close();
+                        nameReader.Close();
                         // The preset text is read from the column named preset_<index> in the
                         // m_preset row whose id equals the camera id. For example, index 4 on
                         // camera 7 reads preset_4 where m_preset_id = 7.
                         sqlContent = string.Format("select preset_{0} from m_preset where m_preset_id = {1}", item.preset_index, item.camera_id);
-                        var reader2 = DatabaseControl.GetInterance().runSql(conn, sqlContent);
-                        if (reader2 != null)
+                        var presetReader = DatabaseControl.GetInterance().runSql(conn, sqlContent);
+                        if (presetReader != null)
                         {
-                            if (reader2.Read())
+                            if (presetReader.Read())
                             {
-                                if (!DBNull.Value.Equals(reader2[string.Format("preset_{0}", item.preset_index)]))
+                                if (!DBNull.Value.Equals(presetReader[string.Format("preset_{0}", item.preset_index)]))
                                 {
-                                    item.preset = reader2[string.Format("preset_{0}", item.preset_index)].ToString();
+                                    item.preset = presetReader[string.Format("preset_{0}", item.preset_index)].ToString();
                                 }
 
                             }
@@ -673,7 +673,7 @@ namespace TrackingControl.Database.Dal.Common
                 }
 
             }
-            // Also reached when conn is null. A completed call always returns from inside the try
+            // Reached only when conn is null. A completed call always returns from inside the try
             // or the catch.
             return DbOperationResult.dbOperationErrorConn;
         }

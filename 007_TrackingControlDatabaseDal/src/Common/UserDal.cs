@@ -172,9 +172,9 @@ namespace TrackingControl.Database.Dal.Common {
             DbConnection conn = Database.DatabaseControl.GetInterance().getConnDB();
 
             ArrayList rec = new ArrayList();
-            MUser[] user = null;
+            MUser[] users = null;
             if (conn == null) {
-                return user;
+                return users;
             }
 
             try {
@@ -242,13 +242,13 @@ namespace TrackingControl.Database.Dal.Common {
 
                     }
 
-                    user =
+                    users =
                         (MUser[])rec.ToArray(typeof(MUser));
                 }
 
             }
             catch (Exception ex) {
-                user = null;
+                users = null;
                 CommonHelper.RecLog(
                     String.Format("DatabaseControl.GetUserList:{0}", ex.Message),
                     MessageLevel.Error);
@@ -258,7 +258,7 @@ namespace TrackingControl.Database.Dal.Common {
                 conn.Close();
             }
 
-            return user;
+            return users;
         }
 
         /// <summary>
@@ -492,7 +492,7 @@ namespace TrackingControl.Database.Dal.Common {
         }
 
         // function : UpdateUserDate
-        // function : Update date
+        // function : Encrypts the stored logins and passwords and adds the Admin account
         public static bool UpdateUserDate() {
             DbConnection conn = Database.DatabaseControl.
                 GetInterance().getConnDB();

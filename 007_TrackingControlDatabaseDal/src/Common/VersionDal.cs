@@ -13,10 +13,10 @@ namespace TrackingControl.Database.Dal.Common
         /// <summary>
         /// DBバージョンの暗号化ステータスを取得
         /// </summary>
-        /// <returns>0：暗号化なし 1：暗号化ありn</returns>
+        /// <returns>0：暗号化なし 1：暗号化あり</returns>
         public static int GetDBVersionEncryption()
         {
-            int dBVersionEncryption = -1;
+            int encryption = -1;
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
             if (conn != null)
             {
@@ -27,13 +27,13 @@ namespace TrackingControl.Database.Dal.Common
                     // If more than one row matched, the last value read wins.
                     while (reader.Read())
                     {
-                        dBVersionEncryption = Convert.ToInt32(reader["encryption"]);
+                        encryption = Convert.ToInt32(reader["encryption"]);
                     }
                     reader.Close();
                 }
                 catch (Exception ex)
                 {
-                    dBVersionEncryption = -1;
+                    encryption = -1;
                     CommonHelper.RecLog("DatabaseControl.GetDBVersionEncryption:" + ex.Message, ELogLevel.ERROR);
                 }
                 finally
@@ -41,7 +41,7 @@ namespace TrackingControl.Database.Dal.Common
                     conn.Close();
                 }
             }
-            return dBVersionEncryption;
+            return encryption;
         }
 
         /// <summary>
