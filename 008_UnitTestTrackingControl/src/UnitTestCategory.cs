@@ -33,7 +33,7 @@ namespace UnitTestTrackingControl
         /// Only checks for a non-null result, so it passes once category 1 exists.
         /// </summary>
         [TestMethod]
-        public void TestGetCategoryBackgroundImage()
+        public void TestGetCategorySetting()
         {
             Assert.IsNotNull(CategoryDal.GetCategorySetting(1));
         }

@@ -36,7 +36,7 @@ namespace UnitTestTrackingControl
                 CameraDal.EditCamera(row, "add");
                 ids[i] = (ushort)row.id;
                 CommonData.CameraArray[ids[i]] = i == 1 ? (TrackingControl.Device.Device)new TrackingControl.Hdvc.Hdvc(ids[i]) : new Camera(ids[i]);
-                WebSocketProcessDalPart.initCamera((object)ids[i]);
+                WebSocketProcessDalPart.initCamera(ids[i]);
             }
             var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
             listener.Start();

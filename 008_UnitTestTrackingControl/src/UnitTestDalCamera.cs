@@ -77,7 +77,7 @@ namespace UnitTestTrackingControl
         {
             CameraDal.EditCamera(DalData.NewCamera("main"), "add");
             MCamera projector = DalData.NewCamera("projector");
-            projector.camera_type = 3;
+            projector.camera_type = (int)DeviceType.Projector;
             projector.ip_address = "127.0.0.2";
             CameraDal.EditCamera(projector, "add");
             CategoryDal.EditCategory(new MCameraCategory(0, "Hall", new[] { 2 }), "add");

@@ -43,13 +43,13 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void EditJoystickCameraAddsEditsAndRemoves()
         {
-            Assert.AreEqual(DbOperationResult.OK, JoystickDal.EditJoystickCamera(new MJoystickCamera(null, 3, "pad", "guid1", "1", 1), "add"));
+            Assert.AreEqual(DbOperationResult.OK, JoystickDal.EditJoystickCamera(new MJoystickCamera(null, (int)JoystickDal.JOYSTICK_AXIS.ZOOMCONTROLLER, "pad", "guid1", "1", 1), "add"));
             MJoystickCamera joystick = JoystickDal.GetAllJoystick()[0];
-            Assert.AreEqual(Tuple.Create(1, 3), JoystickDal.GetCameraIdByJoystickId("guid1"));
+            Assert.AreEqual(Tuple.Create(1, (int)JoystickDal.JOYSTICK_AXIS.ZOOMCONTROLLER), JoystickDal.GetCameraIdByJoystickId("guid1"));
 
             joystick.CameraId = 2;
             Assert.AreEqual(DbOperationResult.OK, JoystickDal.EditJoystickCamera(joystick, "edit"));
-            Assert.AreEqual(Tuple.Create(2, 3), JoystickDal.GetCameraIdByJoystickId("guid1"));
+            Assert.AreEqual(Tuple.Create(2, (int)JoystickDal.JOYSTICK_AXIS.ZOOMCONTROLLER), JoystickDal.GetCameraIdByJoystickId("guid1"));
 
             Assert.AreEqual(DbOperationResult.OK, JoystickDal.EditJoystickCamera(joystick, "remove"));
             Assert.AreEqual(DbOperationResult.PRIVILEGE_NOT_FIND, JoystickDal.EditJoystickCamera(joystick, "remove"));

@@ -27,7 +27,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void TestEditGroupPreset()
         {
-            // Sets row 1 to preset index 5, which the listing test then expects to read back.
+            // Sets row 1 to preset index 5, the value DalData.Standard gave it.
             Assert.AreEqual(PresetGroupDal.EditGroupPreset(new PresetGroupPreset(1, 5), "edit", 1), DbOperationResult.SUCCESS);
         }
 
@@ -51,7 +51,7 @@ namespace UnitTestTrackingControl
         /// Passes group 1 with a whole array of rows rather than one row and an action string.
         /// </summary>
         [TestMethod]
-        public void TestAddGroupPreset2()
+        public void TestReplaceGroupPresetList()
         {
             PresetGroupPreset[] presetGroupPresetArray = new PresetGroupPreset[]
             {
@@ -63,10 +63,10 @@ namespace UnitTestTrackingControl
         }
 
         /// <summary>
-        /// Same call as the add test, with indexes 5 to 7.
+        /// Same call as the list test, with indexes 5 to 7, the ones DalData.Standard gave group 1.
         /// </summary>
         [TestMethod]
-        public void TestEditGroupPreset2()
+        public void TestReplaceGroupPresetListWithStandardIndexes()
         {
             PresetGroupPreset[] presetGroupPresetArray = new PresetGroupPreset[]
             {

@@ -11,6 +11,7 @@ using Stubs;
 using TrackingControl;
 using TrackingControl.Common;
 using TrackingControl.Common.Model.Camera;
+using TrackingControl.Common.Model.Enum;
 using TrackingControl.Common.Model.Request.CameraControl;
 using TrackingControl.Control;
 using TrackingControl.Database.Dal.Camera;
@@ -49,7 +50,7 @@ namespace UnitTestTrackingControl
         /// </summary>
         private static ushort SaveCamera(int id, string name, int type, string method)
         {
-            bool hdvc = type == 4;
+            bool hdvc = type == (int)DeviceType.Hdvc;
             var camera = new MCamera(id, name, type, "127.0.0.1", "80", "admin", "admin", 0, 100, "0", "0", null, null,
                 hdvc ? "sub" : null, hdvc ? "127.0.0.1" : null, hdvc ? "80" : null, "admin", "admin", null, null, null, null, 0, 0);
             CameraDal.EditCamera(camera, method);
@@ -59,8 +60,8 @@ namespace UnitTestTrackingControl
         private static ushort AddInitialisedDevice(int type)
         {
             ushort id = SaveCamera(0, "cam", type, "add");
-            CommonData.CameraArray[id] = type == 4 ? (TrackingControl.Device.Device)new TrackingControl.Hdvc.Hdvc(id) : new Camera(id);
-            WebSocketProcessDalPart.initCamera((object)id);
+            CommonData.CameraArray[id] = type == (int)DeviceType.Hdvc ? (TrackingControl.Device.Device)new TrackingControl.Hdvc.Hdvc(id) : new Camera(id);
+            WebSocketProcessDalPart.initCamera(id);
             Assert.AreEqual(1, CommonData.CameraArray[id].IsInitialized);
             return id;
         }
@@ -85,7 +86,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void SetupCamera_IsNackWhileTheLicencesAreUsedUp()
         {
-            ushort id = SaveCamera(0, "cam", 2, "add");
+            ushort id = SaveCamera(0, "cam", (int)DeviceType.PTZCamera, "add");
 
             var response = Send("{\"type\":\"request\",\"command\":\"SetupCamera\",\"id\":" + id + "}");
 
@@ -107,8 +108,8 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void SetupCamera_UpdatesAnExistingDeviceFromItsRowAndRemovesIt()
         {
-            ushort id = AddInitialisedDevice(2);
-            SaveCamera(id, "renamed", 2, "edit");
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
+            SaveCamera(id, "renamed", (int)DeviceType.PTZCamera, "edit");
 
             Assert.AreEqual("ack", Send("{\"type\":\"request\",\"command\":\"SetupCamera\",\"id\":" + id + "}")["value"]);
             var notify = TestSupport.Parse(connection.Texts[connection.Texts.Count - 2]);
@@ -130,7 +131,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void Presets_SavedNamedLoadedAndDeletedOnTheDevice()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
             Assert.AreEqual("ack", Control(id, "zoom", ",\"value\":0.3")["value"]);
             Assert.AreEqual("ack", Control(id, "savepreset", ",\"value\":3")["value"]);
             Assert.AreEqual("ack", Control(id, "presetname", ",\"value\":3,\"name\":\"Desk\"")["value"]);
@@ -153,7 +154,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void GetCameraState_CarriesWhatTheDeviceHolds()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
             Assert.AreEqual("ack", Control(id, "angletype", ",\"value\":2")["value"]);
             Assert.AreEqual("ack", Send("{\"type\":\"request\",\"command\":\"SetPanTiltLimit\",\"id\":" + id + ",\"direction\":\"up\",\"value\":30}")["value"]);
             CommonData.CameraArray[id].UpdateCameraStatus();
@@ -168,7 +169,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void ImageAdjust_LensAndImageSettingsReachTheStateNotify()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
             var device = CommonData.CameraArray[id];
             device.UpdateCameraStatus();
 
@@ -195,7 +196,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void Tracking_TargetAndCentreShowInTheStateAndMovesAreAcknowledged()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
             var controls = new Dictionary<string, string> { { "pan", ",\"value\":0.7" }, { "tilt", ",\"value\":0.3" }, { "pantilt", ",\"value\":0.6,\"value2\":0.4" },
                 { "zoomspeed", ",\"value\":0.5" }, { "usercontrol", ",\"value\":1" }, { "center", ",\"position_x\":320,\"position_y\":180" },
                 { "target", ",\"position_x\":100,\"position_y\":90" }, { "tracking", ",\"value\":1" } };
@@ -221,7 +222,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void PtzClick_MovesTheCameraPtz2ClickZoomsAndHomeReturnsIt()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
             CameraDevice camera = CameraDevice.Start("127.0.0.1");
             Control(id, "home", "");
 
@@ -243,7 +244,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void FaceRecognition_ModeShowsInTheStateAndTheTargetIsNotified()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
             var camera = (Camera)CommonData.CameraArray[id];
             Assert.AreEqual("ack", Send("{\"type\":\"request\",\"command\":\"SetFaceRecognitionMode\",\"id\":" + id + ",\"mode\":\"on\"}")["value"]);
             Assert.AreEqual("ack", Send("{\"type\":\"request\",\"command\":\"SetFaceRecognitionTarget\",\"id\":" + id + ",\"position_x\":200,\"position_y\":100}")["value"]);
@@ -264,7 +265,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void GetStreamParamDate_AnswersTheStreamsOfTheCamera()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
 
             var response = Send("{\"type\":\"request\",\"command\":\"GetStreamParamDate\",\"cameraID\":" + id + "}");
 
@@ -292,7 +293,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void Record_IsAnsweredWithTheBinaryFrame()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
 
             process.DoProcess("{\"type\":\"request\",\"command\":\"Record\",\"id\":" + id + ",\"control\":\"start\"}");
 
@@ -304,7 +305,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void ClipFaceImage_ReturnsTheFacesOfTheImage()
         {
-            AddInitialisedDevice(2);
+            AddInitialisedDevice((int)DeviceType.PTZCamera);
             string content;
             using (var image = new Bitmap(92, 92))
             using (var stream = new MemoryStream())
@@ -322,7 +323,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void Image_NotifiesFramesUntilStopTimer()
         {
-            ushort id = AddInitialisedDevice(2);
+            ushort id = AddInitialisedDevice((int)DeviceType.PTZCamera);
             lock (CommonValue.SocketList) CommonValue.SocketList.Add(connection);
             try
             {
@@ -345,7 +346,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void GetPage_WatchesThePageAndGetThumbnailSendsTheDeviceSnapshot()
         {
-            ushort id = SaveCamera(0, "cam", 2, "add");
+            ushort id = SaveCamera(0, "cam", (int)DeviceType.PTZCamera, "add");
 
             var page = Send("{\"type\":\"request\",\"command\":\"GetPage\",\"category\":0,\"thumbnailNum\":4,\"page\":0}");
             Assert.AreEqual(id, Convert.ToUInt16(((ArrayList)page["id_list"])[0]));
@@ -379,7 +380,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void SnapshotJobWaitsAfterAFailedPass()
         {
-            var projector = new MCamera(0, "pj", 3, "127.0.0.2", "4352", "a", "a", 0, 100, "0", "0", null, null, null, null, null, null, null, null,
+            var projector = new MCamera(0, "pj", (int)DeviceType.Projector, "127.0.0.2", "4352", "a", "a", 0, 100, "0", "0", null, null, null, null, null, null, null, null,
                 new TrackingControl.Common.Model.Projector.MThumnailImage(0, Convert.ToBase64String(Encoding.ASCII.GetBytes("no image"))), null, null, 0, 0);
             CameraDal.EditCamera(projector, "add");
             TextWriter console = Console.Out, log = new StringWriter(), synced = TextWriter.Synchronized(log);
@@ -403,7 +404,7 @@ namespace UnitTestTrackingControl
         [TestMethod]
         public void Hdvc_InviteAndDropShowInTheConferenceInfo()
         {
-            ushort id = AddInitialisedDevice(4);
+            ushort id = AddInitialisedDevice((int)DeviceType.Hdvc);
 
             var invite = Send("{\"type\":\"request\",\"command\":\"power\",\"id\":[" + id + "],\"ip_address\":[\"127.0.0.2\"]}");
             Assert.AreEqual("power", invite["command"]);

@@ -59,9 +59,9 @@ namespace UnitTestTrackingControl
             TestSupport.FreshDatabase();
             var connection = new RecordingConnection();
             WebSocketProcess process = TestSupport.LoggedIn(connection);
-            ushort id = AddDevice(3, 4352);
+            ushort id = AddDevice((int)TrackingControl.Common.Model.Enum.DeviceType.Projector, 4352);
             CommonData.CameraArray[id] = new TrackingControl.Projector.Projector(id);
-            WebSocketProcessDalPart.initCamera((object)id);
+            WebSocketProcessDalPart.initCamera(id);
 
             process.DoProcess("{\"type\":\"request\",\"command\":\"power\",\"id\":[" + id + "],\"mode\":2}");
             Assert.AreEqual("ack", connection.Last()["value"]);
@@ -82,10 +82,10 @@ namespace UnitTestTrackingControl
             TestSupport.FreshDatabase();
             var connection = new RecordingConnection();
             WebSocketProcess process = TestSupport.LoggedIn(connection);
-            ushort id = AddDevice(3, 4352);
+            ushort id = AddDevice((int)TrackingControl.Common.Model.Enum.DeviceType.Projector, 4352);
             var projector = new TrackingControl.Projector.Projector(id);
             CommonData.CameraArray[id] = projector;
-            WebSocketProcessDalPart.initCamera((object)id);
+            WebSocketProcessDalPart.initCamera(id);
             try
             {
                 process.DoProcess("{\"type\":\"request\",\"command\":\"GetCameraState\",\"id\":" + id + "}");
@@ -132,7 +132,7 @@ namespace UnitTestTrackingControl
         public void SdiRouterSelectsTheCameraChannelAndReportsItsSize()
         {
             TestSupport.FreshDatabase();
-            ushort id = AddDevice(2, 80);
+            ushort id = AddDevice((int)TrackingControl.Common.Model.Enum.DeviceType.PTZCamera, 80);
             DbConnection conn = DatabaseControl.GetInterance().getConnDB();
             DatabaseControl.GetInterance().runSql(conn, "update m_camera set sdi_channel_no = 5 where m_camera_id = " + id).Close();
             conn.Close();
@@ -161,10 +161,10 @@ namespace UnitTestTrackingControl
             WebSocketProcess process = TestSupport.LoggedIn(connection);
             port = 18800 + new Random().Next(1000);
             CameraDevice.Start("127.0.0.1", port);
-            id = AddDevice(2, port);
+            id = AddDevice((int)TrackingControl.Common.Model.Enum.DeviceType.PTZCamera, port);
             Program.rootPath = CommonValue.RootPath;
             CommonData.CameraArray[id] = new TrackingControl.Camera(id);
-            WebSocketProcessDalPart.initCamera((object)id);
+            WebSocketProcessDalPart.initCamera(id);
             return process;
         }
 

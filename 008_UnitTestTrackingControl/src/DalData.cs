@@ -22,7 +22,7 @@ namespace UnitTestTrackingControl
 
         /// <summary>
         /// Fresh database with camera 1 (preset 1), category 1 holding it, preset groups 1 ("Group1") and 2
-        /// in category 1, group-preset rows 1 (index 5) and 3 in group 1, and background.png/thumbinal.png
+        /// in category 1, group-preset rows 1 (index 5) and 3 in group 1, and background.png/thumbnail.png
         /// in the working directory.
         /// </summary>
         public static void Standard()
@@ -31,13 +31,12 @@ namespace UnitTestTrackingControl
             CameraDal.EditCamera(NewCamera("Camera1"), "add");
             CameraDal.EditPreset(1, "abc", "1", "EditPreset", "Preset1");
             CategoryDal.EditCategory(new MCameraCategory(0, "Category1", new[] { 1 }), "add");
-            PresetGroup group;
-            PresetGroupDal.EditPresetGroup(new PresetGroup(0, null, null, 0, null, null, 1), "add", null, out group);
-            PresetGroupDal.EditPresetGroup(new PresetGroup(0, null, null, 0, null, null, 1), "add", null, out group);
+            PresetGroupDal.EditPresetGroup(new PresetGroup(0, null, null, 0, null, null, 1), "add", null, out _);
+            PresetGroupDal.EditPresetGroup(new PresetGroup(0, null, null, 0, null, null, 1), "add", null, out _);
             PresetGroupDal.EditPresetGroup(new PresetGroup(1, "Group1", "#09375a", 0, null, null, 1), "edit",
-                new[] { new PresetGroupPreset(1, 5), new PresetGroupPreset(1, 6), new PresetGroupPreset(1, 7) }, out group);
+                new[] { new PresetGroupPreset(1, 5), new PresetGroupPreset(1, 6), new PresetGroupPreset(1, 7) }, out _);
             PresetGroupDal.EditGroupPreset(new PresetGroupPreset(), "remove", 2);
-            foreach (string file in new[] { "background.png", "thumbinal.png" })
+            foreach (string file in new[] { "background.png", "thumbnail.png" })
             {
                 using (var bitmap = new Bitmap(4, 4))
                 {
